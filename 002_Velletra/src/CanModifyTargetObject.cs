@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component, checked only by its presence.
+/// </summary>
+public class CanModifyTargetObject : MonoBehaviour
+{
+}

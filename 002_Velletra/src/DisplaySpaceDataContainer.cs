@@ -1,0 +1,10 @@
+using Velletra.Base.Core;
+using Velletra.Base.Settings;
+using Velletra.EngineConnector;
+using Velletra.RoomLaunchServices;
+using Velletra.Util;
+
+/// <summary>
+/// Logic for display space related stuff, type for context
+/// </summary>
+public class DisplaySpaceDataContainer : DataContainer { }

@@ -1,0 +1,7 @@
+using Velletra.Holo;
+using UnityEngine;
+
+public class FocusLocusComponent : HoloComponent<FocusLocusData>
+{
+
+}

@@ -1,0 +1,45 @@
+using Velletra.Base.Core;
+using Velletra.Base.Functional;
+using Velletra.Base.Logging;
+using Velletra.Base.Math;
+using Velletra.Base.Miscellaneous;
+using Velletra.Base.Settings;
+using Velletra.Base.Statements;
+using Velletra.Base.Structs;
+using Velletra.EngineConnector;
+using Velletra.RoomLaunchServices;
+using Velletra.RtcCommon.RTC;
+using Velletra.SystemProxy.Proxies.Context;
+using Velletra.UI;
+using Velletra.UI.Content;
+using Velletra.UI.FileBrowser;
+using Velletra.UI.Ios;
+using Velletra.UI.Permissions;
+using Velletra.UI.Popup.Structs;
+using Velletra.UI.Popup.Views;
+using Velletra.UI.Provisioner;
+using Velletra.UI.RtcBindings.Users_Menu;
+using Velletra.UI.RtcViews.Devices;
+using HTC.UnityPlugin.VRModuleManagement;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Velletra.UI.Popup.Views.Keyboard;
+using Velletra.UI.Popup.Views.Presentations;
+
+/// <summary>
+/// Opens the streams menu, either as a persistent desktop panel or as a spatial popup, depending on
+/// the platform.
+/// </summary>
+public static class MenuOpeningHelpers
+{
+    public static void OpenStreamsMenu(IContextAccessor c)
+    {
+        // Desktop only flips a shared flag so the persistent menu view can react. Other platforms
+        // spawn a new spatial popup each call.
+        if (c.IsDesktop())
+            c.Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().StreamMenuOpen.Value = true;
+        else
+            c.Get<PopupPlacerSpatial>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Presentation Settings Menu"), false, true);
+    }
+}

@@ -1,0 +1,16 @@
+using Assets.ObjectControllers;
+using Assets.Scripts.Misc;
+using Velletra.AsyncStateUtility;
+using Velletra.Base;
+using Velletra.Base.Settings;
+using Velletra.Comm.Prop;
+using Velletra.EngineConnector;
+using Velletra.Holo.RunHoloScript;
+using UnityEngine;
+
+/// <summary>
+/// Data container used for parts; other components look it up to reach per-part data.
+/// </summary>
+public class PartDataContainer : DataContainer
+{
+}

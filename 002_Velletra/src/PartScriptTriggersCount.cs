@@ -1,0 +1,16 @@
+using Assets.ObjectControllers;
+using Velletra.AsyncStateUtility;
+using Velletra.Base;
+using Velletra.Base.Data;
+using Velletra.Base.Math;
+using Velletra.Comm.LiveJournal;
+using Velletra.Holo.RunHoloScript;
+using UnityEngine;
+
+/// <summary>
+/// Counter of script triggers active on a part.
+/// </summary>
+public class PartScriptTriggersCount
+{
+	public CountedBool ScriptTriggerCount = new CountedBool();
+}

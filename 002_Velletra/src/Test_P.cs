@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Test_P : MonoBehaviour
+{
+    
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
