@@ -1,6 +1,7 @@
 using Velletra;
 using Velletra.Base.Settings;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Shows the beam arcing toward the dragged object and mirrors the drag strategy's beam length and

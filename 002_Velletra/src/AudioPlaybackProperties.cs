@@ -10,6 +10,7 @@ using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.StringProp;
 using Velletra.Base.Settings;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Publishes an AudioSource's settings and playback state as properties and applies remote changes

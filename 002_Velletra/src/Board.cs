@@ -5,15 +5,6 @@ using Velletra.EngineConnector;
 using UnityEngine;
 
 /// <summary>
-/// Global map from a string key to bounds, shared by everything in the process.
-/// </summary>
-public static class PrefabBoundAccessor
-{
-    public static Dictionary<string, Bounds> Bounds = new Dictionary<string, Bounds>();
-
-}
-
-/// <summary>
 /// Lays the frame out around a content size: the backing, then each side, then the four corners.
 /// </summary>
 public class Board : MonoBehaviour, IPrefabFrameComponent

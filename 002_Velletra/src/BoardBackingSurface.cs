@@ -3,6 +3,7 @@ using Velletra.Comm.Prop;
 using Velletra.UI.Content.Boards;
 using Velletra.Comm.Types;
 using Material = UnityEngine.Material;
+using Velletra.EngineConnector;
 
 public class BoardBackingSurface : GenericBoardSurface {
 	public override GameObject GetSurface (float width, float height, Mesh surfaceMesh, GameObject boardRoot)

@@ -7,6 +7,7 @@ using Velletra.Comm.Prop;
 using Velletra.PropFlattener.SyncedObjects;
 using Velletra.RtcCommon;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class CameraStreamDriverContent : CameraStreamDriverImpl, IContentPostLoadSetup
 {

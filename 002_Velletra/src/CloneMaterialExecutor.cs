@@ -1,6 +1,6 @@
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Comm.Comm.LiveTypes.Operation.Types;
+using static Velletra.Comm.Comm.LiveTypes.Operation.Types;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;

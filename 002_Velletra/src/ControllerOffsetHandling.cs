@@ -1,4 +1,5 @@
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Lets callers pulse haptics without checking whether the device supports them.

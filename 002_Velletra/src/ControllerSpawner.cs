@@ -3,7 +3,6 @@ using Assets.Scripts;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Avatar;
 using Assets.Scripts.BoardStuff;
-using Assets.Scripts.Debug.LogReporter;
 using Assets.Scripts.EnvironmentStuff;
 using Assets.Scripts.Input;
 using Assets.Scripts.Props.Gif;

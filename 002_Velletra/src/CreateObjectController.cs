@@ -9,6 +9,7 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class CreateObjectController : ILiveJournalCreationVisualizer
 {

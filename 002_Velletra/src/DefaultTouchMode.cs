@@ -4,8 +4,8 @@ using Velletra.Base.Settings;
 using Velletra.Base.Math;
 using Velletra.EngineConnector;
 using Velletra.Base.Core;
-using Velletra.UI.Content.SpatialUi_Base;
-using Velletra.UI.Content.SpatialUi_ContextMenus;
+using static Velletra.UI.Content.SpatialUi_Base;
+using static Velletra.UI.Content.SpatialUi_ContextMenus;
 using Velletra.Base;
 using CameraType = Velletra.EngineConnector.CameraSystem.CameraType;
 

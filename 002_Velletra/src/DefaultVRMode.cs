@@ -1,7 +1,7 @@
 using Velletra.Base;
 using Velletra.UI.Content;
-using Velletra.UI.Content.SpatialUi_Base;
-using Velletra.UI.Content.SpatialUi_ContextMenus;
+using static Velletra.UI.Content.SpatialUi_Base;
+using static Velletra.UI.Content.SpatialUi_ContextMenus;
 using UnityEngine;
 /// <summary>
 /// Default VR mode is the base mode for handling 3D input events from VR controllers

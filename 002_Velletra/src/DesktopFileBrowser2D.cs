@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using AlertMessage;
+using static AlertMessage;
 using Velletra.Base;
 using Newtonsoft.Json.Linq;
 using PygmyMonkey.FileBrowser;

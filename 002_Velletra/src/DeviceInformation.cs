@@ -4,6 +4,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.XR;
 using DriveInfo = System.IO.DriveInfo;
+using Velletra.EngineConnector;
 
 public class DeviceInformation
 {

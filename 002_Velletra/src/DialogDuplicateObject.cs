@@ -8,6 +8,7 @@ using Velletra.UI;
 using Velletra.UI.Content;
 using UnityEngine;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Shown when content that is already in the space is added again; the user can jump to the

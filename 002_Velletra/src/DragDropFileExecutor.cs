@@ -6,7 +6,7 @@ using Velletra.Base.Math;
 using Velletra.Base.ProcessSys;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Comm.Comm.LiveTypes.Operation.Types;
+using static Velletra.Comm.Comm.LiveTypes.Operation.Types;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.NotifyApi.Event;

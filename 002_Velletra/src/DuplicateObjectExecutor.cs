@@ -27,6 +27,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public static class DuplicateObjectExecutor
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Meant to be an extensible dropdown implementation that can be directly

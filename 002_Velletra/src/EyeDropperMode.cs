@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Samples screen colour from an extra camera that renders into a texture, and reports a live

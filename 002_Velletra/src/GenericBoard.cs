@@ -3,6 +3,7 @@ using Velletra.EngineConnector;
 using Velletra.PropertyImplementations;
 using Velletra.UI.Funnel;
 using UnityEngine;
+using Assets.Scripts.BoardType;
 
 /// <summary>
 /// Builds a board prefab: stacked surfaces plus a frame, under a root that moves and resizes as

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class GlobalSoundsPlayer : MonoBehaviour
 {

@@ -34,7 +34,6 @@ using Velletra.RtcCommon;
 using Velletra.UI;
 using Velletra.UI.Content;
 using Velletra.UI.Content.Themes;
-using DeviceInfo.Info;
 using Unity.AI.Navigation;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,7 +47,9 @@ using VideoPlayer = UnityEngine.Video.VideoPlayer;
 using Rect = UnityEngine.Rect;
 using Application = UnityEngine.Device.Application;
 
-public static class HelperFunctions
+namespace Velletra.EngineConnector
+{
+public static partial class HelperFunctions
 {
     public const float PenLaserBackOffset = -0.1f;
     public const float PenLaserMaxDistance = 0.136f;
@@ -1965,4 +1966,5 @@ public static class HelperFunctions
             c.Get<IPopupPlacer>().CloseAllPopups();
         }
     }
+}
 }

@@ -4,7 +4,7 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.UI.Content;
-using Velletra.UI.Content.AssetsAccessor;
+using static Velletra.UI.Content.AssetsAccessor;
 using UnityEngine;
 using ComLocal = Velletra.Comm.Comm.LocalTypes;
 

@@ -19,6 +19,8 @@ public class HoloComponent<T> : GenericHoloComponent where T : ComponentData
         Data.Value = val;
     }
 
+    public override ComponentData GetDataCopy() => Data.Value?.Clone();
+
     public void SetDataOpTime(LiveTime newValueTime)
     {
         DataOpTime = newValueTime;

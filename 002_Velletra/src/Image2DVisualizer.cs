@@ -39,6 +39,7 @@ using UnityEngine.Rendering.RenderGraphModule;
 using UnityEngine.Rendering.Universal;
 using System.Collections.Generic;
 using System.Linq;
+using Velletra.EngineConnector;
 
 
 public class Image2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer

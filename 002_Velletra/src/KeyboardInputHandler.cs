@@ -8,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 //System to track, filter, and translate key inputs on the keyboard and send those out to terran as 
 //button presses

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Velletra.UI;
 using Velletra.Base.Settings;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Exposes the measuring tool's state to the menu as named bools and strings, each kept live by the

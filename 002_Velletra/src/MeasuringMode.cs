@@ -1,5 +1,5 @@
 using Velletra.EngineConnector;
-using Velletra.UI.Content.ScreenUi_Dialogs;
+using static Velletra.UI.Content.ScreenUi_Dialogs;
 using UnityEngine;
 
 /// <summary>

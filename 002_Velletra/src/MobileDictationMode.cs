@@ -1,7 +1,7 @@
 using Velletra.Base.Settings;
 using Velletra.Comm.LiveJournal;
 using Velletra.UI.Content;
-using Velletra.UI.Content.AssetsAccessor;
+using static Velletra.UI.Content.AssetsAccessor;
 using UnityEngine;
 using ComLocal = Velletra.Comm.Comm.LocalTypes;
 

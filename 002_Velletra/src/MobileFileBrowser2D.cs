@@ -1,5 +1,5 @@
 using System;
-using AlertMessage;
+using static AlertMessage;
 using Velletra.Base;
 using UnityEngine;
 

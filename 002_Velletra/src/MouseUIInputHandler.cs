@@ -2,7 +2,6 @@ using System;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using UnityEngine;
-using ButtonPressIdentifier = ButtonIdentifier.ButtonPressIdentifier;
 using System.Collections.Generic;
 
 /// <summary>

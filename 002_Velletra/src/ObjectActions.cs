@@ -3,7 +3,7 @@ using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Comm;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Comm.Comm.LiveTypes.Operation.Types;
+using static Velletra.Comm.Comm.LiveTypes.Operation.Types;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;

@@ -1,6 +1,6 @@
 using Velletra.EngineConnector;
 using Velletra.UI.Content;
-using Velletra.UI.Content.SpatialUi_ContextMenus;
+using static Velletra.UI.Content.SpatialUi_ContextMenus;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,9 +1,9 @@
 using UnityEngine;
 using Velletra.UI.Content.Boards;
-using Velletra.Input;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Types;
 using Material = UnityEngine.Material;
+using Velletra.EngineConnector;
 
 public class PDFBoardWritingSurface : GenericBoardSurface
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Comm.Comm.LiveTypes.Operation.Types;
+using static Velletra.Comm.Comm.LiveTypes.Operation.Types;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;

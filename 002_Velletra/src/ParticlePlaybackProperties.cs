@@ -8,6 +8,7 @@ using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.StringProp;
 using Velletra.EngineConnector.Objects;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class ParticlePlaybackProperties : CommonPlaybackProperties, IPropertyBoundComponentAlternatePath
 {

@@ -1,5 +1,11 @@
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
+using Velletra.Holo.ShaderDescriptions;
+using Velletra.Comm.Prop.GeneratedExtensions.ShaderGraph;
+using Velletra.Generated;
+using Velletra.ClientHolo.HoloStarters.Input;
+using Velletra.Holo.HoloComponents.Comps;
+using Velletra.LiveRoomSystem;
 
 /// <summary>
 /// Registers the custom shader descriptions for the shared showroom scene in the shared

@@ -1,7 +1,7 @@
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveApi;
-using Velletra.UI.Content.CanvasContainers;
+using static Velletra.UI.Content.CanvasContainers;
 using UnityEngine;
 
 /// <summary>

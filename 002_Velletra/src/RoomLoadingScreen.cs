@@ -8,8 +8,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Velletra.UI.Content;
 using Velletra.UI.ScreenSpace;
-using Velletra.UI.Content.ScreenUi_Dialogs;
+using static Velletra.UI.Content.ScreenUi_Dialogs;
 using System;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Counts room loads: tasks tracked here plus the object counts from the LOD controller.

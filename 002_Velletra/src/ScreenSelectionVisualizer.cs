@@ -2,11 +2,12 @@ using Assets.Scripts.Misc;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.UI.Content;
-using Velletra.UI.Content.CanvasContainers;
-using Velletra.UI.Content.ScreenUi_Dialogs;
+using static Velletra.UI.Content.CanvasContainers;
+using static Velletra.UI.Content.ScreenUi_Dialogs;
 using System;
 using System.Linq;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class ScreenSelectionVisualizer : MonoBehaviour
 {

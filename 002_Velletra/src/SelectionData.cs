@@ -5,6 +5,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Stream;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Holds the current selection for the space; every select path routes ids through

@@ -17,7 +17,6 @@ using Velletra.LiveRoomSystem;
 using Velletra.Scheduling;
 using Velletra.UI.Content;
 using Velletra.UI.Content._Utilities.AlterComponents;
-using Holo.LiveRoomSystem;
 using ReadyPlayerMe.AvatarLoader;
 using Unity.Profiling;
 using UnityEngine;
@@ -94,12 +93,12 @@ public class SessionActions {
 			// All three ortho camera types map to the front ortho view; any unlisted type falls
 			// back to perspective.
 			CameraSystem.CameraType ct = camType switch {
-				Holo.LiveRoomSystem.CameraType.Perspective => CameraSystem.CameraType.Perspective,
-				Holo.LiveRoomSystem.CameraType.ThirdPersonShooter => CameraSystem.CameraType.ThirdPersonShooter,
-				Holo.LiveRoomSystem.CameraType.ThirdPersonRPG => CameraSystem.CameraType.ThirdPersonRPG,
-				Holo.LiveRoomSystem.CameraType.OrthoFrontToBack => CameraSystem.CameraType.OrthoFront,
-				Holo.LiveRoomSystem.CameraType.OrthoTopDown => CameraSystem.CameraType.OrthoFront,
-				Holo.LiveRoomSystem.CameraType.OrthoLeftToRight => CameraSystem.CameraType.OrthoFront,
+				global::CameraType.Perspective => CameraSystem.CameraType.Perspective,
+				global::CameraType.ThirdPersonShooter => CameraSystem.CameraType.ThirdPersonShooter,
+				global::CameraType.ThirdPersonRPG => CameraSystem.CameraType.ThirdPersonRPG,
+				global::CameraType.OrthoFrontToBack => CameraSystem.CameraType.OrthoFront,
+				global::CameraType.OrthoTopDown => CameraSystem.CameraType.OrthoFront,
+				global::CameraType.OrthoLeftToRight => CameraSystem.CameraType.OrthoFront,
 				_ => CameraSystem.CameraType.Perspective
 			};
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using AlertMessage;
+using static AlertMessage;
 using Assets.SceneControllers.Scripts;
 using Assets.Scripts;
 using Assets.Scripts.HoloScript;

@@ -13,7 +13,7 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
-using Velletra.UI.Content.AssetsAccessor;
+using static Velletra.UI.Content.AssetsAccessor;
 using UnityEngine;
 
 public class SplatObjectMode : AMode

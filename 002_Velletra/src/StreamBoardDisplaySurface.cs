@@ -1,10 +1,10 @@
 using UnityEngine;
 using Velletra.UI.Content.Boards;
-using Velletra.Input;
 using Velletra.PropertyImplementations;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Types;
 using Material = UnityEngine.Material;
+using Velletra.EngineConnector;
 
 public class StreamBoardDisplaySurface : GenericBoardSurface
 {

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 using Velletra.UI.Content.Boards;
-using Velletra.Input;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Types;
 
 using Material = UnityEngine.Material;
+using Velletra.EngineConnector;
 
 public class StreamBoardWritingSurface : GenericBoardSurface
 {

@@ -1,7 +1,7 @@
 using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
 using Velletra.UI.Content;
-using Velletra.UI.Content.AssetsAccessor;
+using static Velletra.UI.Content.AssetsAccessor;
 using UnityEngine;
 
 public class StreamDisplayComponentFake : MonoBehaviour

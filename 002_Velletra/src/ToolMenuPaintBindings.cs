@@ -13,6 +13,7 @@ using Velletra.Comm.Content;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Binds the paint tool menu: the chosen paint material, its name and preview, and the

@@ -1,4 +1,4 @@
-using Velletra.UI.Content.ScreenUi_ContextMenus;
+using static Velletra.UI.Content.ScreenUi_ContextMenus;
 using Velletra.UI.Content;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using Velletra.UI.Content;
-using Velletra.UI.Content.SpatialUi_Base;
+using static Velletra.UI.Content.SpatialUi_Base;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;

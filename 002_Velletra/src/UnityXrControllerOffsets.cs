@@ -1,4 +1,5 @@
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Pointer offsets for Unity XR controllers, chosen per headset from

@@ -3,7 +3,7 @@ using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using Velletra.UI;
 using Velletra.UI.Content;
-using Velletra.UI.Content.SpatialUi_Base;
+using static Velletra.UI.Content.SpatialUi_Base;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

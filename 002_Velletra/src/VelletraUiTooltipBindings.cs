@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Velletra.UI.Content.SpatialUi_Base;
+using static Velletra.UI.Content.SpatialUi_Base;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Velletra.EngineConnector;

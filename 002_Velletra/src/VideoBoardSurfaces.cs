@@ -1,5 +1,6 @@
 using Velletra.PropertyImplementations;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// This is the video display. Playback properties live on the board root, while the player wrapper

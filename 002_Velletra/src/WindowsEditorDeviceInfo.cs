@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WindowsEditorDeviceInfo : IDeviceInfoImpl
 {
-    public Comm.ClientProvidedIntegrationInfo DeviceInfo => new Comm.ClientProvidedIntegrationInfo()
+    public Velletra.Comm.Comm.ClientProvidedIntegrationInfo DeviceInfo => new Velletra.Comm.Comm.ClientProvidedIntegrationInfo()
     {
         DeviceId = "windows",
         DeviceMode = "desktop",

@@ -11,7 +11,7 @@ public class WindowsNoVrDeviceInfo : IDeviceInfoImpl
     /// <summary>
     /// A new info object is built on every read, so callers never share or change one instance.
     /// </summary>
-    public Comm.ClientProvidedIntegrationInfo DeviceInfo => new Comm.ClientProvidedIntegrationInfo()
+    public Velletra.Comm.Comm.ClientProvidedIntegrationInfo DeviceInfo => new Velletra.Comm.Comm.ClientProvidedIntegrationInfo()
     {
         DeviceId = "windows",
         DeviceMode = "desktop",

@@ -2,13 +2,14 @@ using System;
 using Velletra.Comm;
 using UnityEngine;
 using static HelperFunctions;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Capabilities for Windows with XR: the spatial flags depend on which VR implementation is active.
 /// </summary>
 public class WindowsXrDeviceInfo : IDeviceInfoImpl
 {
-    public Comm.ClientProvidedIntegrationInfo DeviceInfo => new Comm.ClientProvidedIntegrationInfo()
+    public Velletra.Comm.Comm.ClientProvidedIntegrationInfo DeviceInfo => new Velletra.Comm.Comm.ClientProvidedIntegrationInfo()
     {
         DeviceId = "windows",
         DeviceMode = "vr;desktop",

@@ -7,8 +7,10 @@ public class SessionStateData
     {
         Connecting,
         LoggedOut,
+        LoggingIn,
         LoggedIn,
         InRoom,
+        Invalid,
     }
     /// <summary>
     /// Starts as Connecting until the connection state is known.

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.AI;
 
-namespace Holo.LiveRoomSystem {
     /// <summary>
     /// Serializable metadata key with its allowed values; Values starts empty rather than null.
     /// </summary>
@@ -28,4 +27,3 @@ namespace Holo.LiveRoomSystem {
         public string WellKnownKeyId;
         public float ColumnWidth;
     }
-}

@@ -14,7 +14,7 @@ using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.EngineConnector;
 using Velletra.UI.Content;
-using Velletra.UI.Content.ScreenUi_Dialogs;
+using static Velletra.UI.Content.ScreenUi_Dialogs;
 
 namespace Velletra.PropertyImplementations
 {

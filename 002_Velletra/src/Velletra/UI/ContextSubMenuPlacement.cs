@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using Velletra.UI.Content.ScreenUi_ContextMenus;
+using static Velletra.UI.Content.ScreenUi_ContextMenus;
 using UnityEngine;
 
 namespace Velletra.UI

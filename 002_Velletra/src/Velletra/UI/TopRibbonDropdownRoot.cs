@@ -1,4 +1,4 @@
-using Velletra.UI.Content.ScreenUi_ContextMenus;
+using static Velletra.UI.Content.ScreenUi_ContextMenus;
 
 namespace Velletra.UI
 {

@@ -1,5 +1,6 @@
-using Velletra.UI.Content.ScreenUi_ContextMenus;
+using static Velletra.UI.Content.ScreenUi_ContextMenus;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Velletra.Base.Settings;
-using Velletra.UI.Content.ScreenUi_ContextMenus;
+using static Velletra.UI.Content.ScreenUi_ContextMenus;
 using UnityEngine;
 
 namespace Velletra.UI

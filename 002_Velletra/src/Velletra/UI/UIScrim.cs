@@ -1,5 +1,6 @@
 using Velletra.Base.Settings;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI
 {

@@ -2,7 +2,7 @@ using ZalmeRio.Scripts.Misc;
 using Assets.Scripts;
 using Velletra.Base.Diagnostics;
 using Velletra.Comm.Comm.LiveApi;
-using Velletra.Comm.Comm.LiveTypes.RoomMetadata;
+using static Velletra.Comm.Comm.LiveTypes.RoomMetadata;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Comm.RestApi.RestRoomCommunication;

@@ -1,6 +1,7 @@
 using Velletra.Comm.Prop;
 using UnityEngine;
 using Velletra.Qonvert.Type;
+using Velletra.EngineConnector;
 
 namespace Assets.Scripts.Misc
 {

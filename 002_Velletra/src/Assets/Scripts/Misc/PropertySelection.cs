@@ -2,6 +2,7 @@ using Velletra.Comm.Prop;
 using UnityEngine;
 using Velletra.Qonvert.Type;
 using Assets.Scripts.Misc;
+using Velletra.EngineConnector;
 
 namespace Assets.Scripts.Misc
 {

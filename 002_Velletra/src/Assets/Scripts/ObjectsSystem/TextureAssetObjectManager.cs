@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Velletra.Base.Graphics.Image2D;
+using static Velletra.Base.Graphics.Image2D;
 using Velletra.Base.ProcessSys;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.NotifyApi;

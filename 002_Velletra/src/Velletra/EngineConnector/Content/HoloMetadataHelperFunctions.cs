@@ -1,10 +1,9 @@
-namespace Velletra.EngineConnector.Content
-{
     using System.Collections.Generic;
     using System.Linq;
     using Velletra.Comm.Prop;
     using Velletra.Holo.HoloComponents;
     using UnityEngine;
+    using Velletra.EngineConnector;
 
     public static class HoloMetadataHelperFunctions
     {
@@ -87,4 +86,3 @@ namespace Velletra.EngineConnector.Content
             return metadataMap.ContainsKey(key);
         }
     }
-}

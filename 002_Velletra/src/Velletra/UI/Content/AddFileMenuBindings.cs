@@ -16,6 +16,7 @@ namespace Velletra.UI.Content
     using Comm.Comm.RestApi;
     using Comm.Comm.RestApi.RestContentCommunication;
     using EngineConnector;
+    using Velletra.EngineConnector;
 
     /// <summary>
     /// Menu that picks a file and adds it to a content library, either by uploading it as is, by

@@ -1,6 +1,6 @@
 using Assets.Scripts;
 using Velletra.Base.Settings;
-using AlertMessage;
+using static AlertMessage;
 using UnityEngine;
 
 namespace Velletra.UI.Content

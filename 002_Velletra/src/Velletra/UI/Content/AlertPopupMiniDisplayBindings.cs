@@ -1,4 +1,4 @@
-using AlertMessage;
+using static AlertMessage;
 using Velletra.Base.Settings;
 
 namespace Velletra.UI.Content

@@ -3,6 +3,7 @@ using Velletra.Comm.Comm;
 using Velletra.Base.Core;
 using Velletra.RtcCommon;
 using Newtonsoft.Json;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

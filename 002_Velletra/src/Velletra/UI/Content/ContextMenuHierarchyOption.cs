@@ -1,5 +1,6 @@
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -3,6 +3,7 @@ using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using UnityEngine;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -4,6 +4,7 @@ using Velletra.Base;
 using Velletra.Base.Settings;
 using UnityEngine;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -13,6 +13,7 @@ using Velletra.Trees.HandleValue;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

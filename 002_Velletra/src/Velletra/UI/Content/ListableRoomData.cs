@@ -4,6 +4,7 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using System;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -6,7 +6,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
-using TextureLoader;
+using static TextureLoader;
 using UnityEngine;
 
 namespace Velletra.UI.Content

@@ -3,7 +3,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
 using ZalmeRio.Scripts.Misc;
-using DeviceInfo;
+using static DeviceInfo;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

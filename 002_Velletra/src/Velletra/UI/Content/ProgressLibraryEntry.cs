@@ -12,6 +12,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Velletra.Base.ProcessSys;
 using Velletra.Base.Core;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -6,6 +6,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -4,6 +4,7 @@ using Velletra.Base.Settings;
 using Velletra.UI.Content.MenuManagement;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -3,6 +3,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using UnityEngine;
 using System.Collections.Generic;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

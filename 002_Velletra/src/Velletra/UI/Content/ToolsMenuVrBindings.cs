@@ -1,6 +1,7 @@
 using System;
 using Velletra.Base.Settings;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 
 namespace Velletra.UI.Content

@@ -3,6 +3,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.RestApi;
 using System.Threading.Tasks;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 

@@ -3,6 +3,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content.Boards
 {

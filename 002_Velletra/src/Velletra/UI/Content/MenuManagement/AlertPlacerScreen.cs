@@ -1,7 +1,7 @@
 using Velletra.Base.Settings;
 using UnityEngine;
 
-namespace Velletra.UI.Content.MenuManagement
+namespace Velletra.UI.Content
 {
     public class AlertPlacerScreen : MonoBehaviour, IAlertPlacer
     {

@@ -1,7 +1,8 @@
 using Velletra.Base.Settings;
 using UnityEngine;
+using Velletra.UI.Content.MenuManagement;
 
-namespace Velletra.UI.Content.MenuManagement
+namespace Velletra.UI.Content
 {
     public class ScreenUi_Alerts
     {

@@ -1,4 +1,5 @@
 using Velletra.Base.Settings;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content.ToolsMenu
 {

@@ -15,7 +15,6 @@ using Velletra.NativeFilePicker.Runtime;
 using Velletra.NativeGallery.Runtime;
 using Velletra.RtcCommon;
 using Velletra.TiltFive.Utility;
-using Velletra.UI.Content.Base;
 using Velletra.UI.Content.Headset;
 using Velletra.UI.Content.Library;
 using Velletra.UI.Content.ManageSpaceAccess;

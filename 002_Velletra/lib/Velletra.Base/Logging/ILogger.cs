@@ -1,0 +1,10 @@
+namespace Velletra.Base.Logging
+{
+    /// <summary>
+    /// A sink for categorized log messages (see <see cref="Velletra.Base.Core.DebugOutput"/> for the categories).
+    /// </summary>
+    public interface ILogger
+    {
+        void Log(string category, string message);
+    }
+}

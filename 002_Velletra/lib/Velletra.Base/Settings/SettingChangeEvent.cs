@@ -1,0 +1,7 @@
+namespace Velletra.Base.Settings
+{
+    /// <summary>
+    /// Raised after a setting's value changed, with the value it has now and the one it had.
+    /// </summary>
+    public delegate void SettingChangeEvent<T>(T newValue, T oldValue);
+}

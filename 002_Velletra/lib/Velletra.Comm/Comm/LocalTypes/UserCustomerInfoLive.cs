@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace Velletra.Comm.Comm.LocalTypes
+{
+    /// <summary>
+    /// The customer (organisation) a user belongs to, as the user's profile reports it: the
+    /// features its licence allows ("powertools", "translation", ...).
+    /// </summary>
+    public class UserCustomerInfoLive
+    {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public List<string> AllowedFeatures { get; set; } = new List<string>();
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using Velletra.Base.Settings;
+
+namespace Velletra.Comm.Prop.Gen
+{
+    /// <summary>The editing model of a generator of <typeparamref name="T"/> with editor hints <typeparamref name="TMeta"/>.</summary>
+    public class GeneratorEditingModel<T, TMeta> : GeneratorEditingModel where TMeta : GeneratorMetadata
+    {
+        private readonly Setting<IGenerator<T>> generator;
+        private readonly Setting<TMeta> meta;
+        private readonly IReadonlySetting<IGenerator> untyped;
+        private readonly IReadonlySetting<GeneratorMetadata> baseMeta;
+
+        public GeneratorEditingModel(IGenerator<T> initial, TMeta metadata, GeneratorFactorySet factories) : base(factories)
+        {
+            generator = new Setting<IGenerator<T>>(initial);
+            meta = new Setting<TMeta>(metadata);
+            untyped = generator.Translating(g => (IGenerator)g);
+            baseMeta = meta.Translating(m => (GeneratorMetadata)m);
+        }
+
+        public IReadonlySetting<TMeta> Meta => meta;
+        public override IReadonlySetting<GeneratorMetadata> BaseMeta => baseMeta;
+        public override IReadonlySetting<IGenerator> ReadonlyBaseSrcGenerator => untyped;
+        protected override Type ValueType => typeof(T);
+
+        /// <summary>The generator the edits have built.</summary>
+        public IGenerator<T> Construct()
+        {
+            return generator.Value;
+        }
+
+        /// <summary>Replaces the generator (an edit of its value, or the property's new assignment).</summary>
+        public void UpdateGenerator(IGenerator<T> newGenerator)
+        {
+            if (newGenerator != null)
+                generator.Value = newGenerator;
+        }
+
+        public void UpdateMeta(TMeta newMeta)
+        {
+            meta.Value = newMeta;
+        }
+
+        public override void ChangeGenerator(string factoryId)
+        {
+            var seed = generator.Value is AGeneratorConst<T> c ? c.Value : default;
+            ChangeGenerator(factoryId, seed);
+        }
+
+        /// <summary>Switches to a new generator of kind <paramref name="factoryId"/> seeded with <paramref name="currentValue"/>.</summary>
+        public void ChangeGenerator(string factoryId, T currentValue)
+        {
+            var factory = Factories.Find(typeof(T), factoryId);
+            if (factory == null || Factories.FactoryOf(generator.Value) == factory)
+                return;
+            if (factory.Create(currentValue) is IGenerator<T> made)
+                generator.Value = made;
+        }
+
+        public override IDisposable BindEditingModelToProperty(IProperty property, GeneratorFactorySet factories)
+        {
+            if (!(property is IProperty<T> typed))
+                throw new ArgumentException($"{property} does not hold {typeof(T).Name} values");
+
+            SettingChangeEvent<GeneratorAssignment<T>> onAssignment = (n, o) =>
+            {
+                if (n != null)
+                    UpdateGenerator(n.data.Unwrap());
+            };
+            SettingChangeEvent<PropertyMetadata> onMeta = (n, o) =>
+            {
+                if (n?.ToGeneratorMetadata() is TMeta m)
+                    UpdateMeta(m);
+            };
+            typed.LiveGeneratorAssignment.ChangedEvent += onAssignment;
+            property.BaseMeta.ChangedEvent += onMeta;
+            onAssignment(typed.LiveGeneratorAssignment.Value, null);
+            onMeta(property.BaseMeta.Value, null);
+            return new ActionDisposable(() =>
+            {
+                typed.LiveGeneratorAssignment.ChangedEvent -= onAssignment;
+                property.BaseMeta.ChangedEvent -= onMeta;
+            });
+        }
+
+        /// <summary>The editing model for <paramref name="property"/>, started from its live generator.</summary>
+        public static GeneratorEditingModel<T, TMeta> ForProperty(IProperty<T> property, GeneratorFactorySet factories)
+        {
+            return new GeneratorEditingModel<T, TMeta>(property.LiveGeneratorAssignment.Value?.data?.Unwrap(),
+                property.BaseMeta.Value?.ToGeneratorMetadata() as TMeta, factories);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Velletra.Comm.Prop.Gen;
+
+namespace Velletra.Comm.Prop.JsonProp
+{
+    public class JsonGeneratorMetadata : GeneratorMetadata
+    {
+        public JsonEditingMetadata Edit { get; set; }
+    }
+}

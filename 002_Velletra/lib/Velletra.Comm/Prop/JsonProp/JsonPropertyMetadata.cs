@@ -1,0 +1,19 @@
+using Velletra.Comm.Prop.Gen;
+
+namespace Velletra.Comm.Prop.JsonProp
+{
+    public class JsonPropertyMetadata : PropertyMetadata
+    {
+        public JsonEditingMetadata Edit { get; set; } = new JsonEditingMetadata();
+
+        public static JsonPropertyMetadata New(string name, PropertyCategory category, JsonEditingMetadata edit = null)
+        {
+            return new JsonPropertyMetadata { Name = name, Category = category, Edit = edit ?? new JsonEditingMetadata() };
+        }
+
+        public override GeneratorMetadata ToGeneratorMetadata()
+        {
+            return FillGeneratorMetadata(new JsonGeneratorMetadata { Edit = Edit });
+        }
+    }
+}

@@ -1,0 +1,8 @@
+
+namespace Velletra.Comm.Prop.LinkProp
+{
+    /// <summary>A link (property id) property.</summary>
+    public interface ILinkProperty : IProperty<PropertyId>
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using Velletra.Comm.Prop.Gen;
+
+namespace Velletra.Comm.Prop.StringProp
+{
+    /// <summary>A synchronised text property (see <see cref="AProperty{T}"/>).</summary>
+    public class StringProperty : AProperty<string>, IStringProperty
+    {
+        public StringProperty(PropertySetManager container, string identifier) : base(container, identifier)
+        {
+        }
+
+        public override IGenerator<string> MakeConstGenerator(string value)
+        {
+            return new StringGeneratorConst(value);
+        }
+
+        public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
+        {
+            return GeneratorEditingModel<string, StringGeneratorMetadata>.ForProperty(this, factories);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Velletra.Comm.Prop.Gen;
+
+namespace Velletra.Comm.Prop.StringProp
+{
+    public class StringPropertyMetadata : PropertyMetadata
+    {
+        public StringEditingMetadata Edit { get; set; } = new StringEditingMetadata();
+
+        public static StringPropertyMetadata New(string name, PropertyCategory category, StringEditingMetadata edit = null)
+        {
+            return new StringPropertyMetadata { Name = name, Category = category, Edit = edit ?? new StringEditingMetadata() };
+        }
+
+        public override GeneratorMetadata ToGeneratorMetadata()
+        {
+            return FillGeneratorMetadata(new StringGeneratorMetadata { Edit = Edit });
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velletra.Comm.Prop.TransformProp
+{
+    /// <summary>A transform property.</summary>
+    public interface ITransformProperty : IProperty<TransformComplete>
+    {
+    }
+}

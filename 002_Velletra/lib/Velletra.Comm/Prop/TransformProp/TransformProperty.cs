@@ -1,0 +1,28 @@
+using Velletra.Base.Settings;
+using Velletra.Comm.Prop.Gen;
+
+namespace Velletra.Comm.Prop.TransformProp
+{
+    /// <summary>A synchronised transform property (see <see cref="AProperty{T}"/>).</summary>
+    public class TransformProperty : AProperty<TransformComplete>, ITransformProperty, ITransformPropertyDiagnostics
+    {
+        private readonly IReadonlySetting<IGenerator<TransformComplete>> liveGenerator;
+
+        public TransformProperty(PropertySetManager container, string identifier) : base(container, identifier)
+        {
+            liveGenerator = LiveGeneratorAssignment.Translating(a => a?.data);
+        }
+
+        public IReadonlySetting<IGenerator<TransformComplete>> LiveGenerator => liveGenerator;
+
+        public override IGenerator<TransformComplete> MakeConstGenerator(TransformComplete value)
+        {
+            return TransformSetGeneratorTranslator.ToConstGenerator(value);
+        }
+
+        public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
+        {
+            return GeneratorEditingModel<TransformComplete, TransformGeneratorMetadata>.ForProperty(this, factories);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using VectorInterpretationEnum = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata.Types.VectorInterpretationEnum;
+
+namespace Velletra.Comm.Prop.VectorProp
+{
+    /// <summary>Editor hints of a four-component vector: what the components mean (UV tiling/offset, a direction...).</summary>
+    public class VectorEditingMetadata
+    {
+        public VectorEditingMetadata()
+        {
+        }
+
+        public VectorEditingMetadata(VectorInterpretationEnum usage)
+        {
+            Usage = usage;
+        }
+
+        public VectorInterpretationEnum Usage { get; set; }
+    }
+}

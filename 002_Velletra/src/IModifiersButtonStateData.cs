@@ -1,0 +1,9 @@
+/// <summary>
+/// Button state data that knows which modifier keys were held.
+/// </summary>
+public interface IModifiersButtonStateData : IButtonStateData
+{
+    bool ShiftDown { get; }
+    bool CtrlDown { get; }
+    bool AltDown { get; }
+}

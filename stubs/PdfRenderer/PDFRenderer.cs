@@ -1,0 +1,35 @@
+// Stand-in for Paroxe's PDF Renderer: renders a page with Docnet.Core (PDFium) into a Texture2D.
+using Docnet.Core;
+using Docnet.Core.Models;
+using UnityEngine;
+
+namespace Paroxe.PdfRenderer
+{
+    public class PDFRenderer
+    {
+        public Texture2D RenderPageToTexture(PDFPage page, int width, int height)
+        {
+            using var reader = DocLib.Instance.GetDocReader(page.Document.Data, new PageDimensions(width, height));
+            using var pageReader = reader.GetPageReader(page.PageIndex);
+            int w = pageReader.GetPageWidth();
+            int h = pageReader.GetPageHeight();
+            byte[] bgra = pageReader.GetImage();
+
+            // PDFium gives BGRA rows from the top; Unity textures start at the bottom row.
+            var pixels = new Color32[w * h];
+            for (int y = 0; y < h; y++)
+            {
+                for (int x = 0; x < w; x++)
+                {
+                    int i = ((h - 1 - y) * w + x) * 4;
+                    pixels[y * w + x] = new Color32(bgra[i + 2], bgra[i + 1], bgra[i], bgra[i + 3]);
+                }
+            }
+
+            var texture = new Texture2D(w, h, TextureFormat.RGBA32, false);
+            texture.SetPixels32(pixels);
+            texture.Apply();
+            return texture;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Device.Application (Unity engine): the device-simulator-aware view of Application.
+namespace UnityEngine.Device
+{
+    public static class Application
+    {
+        public static bool isMobilePlatform { get { return UnityEngine.Application.isMobilePlatform; } }
+
+        public static RuntimePlatform platform { get { return UnityEngine.Application.platform; } }
+    }
+}

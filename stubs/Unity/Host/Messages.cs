@@ -1,0 +1,68 @@
+// Part of the Unity engine stand-in: calls script message methods (Awake, Update, ...) by name, as Unity
+// does, including private ones declared on base classes; an exception is logged and the loop goes on.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace UnityHost
+{
+    internal static class Messages
+    {
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+
+        /// <summary>The parameterless method of that name on the type or a base type, or null.</summary>
+        internal static MethodInfo Find(Type type, string name)
+        {
+            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+            if (s_Cache.TryGetValue(key, out MethodInfo cached)) return cached;
+            MethodInfo found = null;
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
+            {
+                found = t.GetMethod(name, Flags, null, Type.EmptyTypes, null);
+                if (found != null) break;
+            }
+            s_Cache[key] = found;
+            return found;
+        }
+
+        internal static object Send(Object target, string name)
+        {
+            MethodInfo m = Find(target.GetType(), name);
+            if (m == null) return null;
+            return Call(target, m, null);
+        }
+
+        /// <summary>Calls a method by name with no argument or one (Invoke, StartCoroutine(string)).</summary>
+        internal static object InvokeNamed(Object target, string name, object arg)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(Flags))
+                {
+                    if (m.Name != name) continue;
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (ps.Length == 0) return Call(target, m, null);
+                    if (ps.Length == 1) return Call(target, m, new[] { arg });
+                }
+            }
+            Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + name + " couldn't be called.");
+            return null;
+        }
+
+        static object Call(Object target, MethodInfo m, object[] args)
+        {
+            try
+            {
+                return m.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e, target);
+                return null;
+            }
+        }
+    }
+}

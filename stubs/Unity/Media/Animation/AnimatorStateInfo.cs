@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.AnimatorStateInfo: what a state machine callback is told about the state.
+namespace UnityEngine
+{
+    /// <summary>The state an Animator layer is in.</summary>
+    public struct AnimatorStateInfo
+    {
+        public int fullPathHash { get; internal set; }
+
+        public float normalizedTime { get; internal set; }
+
+        public float length { get; internal set; }
+    }
+}

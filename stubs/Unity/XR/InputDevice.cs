@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.XR.InputDevice and HapticCapabilities. No headset is attached to this machine, so the
+// only device there is is the invalid default one: it has no features and no haptics.
+namespace UnityEngine.XR
+{
+    /// <summary>An XR input device; the default value is the invalid "no device".</summary>
+    public struct InputDevice
+    {
+        private ulong deviceId;
+
+        /// <summary>False for the default, invalid device (the only one without a headset).</summary>
+        public bool isValid
+        {
+            get { return deviceId != 0; }
+        }
+
+        public string name
+        {
+            get { return isValid ? "XR Device " + deviceId : null; }
+        }
+
+        public InputDeviceCharacteristics characteristics
+        {
+            get { return InputDeviceCharacteristics.None; }
+        }
+
+        /// <summary>Reads a button; an invalid device has none, so this is false.</summary>
+        public bool TryGetFeatureValue(InputFeatureUsage<bool> usage, out bool value)
+        {
+            value = false;
+            return false;
+        }
+
+        public bool TryGetFeatureValue(InputFeatureUsage<Vector2> usage, out Vector2 value)
+        {
+            value = Vector2.zero;
+            return false;
+        }
+
+        public bool TryGetHapticCapabilities(out HapticCapabilities capabilities)
+        {
+            capabilities = new HapticCapabilities();
+            return false;
+        }
+
+        public bool SendHapticImpulse(uint channel, float amplitude, float duration = 1f)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>What haptic output a device supports.</summary>
+    public struct HapticCapabilities
+    {
+        public uint numChannels { get; internal set; }
+
+        public bool supportsImpulse { get; internal set; }
+    }
+}
