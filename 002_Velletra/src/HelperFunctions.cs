@@ -492,7 +492,7 @@ public static partial class HelperFunctions
         return controllers;
     }
 
-    public static bool NullOrDestroyed<T>(T o)
+    public static bool NullOrDestroyed<T>(this T o)
     {
         // The Equals(null) check catches Unity objects that have been destroyed but whose C#
         // reference is not null.

@@ -1,4 +1,5 @@
 // Stand-in for UGUI's UnityEngine.EventSystems.BaseRaycaster (com.unity.ugui).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -6,7 +7,7 @@ namespace UnityEngine.EventSystems
     /// <summary>A raycaster registers itself while enabled; EventSystem.RaycastAll asks each one.</summary>
     public abstract class BaseRaycaster : UIBehaviour
     {
-        private BaseRaycaster m_RootRaycaster;
+        [NonSerialized] private BaseRaycaster m_RootRaycaster;
 
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
 

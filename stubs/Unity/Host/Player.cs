@@ -84,6 +84,7 @@ namespace UnityHost
             Engine.CallEveryBehaviour("LateUpdate");
             Engine.ProcessDestroyQueue();
             Rendering?.Invoke();
+            Camera.RenderAll();
             GuiEvents.Dispatch();
             Coroutines.Resume(CoroutinePhase.EndOfFrame);
             Engine.ProcessDestroyQueue();

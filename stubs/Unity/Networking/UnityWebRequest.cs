@@ -28,6 +28,7 @@ namespace UnityEngine.Networking
         private volatile bool done;
         private volatile bool sent;
         private volatile bool bodySent;
+        private volatile bool aborted;
         private volatile int state = (int)Result.InProgress;
         private long status;
         private string failure;
@@ -235,6 +236,7 @@ namespace UnityEngine.Networking
         {
             if (!done)
             {
+                aborted = true;
                 cancel.Cancel();
             }
         }
@@ -317,7 +319,7 @@ namespace UnityEngine.Networking
             catch (OperationCanceledException)
             {
                 outcome = Result.ConnectionError;
-                Volatile.Write(ref failure, cancel.IsCancellationRequested && timeout > 0 ? "Request timeout" : "Request aborted");
+                Volatile.Write(ref failure, aborted ? "Request aborted" : "Request timeout");
             }
             catch (HttpRequestException e)
             {

@@ -104,11 +104,11 @@ namespace TMPro
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
         [SerializeField] private float m_AlphaFadeSpeed = 0.15f;
 
-        private GameObject m_Dropdown;
-        private GameObject m_Blocker;
-        private readonly List<DropdownItem> m_Items = new List<DropdownItem>();
-        private bool validTemplate;
-        private Coroutine m_Coroutine;
+        [NonSerialized] private GameObject m_Dropdown;
+        [NonSerialized] private GameObject m_Blocker;
+        [NonSerialized] private readonly List<DropdownItem> m_Items = new List<DropdownItem>();
+        [NonSerialized] private bool validTemplate;
+        [NonSerialized] private Coroutine m_Coroutine;
 
         public RectTransform template { get { return m_Template; } set { m_Template = value; RefreshShownValue(); } }
 

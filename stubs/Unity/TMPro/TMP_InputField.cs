@@ -99,12 +99,12 @@ namespace TMPro
         [SerializeField] private bool m_HideMobileInput;
         [SerializeField] private bool m_HideSoftKeyboard;
 
-        protected int m_StringPosition;
-        protected int m_StringSelectPosition;
-        private bool m_AllowInput;
-        private bool m_ShouldActivateNextUpdate;
-        private bool m_WasCanceled;
-        private string m_OriginalText = string.Empty;
+        [NonSerialized] protected int m_StringPosition;
+        [NonSerialized] protected int m_StringSelectPosition;
+        [NonSerialized] private bool m_AllowInput;
+        [NonSerialized] private bool m_ShouldActivateNextUpdate;
+        [NonSerialized] private bool m_WasCanceled;
+        [NonSerialized] private string m_OriginalText = string.Empty;
 
         public TMP_Text textComponent
         {

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Canvas (UIModule). Nothing is drawn: the canvas keeps its
 // settings, drives a root screen-space rect, and on each rebuild numbers its graphics in draw order.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,20 +19,16 @@ namespace UnityEngine
         /// <summary>Raised for the per-frame layout and graphic update (CanvasUpdateRegistry listens).</summary>
         public static event WillRenderCanvases willRenderCanvases;
 
-        private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
-        private float m_ScaleFactor = 1f;
-        private int m_DepthFrame = -1;
-        private readonly Dictionary<UI.Graphic, int> m_Depths = new Dictionary<UI.Graphic, int>();
-
-        public RenderMode renderMode
+        /// <summary>The canvas update runs where Unity renders: after LateUpdate, each frame.</summary>
+        static Canvas()
         {
-            get { return m_RenderMode; }
-            set
-            {
-                m_RenderMode = value;
-                MarkDepthsDirty();
-            }
+            UnityHost.Player.Rendering += SendWillRenderCanvases;
         }
+
+        private float m_ScaleFactor = 1f;
+        [NonSerialized] private readonly Dictionary<UI.Graphic, int> m_Depths = new Dictionary<UI.Graphic, int>();
+
+        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
 
         public Camera worldCamera { get; set; }
 
@@ -80,48 +77,36 @@ namespace UnityEngine
             SendWillRenderCanvases();
         }
 
-        /// <summary>The per-frame canvas update: root rects, layout and graphics, fresh depths.</summary>
+        /// <summary>
+        /// The per-frame canvas update: root rects, then layout and graphics (willRenderCanvases),
+        /// then each canvas numbers the graphics it draws.
+        /// </summary>
         internal static void SendWillRenderCanvases()
         {
             foreach (var canvas in s_Canvases.ToArray())
             {
                 if (canvas != null)
-                {
                     canvas.UpdateRootRect();
-                    canvas.MarkDepthsDirty();
-                }
             }
             preWillRenderCanvases?.Invoke();
             willRenderCanvases?.Invoke();
-        }
-
-        private static int s_LastUpdateFrame = -1;
-
-        /// <summary>
-        /// The canvas update runs once per frame after the scripts' Update, from the first enabled
-        /// canvas the player loop reaches in LateUpdate.
-        /// </summary>
-        private void LateUpdate()
-        {
-            if (s_LastUpdateFrame == Time.frameCount)
-                return;
-            s_LastUpdateFrame = Time.frameCount;
-            SendWillRenderCanvases();
+            foreach (var canvas in s_Canvases.ToArray())
+            {
+                if (canvas != null)
+                    canvas.RebuildDepths();
+            }
         }
 
         private void OnEnable()
         {
             if (!s_Canvases.Contains(this))
                 s_Canvases.Add(this);
-            MarkDepthsDirty();
         }
 
         private void OnDisable()
         {
             s_Canvases.Remove(this);
-            if (s_Canvases.Count == 0)
-                s_LastUpdateFrame = -1;
-            MarkDepthsDirty();
+            m_Depths.Clear();
         }
 
         internal static Canvas FindParentCanvas(Component start)
@@ -173,29 +158,26 @@ namespace UnityEngine
             rt.position = centre + camTransform.rotation * offset;
         }
 
-        internal void MarkDepthsDirty()
-        {
-            m_DepthFrame = -1;
-        }
-
         /// <summary>
-        /// The draw-order index of a graphic on this canvas, or -1 if the canvas does not draw it.
-        /// Depths are renumbered once per frame (or after a forced update), walking the hierarchy in
-        /// order and leaving nested canvases to number their own graphics.
+        /// The draw-order index of a graphic on this canvas from the last canvas update, or -1 if
+        /// the canvas did not draw it then (or it has been disabled or moved off since).
         /// </summary>
         internal int GetDepth(UI.Graphic graphic)
         {
-            if (!isActiveAndEnabled)
-                return -1;
-            if (m_DepthFrame != Time.frameCount)
-            {
-                m_Depths.Clear();
-                int next = 0;
-                NumberGraphics(transform, ref next);
-                m_DepthFrame = Time.frameCount;
-            }
             int depth;
-            return m_Depths.TryGetValue(graphic, out depth) ? depth : -1;
+            if (!m_Depths.TryGetValue(graphic, out depth) || !graphic.isActiveAndEnabled || graphic.canvasRenderer.cull || graphic.canvas != this)
+                return -1;
+            return depth;
+        }
+
+        /// <summary>Numbers the drawn graphics in hierarchy order; nested canvases number their own.</summary>
+        private void RebuildDepths()
+        {
+            m_Depths.Clear();
+            if (!isActiveAndEnabled)
+                return;
+            int next = 0;
+            NumberGraphics(transform, ref next);
         }
 
         private void NumberGraphics(Transform t, ref int next)

@@ -1,6 +1,7 @@
 // Stand-in for UGUI's UnityEngine.UI.Graphic (com.unity.ugui). Nothing is drawn: a graphic keeps
 // its colour, material and raycast settings, registers with its canvas while enabled, and is hit
 // by raycasts inside its rect.
+using System;
 using System.Collections;
 using UnityEngine.EventSystems;
 
@@ -19,8 +20,8 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_RaycastTarget = true;
         [SerializeField] private Vector4 m_RaycastPadding = new Vector4();
 
-        private CanvasRenderer m_CanvasRenderer;
-        private Coroutine m_ColorTween;
+        [NonSerialized] private CanvasRenderer m_CanvasRenderer;
+        [NonSerialized] private Coroutine m_ColorTween;
 
         public static Material defaultGraphicMaterial
         {

@@ -55,13 +55,13 @@ namespace UnityEngine.UI
         protected Vector2 m_ContentStartPosition = Vector2.zero;
         protected Bounds m_ContentBounds;
         private Bounds m_ViewBounds;
-        private Vector2 m_Velocity;
-        private bool m_Dragging;
-        private bool m_Scrolling;
+        [NonSerialized] private Vector2 m_Velocity;
+        [NonSerialized] private bool m_Dragging;
+        [NonSerialized] private bool m_Scrolling;
         private Vector2 m_PrevPosition = Vector2.zero;
         private Bounds m_PrevContentBounds;
         private Bounds m_PrevViewBounds;
-        private bool m_HasRebuiltLayout;
+        [NonSerialized] private bool m_HasRebuiltLayout;
         private readonly Vector3[] m_Corners = new Vector3[4];
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }

@@ -1,4 +1,5 @@
 // Stand-in for UGUI's UnityEngine.UI.Selectable (com.unity.ugui).
+using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -113,10 +114,13 @@ namespace UnityEngine.UI
             set { m_TargetGraphic = value; }
         }
 
+        [field: NonSerialized]
         private bool isPointerInside { get; set; }
 
+        [field: NonSerialized]
         private bool isPointerDown { get; set; }
 
+        [field: NonSerialized]
         private bool hasSelection { get; set; }
 
         protected SelectionState currentSelectionState

@@ -5,17 +5,16 @@ namespace UnityEngine.XR
     /// <summary>An XR input device; the default value is the invalid "no device".</summary>
     public struct InputDevice
     {
-        private ulong deviceId;
-
-        /// <summary>False for the default, invalid device (the only one without a headset).</summary>
+        /// <summary>False: the default device is the invalid one, and without a headset there is no other.</summary>
         public bool isValid
         {
-            get { return deviceId != 0; }
+            get { return false; }
         }
 
+        /// <summary>An invalid device has no name.</summary>
         public string name
         {
-            get { return isValid ? "XR Device " + deviceId : null; }
+            get { return null; }
         }
 
         public InputDeviceCharacteristics characteristics

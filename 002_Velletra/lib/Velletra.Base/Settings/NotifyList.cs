@@ -162,17 +162,17 @@ namespace Velletra.Base.Settings
         /// <summary>Removes every item that matches; returns how many were removed.</summary>
         public int RemoveAll(Predicate<T> match)
         {
-            var removed = 0;
+            var count = 0;
             for (var i = Count - 1; i >= 0; i--)
             {
                 if (i < Count && match(this[i]))
                 {
                     RemoveAt(i);
-                    removed++;
+                    count++;
                 }
             }
 
-            return removed;
+            return count;
         }
 
         /// <summary>Removes the items one by one from the end, each with its events.</summary>

@@ -169,7 +169,6 @@ public static class SettingExtensions
     /// </summary>
     public static IHook BindTo<T>(this ISetting<T> setting, IReadonlySetting<T> source)
     {
-        var hook = source.Bind(v => setting.Value = v);
         lock (boundTo)
         {
             if (boundTo.TryGetValue(setting, out var previous))
@@ -178,9 +177,9 @@ public static class SettingExtensions
                 boundTo.Remove(setting);
             }
 
+            var hook = source.Bind(v => setting.Value = v);
             boundTo.Add(setting, hook);
+            return hook;
         }
-
-        return hook;
     }
 }

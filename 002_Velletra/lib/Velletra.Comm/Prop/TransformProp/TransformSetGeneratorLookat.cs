@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop.Gen;
 
 namespace Velletra.Comm.Prop.TransformProp
 {
     /// <summary>A transform placed at one point looking at another, made of three vector generators (x, y, z used).</summary>
-    public class TransformSetGeneratorLookat : IGenerator<TransformComplete>
+    public class TransformSetGeneratorLookat : ICompositeGenerator, IGenerator<TransformComplete>
     {
         public TransformSetGeneratorLookat(IGenerator<Float4> eye, IGenerator<Float4> lookAt, IGenerator<Float4> up)
         {
@@ -40,6 +41,18 @@ namespace Velletra.Comm.Prop.TransformProp
                     up = TransformSetGeneratorSrt.XYZ(v[2]),
                 }
             });
+        }
+
+        public IReadOnlyList<KeyValuePair<string, IGenerator>> Parts => new[]
+        {
+            new KeyValuePair<string, IGenerator>("Eye", Eye),
+            new KeyValuePair<string, IGenerator>("Look At", LookAt),
+            new KeyValuePair<string, IGenerator>("Up", Up),
+        };
+
+        public IGenerator WithParts(IReadOnlyList<IGenerator> parts)
+        {
+            return new TransformSetGeneratorLookat((IGenerator<Float4>)parts[0], (IGenerator<Float4>)parts[1], (IGenerator<Float4>)parts[2]);
         }
     }
 }

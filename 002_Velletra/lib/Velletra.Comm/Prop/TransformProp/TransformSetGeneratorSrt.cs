@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop.Gen;
 
 namespace Velletra.Comm.Prop.TransformProp
 {
     /// <summary>A transform made of three vector generators: position, Euler rotation (degrees) and scale (x, y, z used).</summary>
-    public class TransformSetGeneratorSrt : IGenerator<TransformComplete>
+    public class TransformSetGeneratorSrt : ICompositeGenerator, IGenerator<TransformComplete>
     {
         public TransformSetGeneratorSrt(IGenerator<Float4> translation, IGenerator<Float4> rotationEuler, IGenerator<Float4> scale)
         {
@@ -26,6 +27,18 @@ namespace Velletra.Comm.Prop.TransformProp
         internal static Float3 XYZ(Float4 f)
         {
             return new Float3(f.x, f.y, f.z);
+        }
+
+        public IReadOnlyList<KeyValuePair<string, IGenerator>> Parts => new[]
+        {
+            new KeyValuePair<string, IGenerator>("Position", Translation),
+            new KeyValuePair<string, IGenerator>("Rotation", RotationEuler),
+            new KeyValuePair<string, IGenerator>("Scale", Scale),
+        };
+
+        public IGenerator WithParts(IReadOnlyList<IGenerator> parts)
+        {
+            return new TransformSetGeneratorSrt((IGenerator<Float4>)parts[0], (IGenerator<Float4>)parts[1], (IGenerator<Float4>)parts[2]);
         }
     }
 }

@@ -1,0 +1,94 @@
+using System;
+using Velletra.Base.Settings;
+using Velletra.Comm.Comm.LiveApi;
+using UnityEngine;
+
+/// <summary>
+/// One user connected to the room (the local user or a remote one) as the app sees them: the
+/// session user, their avatar in the room, their video and profile picture providers, and the
+/// stream surfaces showing them.
+/// </summary>
+public class SessionUserWrapper
+{
+    public ISessionCommunicationUser User { get; }
+
+    public bool IsLocalUser => User is ISessionCommunicationLocalUser;
+
+    /// <summary>
+    /// The user's avatar in the room; null until SetupCoPresenceVisualizer runs.
+    /// </summary>
+    public AvatarDisplay display;
+
+    public UserVideoTextureProvider VideoTextureProvider { get; private set; }
+
+    public UserProfileTextureProvider UserProfileTextureProvider { get; private set; }
+
+    /// <summary>
+    /// The stream surfaces currently showing this user.
+    /// </summary>
+    public readonly NotifyList<StreamDisplayComponent> StreamSurfaces = new NotifyList<StreamDisplayComponent>();
+
+    /// <summary>
+    /// Raised once, when the user leaves (or the wrapper is shut down).
+    /// </summary>
+    public event Action UserExited;
+
+    private bool shutDown;
+
+    public SessionUserWrapper(ISessionCommunicationUser user)
+    {
+        User = user;
+    }
+
+    /// <summary>
+    /// Creates the video and profile picture providers.
+    /// </summary>
+    public void Initialize()
+    {
+        VideoTextureProvider = new UserVideoTextureProvider(User.ConnectionId);
+        var streaming = User.ActiveVideoSource.Translating(source => source != null);
+        var notifyUser = Singletons.NotifyController().Notify.UsersSystem.LookupUser(User.User.Id);
+        var pictureUrl = notifyUser.SubSettingReadonly(u => u?.PictureUrl);
+        UserProfileTextureProvider = new UserProfileTextureProvider(VideoTextureProvider, streaming, pictureUrl);
+    }
+
+    /// <summary>
+    /// Builds the user's avatar in the room, driven by their co-presence; does nothing when it
+    /// exists already.
+    /// </summary>
+    public void SetupCoPresenceVisualizer()
+    {
+        if (display != null || shutDown)
+            return;
+
+        var userData = User.User.UserData;
+        display = new GameObject(userData.Value?.GetVisibleName() ?? User.ConnectionId).AddComponent<AvatarDisplay>();
+        var volume = (User as ISessionCommunicationRemoteUser)?.Rtc?.CurrentReceivingVolume
+                     ?? (User as ISessionCommunicationLocalUser)?.Rtc?.CurrentTransmittingVolume;
+        display.Setup(this, User.LatestCoPresence,
+            userData.Translating(ud => ud?.AvatarSelection),
+            userData.Translating(ud => ud?.GetVisibleName()),
+            userData.Translating(ud => ud?.UserLocation),
+            volume);
+    }
+
+    /// <summary>
+    /// Removes the avatar and the providers and raises UserExited.
+    /// </summary>
+    public void Shutdown()
+    {
+        if (shutDown)
+            return;
+        shutDown = true;
+
+        if (display != null)
+        {
+            display.Shutdown();
+            UnityEngine.Object.Destroy(display.gameObject);
+            display = null;
+        }
+
+        UserProfileTextureProvider?.Dispose();
+        UserExited?.Invoke();
+    }
+}
