@@ -1,16 +1,141 @@
 using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityHost;
 
 namespace Velletra.Example
 {
     /// <summary>
-    /// Plays the Unity player's part: creates the scenes' root objects and runs the player loop.
+    /// Plays the Unity player's part: loads the app's prefabs, creates each scene's root objects
+    /// when the code loads that scene, hands the command line to the program (Unity passes it on
+    /// unchanged) and runs the player loop until the program quits. Nothing is drawn: "show"
+    /// prints what the screen would show; "click", "type" and "quit" act as the user would.
     /// </summary>
     public static class Program
     {
+        /// <summary>The build's scenes: the boot scene (LoadingScript) and the main scene it loads.</summary>
+        public static readonly string[] Scenes = { "Boot", "Main" };
+
+        /// <summary>The version this build of the client carries (its window title names it too).</summary>
+        public const string BuildVersion = "2025.1.22";
+
+        private static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+
+        /// <summary>
+        /// velletra-example [link] [--show] [--profile dir]: the link (first, e.g.
+        /// priravik://127.0.0.1:5080/open) sets the server host; --show prints the screen whenever it
+        /// changes; --profile keeps the user's saved data (PlayerPrefs, content) in that folder.
+        /// </summary>
         public static int Main(string[] args)
         {
-            Console.WriteLine("Velletra example: the player loop is not joined up yet.");
+            bool follow = args.Contains("--show");
+            int profile = Array.IndexOf(args, "--profile");
+            if (profile >= 0 && profile + 1 < args.Length)
+                Application.persistentDataPath = Path.GetFullPath(args[profile + 1]);
+            Boot(FindPrefabFolder());
+
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                    commands.Enqueue(line);
+                commands.Enqueue("quit");
+            }) { IsBackground = true };
+            reader.Start();
+
+            string lastScreen = null;
+            Player.Run(() =>
+            {
+                while (commands.TryDequeue(out string command))
+                    Console.WriteLine(Execute(command));
+                if (follow)
+                {
+                    string screen = ScreenReader.Read();
+                    if (screen != lastScreen)
+                        Console.WriteLine(lastScreen = screen);
+                }
+                return false;
+            });
             return 0;
+        }
+
+        /// <summary>
+        /// Registers the app's prefabs and queues the boot scene, as the player does when it
+        /// starts; the first frame loads it.
+        /// </summary>
+        public static void Boot(string prefabFolder)
+        {
+            // Prefab data names the app's component types: the app and the libraries it uses must
+            // be loaded before the prefabs are read.
+            var app = Assembly.Load("Velletra");
+            foreach (var reference in app.GetReferencedAssemblies())
+                Assembly.Load(reference);
+
+            // The build's player settings.
+            Application.productName = "PriraVik";
+            Application.version = BuildVersion;
+
+            Player.EnsureInitialized();
+            PrefabLoader.RegisterFolder(prefabFolder);
+            Player.BuildScenes = Scenes;
+            Player.SceneLoader = CreateSceneRoots;
+            SceneManager.LoadScene(0);
+        }
+
+        /// <summary>
+        /// A scene's root objects are the prefabs under Scenes/&lt;scene name&gt;/, created in name
+        /// order; each keeps its prefab's name, as objects placed in a scene do.
+        /// </summary>
+        private static void CreateSceneRoots(int buildIndex, string sceneName)
+        {
+            foreach (var root in Resources.LoadAll<GameObject>("Scenes/" + sceneName).OrderBy(r => r.name, StringComparer.Ordinal))
+                UnityEngine.Object.Instantiate(root).name = root.name;
+        }
+
+        /// <summary>The prefab data ships with the app, in 002_Velletra/Prefabs beside its sources.</summary>
+        public static string FindPrefabFolder()
+        {
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+            {
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    var candidate = Path.Combine(dir.FullName, "002_Velletra", "Prefabs");
+                    if (Directory.Exists(candidate))
+                        return candidate;
+                }
+            }
+            throw new DirectoryNotFoundException("002_Velletra/Prefabs not found above " + AppContext.BaseDirectory);
+        }
+
+        /// <summary>
+        /// show | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; | quit. Clicks and typing go
+        /// through the mouse and keyboard, over the following frames.
+        /// </summary>
+        public static string Execute(string command)
+        {
+            var parts = command.Trim().Split(' ', 2);
+            switch (parts[0])
+            {
+                case "":
+                    return string.Empty;
+                case "show":
+                    return ScreenReader.Read();
+                case "click":
+                    return parts.Length > 1 && ScreenReader.Click(parts[1]) ? "clicked " + parts[1] : "no button " + (parts.Length > 1 ? parts[1] : "");
+                case "type":
+                    var field = parts.Length > 1 ? parts[1].Split(' ', 2) : new string[0];
+                    return field.Length == 2 && ScreenReader.Type(field[0], field[1]) ? "typed into " + field[0] : "no field " + (field.Length > 0 ? field[0] : "");
+                case "quit":
+                    Application.Quit();
+                    return "quitting";
+                default:
+                    return "commands: show | click <label> | type <field> <text> | quit";
+            }
         }
     }
 }

@@ -7,14 +7,11 @@ using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;
-using Velletra.Comm.Prop.Gen.Recipes;
-using Velletra.Comm.Prop.Helpers;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
-using Velletra.LiveInterfacing.Prop.JournalInterop;
 using UnityEngine;
 
 /// <summary>

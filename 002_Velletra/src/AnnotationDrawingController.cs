@@ -6,17 +6,13 @@ using Velletra.Base.Statements;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.RoomLaunchServices;
-using Velletra.Source;
-using Velletra.Source.SubSettings;
-using Velletra.Source.Theatre.Audio;
-using Velletra.Util;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using static Velletra.Base.Math.Interp;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Builds one live 2D board stroke and one live 3D surface stroke for the current target object.

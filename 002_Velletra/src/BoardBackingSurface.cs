@@ -1,7 +1,6 @@
 using UnityEngine;
 using Velletra.Comm.Prop;
 using Velletra.UI.Content.Boards;
-using Velletra.Comm.Types;
 using Material = UnityEngine.Material;
 using Velletra.EngineConnector;
 

@@ -5,13 +5,9 @@ using System.Linq;
 using Velletra.Base.Collections;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Live.Appl.LiveObjects;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.Content;
-using Velletra.Content.LocalLoadedContents;
-using Velletra.Content.LoadRequests;
-using Velletra.Content.UnityRequests;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using Velletra.Base.Core;
 using Velletra.Base.Math;
 using Velletra.Comm;
-using Velletra.Comm.Meta;
 using Velletra.Comm.Prop;
 using Velletra.Content;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class BoardSizeController : MonoBehaviour
 {

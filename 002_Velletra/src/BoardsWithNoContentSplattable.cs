@@ -4,7 +4,6 @@ using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Types.Math;
 using System.Threading.Tasks;
-using Velletra.GenericComponents;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Base.TypeSys.Data.Property;
 using Velletra.Comm.Prop;
-using Velletra.PropFlattener.SyncedObjects;
 using Velletra.RtcCommon;
 using UnityEngine;
 using Velletra.EngineConnector;

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Registers itself as a stream option with the application stream service and, while that option

@@ -1,13 +1,11 @@
 using Velletra.Base.Math;
 using Velletra.Comm.Content;
-using Velletra.Comm.EngineTranslationPartner;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Prop.WholeNumberProp;
 using Velletra.Holo.HoloComponents;
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.EngineConnector;
 using Velletra.UI.Content;
-using Velletra.UI.Content.Containers;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Velletra.EngineConnector;
 using UnityEngine;
 using Velletra.Base.Collections;
-using ZalmeRio.Scripts.Input.Context;
 
 public static class ContextHelpers
 {
@@ -45,7 +44,7 @@ public class ControllerContextAccessor : IContextAccessor
         DisplaySpaceContext,
     }
 
-    public ControllerContextAccessor(GameObject displaySpace, GameObject root, GameObject subContext, bool isVr)
+    public ControllerContextAccessor(GameObject displaySpace, GameObject root, GameObject subContext = null, bool isVr = false)
     {
         DisplaySpaceRoot = displaySpace;
         ControllerRoot = root;

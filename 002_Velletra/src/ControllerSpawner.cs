@@ -1,13 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts;
-using Assets.Scripts.Audio;
-using Assets.Scripts.Avatar;
-using Assets.Scripts.BoardStuff;
-using Assets.Scripts.EnvironmentStuff;
-using Assets.Scripts.Input;
-using Assets.Scripts.Props.Gif;
-using Assets.Scripts.Session.Avatars;
-using Assets.Scripts.Spatial;
 using UnityEngine;
 
 /// <summary>

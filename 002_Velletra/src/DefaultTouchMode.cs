@@ -230,7 +230,7 @@ public class DefaultTouchMode : AMode
                 delta = axis.Change * 10;
             }
 
-            if (current.CamType == CameraType.Orthographic)
+            if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
             {
                 ICameraMovementStrategy targetStrategy = CameraMovementHelpers.GetOrthoCameraPanByViewStrategy(button.StateData, current);
                 Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(targetStrategy);
@@ -306,7 +306,7 @@ public class DefaultTouchMode : AMode
 
         if (button.Button.IsKey(ButtonPressIdentifier.PressableButtons.OneFingerTouch))
         {
-            if (current.CamType == CameraType.Orthographic)
+            if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
             {
                 ICameraMovementStrategy targetStrategy = CameraMovementHelpers.GetOrthoCameraPanByViewStrategy(button.StateData, current);
                 Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(targetStrategy);
@@ -344,7 +344,7 @@ public class DefaultTouchMode : AMode
                 {
                     // The zoom grows exponentially with camera distance or ortho height, capped at
                     // 100, so far cameras zoom faster. A distance of 2 gives e^2, about 7.4.
-                    float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .1f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
+                    float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .1f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
 
                     DollyByDistanceCameraMovement dolly = new DollyByDistanceCameraMovement()
                     {
@@ -365,7 +365,7 @@ public class DefaultTouchMode : AMode
                     // not the frame-to-frame movement.
                     Vector3 diffPos = camera.ScreenToViewportPoint(new Vector3(Mathf.Abs(state2.PositionA.x - state2.PositionB.x), Mathf.Abs(state2.PositionA.y - state2.PositionB.y), 0));
 
-                    if (current.CamType == CameraType.Orthographic)
+                    if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
                     {
                         PanByViewCameraMovementNoTimestep move = new PanByViewCameraMovementNoTimestep()
                         {
@@ -399,7 +399,7 @@ public class DefaultTouchMode : AMode
     {
         // This uses 0.2 on ortho height, where the object-mode dolly uses 0.1, so ortho zoom here
         // speeds up faster with height.
-        float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .2f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
+        float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .2f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
 
         TwoTouchStateData state2 = data as TwoTouchStateData;
 
@@ -416,12 +416,12 @@ public class DefaultTouchMode : AMode
         // comes from raydir.
         float change = Mathf.Abs(distanceBetweenTouches - lastDistBetweenTouches);
 
-        if (cam.CamType == CameraType.Orthographic)
+        if (cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
         {
             Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(GetOrthoZoomMode(data));
         }
 
-        if (cam.CamType == CameraType.Perspective)
+        if (cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Perspective)
         {
             PanByViewGivenDirectionCameraMovement pan = new PanByViewGivenDirectionCameraMovement()
             {
@@ -431,7 +431,7 @@ public class DefaultTouchMode : AMode
             Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(pan);
         }
 
-        if (cam.CamType == CameraType.ThirdPerson || cam.CamType == CameraType.ThirdPersonSelf)
+        if (cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.ThirdPerson || cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.ThirdPersonSelf)
         {
             // When lastDistBetweenTouches is at most 1 pixel, the ratio could blow up, so no
             // third-person dolly is applied.
@@ -454,12 +454,12 @@ public class DefaultTouchMode : AMode
         // 1. A hit at 10 units gives 0.4.
         float tgt = Mathf.Clamp(hitDistDown / 25f, .1f, 1f);
 
-        if (current.CamType == CameraType.Orthographic)
+        if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
         {
             ICameraMovementStrategy targetStrategy = CameraMovementHelpers.GetOrthoCameraPanByViewStrategy(stateData, current);
             Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(targetStrategy);
         }
-        else if (current.CamType == CameraType.Perspective)
+        else if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Perspective)
         {
             PanByViewCameraMovement move = new PanByViewCameraMovement()
             {

@@ -3,6 +3,7 @@ using Velletra.UI.Content;
 using static Velletra.UI.Content.SpatialUi_Base;
 using static Velletra.UI.Content.SpatialUi_ContextMenus;
 using UnityEngine;
+using Velletra.EngineConnector;
 /// <summary>
 /// Default VR mode is the base mode for handling 3D input events from VR controllers
 /// If the ReceiveInteractionAllowed returns false then nothing will be passed through the system

@@ -1,15 +1,53 @@
+using System;
 using UnityEngine;
 
 /// <summary>
-/// Holds the device implementation the app runs on. Smallest holder that Singletons needs; the
-/// start sequence that builds Device belongs to this class and is written separately.
+/// The main scene's start. It sits on the scene's root object next to the ControllerSpawner
+/// (whose prefab fields the scene sets) and, when the scene loads, builds the app's global parts
+/// in the order they depend on each other. It holds the device implementation the app runs on.
 /// </summary>
 public class DeviceInitManager : MonoBehaviour
 {
+    /// <summary>
+    /// Set in the scene; the spawner on this object when unset.
+    /// </summary>
+    public ControllerSpawner Spawner;
+
     public DeviceImplementation Device { get; protected set; }
 
     /// <summary>
     /// The device this build runs on (its id answers IsWindows, IsMacOS, ...).
     /// </summary>
     public IDeviceInfoImpl CurrentDevice => DeviceInfo.Info;
+
+    private void Awake()
+    {
+        // A link on the command line (server host, room, token) overrides the saved settings
+        // before anything reads them.
+        CommandLineArgHandler.HandleCommandLineArguments(Environment.GetCommandLineArgs());
+        DeviceBasedInterfaceProvider.GetDeviceSetupScript().OnDeviceAwake();
+
+        // Synchronised materials can only be rebuilt once their shader descriptions are known.
+        PriravikSetup.Setup();
+
+        if (Spawner == null)
+            Spawner = GetComponent<ControllerSpawner>();
+
+        // Asset lookups and the sound player come first: the device rigs are taken from them.
+        Spawner.SpawnIndependentControllers();
+
+        Device = new DeviceImplementation();
+        Device.InitPrefabs();
+
+        // Content stores use the device's network implementation; the notify link and the
+        // sessions built by the global controllers read from them.
+        ServerContentSystem.Instance.Setup(Device.NetworkImplementation);
+
+        Spawner.SpawnGlobalControllers();
+        Device.InitPostSingletons();
+
+        // The model pipelines exist before the first room asks for a model.
+        Singletons.ModelLoaderSystem();
+        Singletons.ModelConverterSystem();
+    }
 }

@@ -1,8 +1,6 @@
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using Velletra.RoomLaunchServices;
-using Velletra.Util;
 
 /// <summary>
 /// Logic for display space related stuff, type for context

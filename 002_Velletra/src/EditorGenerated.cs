@@ -5,8 +5,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Prop.VectorProp.Mappers;
-using Velletra.Comm.Prop.VectorProp.Templates;
 using Velletra.Holo.HoloComponents;
 using System.Collections.Generic;
 

@@ -6,6 +6,7 @@ using System.Linq;
 using Velletra.Base.Collections;
 using Unity.AI.Navigation;
 using Velletra.UI.Content;
+using Velletra.EngineConnector;
 
 public class EnvironmentController : MonoBehaviour
 {

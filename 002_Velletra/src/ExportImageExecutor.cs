@@ -3,11 +3,9 @@ using System.IO;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.PropertySets.CoreProps;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.LiveUnityManagement;
 using Velletra.Holo.HoloComponents;
-using Velletra.LiveSync.Devices;
 using Velletra.UI.Content;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using Velletra.Base.Math;
 using Velletra.Base.ProcessSys;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.PropertySets.CoreProps;
 using Velletra.EngineConnector;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;

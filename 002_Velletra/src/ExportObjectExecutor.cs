@@ -6,13 +6,11 @@ using System.Threading.Tasks;
 using Velletra.Base.Core;
 using Velletra.Base.Math;
 using Velletra.Base.ProcessSys;
-using Velletra.Comm.Cache;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.PropertySets.CoreProps;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.EntityModel;
 using Velletra.EngineConnector.LiveUnityManagement;
@@ -21,6 +19,7 @@ using Velletra.EngineConnector.Runtime.Async;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
 using UnityEngine;
+using TransformProp = Velletra.Comm.Prop.TransformProp;
 
 /// <summary>
 /// Exports an object as a .holo file: the server's original content with the session's live edits

@@ -1,33 +1,21 @@
 using System.Collections.Generic;
 using Velletra.Base;
 using Velletra.Base.Extensions;
-using Velletra.Comm.Auth;
 using Velletra.Comm.Content;
 using Velletra.Comm;
 using Velletra.Comm.Journal;
 using Velletra.Comm.Journal.Entries;
 using Velletra.Comm.Journal.Reducers;
-using Velletra.Comm.Logging;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
-using Velletra.Comm.SignalReceivers;
-using Velletra.Comm.Utility;
-using Velletra.Comm.World;
 using Velletra.Base.Math;
-using Velletra.Comm.Meta;
 using Velletra.Holo.HoloComponents;
 
 using Velletra.Comm.Prop;
 
-using Velletra.Comm.Prop.Color;
 using Velletra.Comm.Prop.ColorProp;
-using Velletra.Comm.Prop.Vector;
-using Velletra.Comm.Prop.Scalar;
-using Velletra.Comm.Prop.Boolean;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.TransformProp;
-using Velletra.Comm.Prop.Action;
-using Velletra.Comm.Prop.Action.Arg;
 
 /// <summary>
 /// Lets users edit only the colour of "Shader Graphs/FX_Lightning_Mesh". It has no texture entry,

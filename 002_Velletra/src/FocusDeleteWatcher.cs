@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Misc;
+using Velletra.EngineConnector;
 
 public class FocusDeleteWatcher : ControllerAttachment
 {

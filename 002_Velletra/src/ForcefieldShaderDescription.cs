@@ -4,12 +4,9 @@ using Velletra.Comm.Prop;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.Gen.Bundle;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Prop.VectorProp.Bundle;
-using Velletra.Comm.Prop.BooleanProp;
 
 /// <summary>
 /// Describes the force field shader, exposing one edge colour for live editing.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Velletra.EngineConnector;
 using Velletra.PropertyImplementations;
-using Velletra.UI.Funnel;
 using UnityEngine;
 using Assets.Scripts.BoardType;
 

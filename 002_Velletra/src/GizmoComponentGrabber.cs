@@ -1,7 +1,5 @@
 using System;
 using Assets.Scripts.Misc;
-using Assets.Scripts.UIBindings.MovementEditingPanel;
-using Assets.Scripts.UIBindings.MovementEditingPanel.Entities;
 using Velletra.Base.Settings;
 using UnityEngine;
 using UnityEngine.Events;

@@ -8,7 +8,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Utilities;
 using Velletra.Holo.HoloComponents;
 using Velletra.Holo.Shader;
 using UnityEngine;

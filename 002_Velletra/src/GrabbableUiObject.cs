@@ -4,7 +4,6 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.Holo;
-using Velletra.Player.UIModes;
 using UnityEngine;
 using Velletra.SystemProxy;
 using HelperFunctions = Velletra.EngineConnector.HelperFunctions;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.BoolProp;
-using Velletra.Comm.Prop.EnumProp;
-using Velletra.Comm.Prop.GuidProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.StringProp;

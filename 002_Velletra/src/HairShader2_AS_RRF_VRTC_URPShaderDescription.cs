@@ -3,9 +3,7 @@ using Velletra.Base.Math;
 
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.BooleanProp;
 using Velletra.Comm.Prop.ColorProp;
-using Velletra.Comm.Prop.CustomProp;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;

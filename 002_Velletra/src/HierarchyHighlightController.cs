@@ -4,7 +4,6 @@ using Assets.ObjectControllers;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.EngineConnector;
-using UntitledVelletraISContractRepo;
 using UnityEngine;
 using HelperFunctions = Velletra.EngineConnector.HelperFunctions;
 

@@ -1,7 +1,6 @@
 using Velletra.Base.Core;
 using Velletra.EngineConnector;
 using ZalmeRio.Scripts.Misc;
-using ZalmeRio.Scripts.Screening;
 using Velletra.Comm.Comm.RestApi;
 
 public static class JoinDataHelpers

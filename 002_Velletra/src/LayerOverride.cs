@@ -3,7 +3,6 @@ using Velletra.EngineConnector;
 using Velletra.Comm.LiveJournal;
 using Velletra.Holo;
 using UnityEngine;
-using UntitledVelletraISContractRepo;
 
 public class LayerOverride : HoloComponent<HideInArData>, IContentPostLoadSetup
 {

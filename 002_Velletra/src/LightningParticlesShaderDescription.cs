@@ -5,21 +5,13 @@
 using System.Collections.Generic;
 
 using Velletra.Base.Math;
-using Velletra.Comm.Asset.Path;
 using Velletra.Comm.Content;
-using Velletra.Comm.Holo;
-using Velletra.Comm.Holo.Visual;
-using Velletra.Comm.Math;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.PropEntry;
 using Velletra.Comm.Prop.LinkProp;
-using Velletra.Comm.Prop.PropPath;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.VisualComm.Math;
-using Velletra.VisualComm.Prop;
 
 using Velletra.Holo.HoloComponents;
 

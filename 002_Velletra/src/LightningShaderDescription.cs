@@ -1,11 +1,9 @@
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Content;
-using Velletra.Comm.Holo.DataInterAssets;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.JournalInterop.PropertyAttributeProcessors;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;

@@ -8,7 +8,6 @@ using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
-using Velletra.Comm.Prop.MatrixProp;
 using Velletra.Holo.HoloComponents;
 using Velletra.Comm.Prop.VectorProp;
 

@@ -8,11 +8,9 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
-using Velletra.Comm.Prop.NumberProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.StringProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Prop.BooleanProp;
 using Velletra.Holo.HoloComponents;
 
 /// <summary>

@@ -7,6 +7,7 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Holo;
+using HoloComponents = Velletra.Holo.HoloComponents;
 
 /// <summary>
 /// Describes the shader-graph material that only receives shadows; its single editable setting is

@@ -7,25 +7,14 @@ using Velletra.Base.Settings;
 using Velletra.Base.Statements;
 using Velletra.Base.Structs;
 using Velletra.EngineConnector;
-using Velletra.RoomLaunchServices;
 using Velletra.RtcCommon.RTC;
 using Velletra.SystemProxy.Proxies.Context;
 using Velletra.UI;
 using Velletra.UI.Content;
-using Velletra.UI.FileBrowser;
-using Velletra.UI.Ios;
-using Velletra.UI.Permissions;
-using Velletra.UI.Popup.Structs;
-using Velletra.UI.Popup.Views;
-using Velletra.UI.Provisioner;
-using Velletra.UI.RtcBindings.Users_Menu;
-using Velletra.UI.RtcViews.Devices;
 using HTC.UnityPlugin.VRModuleManagement;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using Velletra.UI.Popup.Views.Keyboard;
-using Velletra.UI.Popup.Views.Presentations;
 
 /// <summary>
 /// Opens the streams menu, either as a persistent desktop panel or as a spatial popup, depending on

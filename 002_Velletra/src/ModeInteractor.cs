@@ -2,6 +2,7 @@ using Velletra.Base.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Velletra;
 using Velletra.EngineConnector;
-using HoloNet;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using Assets.Scripts.Misc;
-using Velletra.ActionDispatching.Impl;
 using Velletra.Base.Collections;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
-using Velletra.ActionDispatching.Impl;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.DataTypes;

@@ -4,7 +4,6 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.EngineConnector;
-using UntitledVelletraISContractRepo;
 
 /// <summary>
 /// Live object, room template and customer profile data from the current notify connection.

@@ -1,4 +1,3 @@
-using Velletra.AssetImporter;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Comm;
@@ -9,7 +8,6 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.ObjectInterface;
 using Velletra.EngineConnector;
 using Velletra.PropertyImplementations;
 using Velletra.UI.Content;

@@ -4,14 +4,12 @@ using UnityEngine;
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Content;
-using Velletra.Comm.Math;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
-using Velletra.Comm.Prop.StructProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using Velletra.UI.Content.Boards;
 using Velletra.Comm.Prop;
 using Velletra.PropertyImplementations;
-using Velletra.Comm.Types;
 using Velletra.EngineConnector;
 using Material = UnityEngine.Material;
 

@@ -1,4 +1,3 @@
-using Velletra.ActionRouting;
 using UnityEngine.EventSystems;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Assets.ObjectControllers;
 using Assets.Scripts.Misc;
-using Velletra.AsyncStateUtility;
 using Velletra.Base;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;

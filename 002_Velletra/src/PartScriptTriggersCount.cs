@@ -1,5 +1,4 @@
 using Assets.ObjectControllers;
-using Velletra.AsyncStateUtility;
 using Velletra.Base;
 using Velletra.Base.Data;
 using Velletra.Base.Math;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Velletra.Base.Math;
 using Velletra.Comm.Content;
-using Velletra.Comm.Model;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;

@@ -5,7 +5,6 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.PropertySets.CoreProps;
 using Velletra.EngineConnector.LiveUnityManagement;
 using UnityEngine;
 using TMPro;

@@ -3,8 +3,6 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
-using Velletra.SpaceManagement.SpaceManager;
-using Velletra.WebInterfacing;
 using System;
 using System.Threading.Tasks;
 using Velletra.Comm.Comm.LocalTypes;

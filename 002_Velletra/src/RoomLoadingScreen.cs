@@ -7,7 +7,6 @@ using Velletra.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Velletra.UI.Content;
-using Velletra.UI.ScreenSpace;
 using static Velletra.UI.Content.ScreenUi_Dialogs;
 using System;
 using Velletra.EngineConnector;

@@ -1,5 +1,6 @@
 using Velletra.Base.Settings;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Shows a snap point marker while a SnapToOtherObjects strategy reports a snap target; the marker

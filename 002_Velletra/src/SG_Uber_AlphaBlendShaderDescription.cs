@@ -11,28 +11,13 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Prop.LinkProp;
-using Velletra.Comm.Prop.NumberProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.BoolProp;
-using Velletra.Comm.Prop.CustomProp;
-using Velletra.Comm.Custom.Tables;
 using Velletra.Comm.Comm.Identity;
 using Velletra.Comm.Comm.Scope;
-using Velletra.Comm.ResEntries;
-using Velletra.Comm.Traversals;
-using Velletra.Comm.GeneralTypes;
-using Velletra.Comm.SpaceStates;
-using Velletra.Comm.IdBehaviors;
-using Velletra.Comm.BaseModels;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.Warping;
-using Velletra.Comm.Rtc;
 using Velletra.Comm.Content;
-using Velletra.Comm.Babels;
-using Velletra.Comm.Relation;
-using Velletra.Comm.History;
-using Velletra.Comm.Diag;
-using Velletra.Comm.World;
 
 /// <summary>
 /// Lists, for one shader, every material setting that can be edited and synced, together with its

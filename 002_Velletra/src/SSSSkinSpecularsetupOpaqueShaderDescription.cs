@@ -9,7 +9,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Prop.WellKnown;
 using Velletra.Holo.HoloComponents;
 using System.Collections.Generic;
 using UnityEngine;

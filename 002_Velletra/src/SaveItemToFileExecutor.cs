@@ -1,10 +1,8 @@
 using System.IO;
 using Velletra.Base.Core;
 using Velletra.Base.ProcessSys;
-using Velletra.Comm.Cache;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.RestApi;
-using Velletra.Comm.Files;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.EntityModel;

@@ -3,7 +3,6 @@ using Assets.Scripts.Misc;
 using Velletra.Base.Collections;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Stream;
 using UnityEngine;
 using Velletra.EngineConnector;
 

@@ -8,7 +8,6 @@ using Velletra.EngineConnector;
 using Velletra.EngineConnector.Pipelines;
 using Velletra.Base.Core;
 using Velletra.EngineConnector.Core;
-using Velletra.UILibrarySystem;
 
 /// <summary>
 /// Manages Content Stores for the application

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Stream;
 using UnityEngine;
 
 /// <summary>

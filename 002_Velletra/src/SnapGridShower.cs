@@ -1,7 +1,6 @@
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using UnityEngine;
-using UntitledVelletraISContractRepo;
 
 public class SnapGridShower : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using Velletra.Holo.PropertyBindings;
-using Velletra.SpatialTransforms;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Works out where to place another board next to this one, based on which side of it was hit.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Velletra.EngineConnector;
-using Velletra.InputSystem;
 using Velletra.EngineConnector.CameraSystem;
 
 public class SpatialCameraStateContainer : MonoBehaviour

@@ -3,7 +3,6 @@ using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.CameraSystem;
-using Velletra.Hsl.Holo.Runtime.Threading;
 using Cinemachine;
 using UnityEngine;
 

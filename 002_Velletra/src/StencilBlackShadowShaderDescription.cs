@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.MaterialProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Velletra.UI.Content.Boards;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Types;
 
 using Material = UnityEngine.Material;
 using Velletra.EngineConnector;

@@ -3,7 +3,6 @@ using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;
-using Velletra.Comm.Prop.EnumProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;

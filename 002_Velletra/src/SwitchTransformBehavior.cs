@@ -21,6 +21,7 @@ using Assets.ObjectControllers.HierarchyLookObjects;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Content;
 using Velletra.EngineConnector.Content.DefaultHoloComponents;
+using HoloComponents = Velletra.Holo.HoloComponents;
 
 /// <summary>
 /// Adds engine components for each kind of loaded content component; most methods return the

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using Velletra.UI.Content.Boards;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Types;
 using Velletra.PropertyImplementations;
 
 using Material = UnityEngine.Material;

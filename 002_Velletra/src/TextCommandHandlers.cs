@@ -3,7 +3,6 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Settings;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.DataFlags;
 using UnityEngine;

@@ -7,7 +7,6 @@ using Velletra.Comm.Comm;
 using UnityEngine;
 using Velletra.UI;
 using Velletra.UI.Content;
-using Velletra.UI.ScreenSpace;
 using Velletra.Comm;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop.ContainerContext;

@@ -1,5 +1,3 @@
-using Assets.UnityScripts.TextureTools;
-using Velletra.AssetManagement;
 using Velletra.Base.Assets;
 using Velletra.Base.Core;
 using Velletra.Base.TransformGizmos;

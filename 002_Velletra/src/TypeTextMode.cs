@@ -3,11 +3,8 @@ using Velletra.Base.Settings;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.LiveJournal.LiveOpHandlers;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Textures;
 using Velletra.EngineConnector;
 using Velletra.UI.Content;
-using Velletra.UI.DEPRECATED;
-using HoloScriptInterpreter;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using Velletra.Base.Math;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.IndexProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;

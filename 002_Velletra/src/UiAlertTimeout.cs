@@ -3,6 +3,7 @@ using Velletra.UI.Content;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// Waits Timeout seconds after Start, then fades every child graphic out over half a second and

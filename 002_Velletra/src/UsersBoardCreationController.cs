@@ -1,7 +1,6 @@
 using Velletra;
 using Velletra.UI.Content;
 using Velletra.UI.Content.MenuManagement;
-using Velletra.UI.Content.MenuViewModels;
 using UnityEngine;
 
 public class UsersBoardCreationController : MonoBehaviour

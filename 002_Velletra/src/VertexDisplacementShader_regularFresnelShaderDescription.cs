@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Velletra.Base.Math;
-using Velletra.Comm.Component;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.PropertyValue;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.ScalarProp;
-using Velletra.Comm.Prop.QuaternionProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Prop.ModifyProps;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Holo.HoloComponents;
 using System.Text.Json;

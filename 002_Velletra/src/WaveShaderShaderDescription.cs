@@ -8,9 +8,6 @@ using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Prop.ScalarProp;
-using Velletra.Comm.Prop.BooleanProp;
-using Velletra.Comm.Prop.KeywordProp;
-using Velletra.Comm.Prop.CustomProp;
 using Velletra.HoloScript.Parsing;
 using Velletra.HoloScript.Parsing.AST;
 using Velletra.HoloScript.Parsing.AST.HoloObjects;
@@ -23,7 +20,6 @@ using Velletra.HoloScript.Tokenizing.Specifiers;
 using Velletra.HoloScript.Tokenizing.Keywords;
 using Velletra.LiveRoomSystem.AssetDownloading;
 using Velletra.Comm;
-using Velletra.ComplexTypes;
 using Google.Protobuf;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using Velletra.Comm;
 using UnityEngine;
-using static HelperFunctions;
+using static Velletra.EngineConnector.HelperFunctions;
 using Velletra.EngineConnector;
 
 /// <summary>

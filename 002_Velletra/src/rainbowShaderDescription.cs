@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Prop.JournalInterop.Vector4Ext;
 using Velletra.Comm.Prop.LinkProp;
-using Velletra.Comm.Prop.LinkProp.ValueBind;
-using Velletra.Comm.Prop.Value;
 using Velletra.Holo.HoloComponents;
-using Velletra.Utils;
 using UnityEngine;
 
 

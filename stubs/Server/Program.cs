@@ -1,11 +1,74 @@
-// Stand-in for the Velletra server (a server that is not rebuilt): serves on 127.0.0.1 only.
+// Stands in for the Velletra server (a server that is not rebuilt): REST, the live room socket and
+// the notify socket, serving on 127.0.0.1 only. Run: --port 5080 --seed seed.json [--save out.json]
+using System;
+using System.Net;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
+
 namespace Velletra.Server
 {
     public static class Program
     {
         public static int Main(string[] args)
         {
+            int port = 5080;
+            string seed = null, save = null;
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--port")
+                    port = int.Parse(args[++i]);
+                else if (args[i] == "--seed")
+                    seed = args[++i];
+                else if (args[i] == "--save")
+                    save = args[++i];
+            }
+            if (seed == null)
+            {
+                Console.Error.WriteLine("Usage: --port <port> --seed <seed.json> [--save <out.json>]");
+                return 2;
+            }
+
+            var app = Build(ServerData.Load(seed), port, save ?? seed);
+            Console.WriteLine($"Velletra server stand-in on http://127.0.0.1:{port}/");
+            app.Run();
             return 0;
+        }
+
+        /// <summary>The server over <paramref name="data"/>, listening on 127.0.0.1:<paramref name="port"/> (0 picks a free port); not started.</summary>
+        public static WebApplication Build(ServerData data, int port, string savePath = null)
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.Logging.ClearProviders();
+            builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port));
+            var app = builder.Build();
+            app.UseWebSockets();
+
+            var state = new ServerState(data, savePath);
+            state.Notify = new NotifyHub(state);
+            state.Live = new LiveRooms(state);
+            app.Lifetime.ApplicationStopping.Register(() =>
+            {
+                state.Notify.AbortAll();
+                state.Live.AbortAll();
+            });
+
+            app.Map("/api/notify", (HttpContext ctx) => ServeSocket(ctx, () => state.Notify.Serve(ctx)));
+            app.Map("/api/live/{room}/v2", (HttpContext ctx) => ServeSocket(ctx, () => state.Live.Serve(ctx, ctx.Request.RouteValues["room"]?.ToString())));
+            RestEndpoints.MapAll(app, state);
+            return app;
+        }
+
+        private static Task ServeSocket(HttpContext ctx, Func<Task> serve)
+        {
+            if (!ctx.WebSockets.IsWebSocketRequest)
+            {
+                ctx.Response.StatusCode = 400;
+                return Task.CompletedTask;
+            }
+            return serve();
         }
     }
 }

@@ -1,4 +1,3 @@
-using ZalmeRio.SystemProxyScripts.SystemProxy.Scripts.LiveUsers;
 using Assets.Scripts;
 using Velletra.Base.Collections;
 using Velletra.Base.Settings;

@@ -90,13 +90,6 @@ namespace Velletra.Comm.Prop
             return child;
         }
 
-        /// <summary>The child node <paramref name="id"/> if it exists.</summary>
-        public PropertySetManager GetChild(string id)
-        {
-            lock (children)
-                return children.TryGetValue(id, out var child) ? child : null;
-        }
-
         /// <summary>
         /// The node at <paramref name="id"/>: absolute ids start at the root, relative ones here. Missing
         /// nodes are created; ".." above the root stays at the root.
@@ -325,7 +318,6 @@ namespace Velletra.Comm.Prop
         public IDisposable DefineScalarPropertyDynamic(string name, IReadonlySetting<double> source, ScalarPropertyMetadata meta) => DefineDynamic(GetScalarProperty(name), source, meta);
         public IDisposable DefineStringPropertyDynamic(string name, IReadonlySetting<string> source, StringPropertyMetadata meta) => DefineDynamic(GetStringProperty(name), source, meta);
         public IDisposable DefineJsonPropertyDynamic(string name, IReadonlySetting<JsonObject> source, JsonPropertyMetadata meta) => DefineDynamic(GetJsonProperty(name), source, meta);
-        public IDisposable DefineBooleanPropertyDynamic(string name, IReadonlySetting<bool> source, BooleanPropertyMetadata meta) => DefineDynamic(GetBooleanProperty(name), source, meta);
 
         public override string ToString()
         {

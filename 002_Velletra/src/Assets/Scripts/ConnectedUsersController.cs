@@ -2,7 +2,6 @@ using System.Linq;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveApi;
-using Velletra.SpaceSync;
 using UnityEngine;
 
 namespace Assets.Scripts

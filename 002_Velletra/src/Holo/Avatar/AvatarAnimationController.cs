@@ -4,7 +4,6 @@ using System.Linq;
 using Assets.Avatar.Scripts;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using InputHandler;
 using Unity.AI.Navigation;
 using UnityEngine;
 using UnityEngine.Animations.Rigging;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using InputHandler;
 using UnityEngine;
 
 namespace Holo.Avatar

@@ -1,6 +1,5 @@
 using XRHandler;
 using UnityEngine;
-using Holo.ReadyPlayerMe;
 using Velletra.Base.Settings;
 using TiltFive;
 

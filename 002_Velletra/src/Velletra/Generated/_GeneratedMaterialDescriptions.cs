@@ -4,12 +4,9 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
-using Velletra.Comm.Prop.RefProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Content;
-using Velletra.Comm.Unity;
-using Velletra.Comm.AvatarPackage;
 using Velletra.Comm.Comm;
 
 

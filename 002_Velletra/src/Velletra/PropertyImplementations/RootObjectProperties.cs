@@ -2,13 +2,11 @@ using Velletra.Comm;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.JournalInterop;
-using Velletra.Comm.Util;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.WebSocket;
-using Velletra.Comm.Connection.Journal;
 using UnityEngine;
 
 namespace Velletra.PropertyImplementations

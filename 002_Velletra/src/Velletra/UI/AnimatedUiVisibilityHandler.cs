@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Velletra.Base.Settings;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI
 {

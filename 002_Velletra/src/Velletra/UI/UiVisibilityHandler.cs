@@ -1,6 +1,7 @@
 using Velletra.Base.Settings;
 using System.Collections.Generic;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI
 {

@@ -57,6 +57,22 @@ namespace Velletra.Comm.Prop.Gen
         /// <summary>Switches to a new generator of kind <paramref name="factoryId"/>, keeping the current value where the kind can.</summary>
         public abstract void ChangeGenerator(string factoryId);
 
+        internal abstract void SetGeneratorUntyped(IGenerator value);
+
+        /// <summary>The editing model of a part of a composite generator (vector and number parts).</summary>
+        protected static GeneratorEditingModel ForPart(string name, IGenerator part, GeneratorFactorySet factories)
+        {
+            switch (part)
+            {
+                case IGenerator<Velletra.Base.Math.Float4> v:
+                    return new GeneratorEditingModel<Velletra.Base.Math.Float4, VectorProp.VectorGeneratorMetadata>(v, new VectorProp.VectorGeneratorMetadata { Name = name }, factories);
+                case IGenerator<double> d:
+                    return new GeneratorEditingModel<double, ScalarProp.ScalarGeneratorMetadata>(d, new ScalarProp.ScalarGeneratorMetadata { Name = name }, factories);
+                default:
+                    return null;
+            }
+        }
+
         /// <summary>Keeps this model following the property's live assignment and metadata; dispose to stop.</summary>
         public abstract IDisposable BindEditingModelToProperty(IProperty property, GeneratorFactorySet factories);
     }

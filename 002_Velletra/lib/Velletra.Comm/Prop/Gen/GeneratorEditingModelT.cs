@@ -17,6 +17,8 @@ namespace Velletra.Comm.Prop.Gen
             meta = new Setting<TMeta>(metadata);
             untyped = generator.Translating(g => (IGenerator)g);
             baseMeta = meta.Translating(m => (GeneratorMetadata)m);
+            generator.ChangedEvent += (n, o) => SyncChildren(n);
+            SyncChildren(initial);
         }
 
         public IReadonlySetting<TMeta> Meta => meta;
@@ -56,6 +58,75 @@ namespace Velletra.Comm.Prop.Gen
                 return;
             if (factory.Create(currentValue) is IGenerator<T> made)
                 generator.Value = made;
+        }
+
+        private bool syncing;
+
+        /// <summary>
+        /// Keeps <see cref="GeneratorEditingModel.ChildGenerators"/> matching the parts of a composite generator: new
+        /// children when the kind of generator changes, the same children (updated in place) when only part
+        /// values change. An edit of a child rebuilds this generator from all children.
+        /// </summary>
+        private void SyncChildren(IGenerator<T> current)
+        {
+            if (syncing)
+                return;
+            syncing = true;
+            try
+            {
+                var parts = (current as ICompositeGenerator)?.Parts;
+                var sameShape = parts != null && ChildGenerators.Count == parts.Count && current.GetType() == shapeType;
+                if (sameShape)
+                {
+                    for (int i = 0; i < parts.Count; i++)
+                        ChildGenerators[i].SetGeneratorUntyped(parts[i].Value);
+                    return;
+                }
+
+                ChildGenerators.Clear();
+                shapeType = current?.GetType();
+                if (parts == null)
+                    return;
+                foreach (var part in parts)
+                {
+                    var child = ForPart(part.Key, part.Value, Factories);
+                    if (child == null)
+                        continue;
+                    child.ReadonlyBaseSrcGenerator.ChangedEvent += (n, o) => ChildEdited();
+                    ChildGenerators.Add(child);
+                }
+            }
+            finally
+            {
+                syncing = false;
+            }
+        }
+
+        private Type shapeType;
+
+        private void ChildEdited()
+        {
+            if (syncing || !(generator.Value is ICompositeGenerator composite))
+                return;
+            var parts = new IGenerator[ChildGenerators.Count];
+            for (int i = 0; i < parts.Length; i++)
+                parts[i] = ChildGenerators[i].ReadonlyBaseSrcGenerator.Value;
+            syncing = true;
+            try
+            {
+                if (composite.WithParts(parts) is IGenerator<T> rebuilt)
+                    generator.Value = rebuilt;
+            }
+            finally
+            {
+                syncing = false;
+            }
+        }
+
+        internal override void SetGeneratorUntyped(IGenerator value)
+        {
+            if (value is IGenerator<T> typed)
+                UpdateGenerator(typed);
         }
 
         public override IDisposable BindEditingModelToProperty(IProperty property, GeneratorFactorySet factories)

@@ -101,7 +101,7 @@ namespace Velletra.Comm.Prop.JournalInterop
         /// <summary>The node of user <paramref name="connectionId"/>'s <paramref name="part"/> (for instance "control").</summary>
         public static PropertyId UserProperty(string connectionId, string part)
         {
-            return UsersContainer.Push(PropertyId.SanitizePropertyPathName(connectionId)).Push(part);
+            return UsersContainer.Push(connectionId).Push(part);
         }
 
         public static readonly StringPropertyMetadata PropertyContext_Type_Meta = new StringPropertyMetadata { Name = "Type", Category = WellKnownPropertyCategories.Hidden, Readonly = true, SyncMethod = PropertyMetadata.Types.PropertySync.LocalOnly };

@@ -27,8 +27,8 @@ namespace Assets.Scripts.BehaviorListeners
     {
       public ParseType parseType;
       public List<string> path;
-      public MenuBindings.UnityStringEvent onParseString;
-      public MenuBindings.UnityBoolEvent onParseBool;
+      public global::MenuBindings.UnityStringEvent onParseString;
+      public global::MenuBindings.UnityBoolEvent onParseBool;
 
       public void Parse(JsonData jsonData)
       {

@@ -5,8 +5,8 @@ namespace Assets.Scripts.BehaviorListeners
 {
   public class TeleportListener : MonoBehaviour
   {
-    public MenuBindings.UnityBoolEvent onPolling;
-    public MenuBindings.UnityBoolEvent onPollingInverted;
+    public global::MenuBindings.UnityBoolEvent onPolling;
+    public global::MenuBindings.UnityBoolEvent onPollingInverted;
 
     /// <summary>
     /// Handlers may be missing at Start, so StartListening can be called again to bind the ones not

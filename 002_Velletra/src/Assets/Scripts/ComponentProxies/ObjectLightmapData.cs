@@ -1,5 +1,4 @@
 using Assets.Scripts.ObjectsSystem;
-using Assets.Starter.Scripts.Components.RotatingLight;
 using Velletra.EngineConnector.Content;
 using Velletra.Qonvert.Type;
 using System;

@@ -1,7 +1,6 @@
 using Velletra.Base;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Visitor;
 using Velletra.HoloScript.Refactor.ScriptContainer;
 using Velletra.HoloScript.Runtime.Selectors;
 using UnityEngine;

@@ -1,13 +1,11 @@
 using Velletra.Base;
 using Velletra.Base.Settings;
 using Velletra.Comm;
-using Velletra.Comm.Visitor;
 using Velletra.EngineConnector;
 using Velletra.HoloScript.Environment;
 using Velletra.HoloScript.Runtime.Data;
 using UnityEngine;
 using Velletra.Base.Math;
-using Velletra.Comm.Local;
 
 namespace Assets.Scripts.HoloScript
 {

@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Assets.Scripts.ObjectsSystem
 {

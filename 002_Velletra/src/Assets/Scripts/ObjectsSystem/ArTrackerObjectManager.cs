@@ -7,20 +7,11 @@ using Velletra.Comm;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.CustomAttributeDefs;
 using Velletra.Comm.Prop.Gen;
-using Velletra.Comm.Prop.Pointer;
 using Velletra.Comm.Prop.StringProp;
-using Velletra.Comm.Prop.Vec3Prop;
-using Velletra.Comm.Prop.Vec4Prop;
 using Velletra.EngineConnector;
-using Velletra.Interactions;
 using Velletra.LiveRoomSystem;
 using Velletra.RtcCommon;
-using Velletra.Test.AvatarSample;
-using Velletra.Unity.Ambient;
-using Velletra.Unity.Audio;
-using Velletra.Unity.Video;
 using UnityEngine;
 
 

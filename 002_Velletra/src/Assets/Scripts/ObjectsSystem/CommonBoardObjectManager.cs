@@ -9,17 +9,10 @@ using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.CustomAttributeDefs;
 using Velletra.Comm.Prop.Gen;
-using Velletra.Comm.Prop.Pointer;
-using Velletra.Comm.Prop.Vec3Prop;
-using Velletra.Comm.Prop.Vec4Prop;
 using Velletra.EngineConnector;
-using Velletra.Interactions;
 using Velletra.LiveRoomSystem;
 using Velletra.RtcCommon;
-using Velletra.Test.AvatarSample;
-using Velletra.Unity.Ambient;
 using UnityEngine;
 
 namespace Assets.Scripts.ObjectsSystem

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ObjectTypeIdentifier;
+using static Velletra.EngineConnector.ObjectTypeIdentifier;
 using Holo.Avatar;
 using UnityEngine;
 using Velletra.Base.ProcessSys;
@@ -23,7 +23,6 @@ using Velletra.Base.Core;
 using Velletra.EngineConnector.Helpers;
 using Velletra.EngineConnector.Objects;
 using Velletra.EngineConnector.PropRenderers;
-using Assets.Scripts.ProgressBarSys;
 using Velletra.Comm.Prop.JournalInterop;
 using Assets.ObjectControllers.HierarchyLookObjects;
 using Velletra.EngineConnector.Managers;
@@ -479,10 +478,10 @@ namespace Assets.Scripts.ObjectsSystem
                 child.AddComponent<HierarchyHighlightController>();
                 child.AddComponent<HierarchyMaterialHighlightVisualizer>();
 
-                child.AddComponent<ObjectTypeIdentifier.ObjectTypeIdentifier>();
-                child.GetComponent<ObjectTypeIdentifier.ObjectTypeIdentifier>().ObjectType.Value = MenuType.childPart;
-                child.GetComponent<ObjectTypeIdentifier.ObjectTypeIdentifier>().AccessAs.BindTo(this.ObjectTypeIdentifier.AccessAs);
-                child.GetComponent<ObjectTypeIdentifier.ObjectTypeIdentifier>().AccessLevel.BindTo(this.ObjectTypeIdentifier.AccessLevel);
+                child.AddComponent<Velletra.EngineConnector.ObjectTypeIdentifier>();
+                child.GetComponent<Velletra.EngineConnector.ObjectTypeIdentifier>().ObjectType.Value = MenuType.childPart;
+                child.GetComponent<Velletra.EngineConnector.ObjectTypeIdentifier>().AccessAs.BindTo(this.ObjectTypeIdentifier.AccessAs);
+                child.GetComponent<Velletra.EngineConnector.ObjectTypeIdentifier>().AccessLevel.BindTo(this.ObjectTypeIdentifier.AccessLevel);
 
                 child.AddComponent<Line3DVisualizer>();
                 child.AddComponent<Image3DVisualizer>();

@@ -1,4 +1,3 @@
-using Assets.Scripts.MediaManagers;
 using System;
 using System.Threading.Tasks;
 using Velletra.Base.ProcessSys;
@@ -8,7 +7,6 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Prop;
 using UnityEngine;
 using Velletra.Comm.Prop.StringProp;
-using Assets.Scripts._PropertyImplementations;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.JsonProp;
 using Velletra.Comm.Comm.LocalTypes;

@@ -3,7 +3,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.ContainerContext;
 using UnityEngine;
 using Velletra.Comm.Comm.LocalTypes;
-using Assets._PropertyImplementations;
 using Velletra.Base.Settings;
 
 namespace Assets.Scripts.ObjectsSystem

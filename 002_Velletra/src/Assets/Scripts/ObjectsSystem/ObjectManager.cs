@@ -13,7 +13,6 @@ using Velletra.Comm.Prop.StringProp;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Objects;
 using Velletra.PropertyImplementations;
-using Velletra.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Utilities;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Objects;
 using Velletra.Holo;

@@ -1,7 +1,6 @@
 namespace Velletra.UI.Content
 {
     using Base.Core;
-    using Base.ProcessSys;
     using Base.Settings;
     using Holo;
     using LiveRoom;
@@ -14,7 +13,6 @@ namespace Velletra.UI.Content
     using ZalmeRio.Scripts.Misc;
     using Comm.Content;
     using Comm.Comm.RestApi;
-    using Comm.Comm.RestApi.RestContentCommunication;
     using EngineConnector;
     using Velletra.EngineConnector;
 

@@ -4,7 +4,7 @@ using System.Net.NetworkInformation;
 using Assets.Scripts;
 using ZalmeRio.Scripts.Misc;
 using Velletra.Base.Settings;
-using Velletra.Comm.Comm.RestApi.RestMetaCommunication;
+using static Velletra.Comm.Comm.RestApi.RestMetaCommunication;
 using Velletra.EngineConnector;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Assets.Scripts.Input;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using Velletra.Holo;

@@ -7,7 +7,6 @@ using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Comm;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.DataBinding;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using Velletra.Comm.Comm.LocalTypes;

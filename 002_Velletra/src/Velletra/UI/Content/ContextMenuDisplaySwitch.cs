@@ -1,6 +1,5 @@
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using Velletra.UiElements;
 
 namespace Velletra.UI.Content
 {

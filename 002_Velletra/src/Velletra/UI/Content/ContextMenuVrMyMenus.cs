@@ -1,5 +1,4 @@
 using Velletra.EngineConnector.UserPreferences.ConfigUi;
-using Velletra.UiElements;
 
 namespace Velletra.UI.Content
 {

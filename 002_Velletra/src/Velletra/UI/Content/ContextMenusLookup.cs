@@ -1,7 +1,6 @@
 using Assets.Scripts;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
-using Velletra.UiElements;
 using UnityEngine;
 
 namespace Velletra.UI.Content

@@ -7,10 +7,6 @@ using Velletra.EngineConnector.Spatial.TouchGestures;
 using Velletra.EngineConnector.UserPreferences.ConfigUi;
 using Velletra.Room;
 using Velletra.RtcCommon;
-using Velletra.UiElements;
-using Velletra.UiElements.Dialog;
-using Velletra.UiElements.WorldUi;
-using Velletra.UnityVersions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,8 +1,6 @@
 using System;
-using Assets.Scripts.Controls.Layouts;
 using Assets.Scripts.Misc;
 using Velletra.Base.Settings;
-using Velletra.CommunicationsAndServices.Helpers;
 using Velletra.Comm.Comm.RestApi;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.LiveJournal;
-using Velletra.Comm.RestApi;
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;

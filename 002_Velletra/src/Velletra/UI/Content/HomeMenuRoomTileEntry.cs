@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.RestApi;
-using Velletra.Comm.RestApi;
 using ZalmeRio.Scripts.Misc;
 using Velletra.Base.Core;
 using Velletra.Base.Settings;

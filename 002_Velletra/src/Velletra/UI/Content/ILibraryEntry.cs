@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Velletra.Base;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Logging.Development;
 using UnityEngine;
 
 namespace Velletra.UI.Content

@@ -1,5 +1,4 @@
 using Velletra.Base.Settings;
-using Velletra.Logging.Development;
 using UnityEngine;
 
 namespace Velletra.UI.Content

@@ -1,5 +1,4 @@
 using System;
-using ZalmeRio.JoinFlow;
 using ZalmeRio.Scripts.Misc;
 using Velletra.Base.Collections;
 using Velletra.Base.Core;
@@ -10,6 +9,7 @@ using Velletra.Comm.Comm.NotifyApi;
 using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine.UI;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

@@ -8,8 +8,6 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Holo;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Comm.Misc;
-using Velletra.Trees.HandleValue;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

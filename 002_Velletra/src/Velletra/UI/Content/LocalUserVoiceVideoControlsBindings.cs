@@ -5,8 +5,6 @@ using Velletra.Comm;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.EngineConnector;
 using Velletra.RtcCommon;
-using Velletra.UiElements;
-using Velletra.UiElements.Dialog;
 using UnityEngine;
 
 namespace Velletra.UI.Content

@@ -2,10 +2,8 @@ namespace Velletra.UI.Content
 {
     using Base.Core;
     using Base.Settings;
-    using Base.TransformExtensions;
     using Comm;
     using Comm.Comm.LiveTypes;
-    using Comm.Comm.NotifyApi;
     using System.Threading.Tasks;
     using UnityEngine;
     using System;

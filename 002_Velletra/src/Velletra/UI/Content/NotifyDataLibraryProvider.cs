@@ -1,13 +1,11 @@
 using Velletra.Base.Logging;
 using Velletra.Base.Settings;
 using Velletra.Comm;
-using Velletra.Comm.Client;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.AdminApi;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
-using Velletra.Comm.ControllerUtils;
 using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content

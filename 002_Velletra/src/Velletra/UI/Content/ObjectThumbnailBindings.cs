@@ -7,7 +7,6 @@ using UnityEngine;
 using Assets.Scripts;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
-using Velletra.Comm.Messaging.LocalMessages;
 using Velletra.Comm.Prop;
 
 namespace Velletra.UI.Content

@@ -2,7 +2,6 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.Gen;
-using Velletra.SdkPlugins.LiveJournal;
 using System.Collections.Generic;
 using Velletra.EngineConnector;
 using Velletra.LiveRoomSystem;

@@ -2,16 +2,12 @@ using System;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
-using Velletra.Comm.Prop.Tags;
 using Velletra.EngineConnector;
-using Velletra.UI.Content.Elements.Lists.ActionLists;
-using Velletra.UI.Content.Elements.PrimitiveEditors;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Velletra.SystemProxy;
-using Velletra.UI.ScriptableObjectTypes;
 
 namespace Velletra.UI.Content
 {

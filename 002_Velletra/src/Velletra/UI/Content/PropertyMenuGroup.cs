@@ -6,8 +6,6 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
 using Velletra.EngineConnector;
 using Velletra.SystemProxy;
-using Velletra.UI.Content.Elements.Lists.ActionLists;
-using Velletra.UI.ScriptableObjectTypes;
 using UnityEngine;
 
 namespace Velletra.UI.Content

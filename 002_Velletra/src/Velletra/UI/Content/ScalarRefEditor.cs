@@ -3,7 +3,6 @@ using Assets._UI_Content.Bindings.Panels.PropertyEditors.GeneratorEditors;
 using Velletra.Base.Collections;
 using Velletra.Base.Collections.Arrays;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.Elements.Gen;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.EngineConnector;

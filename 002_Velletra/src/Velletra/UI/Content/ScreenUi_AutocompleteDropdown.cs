@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Assets.MenuBindings;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.UI.Content.MenuManagement;
 using TMPro;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

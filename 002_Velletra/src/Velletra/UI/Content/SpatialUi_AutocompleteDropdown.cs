@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.MenuBindings;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.UI.Content.MenuManagement;
 using TMPro;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 namespace Velletra.UI.Content
 {

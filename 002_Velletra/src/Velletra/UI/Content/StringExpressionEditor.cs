@@ -2,6 +2,7 @@ using Assets._UI_Content.Bindings.Panels.PropertyEditors.GeneratorEditors;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ExpressionEval;
 using Velletra.Comm.Prop.Gen;
+using StringProp = Velletra.Comm.Prop.StringProp;
 
 namespace Velletra.UI.Content
 {

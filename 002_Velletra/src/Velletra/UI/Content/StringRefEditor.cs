@@ -1,6 +1,7 @@
 using Assets._UI_Content.Bindings.Panels.PropertyEditors.GeneratorEditors;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
+using StringProp = Velletra.Comm.Prop.StringProp;
 
 namespace Velletra.UI.Content
 {

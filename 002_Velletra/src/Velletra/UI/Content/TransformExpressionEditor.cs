@@ -3,6 +3,7 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ExpressionEval;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.TransformProp;
+using TransformProp = Velletra.Comm.Prop.TransformProp;
 
 namespace Velletra.UI.Content{
 	/// <summary>

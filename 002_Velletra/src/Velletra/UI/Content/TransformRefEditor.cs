@@ -2,6 +2,7 @@ using Assets._UI_Content.Bindings.Panels.PropertyEditors.GeneratorEditors;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.TransformProp;
+using TransformProp = Velletra.Comm.Prop.TransformProp;
 
 namespace Velletra.UI.Content
 {

@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.UI.Voip;
 using UnityEngine;
 using UnityEngine.UI;
 

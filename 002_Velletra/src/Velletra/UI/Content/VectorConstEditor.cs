@@ -8,6 +8,7 @@ using Velletra.Comm.Prop.ExpressionEval;
 using UnityEngine;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Comm.LiveTypes;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 namespace Velletra.UI.Content
 {

@@ -3,6 +3,7 @@ using Velletra.Base.Math;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ExpressionEval;
 using Velletra.Comm.Prop.Gen;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 namespace Velletra.UI.Content
 {

@@ -2,6 +2,7 @@ using Assets._UI_Content.Bindings.Panels.PropertyEditors.GeneratorEditors;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 namespace Velletra.UI.Content
 {

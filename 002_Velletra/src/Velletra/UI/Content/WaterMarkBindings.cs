@@ -1,4 +1,3 @@
-using AssetsAccessor;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.RestApi;
 using System.Threading.Tasks;

@@ -7,8 +7,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Comm.Svc;
-using Velletra.Comm.Util;
 
 namespace Velletra.Holo.HoloComponents.Comps
 {

@@ -2,8 +2,6 @@ using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using Velletra.LiveRoomSystem.InternalSettings.Internal.Meetings;
 using Velletra.Comm;
-using Velletra.Comm.Session;
-using Velletra.Comm.Sig;
 
 namespace Velletra.UI.Content.TopRibbon
 {

@@ -6,8 +6,6 @@ using Velletra.Comm.Comm.LiveApi;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.EngineConnector;
 using Velletra.RtcCommon;
-using Velletra.UI.Content.Yoga.YogaRenderNodes;
-using Velletra.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

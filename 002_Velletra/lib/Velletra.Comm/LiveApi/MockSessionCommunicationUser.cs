@@ -1,0 +1,26 @@
+using Velletra.Base.Settings;
+using Velletra.Comm.Comm.LiveTypes;
+using Velletra.Comm.Comm.LocalTypes;
+
+namespace Velletra.Comm.Comm.LiveApi
+{
+    /// <summary>
+    /// A user connected nowhere, for playing back recorded co-presence: what it is given is only
+    /// shown locally.
+    /// </summary>
+    public class MockSessionCommunicationUser : ISessionCommunicationRemoteUser
+    {
+        private readonly Setting<CoPresenceLive> latestCoPresence = new Setting<CoPresenceLive>();
+
+        public SessionUser User { get; } = new SessionUser("mock", "mock", new UserProfileInfo());
+        public string ConnectionId => User.ConnectionId;
+        public RemoteUserRtc Rtc { get; } = new RemoteUserRtc();
+        public IReadonlySetting<CoPresenceLive> LatestCoPresence => latestCoPresence;
+        public IReadonlySetting<bool> PresentationStreamActive { get; } = new Setting<bool>(false);
+
+        public void UpdateCopresence(CoPresenceLive copresence)
+        {
+            latestCoPresence.Value = copresence;
+        }
+    }
+}

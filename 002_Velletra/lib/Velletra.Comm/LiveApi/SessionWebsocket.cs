@@ -1,0 +1,26 @@
+using Velletra.Base.Scheduler;
+using Velletra.Comm.Comm.RestApi;
+
+namespace Velletra.Comm.Comm.LiveApi
+{
+    /// <summary>The live room socket over <see cref="System.Net.WebSockets.ClientWebSocket"/>.</summary>
+    public class SessionWebsocket : SessionWebsocketCommon
+    {
+        private readonly ClientSocketLink link;
+
+        public SessionWebsocket(IScheduler scheduler) : base(scheduler)
+        {
+            link = new ClientSocketLink(NotifyChangedStatus, OnError, ReceiveData);
+        }
+
+        public override void Initialize(RestApiEndpoint ep, string sessionId)
+        {
+            initTime = System.DateTime.UtcNow;
+            link.Start(LiveUri(ep, sessionId), true);
+        }
+
+        public override void Shutdown() => link.Stop();
+
+        protected override void SendData(byte[] data) => link.Send(data);
+    }
+}

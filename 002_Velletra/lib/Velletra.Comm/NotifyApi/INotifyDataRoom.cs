@@ -1,0 +1,38 @@
+using System;
+using Velletra.Base.Settings;
+using Velletra.Comm.Comm.LiveTypes;
+
+namespace Velletra.Comm.Comm.NotifyApi
+{
+    /// <summary>A member of a space, kept current.</summary>
+    public interface INotifyDataRoomMember
+    {
+        string UserId { get; }
+        IReadonlySetting<string[]> Roles { get; }
+        IReadonlySetting<DateTime?> InviteDate { get; }
+        DateTime? LastAccess { get; }
+        bool Hidden { get; }
+        bool QuickAccess { get; }
+        int UserSort { get; }
+    }
+
+    /// <summary>A space as the notify socket keeps it current.</summary>
+    public interface INotifyDataRoom
+    {
+        string Id { get; }
+        string OwnerId { get; }
+        DateTime CreatedAt { get; }
+        bool IsTemplate { get; }
+        string TemplateScope { get; }
+        IReadonlySetting<string> Name { get; }
+        IReadonlySetting<string> Description { get; }
+        IReadonlySetting<string> ThumbnailUrl { get; }
+        IReadonlySetting<DateTime> ModifiedAt { get; }
+        IReadonlySetting<RoomMetadata.Types.RoomAccess> Access { get; }
+        IReadonlySetting<INotifyDataUser> Owner { get; }
+        /// <summary>The local user's membership; null when the user is not a member.</summary>
+        IReadonlySetting<INotifyDataRoomMember> ConnectedMember { get; }
+        IReadonlyNotifyDictionary<string, INotifyDataRoomMember> Members { get; }
+        IReadonlyNotifyList<string> ActiveConnections { get; }
+    }
+}

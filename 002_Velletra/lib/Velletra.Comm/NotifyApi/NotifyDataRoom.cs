@@ -1,0 +1,113 @@
+using System;
+using System.Linq;
+using Velletra.Base.Settings;
+using Velletra.Comm.Comm.LiveTypes;
+
+namespace Velletra.Comm.Comm.NotifyApi
+{
+    public class NotifyDataRoomMember : INotifyDataRoomMember
+    {
+        private readonly Setting<string[]> roles = new Setting<string[]>(new string[0]);
+        private readonly Setting<DateTime?> inviteDate = new Setting<DateTime?>();
+
+        public NotifyDataRoomMember(NotifyRoomMemberData d)
+        {
+            UserId = d.userId;
+            Update(d);
+        }
+
+        public string UserId { get; }
+        public IReadonlySetting<string[]> Roles => roles;
+        public IReadonlySetting<DateTime?> InviteDate => inviteDate;
+        public DateTime? LastAccess { get; private set; }
+        public bool Hidden { get; private set; }
+        public bool QuickAccess { get; private set; }
+        public int UserSort { get; private set; }
+
+        public void Update(NotifyRoomMemberData d)
+        {
+            if (!(d.roles ?? new string[0]).SequenceEqual(roles.Value))
+                roles.Value = d.roles ?? new string[0];
+            inviteDate.Value = d.inviteDate;
+            LastAccess = d.lastAccess;
+            Hidden = d.hidden;
+            QuickAccess = d.quickAccess;
+            UserSort = d.userSort;
+        }
+    }
+
+    public class NotifyDataRoom : INotifyDataRoom
+    {
+        private readonly Setting<string> name = new Setting<string>();
+        private readonly Setting<string> description = new Setting<string>();
+        private readonly Setting<string> thumbnailUrl = new Setting<string>();
+        private readonly Setting<DateTime> modifiedAt = new Setting<DateTime>();
+        private readonly Setting<RoomMetadata.Types.RoomAccess> access = new Setting<RoomMetadata.Types.RoomAccess>();
+        private readonly Setting<INotifyDataUser> owner = new Setting<INotifyDataUser>();
+        private readonly Setting<INotifyDataRoomMember> connectedMember = new Setting<INotifyDataRoomMember>();
+        private readonly NotifyDictionary<string, INotifyDataRoomMember> members = new NotifyDictionary<string, INotifyDataRoomMember>();
+        private readonly NotifyList<string> activeConnections = new NotifyList<string>();
+        private readonly Func<string, INotifyDataUser> lookupUser;
+        private readonly Func<string> localUserId;
+
+        public NotifyDataRoom(string id, NotifyRoomData d, Func<string, INotifyDataUser> lookupUser, Func<string> localUserId)
+        {
+            Id = id;
+            this.lookupUser = lookupUser;
+            this.localUserId = localUserId;
+            Update(d);
+        }
+
+        public string Id { get; }
+        public string OwnerId { get; private set; }
+        public DateTime CreatedAt { get; private set; }
+        public bool IsTemplate { get; private set; }
+        public string TemplateScope { get; private set; }
+        public IReadonlySetting<string> Name => name;
+        public IReadonlySetting<string> Description => description;
+        public IReadonlySetting<string> ThumbnailUrl => thumbnailUrl;
+        public IReadonlySetting<DateTime> ModifiedAt => modifiedAt;
+        public IReadonlySetting<RoomMetadata.Types.RoomAccess> Access => access;
+        public IReadonlySetting<INotifyDataUser> Owner => owner;
+        public IReadonlySetting<INotifyDataRoomMember> ConnectedMember => connectedMember;
+        public IReadonlyNotifyDictionary<string, INotifyDataRoomMember> Members => members;
+        public IReadonlyNotifyList<string> ActiveConnections => activeConnections;
+
+        public void Update(NotifyRoomData d)
+        {
+            OwnerId = d.ownerId;
+            CreatedAt = d.createdAt;
+            IsTemplate = d.isTemplate;
+            TemplateScope = d.templateScope;
+            name.Value = d.name;
+            description.Value = d.description;
+            thumbnailUrl.Value = d.thumbnailUrl;
+            modifiedAt.Value = d.modifiedAt;
+            access.Value = Enum.TryParse(d.access, true, out RoomMetadata.Types.RoomAccess a) ? a : RoomMetadata.Types.RoomAccess.Public;
+            owner.Value = lookupUser(d.ownerId);
+
+            var incoming = d.members ?? new System.Collections.Generic.Dictionary<string, NotifyRoomMemberData>();
+            foreach (var k in members.Keys.Where(k => !incoming.ContainsKey(k)).ToList())
+                members.Remove(k);
+            foreach (var kv in incoming)
+            {
+                kv.Value.userId = kv.Key;
+                if (members.TryGetValue(kv.Key, out var m))
+                    ((NotifyDataRoomMember)m).Update(kv.Value);
+                else
+                    members[kv.Key] = new NotifyDataRoomMember(kv.Value);
+            }
+            RefreshConnectedMember();
+            activeConnections.UpdateToMatch(d.activeConnections ?? new string[0]);
+        }
+
+        /// <summary>Looks up the local user's membership again (after logging in as someone else).</summary>
+        public void RefreshConnectedMember()
+        {
+            var uid = localUserId();
+            connectedMember.Value = uid != null && members.TryGetValue(uid, out var m) ? m : null;
+            if (owner.Value == null)
+                owner.Value = lookupUser(OwnerId);
+        }
+    }
+}

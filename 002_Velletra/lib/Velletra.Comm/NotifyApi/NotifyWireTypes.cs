@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using Velletra.Comm.Comm.RestApi;
+
+namespace Velletra.Comm.Comm.NotifyApi
+{
+    /// <summary>
+    /// One JSON message on the notify socket. Server to client: a record (<see cref="type"/>,
+    /// <see cref="id"/>, <see cref="data"/>; <see cref="removed"/> when it is gone), "complete" when
+    /// a listing is sent, "error" when a request is refused. Client to server: <see cref="listen"/>
+    /// with a topic and optionally an id.
+    /// </summary>
+    public class NotifyMessage
+    {
+        public const string User = "user", Room = "room", Object = "object", Role = "role", Policy = "policy", Product = "product",
+            Customer = "customer", Self = "self", ServerMeta = "servermeta", Complete = "complete", Error = "error";
+
+        public string type;
+        public string id;
+        public JToken data;
+        public bool removed;
+        /// <summary>For "complete" and "error": the topic the request was about.</summary>
+        public string topic;
+        public int status;
+        public string listen;
+    }
+
+    /// <summary>A member of a space, as the notify socket and REST send it.</summary>
+    public class NotifyRoomMemberData
+    {
+        public string userId;
+        public string[] roles = Array.Empty<string>();
+        public DateTime? inviteDate;
+        public DateTime? lastAccess;
+        public bool hidden;
+        public bool quickAccess;
+        public int userSort;
+    }
+
+    /// <summary>A space as the notify socket sends it.</summary>
+    public class NotifyRoomData
+    {
+        public string _id;
+        public string name;
+        public string description;
+        public string ownerId;
+        /// <summary>RoomMetadata.Types.RoomAccess by name: "Public", "Locked", "Archived", "RoomDeleted".</summary>
+        public string access;
+        public string thumbnailUrl;
+        public DateTime createdAt;
+        public DateTime modifiedAt;
+        public bool isTemplate;
+        /// <summary>For templates: "system", "customer" or "user".</summary>
+        public string templateScope;
+        public Dictionary<string, NotifyRoomMemberData> members = new Dictionary<string, NotifyRoomMemberData>();
+        /// <summary>Connection ids of those in the space now.</summary>
+        public string[] activeConnections = Array.Empty<string>();
+    }
+
+    /// <summary>A member of a content object: a user, the customer's project, the system...</summary>
+    public class NotifyObjectMemberData
+    {
+        public string entityId;
+        public string entityType;
+        public string userSet;
+        public string access;
+    }
+
+    /// <summary>A content object as the notify socket sends it.</summary>
+    public class NotifyObjectData : UploadObjectInfo
+    {
+        public int objectCategory;
+        public string importSource;
+        public string holoMetadata;
+        public string scriptModuleName;
+        public string scriptModuleVersion;
+        public List<NotifyObjectMemberData> members = new List<NotifyObjectMemberData>();
+    }
+
+    /// <summary>A role: a named set of permissions, on the customer ("client") or on spaces.</summary>
+    public class NotifyRoleData
+    {
+        public string _id;
+        public string name;
+        public string description;
+        /// <summary>SessionUser.PermissionLevel by name.</summary>
+        public string permissionLevel;
+        public int uiOrder;
+    }
+
+    /// <summary>A policy: an action allowed to holders of some roles, or to owners.</summary>
+    public class NotifyPolicyData
+    {
+        public string _id;
+        public string action;
+        public string[] roles = Array.Empty<string>();
+        public bool owner;
+        public bool enabled = true;
+    }
+
+    /// <summary>The user's customer (organisation): settings and licensed features.</summary>
+    public class NotifyCustomerData
+    {
+        public string _id;
+        public string name;
+        public bool displaySpaceOwner;
+        public string watermarkUrl;
+        public bool watermarkEnabled;
+        public bool policiesActive = true;
+        public string[] allowedFeatures = Array.Empty<string>();
+        public string[] defaultRoomTemplates = Array.Empty<string>();
+        /// <summary>Customer-level ("client") roles of each user.</summary>
+        public Dictionary<string, string[]> userRoles = new Dictionary<string, string[]>();
+    }
+}

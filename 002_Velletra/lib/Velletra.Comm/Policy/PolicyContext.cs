@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+namespace Velletra.Comm
+{
+    public class PolicyEvalSpaceContext
+    {
+        public bool OwnedByLocalUser { get; set; }
+    }
+
+    public class PolicyEvalContentContext
+    {
+        public bool OwnedByLocalUser { get; set; }
+        public IList<string> ObjectMetadataTags { get; set; } = new List<string>();
+    }
+
+    public class PolicyEvalObjectContext
+    {
+        public bool OwnedByLocalUser { get; set; }
+        /// <summary>The id of the container the object sits in, if any.</summary>
+        public string ObjectContainer { get; set; }
+    }
+
+    /// <summary>Who asks (customer and space roles) and about what (space, content, object).</summary>
+    public class PolicyContext
+    {
+        public PolicyContext(RoleHash clientRoles, RoleHash spaceRoles)
+        {
+            ClientRoles = clientRoles ?? new RoleHash();
+            SpaceRoles = spaceRoles ?? new RoleHash();
+        }
+
+        public RoleHash ClientRoles { get; }
+        public RoleHash SpaceRoles { get; }
+        public PolicyEvalSpaceContext SpaceContext { get; set; }
+        public PolicyEvalContentContext ContentContext { get; set; }
+        public PolicyEvalObjectContext ObjectContext { get; set; }
+
+        public bool OwnedByLocalUser => (SpaceContext?.OwnedByLocalUser ?? false) || (ContentContext?.OwnedByLocalUser ?? false) || (ObjectContext?.OwnedByLocalUser ?? false);
+    }
+}

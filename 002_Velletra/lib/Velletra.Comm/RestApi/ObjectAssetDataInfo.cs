@@ -1,0 +1,18 @@
+namespace Velletra.Comm.Comm.RestApi
+{
+    /// <summary>
+    /// One stored file of a content object: where to fetch it, its size and content hash, and, for
+    /// encrypted content, the key (base64 AES key and IV) to decrypt it with.
+    /// </summary>
+    public class ObjectAssetDataInfo
+    {
+        public string key;
+        public string url;
+        public string filename;
+        public long length;
+        public string hash;
+        public string contentType;
+        public string encryptionKey;
+        public string encryptionIv;
+    }
+}

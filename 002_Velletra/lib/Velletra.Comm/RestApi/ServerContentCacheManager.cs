@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Threading.Tasks;
+using Velletra.Base.ProcessSys;
+
+namespace Velletra.Comm.Comm.RestApi
+{
+    /// <summary>
+    /// Fetches content objects' files from the server and keeps them in a local cache keyed by
+    /// object, asset and content hash; decrypts encrypted assets; uploads new content unless the
+    /// same file was uploaded before.
+    /// </summary>
+    public class ServerContentCacheManager
+    {
+        /// <summary>Processes one fetched file: the object, its (decrypted) data, the data's length.</summary>
+        public delegate Task<T> ContentProcessorDelegate<T>(UploadObjectInfo uoi, Stream data, long length, IProcessFeedback pf);
+
+        private readonly INetworkRequestImplementation network;
+        private RestApiEndpoint endpoint;
+
+        /// <summary>Where fetched files are kept.</summary>
+        public static string CachePath { get; set; } = Path.Combine(Path.GetTempPath(), "VelletraContentCache");
+
+        public ServerContentCacheManager(INetworkRequestImplementation network)
+        {
+            this.network = network;
+        }
+
+        public void SetEndpoint(RestApiEndpoint ep)
+        {
+            endpoint = ep;
+        }
+
+        private static string Safe(string s) => string.Concat((s ?? "").Split(Path.GetInvalidFileNameChars()));
+
+        private string CacheFile(UploadObjectInfo uoi, string assetKey, string hash) =>
+            Path.Combine(CachePath, Safe(uoi._id), Safe(assetKey) + "_" + Safe(hash ?? "nohash"));
+
+        /// <summary>The file's bytes, from the cache or (then cached) from the server; throws <see cref="ErrorInfo"/> on refusal.</summary>
+        private async Task<string> Fetch(UploadObjectInfo uoi, string assetKey, string url, string hash, IProcessFeedback pf)
+        {
+            var path = CacheFile(uoi, assetKey, hash);
+            if (hash != null && File.Exists(path))
+                return path;
+
+            var uri = endpoint.GetUriForRemoteContent(url) ?? throw new ErrorInfo($"Object {uoi._id} has no address for asset {assetKey}.");
+            var req = network.Get(uri);
+            if (endpoint.AuthorizationToken != null)
+                req.AddHeader("Authorization", "Bearer " + endpoint.AuthorizationToken);
+            var res = await req.RunAsyncBinary(pf);
+            if (res.code >= 400)
+            {
+                var text = new StreamReader(res.@yield).ReadToEnd();
+                RestCommunicationBase.ThrowIfError(res.code, text);
+            }
+
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var tmp = path + ".part";
+            using (var fs = File.Create(tmp))
+                await res.@yield.CopyToAsync(fs);
+            File.Move(tmp, path, true);
+            return path;
+        }
+
+        private static Stream Decrypt(Stream data, ObjectAssetDataInfo asset)
+        {
+            if (string.IsNullOrEmpty(asset?.encryptionKey))
+                return data;
+            var aes = Aes.Create();
+            aes.Key = Convert.FromBase64String(asset.encryptionKey);
+            aes.IV = Convert.FromBase64String(asset.encryptionIv);
+            var ms = new MemoryStream();
+            using (var cs = new CryptoStream(data, aes.CreateDecryptor(), CryptoStreamMode.Read))
+                cs.CopyTo(ms);
+            ms.Position = 0;
+            return ms;
+        }
+
+        /// <summary>Fetches (or reads from the cache) one asset, decrypts it and hands it to <paramref name="process"/>.</summary>
+        public async Task<T> GetAndDecryptObject<T>(UploadObjectInfo uoi, ObjectAssetDataInfo asset, ContentProcessorDelegate<T> process, IProcessFeedback pf = null)
+        {
+            var path = await Fetch(uoi, asset.key ?? "asset", asset.url, asset.hash, pf);
+            pf?.CancelToken.ThrowIfCancellationRequested();
+            using (var fs = File.OpenRead(path))
+            using (var data = Decrypt(fs, asset))
+                return await process(uoi, data, data.Length, pf);
+        }
+
+        /// <summary>Fetches the object's thumbnail image; default when it has none.</summary>
+        public async Task<T> GetObjectThumbnail<T>(UploadObjectInfo uoi, ContentProcessorDelegate<T> process, IProcessFeedback pf = null)
+        {
+            if (string.IsNullOrEmpty(uoi.thumbnailUrl))
+                return default;
+            var path = await Fetch(uoi, "thumbnail", uoi.thumbnailUrl, null, pf);
+            using (var fs = File.OpenRead(path))
+                return await process(uoi, fs, fs.Length, pf);
+        }
+
+        public static string HashFile(string file)
+        {
+            using (var fs = File.OpenRead(file))
+            using (var sha = SHA256.Create())
+                return Convert.ToHexString(sha.ComputeHash(fs)).ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// Uploads a local file as a new content object and returns its id. When the server already
+        /// holds an object of this user with the same content hash, that object's id is returned.
+        /// </summary>
+        public async Task<string> UploadPotentiallyNewObject(string file, string userId, ObjectUsageEnumRest usage, IProcessFeedback pf = null, string name = null)
+        {
+            var rest = new RestContentCommunication(endpoint, network);
+            var hash = HashFile(file);
+            using (var fs = File.OpenRead(file))
+            {
+                var ob = await rest.PostUploadObject(new RestContentCommunication.UploadObjectRequest
+                {
+                    filename = Path.GetFileName(file),
+                    name = name ?? Path.GetFileNameWithoutExtension(file),
+                    assetCategory = ObjectAssetCategoryEnum.Canonical,
+                    filelength = fs.Length,
+                    category = UploadObjectInfoCategory.Asset,
+                    usage = usage,
+                    hash = hash,
+                }, fs, pf);
+                return ob._id;
+            }
+        }
+    }
+}

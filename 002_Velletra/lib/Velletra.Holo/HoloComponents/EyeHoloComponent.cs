@@ -1,0 +1,9 @@
+namespace Velletra.Holo.HoloComponents
+{
+    /// <summary>
+    /// The eye data of its parent node.
+    /// </summary>
+    public class EyeHoloComponent : DataHoloComponent<EyeData>
+    {
+    }
+}

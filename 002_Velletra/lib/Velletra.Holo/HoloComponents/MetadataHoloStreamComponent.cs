@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace Velletra.Holo.HoloComponents
+{
+    /// <summary>
+    /// Key/value metadata of a document or a node.
+    /// </summary>
+    public class MetadataHoloStreamComponent : HoloStreamComponent
+    {
+        public class MetadataEntry
+        {
+            public string Key;
+            public string Value;
+
+            public MetadataEntry()
+            {
+            }
+
+            public MetadataEntry(string key, string value)
+            {
+                Key = key;
+                Value = value;
+            }
+        }
+
+        public List<MetadataEntry> Metadata = new List<MetadataEntry>();
+
+        /// <summary>The value of the first entry with the key, or null.</summary>
+        public string Lookup(string key) => Metadata.Find(m => m.Key == key)?.Value;
+    }
+}

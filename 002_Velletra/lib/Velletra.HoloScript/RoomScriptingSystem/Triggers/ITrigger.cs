@@ -1,0 +1,26 @@
+using System;
+using Jint.Native;
+
+namespace Velletra.HoloScript.RoomScriptingSystem.Triggers
+{
+    /// <summary>
+    /// Something that calls a script back. The runtime drives the lifecycle Construct, Activate, Deactivate,
+    /// Deconstruct; while active, the trigger raises <see cref="trigger"/> with the value handed to the
+    /// script's callback.
+    /// </summary>
+    public interface ITrigger
+    {
+        void Construct();
+
+        /// <summary>True while active.</summary>
+        bool Initialized { get; }
+
+        void Activate(bool isReactivationAfterTrigger);
+
+        void Deactivate();
+
+        void Deconstruct();
+
+        event EventHandler<JsValue> trigger;
+    }
+}

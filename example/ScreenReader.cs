@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+
+namespace Velletra.Example
+{
+    /// <summary>
+    /// Reads what the screen would show (the visible texts, buttons and input fields of the active
+    /// canvases, top to bottom in hierarchy order) and acts on it with the mouse and keyboard.
+    /// </summary>
+    public static class ScreenReader
+    {
+        public static string Read()
+        {
+            var text = new StringBuilder();
+            foreach (var canvas in RootCanvases())
+            {
+                text.AppendLine("== " + canvas.name);
+                Describe(canvas.transform, 1, text);
+            }
+            return text.Length == 0 ? "(nothing on screen)" : text.ToString().TrimEnd();
+        }
+
+        private static IEnumerable<Canvas> RootCanvases() =>
+            UnityEngine.Object.FindObjectsOfType<Canvas>()
+                .Where(c => c.isRootCanvas && c.enabled && c.renderMode != RenderMode.WorldSpace)
+                .OrderBy(c => c.sortingOrder);
+
+        private static void Describe(Transform t, int depth, StringBuilder text)
+        {
+            if (!t.gameObject.activeInHierarchy || Hidden(t))
+                return;
+            var indent = new string(' ', depth * 2);
+            var selectable = t.GetComponent<Selectable>();
+            if (selectable != null && selectable.enabled)
+            {
+                text.AppendLine(indent + Describe(selectable));
+                return;
+            }
+            var label = t.GetComponent<TMP_Text>();
+            if (label != null && label.enabled && !string.IsNullOrWhiteSpace(label.text))
+                text.AppendLine(indent + label.text.Trim());
+            var legacy = t.GetComponent<Text>();
+            if (legacy != null && legacy.enabled && !string.IsNullOrWhiteSpace(legacy.text))
+                text.AppendLine(indent + legacy.text.Trim());
+            foreach (Transform child in t)
+                Describe(child, depth + 1, text);
+        }
+
+        private static string Describe(Selectable s)
+        {
+            var state = s.interactable ? "" : " (disabled)";
+            switch (s)
+            {
+                case TMP_InputField input:
+                    var shown = input.contentType == TMP_InputField.ContentType.Password ? new string('*', input.text.Length) : input.text;
+                    return $"[input {s.name}{state}] {shown}";
+                case Toggle toggle:
+                    return $"[{(toggle.isOn ? "x" : " ")}] {Label(s)}{state}";
+                default:
+                    return $"[button {Label(s)}{state}]";
+            }
+        }
+
+        private static bool Hidden(Transform t)
+        {
+            var group = t.GetComponent<CanvasGroup>();
+            return group != null && group.enabled && group.alpha <= 0f;
+        }
+
+        /// <summary>A button's label is its first visible text; its object name when it has none.</summary>
+        private static string Label(Component c)
+        {
+            var texts = c.GetComponentsInChildren<TMP_Text>().Select(x => x.text)
+                .Concat(c.GetComponentsInChildren<Text>().Select(x => x.text));
+            return texts.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x))?.Trim() ?? c.name;
+        }
+
+        private static IEnumerable<Selectable> Visible() =>
+            RootCanvases().SelectMany(c => c.GetComponentsInChildren<Selectable>())
+                .Where(s => s.enabled && s.interactable && !s.GetComponentsInParent<CanvasGroup>().Any(g => g.enabled && g.alpha <= 0f));
+
+        /// <summary>Clicks the visible button whose label or name is given.</summary>
+        public static bool Click(string label)
+        {
+            var target = Visible().FirstOrDefault(s => !(s is TMP_InputField) && Matches(s, label, Label(s)));
+            if (target == null)
+                return false;
+            ClickAt(target);
+            return true;
+        }
+
+        /// <summary>Clicks into the input field (by name or placeholder) and types the text.</summary>
+        public static bool Type(string field, string text)
+        {
+            var input = Visible().OfType<TMP_InputField>()
+                .FirstOrDefault(s => Matches(s, field, (s.placeholder as TMP_Text)?.text ?? s.name));
+            if (input == null)
+                return false;
+            ClickAt(input);
+            HostInput.TypeText(text);
+            Player.Frame();
+            return true;
+        }
+
+        private static bool Matches(Selectable s, string wanted, string label) =>
+            string.Equals(s.name, wanted, StringComparison.OrdinalIgnoreCase) || string.Equals(label, wanted, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>Moves the mouse over the element's centre, presses and releases the left button.</summary>
+        private static void ClickAt(Component target)
+        {
+            var corners = new Vector3[4];
+            ((RectTransform)target.transform).GetWorldCorners(corners);
+            var canvas = target.GetComponentInParent<Canvas>().rootCanvas;
+            var cam = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
+            HostInput.SetMousePosition(RectTransformUtility.WorldToScreenPoint(cam, (corners[0] + corners[2]) / 2f));
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Player.Frame();
+            HostInput.SetMouseButton(0, false);
+            Player.Frame();
+        }
+    }
+}

@@ -1,0 +1,204 @@
+// Stands in for the Velletra server's live room socket (/api/live/{room}/v2): on connect the
+// room's journal and users; journal entries appended in arrival order and handed on to everyone;
+// transients handed on but not stored unless asked; joins and leaves announced.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.WebSockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Google.Protobuf;
+using Google.Protobuf.WellKnownTypes;
+using Microsoft.AspNetCore.Http;
+using Velletra.Comm.Comm.LiveTypes;
+
+namespace Velletra.Server
+{
+    public class LiveRooms
+    {
+        private class Conn
+        {
+            public WebSocket Socket;
+            public string RoomId;
+            public LiveApiUser User;
+            public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
+        }
+
+        private readonly ServerState state;
+        private readonly List<Conn> conns = new List<Conn>();
+        private readonly Dictionary<string, List<TransientEntry>> stored = new Dictionary<string, List<TransientEntry>>();
+
+        public LiveRooms(ServerState state)
+        {
+            this.state = state;
+        }
+
+        public string[] ConnectionsIn(string roomId) => conns.Where(c => c.RoomId == roomId).Select(c => c.User.ConnectionId).ToArray();
+
+        private static async Task Send(Conn c, LiveApiServerMessage m)
+        {
+            var bytes = m.ToByteArray();
+            await c.SendLock.WaitAsync();
+            try
+            {
+                if (c.Socket.State == WebSocketState.Open)
+                    await c.Socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Binary, true, CancellationToken.None);
+            }
+            catch (WebSocketException)
+            {
+            }
+            finally
+            {
+                c.SendLock.Release();
+            }
+        }
+
+        private void Broadcast(string roomId, LiveApiServerMessage m, Conn except = null)
+        {
+            foreach (var c in conns.Where(c => c.RoomId == roomId && c != except).ToList())
+                _ = Send(c, m);
+        }
+
+        /// <summary>Drops every connection (the server is stopping).</summary>
+        public void AbortAll()
+        {
+            lock (state.Lock)
+            {
+                foreach (var c in conns)
+                    c.Socket.Abort();
+            }
+        }
+
+        public async Task Serve(HttpContext ctx, string roomId)
+        {
+            var socket = await ctx.WebSockets.AcceptWebSocketAsync();
+            Conn c;
+            LiveApiServerMessage welcome;
+            string refusal = null;
+            lock (state.Lock)
+            {
+                var user = state.Caller(ctx);
+                var room = state.Data.Room(roomId);
+                var permission = state.PermissionIn(room, user?._id);
+                if (user == null)
+                    refusal = "Not logged in.";
+                else if (room == null)
+                    refusal = "No such space.";
+                else if (permission == null)
+                    refusal = "You are not a member of this space.";
+                c = new Conn { Socket = socket, RoomId = roomId };
+                if (refusal == null)
+                {
+                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb() };
+                    room.members[user._id].lastAccess = DateTime.UtcNow;
+                    conns.Add(c);
+                    var w = new LiveApiServerMessage.Types.Welcome
+                    {
+                        Room = new RoomMetadata { Id = room._id, Name = room.name ?? "", Access = System.Enum.TryParse(room.access, true, out RoomMetadata.Types.RoomAccess a) ? a : RoomMetadata.Types.RoomAccess.Public },
+                        LocalUser = c.User,
+                        ServerTime = Timestamp.FromDateTime(DateTime.UtcNow),
+                    };
+                    w.Users.AddRange(conns.Where(x => x.RoomId == roomId).Select(x => x.User));
+                    w.Journal.AddRange(room.journal.Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e))));
+                    if (stored.TryGetValue(roomId, out var st))
+                        w.StoredTransients.AddRange(st);
+                    welcome = new LiveApiServerMessage { Welcome = w };
+                    Broadcast(roomId, new LiveApiServerMessage { UserJoined = c.User }, c);
+                }
+                else
+                {
+                    welcome = new LiveApiServerMessage { Error = refusal };
+                }
+            }
+
+            await Send(c, welcome);
+            if (refusal != null)
+            {
+                await socket.CloseAsync(WebSocketCloseStatus.PolicyViolation, refusal, CancellationToken.None);
+                return;
+            }
+            state.Notify?.Changed("room", roomId);
+
+            var buffer = new byte[64 * 1024];
+            try
+            {
+                while (socket.State == WebSocketState.Open)
+                {
+                    using (var ms = new MemoryStream())
+                    {
+                        WebSocketReceiveResult r;
+                        do
+                        {
+                            r = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                            if (r.MessageType == WebSocketMessageType.Close)
+                                return;
+                            ms.Write(buffer, 0, r.Count);
+                        }
+                        while (!r.EndOfMessage);
+                        Handle(c, LiveApiClientMessage.Parser.ParseFrom(ms.ToArray()));
+                    }
+                }
+            }
+            catch (Exception e) when (e is WebSocketException || e is InvalidProtocolBufferException)
+            {
+            }
+            finally
+            {
+                lock (state.Lock)
+                {
+                    conns.Remove(c);
+                    Broadcast(roomId, new LiveApiServerMessage { UserLeft = c.User.ConnectionId });
+                }
+                state.Notify?.Changed("room", roomId);
+            }
+        }
+
+        private void Handle(Conn c, LiveApiClientMessage m)
+        {
+            lock (state.Lock)
+            {
+                var room = state.Data.Room(c.RoomId);
+                switch (m.MsgCase)
+                {
+                    case LiveApiClientMessage.MsgOneofCase.PostEntry:
+                        if (c.User.Permission == "Viewer")
+                        {
+                            _ = Send(c, new LiveApiServerMessage { Error = "Viewers may not change this space." });
+                            return;
+                        }
+                        var entry = new JournalEntry
+                        {
+                            Id = ServerData.NewId(), Op = m.PostEntry.Op, UserId = c.User.UserId, ConnectionId = c.User.ConnectionId,
+                            Time = Timestamp.FromDateTime(DateTime.UtcNow), ConsumedId = m.PostEntry.ConsumedId,
+                        };
+                        room.journal.Add(Convert.ToBase64String(entry.ToByteArray()));
+                        room.modifiedAt = DateTime.UtcNow;
+                        Broadcast(c.RoomId, new LiveApiServerMessage { Entry = entry });
+                        break;
+                    case LiveApiClientMessage.MsgOneofCase.PostTransient:
+                        var t = new TransientEntry { ConnectionId = c.User.ConnectionId, Time = Timestamp.FromDateTime(DateTime.UtcNow), Ev = m.PostTransient.Ev };
+                        if (m.PostTransient.Store)
+                        {
+                            if (!stored.TryGetValue(c.RoomId, out var list))
+                                stored[c.RoomId] = list = new List<TransientEntry>();
+                            // One stored transient of each kind per sender: the latest.
+                            list.RemoveAll(x => x.ConnectionId == t.ConnectionId && x.Ev.EvCase == t.Ev.EvCase);
+                            list.Add(t);
+                        }
+                        Broadcast(c.RoomId, new LiveApiServerMessage { Transient = t }, m.PostTransient.Echo ? null : c);
+                        break;
+                    case LiveApiClientMessage.MsgOneofCase.Profile:
+                        c.User.Profile = m.Profile;
+                        Broadcast(c.RoomId, new LiveApiServerMessage { UserUpdated = c.User });
+                        break;
+                    case LiveApiClientMessage.MsgOneofCase.Rtc:
+                        c.User.Muted = m.Rtc.Muted;
+                        c.User.Presenting = m.Rtc.Presenting;
+                        Broadcast(c.RoomId, new LiveApiServerMessage { UserUpdated = c.User });
+                        break;
+                }
+            }
+        }
+    }
+}
