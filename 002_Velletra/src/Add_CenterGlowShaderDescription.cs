@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Velletra.Base.Content;
 using Velletra.Base.Math;
-using Velletra.Base.Utils;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
@@ -13,6 +11,7 @@ using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
 using UnityEngine;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 /// <summary>
 /// Describes the "Hovl/Particles/Add_CenterGlow" shader for live material editing. The constructor

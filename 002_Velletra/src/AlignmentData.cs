@@ -1,4 +1,3 @@
-using Misc;
 using UnityEngine;
 
 public enum VerticalAlignment

@@ -9,8 +9,6 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using UnityEngine;
-using Color = Velletra.Base.Math.Color;
-using ColorConversions = Velletra.Base.Math.ColorConversions;
 using Quaternion = System.Numerics.Quaternion;
 using Vector3 = System.Numerics.Vector3;
 

@@ -2,7 +2,6 @@ using Velletra.Base.Collections;
 using Velletra.Base.Logging;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
-using Velletra.Base.Statements;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop.JournalInterop;
@@ -332,15 +331,15 @@ public class AnnotationDrawingController
                 for (int i = 0; i <= 36; ++i)
                 {
                     var angle = Lerp(startAngle, startAngle + 6.28318548f, i / 36f);
-                    var pt = center + Float2.FromAngle(angle) * magStartToEnd * new Float2(1f, 1f);
-                    liveLine2dOp.OpData.Points.Add(pt);
+                    var circlePt = center + Float2.FromAngle(angle) * magStartToEnd * new Float2(1f, 1f);
+                    liveLine2dOp.OpData.Points.Add(circlePt);
                     if (i == 0)
                     {
-                        firstCirclePoint = pt;
+                        firstCirclePoint = circlePt;
                     }
                     if (i == 1)
                     {
-                        secondCirclePoint = pt;
+                        secondCirclePoint = circlePt;
                     }
                 }
                 // Repeating the first two points closes the loop with overlap, so the join renders

@@ -6,7 +6,6 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using System.Linq;
-using Velletra.Journal;
 
 public static class AutomaticSplatExecutor
 {

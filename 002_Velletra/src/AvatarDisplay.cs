@@ -668,7 +668,7 @@ public class AvatarDisplay : MonoBehaviour
 
         bodyContent = outputRoot;
 
-        AxisAlignedBoundingBox content = null;
+        AxisAlignedBoundingBox content = default;
 
         content = Velletra.EngineConnector.HelperFunctions.GetRelativeHierarchyBounds(bodyRoot);
 
@@ -884,7 +884,7 @@ public class AvatarDisplay : MonoBehaviour
         var hca = newOb.GetComponent<HoloComponentAccessor>();
         var transparencyController = GetComponent<AvatarTransparencyController>();
 
-        AxisAlignedBoundingBox content = null;
+        AxisAlignedBoundingBox content = default;
 
         if (isBody)
         {

@@ -7,7 +7,6 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
-using Velletra.Content;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 

@@ -3,7 +3,6 @@ using Velletra.Base.Core;
 using Velletra.Base.Math;
 using Velletra.Comm;
 using Velletra.Comm.Prop;
-using Velletra.Content;
 using UnityEngine;
 using Velletra.EngineConnector;
 

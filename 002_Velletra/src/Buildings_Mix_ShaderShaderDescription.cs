@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Velletra.Base.Json;
 using Velletra.Base.Math;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop.ColorProp;
@@ -7,6 +6,7 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Holo.HoloComponents;
+using Velletra.Comm.Prop;
 
 
 public class Buildings_Mix_ShaderShaderDescription : IShaderDescription

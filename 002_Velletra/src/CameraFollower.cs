@@ -2,7 +2,6 @@ using Assets.Scripts;
 using Velletra.Base.Math;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.CameraSystem;
-using Velletra.HoloInterfaces;
 using System.Linq;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using Velletra.Base.Math;
 using Velletra.Base.Collections;
 using Velletra.Holo;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.HoloInterfaces;
 using System;
 using System.Linq;
 

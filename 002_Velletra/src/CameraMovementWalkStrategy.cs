@@ -5,6 +5,7 @@ using Velletra.EngineConnector;
 using Velletra.EngineConnector.CameraSystem;
 using Velletra.UI.Content;
 using UnityEngine;
+using Ray = UnityEngine.Ray;
 
 /// <summary>
 /// Walk movement: moves the eye along the ground, slides along walls and reports when actual

@@ -2,7 +2,6 @@ using Assets.ObjectControllers;
 using Velletra.Base.Core;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
-using Velletra.Base.TypeSys.Data.Property;
 using Velletra.Comm.Prop;
 using Velletra.RtcCommon;
 using UnityEngine;

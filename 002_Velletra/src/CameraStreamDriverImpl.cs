@@ -1,10 +1,8 @@
-using Velletra.Base.Assets;
 using Velletra.Base.Core;
 using Velletra.Base.Graphics;
 using Velletra.Base.Logging;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
-using Velletra.Base.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;

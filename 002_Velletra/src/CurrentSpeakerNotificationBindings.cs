@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using Velletra.Base.Settings;
-using Velletra.Base.Settings.JsonModel;
 using Velletra.UI;
 using UnityEngine;
 

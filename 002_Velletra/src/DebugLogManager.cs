@@ -1,4 +1,3 @@
-using Velletra.Base.Core.LifeCycle;
 using UnityEngine;
 using Velletra.Base.Core;
 using Velletra.Base.ProcessSys;

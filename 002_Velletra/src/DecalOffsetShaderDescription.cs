@@ -10,6 +10,7 @@ using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 /// <summary>
 /// Maps the "Universal Render Pipeline/Decal Offset" shader's material properties to named,

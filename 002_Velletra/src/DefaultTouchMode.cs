@@ -8,6 +8,7 @@ using static Velletra.UI.Content.SpatialUi_Base;
 using static Velletra.UI.Content.SpatialUi_ContextMenus;
 using Velletra.Base;
 using CameraType = Velletra.EngineConnector.CameraSystem.CameraType;
+using Ray = UnityEngine.Ray;
 
 /// <summary>
 /// Touch input mode for the 3D space: one finger orbits or pans, two fingers zoom or pan, a tap

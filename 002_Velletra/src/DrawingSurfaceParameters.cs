@@ -5,6 +5,7 @@ using Velletra.Base.Collections;
 using Velletra.Base.Math;
 using Velletra.EngineConnector;
 using UnityEngine;
+using Ray = UnityEngine.Ray;
 
 /// <summary>
 /// Defines behaviors needed for annotating surfaces.

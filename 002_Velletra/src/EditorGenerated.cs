@@ -1,5 +1,4 @@
 using Velletra.Comm.Content;
-using Velletra.Comm.Content.Json;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;

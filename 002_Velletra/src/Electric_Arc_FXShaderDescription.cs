@@ -9,6 +9,7 @@ using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 /// <summary>
 /// Tells the Velletra material system which properties of the Electric_Arc_FX shader graph users can

@@ -10,6 +10,7 @@ using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
 using Velletra.Comm.Prop.Gen;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 public class ElectricityShaderDescription : IShaderDescription
 {

@@ -18,7 +18,7 @@ public class EmptyObjectManager : AObjectTypeManager
     public void Setup()
     {
         // It is reported as a downloading menu type while its load status is already Complete.
-        ObjectTypeIdentifier.ObjectType.Value = global::ObjectTypeIdentifier.MenuType.downloading;
+        ObjectTypeIdentifier.ObjectType.Value = Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.downloading;
         ObjectTypeIdentifier.AccessAs.Value = ObjectMemberEntityType.Nobody;
         ObjectTypeIdentifier.AccessLevel.Value = ObjectMemberAccess.None;
         status.Value = ObjectLoadStatusEnum.Complete;

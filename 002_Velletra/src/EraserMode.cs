@@ -4,6 +4,7 @@ using static Velletra.EngineConnector.HelperFunctions;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 public class DrawingEraserMode : EraserMode
 {

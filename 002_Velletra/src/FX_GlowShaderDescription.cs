@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using Velletra.Base;
-using Velletra.Base.Extensions;
 using Velletra.Comm.Content;
 using Velletra.Comm;
-using Velletra.Comm.Journal;
-using Velletra.Comm.Journal.Entries;
-using Velletra.Comm.Journal.Reducers;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Base.Math;

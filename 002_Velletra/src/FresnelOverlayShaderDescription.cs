@@ -1,6 +1,4 @@
 using Velletra.Base.Math;
-using Velletra.Comm.Comm.LiveTypes.CollectionProps;
-using Velletra.Comm.Comm.LiveTypes.ScalarProps;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;

@@ -9,9 +9,9 @@ using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
-using Velletra.Holo.Shader;
 using UnityEngine;
 using UnityEngine.Rendering;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 // ReSharper disable once CheckNamespace
 //NOTE: This class must be named after the Shader Graph

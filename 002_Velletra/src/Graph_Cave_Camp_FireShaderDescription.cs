@@ -12,9 +12,6 @@ using Velletra.Comm.Prop.VectorProp;
 
 using UnityEngine;
 
-using DiagManager = Velletra.EngineConnector.DiagManager;
-using CheckableGameObject = Velletra.EngineConnector.CheckableGameObject;
-using CheckableScriptableObject = Velletra.EngineConnector.CheckableScriptableObject;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
 

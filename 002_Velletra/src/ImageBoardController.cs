@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Assets.Scripts;
 using Velletra.Base.Core;
-using Velletra.Base.Coroutining;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using UnityEngine;

@@ -11,6 +11,10 @@ using Velletra.Holo.HoloComponents;
 using System.Collections.Generic;
 using static Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata.Types;
 using static Velletra.Comm.Prop.ScalarProp.ScalarEditingMetadata;
+using ColorProp = Velletra.Comm.Prop.ColorProp;
+using LinkProp = Velletra.Comm.Prop.LinkProp;
+using ScalarProp = Velletra.Comm.Prop.ScalarProp;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 
 public class LightningShaderDescription : IShaderDescription

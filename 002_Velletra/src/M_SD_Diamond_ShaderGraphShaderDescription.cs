@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Velletra.Base.Content;
 using Velletra.Base.Math;
 using LitJson;
 using Velletra.Base;

@@ -1,17 +1,10 @@
 using Velletra.Base.Core;
-using Velletra.Base.Functional;
 using Velletra.Base.Logging;
 using Velletra.Base.Math;
-using Velletra.Base.Miscellaneous;
 using Velletra.Base.Settings;
-using Velletra.Base.Statements;
-using Velletra.Base.Structs;
 using Velletra.EngineConnector;
-using Velletra.RtcCommon.RTC;
-using Velletra.SystemProxy.Proxies.Context;
 using Velletra.UI;
 using Velletra.UI.Content;
-using HTC.UnityPlugin.VRModuleManagement;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;

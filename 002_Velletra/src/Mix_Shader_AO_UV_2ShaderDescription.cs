@@ -7,7 +7,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Holo.HoloComponents;
-using Velletra.Holo.ParticleEffects;
 using UnityEngine;
 using UnityEngine.Rendering;
 using static Velletra.Holo.HoloComponents.GenericMaterialAssetHoloStreamComponent;

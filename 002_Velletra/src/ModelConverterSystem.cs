@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Velletra.Base.Core;
 using Velletra.Base.ProcessSys;
-using Velletra.Base.ProcessSys.UnityImpl;
 using Velletra.Comm;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveTypes;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Velletra.Base.Core;
 using Velletra.Base.ProcessSys;
-using Velletra.Base.ProcessSys.UnityImpl;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;

@@ -14,7 +14,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using Velletra.Holo;
 using Velletra.LiveRoomSystem;
-using Velletra.LiveRoomSystem.Sessions;
 using UnityEngine;
 using Ray = UnityEngine.Ray;
 

@@ -2,7 +2,6 @@ using System;
 using Velletra;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using ExtensionMethods;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
-using Velletra.Comm.Comm.DataTypes;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;

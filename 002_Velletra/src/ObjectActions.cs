@@ -11,7 +11,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using Velletra.PropertyImplementations;
 using Velletra.UI.Content;
-using PDFRenderer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

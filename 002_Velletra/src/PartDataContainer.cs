@@ -4,7 +4,6 @@ using Velletra.Base;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
-using Velletra.Holo.RunHoloScript;
 using UnityEngine;
 
 /// <summary>

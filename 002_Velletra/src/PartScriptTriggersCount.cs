@@ -1,9 +1,7 @@
 using Assets.ObjectControllers;
 using Velletra.Base;
-using Velletra.Base.Data;
 using Velletra.Base.Math;
 using Velletra.Comm.LiveJournal;
-using Velletra.Holo.RunHoloScript;
 using UnityEngine;
 
 /// <summary>

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Rendering;
+using BoolProp = Velletra.Comm.Prop.BoolProp;
 
 /// <summary>
 /// Describes the Universal Render Pipeline particle lit shader as a set of editable, synced

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Ray = UnityEngine.Ray;
 using UnityEngine.UI;
 
 public class PointerIntersection

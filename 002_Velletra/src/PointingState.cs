@@ -1,5 +1,4 @@
 using Velletra.Base.Collections;
-using Velletra.Base.Extensions;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;

@@ -12,6 +12,7 @@ using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
 using UnityEngine;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 //GENERATE: ShaderDescription, QuibliStylizedLitShaderDescription.cs, QuibliStylizedLit.shadergraph, BUILT_IN
 

@@ -2,6 +2,7 @@ using Velletra.Base.Core;
 using Velletra.EngineConnector.DataFlags;
 using System;
 using UnityEngine;
+using Velletra.Base.Collections;
 
 /// <summary>
 /// Casts the pointer ray against the overlay layers first and the main layers last; the first

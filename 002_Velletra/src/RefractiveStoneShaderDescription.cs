@@ -16,6 +16,8 @@ using static Velletra.Comm.Prop.VectorProp.VectorPropertyMetadata;
 using static Velletra.Comm.Prop.Vector2Prop.Vector2PropertyMetadata;
 using static Velletra.Comm.Prop.WellKnownPropertyCategories;
 using static Velletra.Comm.Content.TextureContentType;
+using ColorProp = Velletra.Comm.Prop.ColorProp;
+using LinkProp = Velletra.Comm.Prop.LinkProp;
 
 /// <summary>
 /// Describes which properties of the refractive stone shader graph can be edited in a shared space,

@@ -5,7 +5,6 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
 using System.Threading.Tasks;
-using Velletra.Base.Extensions.UnitySpecific;
 using Velletra.Base.Math;
 
 public class RemoteContentSplattable : ASplattableObject

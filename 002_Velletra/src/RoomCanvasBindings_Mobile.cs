@@ -1,5 +1,4 @@
 using Velletra.UI.Content.TopRibbon;
-using QuickStart;
 using UnityEngine;
 
 using Velletra.UI.Content;

@@ -1,7 +1,6 @@
 using Velletra.Base;
 using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
-using Velletra.Base.Settings.JsonModel;
 using Velletra.Comm.Comm;
 using Velletra.UI;
 using UnityEngine;

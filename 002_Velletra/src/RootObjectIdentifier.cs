@@ -5,7 +5,6 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.EngineConnector;
-using Velletra.LiveRoomSystem.State;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Content;
-using Velletra.Comm.Content.TextureProps;
 using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;
 using Velletra.Comm.Prop.JournalInterop;

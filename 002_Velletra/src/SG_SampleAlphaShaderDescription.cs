@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Velletra.Base;
 using Velletra.Base.Math;
-using Velletra.Logging;
 
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using Velletra.Base;
 using Velletra.Base.Math;
-using Velletra.Base.UtilClasses;
-using Velletra.Base.Datastream;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.ColorProp;
@@ -13,10 +11,7 @@ using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.BoolProp;
-using Velletra.Comm.Comm.Identity;
-using Velletra.Comm.Comm.Scope;
 using Velletra.Comm.Comm;
-using Velletra.Comm.Comm.Warping;
 using Velletra.Comm.Content;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Velletra.Base.Math;
-using Velletra.Comm.Comm.CommStreams.ShaderDescrStream;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ColorProp;

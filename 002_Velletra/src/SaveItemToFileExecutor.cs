@@ -7,7 +7,6 @@ using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.EntityModel;
 using Velletra.EngineConnector.LiveUnityManagement;
-using Velletra.EngineConnector.Runtime.Async;
 using Velletra.Holo;
 using UnityEngine;
 

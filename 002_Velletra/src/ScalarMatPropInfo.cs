@@ -38,14 +38,14 @@ public class ScalarMatPropInfo : MatPropInfo
     /// generated descriptions use the other parameter names.
     /// </summary>
     public ScalarMatPropInfo(string propName = null, string shaderKey = null, double defaultVal = 0, ScalarPropertyMetadata metadata = null,
-        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null,
+        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null, string sdkKeyname = null,
         string shaderName = null, string materialKey = null, string shaderPropName = null, string shaderMatKey = null,
-        double? defaultValue = null, double? defVal = null, double? defValue = null,
+        double? defaultValue = null, double? defVal = null, double? defValue = null, double? value = null,
         ScalarPropertyMetadata matMetadata = null, ScalarPropertyMetadata meta = null, ScalarPropertyMetadata propMetadata = null)
-        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey),
+        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey, sdkKeyname),
             FirstGiven(shaderKey, shaderName, materialKey, shaderPropName, shaderMatKey))
     {
-        DefaultValue = defaultValue ?? defVal ?? defValue ?? defaultVal;
+        DefaultValue = defaultValue ?? defVal ?? defValue ?? value ?? defaultVal;
         Metadata = metadata ?? matMetadata ?? meta ?? propMetadata;
     }
 

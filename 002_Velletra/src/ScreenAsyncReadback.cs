@@ -6,7 +6,6 @@ using Velletra.Base.Graphics;
 using Velletra.Base.Math;
 using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
 using UnityEngine.Rendering;
 
 /// <summary>

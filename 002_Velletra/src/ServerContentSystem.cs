@@ -7,7 +7,6 @@ using Velletra.Comm.Content;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Pipelines;
 using Velletra.Base.Core;
-using Velletra.EngineConnector.Core;
 
 /// <summary>
 /// Manages Content Stores for the application

@@ -1,7 +1,6 @@
 using System;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.NotifyApi;
-using Velletra.EngineConnector.Core;
 using UnityEngine;
 
 /// <summary>

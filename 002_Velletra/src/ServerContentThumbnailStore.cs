@@ -8,7 +8,6 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Content;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Core;
 using Velletra.Holo.HoloComponents;
 
 /// <summary>

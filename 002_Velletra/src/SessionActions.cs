@@ -1,7 +1,6 @@
 using System;
 using Velletra.Base.Collections;
 using Velletra.Base.Core;
-using Velletra.Base.Messaging;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm;
@@ -15,8 +14,6 @@ using Velletra.EngineConnector;
 using Velletra.EngineConnector.CameraSystem;
 using Velletra.LiveRoomSystem;
 using Velletra.UI.Content;
-using ReadyPlayerMe.AvatarLoader;
-using Unity.Profiling;
 using UnityEngine;
 using CameraSystem = Velletra.EngineConnector.CameraSystem;
 

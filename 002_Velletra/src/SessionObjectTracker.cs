@@ -1,5 +1,4 @@
 using Velletra.Base.Collections;
-using Velletra.Base.Helpers;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;

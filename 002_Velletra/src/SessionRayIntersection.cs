@@ -1,9 +1,9 @@
 using Velletra.Base.Math;
-using Velletra.Base.Maths;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.DataFlags;
 using UnityEngine;
+using Ray = UnityEngine.Ray;
 
 /// <summary>
 /// A hit on a tracked session object, with the point and normal stored in that object's local

@@ -125,7 +125,7 @@ public static class ShaderDescriptionMaterialApplier
         material.SetFloat(info.ShaderKey, f);
         foreach (var data in info.Attached)
         {
-            if (!data.Range.Contains(f))
+            if (f < data.Range.Min || f > data.Range.Max)
                 continue;
             foreach (var keyword in data.KeywordsOn ?? Array.Empty<string>())
                 SetKeyword(material, keyword, true);

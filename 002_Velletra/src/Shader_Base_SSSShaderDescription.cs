@@ -4,6 +4,10 @@ using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Holo.HoloComponents;
+using ColorProp = Velletra.Comm.Prop.ColorProp;
+using LinkProp = Velletra.Comm.Prop.LinkProp;
+using ScalarProp = Velletra.Comm.Prop.ScalarProp;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 /// <summary>
 /// Maps the Unity material properties of the "Shader_Base_SSS" shader to properties that can be
@@ -87,7 +91,7 @@ public class Shader_Base_SSSShaderDescription : IShaderDescription
                 Category = WellKnownPropertyCategories.Material,
                 Edit = new()
                 {
-                    ContentType = new()
+                    ContentType = new TextureContentType()
                     {
                         Usage = TextureContentType.TextureType.MainTex
                     }
@@ -99,7 +103,7 @@ public class Shader_Base_SSSShaderDescription : IShaderDescription
                 Category = WellKnownPropertyCategories.Material,
                 Edit = new()
                 {
-                    ContentType = new()
+                    ContentType = new TextureContentType()
                     {
                         Usage = TextureContentType.TextureType.Normal
                     }
@@ -111,7 +115,7 @@ public class Shader_Base_SSSShaderDescription : IShaderDescription
                 Category = WellKnownPropertyCategories.Material,
                 Edit = new()
                 {
-                    ContentType = new()
+                    ContentType = new TextureContentType()
                     {
                         Usage = TextureContentType.TextureType.MainTex
                     }
@@ -123,7 +127,7 @@ public class Shader_Base_SSSShaderDescription : IShaderDescription
                 Category = WellKnownPropertyCategories.Material,
                 Edit = new()
                 {
-                    ContentType = new()
+                    ContentType = new TextureContentType()
                     {
                         Usage = TextureContentType.TextureType.MainTex
                     }
@@ -135,7 +139,7 @@ public class Shader_Base_SSSShaderDescription : IShaderDescription
                 Category = WellKnownPropertyCategories.Material,
                 Edit = new()
                 {
-                    ContentType = new()
+                    ContentType = new TextureContentType()
                     {
                         Usage = TextureContentType.TextureType.MainTex
                     }

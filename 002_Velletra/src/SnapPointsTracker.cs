@@ -1,4 +1,3 @@
-using Velletra.Holo.PropertyBindings;
 using UnityEngine;
 using Velletra.EngineConnector;
 

@@ -15,6 +15,8 @@ using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using static Velletra.UI.Content.AssetsAccessor;
 using UnityEngine;
+using JournalInterop = Velletra.Comm.Prop.JournalInterop;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 public class SplatObjectMode : AMode
 {
@@ -458,7 +460,7 @@ public class SplatObjectMode : AMode
 		PostAsTransient();
 	}
 
-	private Vector3 PbToVec3(Velletra.Comm.Comm.LiveTypes.Float4 f4)
+	private Vector3 PbToVec3(Velletra.Comm.Comm.LiveTypes.Float4Pb f4)
 	{
 		return new Vector3(f4.X, f4.Y, f4.Z);
 	}

@@ -9,6 +9,7 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using UnityEngine;
+using JournalInterop = Velletra.Comm.Prop.JournalInterop;
 
 /// <summary>
 /// Places content with the Op modified so that the intended asset is a tag/annotation

@@ -9,6 +9,7 @@ using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using UnityEngine;
+using JournalInterop = Velletra.Comm.Prop.JournalInterop;
 
 public static class SplatterMethod
 {

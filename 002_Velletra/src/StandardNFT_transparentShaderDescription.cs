@@ -3,10 +3,9 @@ using Velletra.Comm.Content;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop;
 using Velletra.Holo.HoloComponents;
-using Velletra.Holo.HoloObjects.BuildingBlocks;
-using Velletra.Holo.HoloObjects.BuildingBlocks.Props.MaterialProps;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
+using ScalarProp = Velletra.Comm.Prop.ScalarProp;
 
 /// <summary>
 /// Describes the StandardNFT_transparent shader graph: four texture slots and the numeric settings

@@ -5,10 +5,10 @@ using Velletra.Comm.Content;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop;
 using Velletra.Holo.HoloComponents;
-using Velletra.Holo.HoloObjects.BuildingBlocks;
-using Velletra.Holo.HoloObjects.BuildingBlocks.Props.MaterialProps;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
+using ScalarProp = Velletra.Comm.Prop.ScalarProp;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 /// <summary>
 /// Describes the Unlit/StencilBlack shader so its shadow colour and intensity can be edited live as

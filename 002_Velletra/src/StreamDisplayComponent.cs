@@ -5,12 +5,8 @@ using Velletra.Holo;
 using UnityEngine;
 using Velletra.Base.Settings;
 using Velletra.Base.Collections;
-using Velletra.Comm.Comm.RemoteTypes;
-using Velletra.Comm.Comm.Session.ContentStore;
-using Velletra.Comm.Comm.Session.Users;
 using Velletra.EngineConnector;
 using Velletra.RtcCommon;
-using Velletra.SessionUser;
 using UnityEngine.UI;
 
 /// <summary>

@@ -7,6 +7,7 @@ using Velletra.EngineConnector;
 using Velletra.Holo;
 using Velletra.UI.Content;
 using UnityEngine;
+using Ray = UnityEngine.Ray;
 
 public class TeleportHandler : ControllerAttachment
 {

@@ -1,4 +1,3 @@
-using Velletra.Base.Maths;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.Comm.LiveJournal;

@@ -3,6 +3,7 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using UnityEngine;
+using LiveTypes = Velletra.Comm.Comm.LiveTypes;
 
 /// <summary>
 /// One text entry's displayed text and style for the current viewing language. Any added or removed

@@ -3,6 +3,7 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
 using UnityEngine;
+using LiveTypes = Velletra.Comm.Comm.LiveTypes;
 
 /// <summary>
 /// The 3D counterpart of the 2D entry. OriginalText also exposes the untranslated source, and a

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Velletra.Base.ProcessSys;
-using Velletra.Base.ProcessSys.UnityImpl;
 using Velletra.Base.Serialization;
 using Velletra.Comm.Content;
 using Velletra.Comm.LiveJournal;

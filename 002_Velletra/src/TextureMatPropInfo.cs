@@ -39,14 +39,14 @@ public class TextureMatPropInfo : MatPropInfo
     /// ways.
     /// </summary>
     public TextureMatPropInfo(string propName = null, string shaderKey = null, PropertyId defaultVal = null, LinkPropertyMetadata metadata = null,
-        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null,
+        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null, string sdkKeyname = null,
         string materialKey = null, string shaderPropName = null, string shaderMatKey = null,
-        PropertyId defaultValue = null, PropertyId defValue = null, PropertyId defaultTextureId = null,
+        PropertyId defaultValue = null, PropertyId defValue = null, PropertyId defaultTextureId = null, PropertyId value = null,
         LinkPropertyMetadata matMetadata = null, LinkPropertyMetadata meta = null, LinkPropertyMetadata propMetadata = null)
-        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey),
+        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey, sdkKeyname),
             FirstGiven(shaderKey, materialKey, shaderPropName, shaderMatKey))
     {
-        DefaultValue = defaultValue ?? defValue ?? defaultTextureId ?? defaultVal;
+        DefaultValue = defaultValue ?? defValue ?? defaultTextureId ?? value ?? defaultVal;
         Metadata = metadata ?? matMetadata ?? meta ?? propMetadata;
     }
 }

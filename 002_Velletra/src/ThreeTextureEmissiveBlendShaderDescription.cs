@@ -9,6 +9,7 @@ using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Holo.HoloComponents;
 using System.Collections.Generic;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 /// <summary>
 /// Describes the "Custom/ThreeTextureEmissiveBlend" shader to Velletra. The display names, shader

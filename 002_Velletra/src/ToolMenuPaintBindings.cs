@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Misc;
-using Velletra.Base.Settings.JsonModel;
 using Velletra.Comm.Comm;
 using UnityEngine;
 using Velletra.UI;

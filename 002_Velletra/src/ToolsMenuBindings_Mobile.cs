@@ -1,12 +1,9 @@
-using Velletra.Base.Assets;
 using Velletra.Base.Core;
-using Velletra.Base.TransformGizmos;
 using Velletra.EngineConnector;
 using Velletra.UI.Content.ToolsMenu;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Velletra.Base.Bases.Compare;
-using Velletra.Base.Bases.Serialize;
 using Velletra.Base.Math;
-using Velletra.Base.Time;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
@@ -10,6 +7,10 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Holo.HoloComponents;
 using Velletra.Holo;
 using Velletra.Comm.Comm.LiveTypes;
+using ColorProp = Velletra.Comm.Prop.ColorProp;
+using LinkProp = Velletra.Comm.Prop.LinkProp;
+using ScalarProp = Velletra.Comm.Prop.ScalarProp;
+using VectorProp = Velletra.Comm.Prop.VectorProp;
 
 public class ToonLightBaseShaderDescription : IShaderDescription
 {

@@ -1,7 +1,6 @@
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.Comm.LiveJournal;
-using Velletra.Comm.LiveJournal.LiveOpHandlers;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.UI.Content;

@@ -7,7 +7,6 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Helpers;
 using Velletra.Holo.HoloComponents;
 
 public class URP_WaterShaderDescription : IShaderDescription

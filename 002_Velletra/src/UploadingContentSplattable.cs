@@ -7,7 +7,6 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Content;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Types.Math;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
 using System;
@@ -16,7 +15,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Velletra.Base.Rml;
 
 
 /// <summary>

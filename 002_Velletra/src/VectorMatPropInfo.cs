@@ -28,29 +28,31 @@ public class VectorMatPropInfo : MatPropInfo
     /// the named forms of the generated descriptions.
     /// </summary>
     public VectorMatPropInfo(string propName = null, string shaderKey = null, Float4 defaultVal = default, VectorPropertyMetadata metadata = null,
-        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null,
+        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null, string sdkKeyname = null,
         string materialKey = null, string shaderPropName = null, string shaderMatKey = null,
-        Float4? defaultValue = null, Float4? defValue = null, Float4? defaultVector = null,
+        Float4? defaultValue = null, Float4? defValue = null, Float4? defaultVector = null, Float4? value = null,
         VectorPropertyMetadata matMetadata = null, VectorPropertyMetadata meta = null, VectorPropertyMetadata propMetadata = null)
-        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey),
+        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey, sdkKeyname),
             FirstGiven(shaderKey, materialKey, shaderPropName, shaderMatKey))
     {
-        DefaultValue = defaultValue ?? defValue ?? defaultVector ?? defaultVal;
+        DefaultValue = defaultValue ?? defValue ?? defaultVector ?? value ?? defaultVal;
         Metadata = metadata ?? matMetadata ?? meta ?? propMetadata;
     }
 
     /// <summary>
-    /// A generated default; same forms as the constant one.
+    /// A generated default; same forms as the constant one. The positional default is an
+    /// IGenerator&lt;Float4&gt; typed as object, so that a target-typed new(x, y, z, w) picks the
+    /// constant form.
     /// </summary>
-    public VectorMatPropInfo(string propName = null, string shaderKey = null, IGenerator<Float4> defaultVal = null, VectorPropertyMetadata metadata = null,
-        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null,
+    public VectorMatPropInfo(string propName = null, string shaderKey = null, object defaultVal = null, VectorPropertyMetadata metadata = null,
+        string matPropName = null, string propKey = null, string displayName = null, string lsPropName = null, string velletraPropKey = null, string sdkKeyname = null,
         string materialKey = null, string shaderPropName = null, string shaderMatKey = null,
-        IGenerator<Float4> defaultValue = null, IGenerator<Float4> defValue = null, IGenerator<Float4> defaultVector = null,
+        IGenerator<Float4> defaultValue = null, IGenerator<Float4> defValue = null, IGenerator<Float4> defaultVector = null, IGenerator<Float4> value = null,
         VectorPropertyMetadata matMetadata = null, VectorPropertyMetadata meta = null, VectorPropertyMetadata propMetadata = null)
-        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey),
+        : base(FirstGiven(propName, matPropName, propKey, displayName, lsPropName, velletraPropKey, sdkKeyname),
             FirstGiven(shaderKey, materialKey, shaderPropName, shaderMatKey))
     {
-        DefaultGenerator = defaultValue ?? defValue ?? defaultVector ?? defaultVal;
+        DefaultGenerator = defaultValue ?? defValue ?? defaultVector ?? value ?? (IGenerator<Float4>)defaultVal;
         Metadata = metadata ?? matMetadata ?? meta ?? propMetadata;
     }
 

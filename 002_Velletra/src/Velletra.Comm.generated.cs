@@ -8,11 +8,8 @@ using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.Comm.Prop.StringProp;
 using Velletra.Comm.Prop.VectorProp;
-using Velletra.Core.APIProperty;
-using Velletra.DependencyInjection;
 using Velletra.Holo.HoloComponents;
 using Velletra.LiveRoomSystem;
-using Velletra.LiveRoomSystem.Journaling;
 using System.Collections.Generic;
 
 

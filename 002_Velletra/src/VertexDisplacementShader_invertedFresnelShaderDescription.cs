@@ -7,6 +7,7 @@ using Velletra.Base.Math;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 /// <summary>
 /// This class describes the editable properties of the VertexDisplacementShader_invertedFresnel

@@ -10,6 +10,7 @@ using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Holo.HoloComponents;
 using System.Text.Json;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 public class VertexDisplacementShader_regularFresnelShaderDescription : IShaderDescription
 {

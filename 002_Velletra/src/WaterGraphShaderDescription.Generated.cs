@@ -2,17 +2,13 @@
 
 using System.Collections.Generic;
 using Velletra.Base;
-using Velletra.Base.Lcs;
 using Velletra.Comm;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;
-using Velletra.EngineConnector.EngineValuePropertySync;
 using Velletra.Holo.HoloComponents;
-using Velletra.Holo.MonoBehaviours.HoloBehaviors.Materials;
-using Noob;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Platform;
 using UnityEngine;
 
 /// <summary>

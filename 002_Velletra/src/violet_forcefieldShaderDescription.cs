@@ -127,7 +127,7 @@ public class violet_forcefieldShaderDescription : IShaderDescription
 					Category = Comm.Prop.WellKnownPropertyCategories.Material,
 					Edit = new()
 					{
-						ContentType = new()
+						ContentType = new Comm.Content.TextureContentType()
 						{
 							Usage = Comm.Content.TextureContentType.TextureType.Color
 						}
@@ -143,7 +143,7 @@ public class violet_forcefieldShaderDescription : IShaderDescription
 					Category = Comm.Prop.WellKnownPropertyCategories.Material,
 					Edit = new()
 					{
-						ContentType = new()
+						ContentType = new Comm.Content.TextureContentType()
 						{
 							Usage = Comm.Content.TextureContentType.TextureType.Color
 						}

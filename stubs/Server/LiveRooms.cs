@@ -19,10 +19,9 @@ namespace Velletra.Server
     {
         private class Conn
         {
-            public WebSocket Socket;
+            public SocketSender Out;
             public string RoomId;
             public LiveApiUser User;
-            public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
         }
 
         private readonly ServerState state;
@@ -36,28 +35,12 @@ namespace Velletra.Server
 
         public string[] ConnectionsIn(string roomId) => conns.Where(c => c.RoomId == roomId).Select(c => c.User.ConnectionId).ToArray();
 
-        private static async Task Send(Conn c, LiveApiServerMessage m)
-        {
-            var bytes = m.ToByteArray();
-            await c.SendLock.WaitAsync();
-            try
-            {
-                if (c.Socket.State == WebSocketState.Open)
-                    await c.Socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Binary, true, CancellationToken.None);
-            }
-            catch (WebSocketException)
-            {
-            }
-            finally
-            {
-                c.SendLock.Release();
-            }
-        }
+        private static void Send(Conn c, LiveApiServerMessage m) => c.Out.Send(m.ToByteArray());
 
         private void Broadcast(string roomId, LiveApiServerMessage m, Conn except = null)
         {
             foreach (var c in conns.Where(c => c.RoomId == roomId && c != except).ToList())
-                _ = Send(c, m);
+                Send(c, m);
         }
 
         /// <summary>Drops every connection (the server is stopping).</summary>
@@ -66,15 +49,14 @@ namespace Velletra.Server
             lock (state.Lock)
             {
                 foreach (var c in conns)
-                    c.Socket.Abort();
+                    c.Out.Socket.Abort();
             }
         }
 
         public async Task Serve(HttpContext ctx, string roomId)
         {
             var socket = await ctx.WebSockets.AcceptWebSocketAsync();
-            Conn c;
-            LiveApiServerMessage welcome;
+            var c = new Conn { Out = new SocketSender(socket, WebSocketMessageType.Binary), RoomId = roomId };
             string refusal = null;
             lock (state.Lock)
             {
@@ -87,7 +69,6 @@ namespace Velletra.Server
                     refusal = "No such space.";
                 else if (permission == null)
                     refusal = "You are not a member of this space.";
-                c = new Conn { Socket = socket, RoomId = roomId };
                 if (refusal == null)
                 {
                     c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb() };
@@ -103,18 +84,18 @@ namespace Velletra.Server
                     w.Journal.AddRange(room.journal.Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e))));
                     if (stored.TryGetValue(roomId, out var st))
                         w.StoredTransients.AddRange(st);
-                    welcome = new LiveApiServerMessage { Welcome = w };
+                    Send(c, new LiveApiServerMessage { Welcome = w });
                     Broadcast(roomId, new LiveApiServerMessage { UserJoined = c.User }, c);
                 }
                 else
                 {
-                    welcome = new LiveApiServerMessage { Error = refusal };
+                    Send(c, new LiveApiServerMessage { Error = refusal });
                 }
             }
 
-            await Send(c, welcome);
             if (refusal != null)
             {
+                await c.Out.CompleteAsync();
                 await socket.CloseAsync(WebSocketCloseStatus.PolicyViolation, refusal, CancellationToken.None);
                 return;
             }
@@ -132,7 +113,12 @@ namespace Velletra.Server
                         {
                             r = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                             if (r.MessageType == WebSocketMessageType.Close)
+                            {
+                                await c.Out.CompleteAsync();
+                                if (socket.State == WebSocketState.CloseReceived)
+                                    await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
                                 return;
+                            }
                             ms.Write(buffer, 0, r.Count);
                         }
                         while (!r.EndOfMessage);
@@ -150,6 +136,7 @@ namespace Velletra.Server
                     conns.Remove(c);
                     Broadcast(roomId, new LiveApiServerMessage { UserLeft = c.User.ConnectionId });
                 }
+                _ = c.Out.CompleteAsync();
                 state.Notify?.Changed("room", roomId);
             }
         }
@@ -164,7 +151,7 @@ namespace Velletra.Server
                     case LiveApiClientMessage.MsgOneofCase.PostEntry:
                         if (c.User.Permission == "Viewer")
                         {
-                            _ = Send(c, new LiveApiServerMessage { Error = "Viewers may not change this space." });
+                            Send(c, new LiveApiServerMessage { Error = "Viewers may not change this space." });
                             return;
                         }
                         var entry = new JournalEntry

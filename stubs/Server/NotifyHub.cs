@@ -19,12 +19,11 @@ namespace Velletra.Server
     {
         private class Client
         {
-            public WebSocket Socket;
+            public SocketSender Out;
             public string UserId;
             public string ConnectionId = ServerData.NewId();
             public readonly HashSet<string> Topics = new HashSet<string>();
             public readonly HashSet<string> Ids = new HashSet<string>();
-            public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
         }
 
         private readonly ServerState state;
@@ -37,23 +36,7 @@ namespace Velletra.Server
 
         private static NotifyMessage Msg(string type, string id, object data) => new NotifyMessage { type = type, id = id, data = data == null ? null : JToken.FromObject(data, JsonSerializer.Create(RestCommunicationBase.JsonSettings)) };
 
-        private static async Task Send(Client c, NotifyMessage m)
-        {
-            var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(m, RestCommunicationBase.JsonSettings));
-            await c.SendLock.WaitAsync();
-            try
-            {
-                if (c.Socket.State == WebSocketState.Open)
-                    await c.Socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None);
-            }
-            catch (WebSocketException)
-            {
-            }
-            finally
-            {
-                c.SendLock.Release();
-            }
-        }
+        private static void Send(Client c, NotifyMessage m) => c.Out.Send(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(m, RestCommunicationBase.JsonSettings)));
 
         /// <summary>Drops every connection (the server is stopping).</summary>
         public void AbortAll()
@@ -61,7 +44,7 @@ namespace Velletra.Server
             lock (state.Lock)
             {
                 foreach (var c in clients)
-                    c.Socket.Abort();
+                    c.Out.Socket.Abort();
             }
         }
 
@@ -75,40 +58,44 @@ namespace Velletra.Server
                 ctx.Response.StatusCode = 401;
                 return;
             }
-            var c = new Client { Socket = await ctx.WebSockets.AcceptWebSocketAsync(), UserId = user._id };
-            List<NotifyMessage> hello;
+            var socket = await ctx.WebSockets.AcceptWebSocketAsync();
+            var c = new Client { Out = new SocketSender(socket, WebSocketMessageType.Text), UserId = user._id };
             lock (state.Lock)
             {
-                hello = new List<NotifyMessage>
+                var hello = new List<NotifyMessage>
                 {
                     Msg(NotifyMessage.Self, user._id, new { connectionId = c.ConnectionId, user = ServerData.Public(user) }),
                     Msg(NotifyMessage.Customer, state.Data.customer._id, state.Data.customer),
                     Msg(NotifyMessage.ServerMeta, null, state.Data.serverMetadata),
                 };
                 hello.AddRange(state.Data.products.Select(p => Msg(NotifyMessage.Product, p.productId, p)));
+                hello.ForEach(m => Send(c, m));
                 clients.Add(c);
             }
-            foreach (var m in hello)
-                await Send(c, m);
 
             var buffer = new byte[64 * 1024];
             try
             {
-                while (c.Socket.State == WebSocketState.Open)
+                while (socket.State == WebSocketState.Open)
                 {
                     var sb = new StringBuilder();
                     WebSocketReceiveResult r;
                     do
                     {
-                        r = await c.Socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                        r = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                         if (r.MessageType == WebSocketMessageType.Close)
+                        {
+                            lock (state.Lock)
+                                clients.Remove(c);
+                            await c.Out.CompleteAsync();
+                            if (socket.State == WebSocketState.CloseReceived)
+                                await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
                             return;
+                        }
                         sb.Append(Encoding.UTF8.GetString(buffer, 0, r.Count));
                     }
                     while (!r.EndOfMessage);
-                    var req = JsonConvert.DeserializeObject<NotifyMessage>(sb.ToString());
-                    foreach (var m in Answer(c, req))
-                        await Send(c, m);
+                    Answer(c, JsonConvert.DeserializeObject<NotifyMessage>(sb.ToString()));
                 }
             }
             catch (WebSocketException)
@@ -118,11 +105,12 @@ namespace Velletra.Server
             {
                 lock (state.Lock)
                     clients.Remove(c);
+                _ = c.Out.CompleteAsync();
             }
         }
 
-        /// <summary>The records a listen request asks for, as the user may see them.</summary>
-        private List<NotifyMessage> Answer(Client c, NotifyMessage req)
+        /// <summary>Sends the records a listen request asks for, as the user may see them.</summary>
+        private void Answer(Client c, NotifyMessage req)
         {
             var list = new List<NotifyMessage>();
             lock (state.Lock)
@@ -141,8 +129,8 @@ namespace Velletra.Server
                     var one = all.FirstOrDefault(m => m.id == req.id);
                     list.Add(one ?? new NotifyMessage { type = NotifyMessage.Error, topic = req.listen, id = req.id, status = 404, data = $"{req.listen} {req.id} not found" });
                 }
+                list.ForEach(m => Send(c, m));
             }
-            return list;
         }
 
         private IEnumerable<NotifyMessage> Records(string topic, ServerUser user)
@@ -178,21 +166,18 @@ namespace Velletra.Server
             activeConnections = state.Live?.ConnectionsIn(r._id) ?? new string[0],
         };
 
-        /// <summary>Pushes a changed (or removed) record to every client that listens to it and may see it. Call outside the state lock.</summary>
+        /// <summary>Pushes a changed (or removed) record to every client that listens to it and may see it. </summary>
         public void Changed(string type, string id)
         {
-            List<(Client, NotifyMessage)> outgoing = new List<(Client, NotifyMessage)>();
             lock (state.Lock)
             {
                 var topic = type + "s";
                 foreach (var c in clients.Where(c => c.Topics.Contains(topic) || c.Ids.Contains(topic + "/" + id)))
                 {
                     var rec = Records(topic, state.Data.User(c.UserId)).FirstOrDefault(m => m.id == id);
-                    outgoing.Add((c, rec ?? new NotifyMessage { type = type, id = id, removed = true }));
+                    Send(c, rec ?? new NotifyMessage { type = type, id = id, removed = true });
                 }
             }
-            foreach (var (c, m) in outgoing)
-                _ = Send(c, m);
         }
     }
 }

@@ -9,8 +9,8 @@ namespace Velletra.Holo
     /// </summary>
     internal class HoloDocument
     {
-        public const string FormatName = "velletra.holo";
-        public const int CurrentVersion = 1;
+        public const string FormatName = Exchange.HoloFormat.FormatName;
+        public const int CurrentVersion = Exchange.HoloFormat.CurrentVersion;
 
         public string Format = FormatName;
         public int Version = CurrentVersion;

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Assets.Scripts.ObjectsSystem;
 using Velletra.Base.Collections;
 using Velletra.Base.Core;
-using Velletra.Base.DataTypes;
-using Velletra.Base.DependencyInjection;
 using Velletra.Base.Math;
 using Velletra.Base.ProcessSys;
 using Velletra.Base.ProcessSys.Logger;

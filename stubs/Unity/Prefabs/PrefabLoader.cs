@@ -51,8 +51,8 @@ namespace UnityHost
         }
 
         /// <summary>
-        /// Reads a prefab file into a prefab asset (outside every scene); a file with a root "type"
-        /// and "fields" is a ScriptableObject asset instead.
+        /// Reads a prefab file into a prefab asset (outside every scene). A file with a root "type"
+        /// is an asset instead: a ScriptableObject with its "fields", or blank art of that type.
         /// </summary>
         public static Object Load(string file)
         {
@@ -69,6 +69,8 @@ namespace UnityHost
                         Debug.LogWarning("The referenced script (" + assetType.GetString() + ") of asset " + file + " is missing!");
                         return null;
                     }
+                    // Art that is not shipped (textures, sounds, ...) loads as a blank placeholder.
+                    if (!typeof(ScriptableObject).IsAssignableFrom(type)) return Placeholder(name, type);
                     ScriptableObject asset = ScriptableObject.CreateInstance(type);
                     asset.name = name;
                     if (root.TryGetProperty("fields", out JsonElement fields)) SetFields(asset, fields, build);
@@ -119,6 +121,8 @@ namespace UnityHost
                         Debug.LogWarning("The referenced script (" + typeName + ") on " + name + " in " + build.File + " is missing!");
                         continue;
                     }
+                    if (type == typeof(RectTransform)) go.EnsureRectTransform();
+                    // The transform, and components a RequireComponent already added, are set up in place.
                     Component component = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
                     if (c.TryGetProperty("fields", out JsonElement fields)) build.Fields.Add(new KeyValuePair<Component, JsonElement>(component, fields));
                 }

@@ -40,5 +40,68 @@ namespace Velletra.Base.Collections
             }
             return list;
         }
+
+        /// <summary>
+        /// Preferred over <c>System.Linq.Enumerable.Shuffle</c> for lists, so calls on a list are not ambiguous.
+        /// </summary>
+        public static List<T> Shuffle<T>(this List<T> source) => Shuffle((IEnumerable<T>)source);
+
+        /// <summary>The items from the last to the first.</summary>
+        public static IEnumerable<T> ReverseEnumerate<T>(this IList<T> list)
+        {
+            for (int i = list.Count - 1; i >= 0; i--)
+                yield return list[i];
+        }
+
+        /// <summary>Each item with the next one: (x0, x1), (x1, x2), ...; nothing for fewer than two items.</summary>
+        public static IEnumerable<Pair<T, T>> PairwiseNoSkip<T>(this IEnumerable<T> source)
+        {
+            var first = true;
+            T prev = default;
+            foreach (var item in source)
+            {
+                if (!first)
+                    yield return new Pair<T, T>(prev, item);
+                prev = item;
+                first = false;
+            }
+        }
+
+        /// <summary>The item with the highest score (the first of equals); default when there is none.</summary>
+        public static T FindBest<T, TScore>(this IEnumerable<T> source, Func<T, TScore> score) where TScore : IComparable<TScore>
+        {
+            T best = default;
+            TScore bestScore = default;
+            var any = false;
+            foreach (var item in source)
+            {
+                var s = score(item);
+                if (!any || s.CompareTo(bestScore) > 0)
+                {
+                    best = item;
+                    bestScore = s;
+                    any = true;
+                }
+            }
+            return best;
+        }
+
+        /// <summary>The item followed by the others.</summary>
+        public static IEnumerable<T> And<T>(this T first, IEnumerable<T> rest)
+        {
+            yield return first;
+            foreach (var item in rest)
+                yield return item;
+        }
+
+        /// <summary>The items followed by the given ones.</summary>
+        public static IEnumerable<T> And<T>(this IEnumerable<T> source, params T[] more) => source.Concat(more);
+
+        /// <summary>Runs the action on every item.</summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+                action(item);
+        }
     }
 }

@@ -100,6 +100,8 @@ namespace Velletra.Base.Math
 
         public bool Equals(AxisAlignedBoundingBox other) => min == other.min && max == other.max;
         public override bool Equals(object obj) => obj is AxisAlignedBoundingBox o && Equals(o);
+        public static bool operator ==(AxisAlignedBoundingBox a, AxisAlignedBoundingBox b) => a.Equals(b);
+        public static bool operator !=(AxisAlignedBoundingBox a, AxisAlignedBoundingBox b) => !a.Equals(b);
         public override int GetHashCode() => HashCode.Combine(min, max);
         public override string ToString() => $"AABB({min} - {max})";
     }

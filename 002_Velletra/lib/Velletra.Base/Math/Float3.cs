@@ -19,6 +19,11 @@ namespace Velletra.Base.Math
             this.z = z;
         }
 
+        /// <summary>Builds a vector from double components, narrowed to float.</summary>
+        public Float3(double x, double y, double z) : this((float)x, (float)y, (float)z)
+        {
+        }
+
         public float X { get => x; set => x = value; }
         public float Y { get => y; set => y = value; }
         public float Z { get => z; set => z = value; }

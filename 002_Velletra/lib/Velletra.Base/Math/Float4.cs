@@ -21,10 +21,19 @@ namespace Velletra.Base.Math
             this.w = w;
         }
 
+        /// <summary>Narrows each component to float (editors keep their fields as doubles).</summary>
+        public Float4(double x, double y, double z, double w)
+            : this((float)x, (float)y, (float)z, (float)w)
+        {
+        }
+
         public float X { get => x; set => x = value; }
         public float Y { get => y; set => y = value; }
         public float Z { get => z; set => z = value; }
         public float W { get => w; set => w = value; }
+
+        /// <summary>The first three components.</summary>
+        public Float3 XYZ => new Float3(x, y, z);
 
         public static Float4 Origin => new Float4(0, 0, 0, 0);
         public static Float4 Ones => new Float4(1, 1, 1, 1);

@@ -11,7 +11,7 @@ namespace Velletra.Base.Settings
     /// A value that can be read and watched. <see cref="ChangedEvent"/> fires only when the value
     /// really changes.
     /// </summary>
-    public interface IReadonlySetting<T> : IReadonlySetting
+    public interface IReadonlySetting<out T> : IReadonlySetting
     {
         T Value { get; }
 

@@ -30,6 +30,12 @@ public static class SettingExtensions
         return new MultiTranslatingSetting<T, TOther, TOut>(setting, other, translate);
     }
 
+    /// <summary>The same as <see cref="AndTranslating{T, TOther, TOut}"/>.</summary>
+    public static IReadonlySetting<TOut> MultiTranslate<T, TOther, TOut>(this IReadonlySetting<T> setting, IReadonlySetting<TOther> other, Func<T, TOther, TOut> translate)
+    {
+        return AndTranslating(setting, other, translate);
+    }
+
     /// <summary>True while this setting and all the others are true (null ones are left out).</summary>
     public static MultiWrappedSettingAnd AndSetting(this IReadonlySetting<bool> setting, params IReadonlySetting<bool>[] others)
     {

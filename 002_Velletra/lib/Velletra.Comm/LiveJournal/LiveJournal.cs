@@ -64,7 +64,6 @@ namespace Velletra.Comm.LiveJournal
             byId.Clear();
             transients.Clear();
             removalTargets.Clear();
-            serverClockOffset = null;
             loaded.Value = false;
 
             foreach (var je in journal ?? Enumerable.Empty<JournalEntry>())
@@ -93,7 +92,16 @@ namespace Velletra.Comm.LiveJournal
         {
             if (transient?.Ev == null || transient.Ev.EvCase != TransientEvent.EvOneofCase.Operation)
                 return;
-            var op = OpLive.FromOp(transient.Ev.Operation);
+            OpLive op;
+            try
+            {
+                op = OpLive.FromOp(transient.Ev.Operation);
+            }
+            catch (Exception ex)
+            {
+                DebugOutput.Warning($"Preview from {transient.ConnectionId} skipped: {ex.Message}");
+                return;
+            }
             var time = LiveTime.FromPb(transient.Time) ?? new LiveTime(EstimateCurrServerTimestamp());
             var changes = new ChangeSet();
             if (op is OpRemoveOpsLive removal)
@@ -175,6 +183,13 @@ namespace Velletra.Comm.LiveJournal
             return DateTime.UtcNow + (serverClockOffset ?? TimeSpan.Zero);
         }
 
+        /// <summary>Takes a measurement of the server's clock (server time minus this machine's) into the estimate.</summary>
+        public void NoteServerClockOffset(TimeSpan offset)
+        {
+            if (serverClockOffset == null || offset > serverClockOffset)
+                serverClockOffset = offset;
+        }
+
         /// <summary>A server time on this machine's clock.</summary>
         public DateTime ServerToLocalTime(DateTime serverUtc)
         {
@@ -203,9 +218,7 @@ namespace Velletra.Comm.LiveJournal
             if (time != null && loaded.Value)
             {
                 // Entries arrive a little after the server stamped them, so the largest offset seen is the closest.
-                var offset = time.ToDateTime() - DateTime.UtcNow;
-                if (serverClockOffset == null || offset > serverClockOffset)
-                    serverClockOffset = offset;
+                NoteServerClockOffset(time.ToDateTime() - DateTime.UtcNow);
             }
 
             var entry = new LiveJournalEntry(je.Id, op, time ?? new LiveTime(EstimateCurrServerTimestamp()), je.ConnectionId, je.UserId, false, ++seq);
@@ -213,7 +226,8 @@ namespace Velletra.Comm.LiveJournal
             // The committed operation takes the place of its sender's preview.
             if (!string.IsNullOrEmpty(je.ConsumedId))
             {
-                foreach (var t in transients.Values.Where(t => t.ConnId == je.ConnectionId && t.UniqueTransientId == je.ConsumedId).ToList())
+                // Only this client's previews carry their handler's id; it is unique, whatever connection id they were shown under.
+                foreach (var t in transients.Values.Where(t => t.UniqueTransientId == je.ConsumedId).ToList())
                     DropTransient(TransientSlot(t.ConnId, t.TransientKey), changes);
             }
             DropTransient(TransientSlot(je.ConnectionId, entry.TransientKey), changes);

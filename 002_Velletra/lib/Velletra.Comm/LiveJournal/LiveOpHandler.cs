@@ -188,7 +188,7 @@ namespace Velletra.Comm.LiveJournal
             withdrawal.OpsToRemove.Add(sentTransientKey);
             try
             {
-                System.Connection.SendTransientEvent(new TransientEvent { Operation = withdrawal.ToOp() }, false, false);
+                System.Connection.SendTransientEvent(new TransientEvent { Operation = withdrawal.ToOp() }, false, !useImmediateLocalHandling);
             }
             catch (Exception ex)
             {

@@ -11,14 +11,4 @@ namespace Velletra.Comm.LiveJournal
         /// <summary>The operation; edit it, then show or post it again.</summary>
         TOp OpData { get; }
     }
-
-    internal sealed class TypedLiveOpHandler<TOp> : LiveOpHandler, LiveOpHandler<TOp> where TOp : OpLive
-    {
-        public TypedLiveOpHandler(LiveOpsSystem system, TOp op, string uniqueTransientId) : base(system, op, uniqueTransientId)
-        {
-            OpData = op;
-        }
-
-        public TOp OpData { get; }
-    }
 }

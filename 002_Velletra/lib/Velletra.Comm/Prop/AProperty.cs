@@ -114,6 +114,9 @@ namespace Velletra.Comm.Prop
             return removed > 0;
         }
 
+        /// <summary>Drops the value that <paramref name="assignmentId"/> assigned, if any.</summary>
+        public void ClearValue(string assignmentId) => RemoveAssignment(assignmentId);
+
         /// <summary>All assignments, highest priority first.</summary>
         public IReadOnlyList<GeneratorAssignment<T>> Assignments
         {

@@ -6,14 +6,18 @@ namespace Velletra.Comm.Prop
     /// </summary>
     public class PropertyCategory
     {
-        public PropertyCategory(string id, string name)
+        public PropertyCategory(string id, string name, float order = 0)
         {
             Id = id;
             Name = name;
+            Order = order;
         }
 
         public string Id { get; }
         public string Name { get; }
+
+        /// <summary>Where the category's group is listed in the property editor (lower first).</summary>
+        public float Order { get; }
 
         public override string ToString()
         {

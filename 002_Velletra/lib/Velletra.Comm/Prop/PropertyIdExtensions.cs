@@ -7,5 +7,11 @@ namespace Velletra.Comm.Prop
         {
             return PropertyId.SanitizePropertyPathName(name);
         }
+
+        /// <summary>True when the id is null or <see cref="PropertyId.Empty"/>.</summary>
+        public static bool IsEmptyId(this PropertyId id)
+        {
+            return id is null || id.IsEmpty;
+        }
     }
 }

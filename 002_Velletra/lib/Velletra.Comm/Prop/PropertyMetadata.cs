@@ -18,6 +18,9 @@ namespace Velletra.Comm.Prop
         /// <summary>Shown but not editable; never copied with a duplicated object.</summary>
         public bool Readonly { get; set; }
 
+        /// <summary>A child part's property that is also listed in the menu of the object's root.</summary>
+        public bool ShowOnRoot { get; set; }
+
         /// <summary>Sort order inside the category (lower first; unset counts as 200).</summary>
         public float? Order { get; set; }
 

@@ -6,5 +6,8 @@ namespace Assets.ObjectControllers
     public interface IHoloPostCompleteRoomLoadSetup
     {
         void HoloPostCompleteRoomLoadSetup();
+
+        /// <summary>Releases what the setup took, before the content is destroyed.</summary>
+        void Shutdown();
     }
 }

@@ -17,7 +17,7 @@ namespace Velletra.EngineConnector
         /// <summary>
         /// True only when every given setting is true; null settings are left out.
         /// </summary>
-        public static IReadonlySetting<bool> AndSetting(IReadonlySetting<bool> setting, params IReadonlySetting<bool>[] others)
+        public static MultiWrappedSettingAnd AndSetting(IReadonlySetting<bool> setting, params IReadonlySetting<bool>[] others)
         {
             return setting.AndSetting(NonNull(others));
         }
@@ -25,7 +25,7 @@ namespace Velletra.EngineConnector
         /// <summary>
         /// True when any given setting is true; null settings are left out.
         /// </summary>
-        public static IReadonlySetting<bool> OrSetting(IReadonlySetting<bool> setting, params IReadonlySetting<bool>[] others)
+        public static MultiWrappedSettingOr OrSetting(IReadonlySetting<bool> setting, params IReadonlySetting<bool>[] others)
         {
             return setting.OrSetting(NonNull(others));
         }
@@ -55,16 +55,16 @@ namespace Velletra.EngineConnector
         /// <summary>
         /// Every T on the object and its parents, nearest first.
         /// </summary>
-        public static T[] GetComponentsInAllParents<T>(this GameObject go) where T : class
+        public static List<T> GetComponentsInAllParents<T>(this GameObject go) where T : class
         {
             var found = new List<T>();
             for (var t = go != null ? go.transform : null; t != null; t = t.parent)
                 found.AddRange(t.GetComponents<T>());
-            return found.ToArray();
+            return found;
         }
 
-        public static T[] GetComponentsInAllParents<T>(this Component component) where T : class =>
-            component == null ? Array.Empty<T>() : component.gameObject.GetComponentsInAllParents<T>();
+        public static List<T> GetComponentsInAllParents<T>(this Component component) where T : class =>
+            component == null ? new List<T>() : component.gameObject.GetComponentsInAllParents<T>();
 
         /// <summary>
         /// True when parent is the object itself or one of its parents.

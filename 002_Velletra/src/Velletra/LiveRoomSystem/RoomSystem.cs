@@ -185,6 +185,8 @@ namespace Velletra.LiveRoomSystem
         private void OnJournalReceived(IReadOnlyList<JournalEntry> journal)
         {
             ForHooks(h => h.OnJournalBeginningProcessing());
+            // Playback clocks in the journal run from their entries' server times, so the clock offset comes first.
+            LiveJournal.NoteServerClockOffset(comm.ServerTimeOffset);
             LiveJournal.Load(journal);
             UndoRedoStack.Clear();
             ForHooks(h => h.OnJournalReceived());

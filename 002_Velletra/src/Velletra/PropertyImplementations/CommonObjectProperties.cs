@@ -1,4 +1,3 @@
-using Velletra.Base.PropUtils;
 using Velletra.Base.Settings;
 using Velletra.Comm;
 using Velletra.Comm.Prop;
@@ -15,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
+using TransformProp = Velletra.Comm.Prop.TransformProp;
 
 namespace Velletra.PropertyImplementations
 {

@@ -6,7 +6,6 @@ using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Objects;
-using Velletra.EngineConnector.XrInput;
 using Velletra.Comm;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.BoolProp;
@@ -21,6 +20,7 @@ using Velletra.EngineConnector.DataFlags;
 using Velletra.Holo;
 using UnityEngine;
 using UnityEngine.Rendering;
+using JournalInterop = Velletra.Comm.Prop.JournalInterop;
 
 namespace Velletra.PropertyImplementations
 {

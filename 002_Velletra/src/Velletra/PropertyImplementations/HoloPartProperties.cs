@@ -3,6 +3,7 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Comm.Prop.JournalInterop;
 using UnityEngine;
+using JournalInterop = Velletra.Comm.Prop.JournalInterop;
 
 namespace Velletra.PropertyImplementations
 {

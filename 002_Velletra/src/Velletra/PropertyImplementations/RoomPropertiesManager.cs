@@ -1,8 +1,6 @@
 using Velletra.Base.Collections;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.RestApi;
-using Velletra.Comm.Comm.RoomConnection;
-using Velletra.Comm.Comm.WebSocket;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector.Objects;
 using System;

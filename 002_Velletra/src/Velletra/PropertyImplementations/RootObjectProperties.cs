@@ -6,7 +6,6 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.WebSocket;
 using UnityEngine;
 
 namespace Velletra.PropertyImplementations

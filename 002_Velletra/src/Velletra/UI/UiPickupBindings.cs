@@ -32,7 +32,7 @@ namespace Velletra.UI
 			
 			var pointingState = ctx.Get<ModeInteractor>().LastPointingState;
 			var movementMode = new MovementMode(new GameObjectSelection(gameObject),
-				pointingState.HitPos, pointingState.ControllerOrientation, moveStrategySet, selectOnExit: true);
+				pointingState.HitPos, pointingState.ControllerOrientation, moveStrategySet);
 
 			// Unhooks from an earlier context so one drop is not reported twice.
 			if (lastPickupContext != null)

@@ -274,7 +274,7 @@ namespace Velletra.UI
                     
                     // Force the image size to its resolution's aspect ratio, then calculate the aspect ratio
                     Vector2 newSize = newTexture?.Texture != null
-                        ? HelperFunctions.ForceSizeToAspectRatio(curitemsize, new Vector2(newTexture.Texture.width, newTexture.Texture.height))
+                        ? HelperFunctions.ForceSizeToAspectRatio(curitemsize, new Vector2(newTexture.Texture.width, newTexture.Texture.height), true)
                         : new Vector2(curitemsize.y, curitemsize.y);
 
                     var ratio = newSize.x / newSize.y;

@@ -94,7 +94,7 @@ namespace Velletra.UI
             base.DoStateTransition(state, instant);
 
             foreach (var uiStyleMixer in GetComponentsInChildren<UiColorSchemeHandler>())
-                uiStyleMixer.TransitionState(state);
+                uiStyleMixer.TransitionState((UiColorSchemeHandler.ButtonStateTransition)state);
         }
 
         //Buttons are the most prominent image in UIs. For XR purposes we want to disable that first button is pinged on

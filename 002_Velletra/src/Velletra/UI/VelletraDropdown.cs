@@ -278,7 +278,7 @@ public class VelletraDropdown : TMP_Dropdown {
 		var allColorHandlers = GetComponentsInChildren<UiColorSchemeHandler>();
 
 		foreach (var ch in allColorHandlers) {
-			ch.TransitionState(state);
+			ch.TransitionState((UiColorSchemeHandler.ButtonStateTransition)state);
 		}
 	}
 }

@@ -18,6 +18,9 @@ namespace Velletra.Comm.Comm.LocalTypes
         /// <summary>The user who created the object.</summary>
         public string UserId { get; set; }
 
+        /// <summary>The name the chat code uses for <see cref="UserId"/>.</summary>
+        public string CreatorId { get => UserId; set => UserId = value; }
+
         /// <summary>What the object holds.</summary>
         public ContentTypeLive ObjectType { get; set; }
 

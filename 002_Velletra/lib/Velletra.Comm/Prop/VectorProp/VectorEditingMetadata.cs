@@ -15,5 +15,11 @@ namespace Velletra.Comm.Prop.VectorProp
         }
 
         public VectorInterpretationEnum Usage { get; set; }
+
+        /// <summary>The editor hints carried by the wire message of the same name (the shader descriptions build that one).</summary>
+        public static implicit operator VectorEditingMetadata(Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata pb)
+        {
+            return pb == null ? null : new VectorEditingMetadata(pb.Usage);
+        }
     }
 }

@@ -1,9 +1,7 @@
-using Velletra.Base.Log;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.LocalTypes.RoomActions;
 using Velletra.Comm.LiveJournal;
 using Velletra.SystemProxy;
 using UnityEngine;

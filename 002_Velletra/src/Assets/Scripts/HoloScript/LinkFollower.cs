@@ -1,6 +1,5 @@
 using ZalmeRio.Scripts.Misc;
 using Assets.Scripts;
-using Velletra.Base.Diagnostics;
 using Velletra.Comm.Comm.LiveApi;
 using static Velletra.Comm.Comm.LiveTypes.RoomMetadata;
 using Velletra.Comm.Comm.NotifyApi;
@@ -8,7 +7,6 @@ using Velletra.Comm.Comm.RestApi;
 using static Velletra.Comm.Comm.RestApi.RestRoomCommunication;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.TransformMath;
 using Velletra.HoloScript.Environment;
 using Velletra.LiveRoomSystem;
 using Velletra.UI.Content;

@@ -5,6 +5,7 @@ using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using Velletra.HoloScript.Environment;
 using UnityEngine;
+using Ray = UnityEngine.Ray;
 
 namespace Assets.Scripts.HoloScript
 {

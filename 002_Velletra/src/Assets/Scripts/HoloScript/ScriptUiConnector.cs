@@ -6,7 +6,6 @@ using Velletra.UI.Content;
 using Velletra.EngineConnector;
 using Velletra.HoloScript;
 using Velletra.HoloScript.Environment;
-using Velletra.Holo.Content;
 
 namespace Assets.Scripts.HoloScript
 {

@@ -6,6 +6,7 @@ using Velletra.HoloScript.Environment;
 using Velletra.HoloScript.Runtime.Data;
 using UnityEngine;
 using Velletra.Base.Math;
+using Ray = Velletra.Base.Math.Ray;
 
 namespace Assets.Scripts.HoloScript
 {

@@ -1,5 +1,4 @@
 using Velletra.Comm.Prop;
-using Velletra.LiveRoomSystem.Engine;
 
 namespace Assets.Scripts.Misc
 {

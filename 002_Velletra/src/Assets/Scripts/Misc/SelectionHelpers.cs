@@ -1,5 +1,4 @@
 using Velletra.Comm.Prop;
-using Velletra.LiveRoomSystem.Engine;
 using Velletra.Qonvert.Type;
 using Velletra.Base;
 using Velletra.EngineConnector;

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Velletra.Base;
 using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
-using Velletra.Base.Utility;
 using Velletra.Comm;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;

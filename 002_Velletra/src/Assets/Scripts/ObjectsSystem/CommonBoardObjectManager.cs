@@ -3,7 +3,6 @@ using Velletra.Base;
 using Velletra.Base.Core;
 using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
-using Velletra.Base.Utility;
 using Velletra.Comm;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;

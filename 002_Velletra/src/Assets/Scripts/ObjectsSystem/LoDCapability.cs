@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Velletra.Base.Collections;
 using Velletra.Base.Math;
-using Velletra.Comm.Comm.NativeContent;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using UnityEngine;

@@ -39,7 +39,7 @@ namespace Assets.Scripts.ObjectsSystem
 			// Board setup runs only on the first Setup, so a repeat call reuses the existing
 			// board.
 			if (BoardRoot == null)
-				await DoCommonBoardSetup(BoardCreator.BoardType.PdfBoard, global::ObjectTypeIdentifier.MenuType.pdf, pf);
+				await DoCommonBoardSetup(BoardCreator.BoardType.PdfBoard, Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.pdf, pf);
 
 			ContentType = cid;
 

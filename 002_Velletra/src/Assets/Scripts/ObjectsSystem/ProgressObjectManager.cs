@@ -58,7 +58,7 @@ namespace Assets.Scripts.ObjectsSystem
 			progressPercent.Value = curContentTypeProgress.Progress.Progress;
 			progressText.Value = curContentTypeProgress.Progress.Mode.ToString();
 
-			ObjectTypeIdentifier.ObjectType.Value = global::ObjectTypeIdentifier.MenuType.downloading;
+			ObjectTypeIdentifier.ObjectType.Value = Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.downloading;
 			status.Value = ObjectLoadStatusEnum.Complete;
 		}
 

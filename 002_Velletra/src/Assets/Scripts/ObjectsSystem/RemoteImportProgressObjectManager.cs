@@ -9,8 +9,6 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Objects;
-using Velletra.EngineConnector.Services;
-using Velletra.EngineConnector.Utilities;
 using Velletra.Holo;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -67,7 +65,7 @@ namespace Assets.Scripts.ObjectsSystem
 				}
 
 				// Probably the only good time to do this.. after all the content was actually placed..
-				this.ObjectTypeIdentifier.ObjectType.Value = global::ObjectTypeIdentifier.MenuType.downloading;
+				this.ObjectTypeIdentifier.ObjectType.Value = Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.downloading;
 			}
 			finally
 			{

@@ -8,6 +8,7 @@ using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using UnityEngine;
+using StringProp = Velletra.Comm.Prop.StringProp;
 
 namespace Assets.Scripts.ObjectsSystem
 {

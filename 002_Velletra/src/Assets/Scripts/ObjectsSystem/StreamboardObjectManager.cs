@@ -29,7 +29,7 @@ namespace Assets.Scripts.ObjectsSystem
             // tag.
             if (BoardRoot == null)
             {
-                await DoCommonBoardSetup(BoardCreator.BoardType.StreamBoard, global::ObjectTypeIdentifier.MenuType.streamBoard, pf);
+                await DoCommonBoardSetup(BoardCreator.BoardType.StreamBoard, Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.streamBoard, pf);
             }
 
             // The tag is written at ContentAssigned priority, so higher-priority assignments can

@@ -28,7 +28,7 @@ namespace Assets.Scripts.ObjectsSystem
             // tag.
             if (BoardRoot == null)
             {
-                await DoCommonBoardSetup(BoardCreator.BoardType.TextBoard, global::ObjectTypeIdentifier.MenuType.textboard, pf);
+                await DoCommonBoardSetup(BoardCreator.BoardType.TextBoard, Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.textboard, pf);
             }
 
             // The tag is written at ContentAssigned priority, so higher-priority assignments can

@@ -10,6 +10,7 @@ using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.PropRenderers;
 using UnityEngine;
+using StringProp = Velletra.Comm.Prop.StringProp;
 
 namespace Assets.Scripts.ObjectsSystem
 {

@@ -28,7 +28,7 @@ namespace Assets.Scripts.ObjectsSystem
             // tag.
             if (BoardRoot == null)
             {
-                await DoCommonBoardSetup(BoardCreator.BoardType.UsersBoard, global::ObjectTypeIdentifier.MenuType.userBoard, pf);
+                await DoCommonBoardSetup(BoardCreator.BoardType.UsersBoard, Velletra.EngineConnector.ObjectTypeIdentifier.MenuType.userBoard, pf);
             }
 
             // The tag is written at ContentAssigned priority, so higher-priority assignments can

@@ -5,6 +5,7 @@ using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.StringProp;
 using System.Threading.Tasks;
 using UnityEngine;
+using ObjectTypeIdentifier = Velletra.EngineConnector.ObjectTypeIdentifier;
 
 namespace Assets.Scripts.ObjectsSystem
 {

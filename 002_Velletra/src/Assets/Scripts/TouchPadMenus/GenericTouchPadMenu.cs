@@ -4,6 +4,7 @@ using Velletra.Base;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using UnityEngine;
+using Velletra.Base.Math;
 
 namespace Assets.Scripts.TouchPadMenus
 {

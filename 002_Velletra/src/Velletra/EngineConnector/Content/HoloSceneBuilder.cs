@@ -44,6 +44,9 @@ namespace Velletra.EngineConnector.Content
             var rootGo = new GameObject(meta?.ObjectName ?? "Holo");
             if (parent != null)
                 rootGo.transform.SetParent(parent.transform, false);
+            // A right-handed document is mirrored on X into Unity's left-handed space.
+            if (meta != null && !meta.LeftHanded)
+                rootGo.transform.localScale = new Vector3(-1f, 1f, 1f);
             accessor = rootGo.AddComponent<HoloComponentAccessor>();
             accessor.TmpHoloRoot = holo;
             var metaComp = rootGo.AddComponent<MetaDataComponent>();

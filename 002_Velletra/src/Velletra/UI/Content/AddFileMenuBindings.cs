@@ -3,7 +3,6 @@ namespace Velletra.UI.Content
     using Base.Core;
     using Base.Settings;
     using Holo;
-    using LiveRoom;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -15,6 +14,9 @@ namespace Velletra.UI.Content
     using Comm.Comm.RestApi;
     using EngineConnector;
     using Velletra.EngineConnector;
+    using Velletra.Base.ProcessSys;
+    using ImportProxy = Velletra.Holo.ImportProxy;
+    using ImportObjectSimpleRequest = Velletra.Comm.Comm.RestApi.RestContentCommunication.ImportObjectSimpleRequest;
 
     /// <summary>
     /// Menu that picks a file and adds it to a content library, either by uploading it as is, by

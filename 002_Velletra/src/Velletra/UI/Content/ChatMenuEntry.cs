@@ -1,6 +1,5 @@
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
-using Velletra.Base.Utility;
 using Velletra.Comm;
 using Velletra.EngineConnector;
 using Velletra.Comm.Comm.NotifyApi;

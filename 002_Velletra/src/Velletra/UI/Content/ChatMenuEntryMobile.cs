@@ -100,7 +100,7 @@ namespace Velletra.UI.Content
 
             // The photo follows the same visibility as the sender name. Any detail returned here
             // is disposed together with this component.
-            var photoDetail = showUser.RefreshPhoto(userPhoto, photoLayout);
+            var photoDetail = HelperFunctions.RefreshPhoto(showUser, userPhoto, photoLayout);
 
             if (photoDetail != null)
                 photoDetail.DisposeOnDestroy(this);

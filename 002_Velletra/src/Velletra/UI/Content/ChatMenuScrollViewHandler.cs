@@ -1,5 +1,4 @@
 using Velletra.Base;
-using Velletra.Base.Async;
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.Comm;

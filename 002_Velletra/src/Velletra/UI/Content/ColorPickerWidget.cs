@@ -18,7 +18,7 @@ namespace Velletra.UI.Content
         private IDialogPlacer dialogPlacer;
         private IContextAccessor context;
         
-        public void Setup(ISetting<Color> color, bool hasAlpha, Action<Color> onColorPickerClose, Action<Color> onEyeDropperClose)
+        public void Setup(ISetting<Color> color, bool hasAlpha, Action<Color> onColorPickerClose = null, Action<Color> onEyeDropperClose = null)
         {
             this.color = color;
             this.hasAlpha = hasAlpha;

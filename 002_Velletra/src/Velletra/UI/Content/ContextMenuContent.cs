@@ -28,7 +28,7 @@ namespace Velletra.UI.Content
                 // inserted.
                 go.GetComponentInChildren<LibraryMenuBindings>()
                     .Setup(LibraryMenuBindings.LibraryType.AllObjects, context, "Library", "Insert", true, false,
-                        (a, entries, orig) => HelperFunctions.InsertFromLibrary(a, entries, orig, isTrackerInsertionFlow: false, isImageInsertionFlow: false));
+                        (a, entries, orig) => HelperFunctions.InsertFromLibrary(a, entries, orig, asTracker: false, asTag: false));
             });
         }
         public void SpawnArTracker(VelletraPointerEvent pointerEvent)
@@ -47,7 +47,7 @@ namespace Velletra.UI.Content
             {
                 go.GetComponentInChildren<LibraryMenuBindings>()
                     .Setup(LibraryMenuBindings.LibraryType.ArTrackers, context, "AR Trackers Library", "Select Tracker", false, false,
-                        (a, entries, orig) => HelperFunctions.InsertFromLibrary(a, entries, orig, isTrackerInsertionFlow: true, isImageInsertionFlow: false));
+                        (a, entries, orig) => HelperFunctions.InsertFromLibrary(a, entries, orig, asTracker: true, asTag: false));
             });
         }
         
@@ -58,7 +58,7 @@ namespace Velletra.UI.Content
             {
                 go.GetComponentInChildren<LibraryMenuBindings>()
                     .Setup(LibraryMenuBindings.LibraryType.ImageTags, context, "Images Library", "Insert", true, false,
-                        (a, entries, orig) => HelperFunctions.InsertFromLibrary(a, entries, orig, isTrackerInsertionFlow: false, isImageInsertionFlow: true));
+                        (a, entries, orig) => HelperFunctions.InsertFromLibrary(a, entries, orig, asTracker: false, asTag: true));
             });
         }
     }

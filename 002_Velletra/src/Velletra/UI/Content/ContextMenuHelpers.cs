@@ -31,13 +31,13 @@ namespace Velletra.UI.Content
             return ContextMenusLookup.ContextMenuSpaceTile(lrd, onRename);
         }
 
-        public static GameObject GetObjectContextMenu(IContextAccessor context, ISelection sel, bool openedThroughUi)
+        public static GameObject GetObjectContextMenu(IContextAccessor context, ISelection sel, bool openedThroughUi = false)
         {
             // For space selections, the menu comes from the single selected object. Other
             // selections get the general menu.
             if (sel is ISpaceSelection sp)
             {
-                return GetObjectContextMenu(context, sp.GetSelectionSingularObject(), openedThroughUi);
+                return GetObjectContextMenu(context, SelectionHelpers.GetSelectionSingularObject(sp), openedThroughUi);
             }
             
             if (context.IsVr())
@@ -48,7 +48,7 @@ namespace Velletra.UI.Content
             return ContextMenusLookup.ContextMenuMain();
         }
 
-        public static GameObject GetObjectContextMenu(IContextAccessor context, GameObject intersectedObject, bool openedThroughUi)
+        public static GameObject GetObjectContextMenu(IContextAccessor context, GameObject intersectedObject, bool openedThroughUi = false)
         {
             var origObj = intersectedObject;
             // The original hit object is kept and passed on, while the id is looked up on the

@@ -4,7 +4,6 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.EngineConnector;
-using Velletra.LiveRoomSystem.Apis;
 using Newtonsoft.Json;
 
 namespace Velletra.UI.Content

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Misc;
 using Velletra.Base.Settings;
-using Velletra.Base.Settings.SettingImplementations;
 using Velletra.Comm;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Prop;
@@ -344,7 +343,7 @@ namespace Velletra.UI.Content
             else
             {
                 DialogHelper.Create.OkMessage(context, "export", "Export Started", $"Exporting {objectNameSetting.Value} to .holo...",
-                    defaultHideDialogTimeSeconds: 2);
+                    timeout: 2);
 
                 var resultPath = await ExportObjectExecutor.Export(obId);
 
@@ -511,11 +510,11 @@ namespace Velletra.UI.Content
         {
             if (c.IsDesktop())
             {
-                RoomMenuInitializer.DesktopPropertiesMenuController.SetPropertiesMenuState(true, sel, filters: filters);
+                RoomMenuInitializer.DesktopPropertiesMenuController.SetPropertiesMenuState(true, sel, filter: filters);
             }
             else
             {
-                RoomMenuInitializer.SpatialDesktopPropertiesMenuController.SetPropertiesMenuState(c, true, sel, filters: filters);
+                RoomMenuInitializer.SpatialDesktopPropertiesMenuController.SetPropertiesMenuState(c, true, sel, filter: filters);
             }
         }
 

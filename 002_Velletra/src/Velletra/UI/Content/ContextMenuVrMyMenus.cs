@@ -1,4 +1,3 @@
-using Velletra.EngineConnector.UserPreferences.ConfigUi;
 
 namespace Velletra.UI.Content
 {

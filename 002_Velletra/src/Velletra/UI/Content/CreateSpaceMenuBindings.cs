@@ -8,7 +8,6 @@ using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Roles;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -185,7 +184,7 @@ namespace Velletra.UI.Content
                 if (desiredInitialization.Value.RoomTemplate != null)
                 {
                     // Copies the picked template as a public room and joins the copy.
-                    var result = await RestCommunicationHelpers.PostRoomCopy(desiredInitialization.Value.RoomTemplate.Id, nameInputField.text, RoomMetadata.Types.RoomAccess.Public);
+                    var result = await RestCommunicationHelpers.PostRoomCopy(desiredInitialization.Value.RoomTemplate.Id, nameInputField.text, RoomMetadata.Types.RoomAccess.Public, true, 0);
                     Singletons.SessionSelectionController().JoinRoom(result._id);
                 }
                 else

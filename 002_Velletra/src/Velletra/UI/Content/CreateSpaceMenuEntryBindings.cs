@@ -24,7 +24,7 @@ namespace Velletra.UI.Content
                 bools["Selected"] = desiredInitialization.Translating(delegate(CreateSpaceMenuBindings.RoomInitializationData di) { return di != null && di.RoomTemplate?.Id == init.RoomTemplate.Id; });
 
                 strings["Name"] = init.RoomTemplate.Name;
-                textures["Texture"] = HelperFunctions.GetRoomThumbnailAsync(init.RoomTemplate);
+                textures["Texture"] = HelperFunctions.GetRoomThumbnailAsync(init.RoomTemplate, false);
             }
             else
             {

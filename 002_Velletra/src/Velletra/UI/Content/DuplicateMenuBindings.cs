@@ -5,7 +5,6 @@ using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.RestApi;
-using Velletra.EngineConnector.Roles;
 using UnityEngine;
 using static Velletra.Base.Collections.Parse;
 
@@ -50,7 +49,7 @@ namespace Velletra.UI.Content
             changeableBools["IncludeChat"] = unfiltered;
             
             // Text that is not a finite number is read as 0.
-            changeableStrings["HoursAgo"] = hoursAgo.Translating(n => n.ToString(), s => ParseSingleFinite(s) ?? 0);
+            changeableStrings["HoursAgo"] = hoursAgo.Translating(n => n.ToString(), s => s.ParseSingleFinite() ?? 0);
             
             textures["Loading"] = AssetsAccessor.GetLoadingSpinner();
         }

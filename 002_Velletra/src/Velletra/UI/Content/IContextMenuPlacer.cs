@@ -12,7 +12,7 @@ namespace Velletra.UI.Content
 		/// holds.
 		/// </summary>
 		bool ContextMenuOpen { get; }
-		void PlaceContextMenu(GameObject contextMenu, bool transientMenu, bool openedThroughUi);
+		void PlaceContextMenu(GameObject contextMenu, bool transientMenu = false, bool openedThroughUi = false);
 		void CloseContextMenu();
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Velletra.Base;
 using Velletra.Base.Settings;
+using Velletra.Base.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Velletra.EngineConnector;

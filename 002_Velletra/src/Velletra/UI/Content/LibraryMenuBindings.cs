@@ -733,7 +733,7 @@ namespace Velletra.UI.Content
                 }
                 ev.Context.Get<IContextMenuPlacer>().PlaceContextMenu(ContextMenusLookup.LibraryMenuEntry(SelectedLibraryEntries, persistentProgressEntries), false, true);
             }
-            else if (ev.ButtonState.Button.Category == ButtonIdentifier.ButtonCategory.PrimaryExecute)
+            else if (ev.ButtonState.Button.Category == ButtonIdentifier.ButtonCategory.Execute)
             {
 	            // Multiselect check
 	            if (allowMultiSelect && HelperFunctions.ShiftDown() && currentDisplayedEntries.Contains(libraryEntry) && currentDisplayedEntries.Contains(lastEntryClicked.Value))
@@ -889,7 +889,7 @@ namespace Velletra.UI.Content
                 // items are excluded.
                 if (libraryType == LibraryType.AvatarBodies || libraryType == LibraryType.AvatarHands)
                 {
-                    if (entry.Type != LibraryFileType.Object)
+                    if (entry.Type != LibraryFileType.Holo)
                         return false;
 
                     //Filter out non-actually-user-generated items... but too early for us to have OnDatas. So, use this meager filtering for now until pre-upload filtering is implemented.'

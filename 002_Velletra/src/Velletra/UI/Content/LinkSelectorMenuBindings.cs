@@ -138,7 +138,7 @@ namespace Velletra.UI.Content
                 
                 // Only containers under the assets container are offered; any other context
                 // container is dropped before permissions are checked.
-                if (!PropertyId.IsChildOfOrEqual(PropertyDefs.AssetsContainer, psm.AbsoluteId)) return false;
+                if (!PropertyId.IsChildOfOrEqual(psm.AbsoluteId, PropertyDefs.AssetsContainer)) return false;
                  
                 var rootId = psm?.AbsoluteId;
                 if (rootId != null && !RoleAndPermissionHelpers.QuickEvaluateContentPolicy("space:linkToAsset", rootId.ToRootId()))

@@ -94,7 +94,7 @@ namespace Velletra.UI.Content
             
             // This message is display-only: Join still sends an email that fails validation.
             emailInputField.onEndEdit.AddListener(s => {
-                emailFieldMessage.Value = !s.IsValidEmail() ? "Please enter your email in format: email@example.com" : "";
+                emailFieldMessage.Value = !HelperFunctions.IsValidEmail(s) ? "Please enter your email in format: email@example.com" : "";
             });
 
             // Every keystroke is saved, so the setting can hold partial or invalid addresses.

@@ -7,7 +7,6 @@ using Velletra.Base.Collections;
 using Velletra.Base.Core;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Languages;
 using Velletra.Comm.LiveJournal;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;

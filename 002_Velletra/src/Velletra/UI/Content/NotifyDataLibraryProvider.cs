@@ -2,7 +2,6 @@ using Velletra.Base.Logging;
 using Velletra.Base.Settings;
 using Velletra.Comm;
 using Velletra.Comm.Comm;
-using Velletra.Comm.Comm.AdminApi;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;

@@ -28,7 +28,7 @@ namespace Velletra.UI.Content
 			IReadonlySetting<bool> selected = new Setting<bool>();
 			if (context != null)
 			{
-				selected = context.Get<ControllerDataContainer>().Get<SelectionData>().SelectedObject.Translating(selection => selection.SelectionContains(id));
+				selected = context.Get<ControllerDataContainer>().Get<SelectionData>().SelectedObject.Translating(selection => SelectionHelpers.SelectionContains(selection, id));
 			}
 
 			var hasPermission = RoleAndPermissionHelpers.EvaluateContentPolicy("space:properties:lockedState", id);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Velletra.Base.Scheduler;
 using Velletra.Base.Settings;
+using Velletra.Base.Collections;
 using Velletra.EngineConnector;
 using UnityEngine;
 using Assets.Scripts;
@@ -152,7 +153,7 @@ namespace Velletra.UI.Content
 
 		private async void SetupThumbnail(string contentId)
 		{
-			ServerContentThumbnailLive thumb = new ServerContentThumbnailLive(await Singletons.NotifyController().Notify.ObjectsSystem.StartListeningSpecificAsync(contentId));
+			ServerContentThumbnailLive thumb = new ServerContentThumbnailLive(await Singletons.NotifyController().Notify.ObjectsSystem.StartListeningSpecificAsync(contentId), null);
 			thumb.DisposeOnDestroy(this);
 			thumb.Thumbnail.Bind(TextureReceived).DisposeOnDestroy(this);
 		}

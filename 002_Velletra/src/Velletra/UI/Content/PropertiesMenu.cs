@@ -4,7 +4,6 @@ using System.Linq;
 using Velletra.Base;
 using Velletra.Base.Collections;
 using Velletra.Base.Settings;
-using Velletra.Base.Time;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;

@@ -20,7 +20,7 @@ using Velletra.Comm.Prop.VectorProp;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.Api;
 using Velletra.Holo.UnityInteraction.ClickDrop;
-using Newtonsoft.Json.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Helpers = Velletra.EngineConnector.Helpers;
 using Object = UnityEngine.Object;
@@ -472,11 +472,11 @@ namespace Velletra.UI.Content
                     }
                 }
             }
-            else if (newvalue is IGenerator<JObject> js && curGemRaw is GeneratorEditingModel<JObject, JsonGeneratorMetadata> jsGem)
+            else if (newvalue is IGenerator<JsonObject> js && curGemRaw is GeneratorEditingModel<JsonObject, JsonGeneratorMetadata> jsGem)
             {
                 if (ContextualProperty != null && (ContextualProperty.BaseMeta?.Value?.Readonly == true || isOverriden.Value))
                 {
-                    InstantiateOrUpdate<JObject, JsonGeneratorMetadata, PropertyValueConstEditor>(jsGem, js, PropertyValueConstPrefab);
+                    InstantiateOrUpdate<JsonObject, JsonGeneratorMetadata, PropertyValueConstEditor>(jsGem, js, PropertyValueConstPrefab);
                 }
                 else
                 {
@@ -484,19 +484,19 @@ namespace Velletra.UI.Content
                     // unknown-type branch.
                     if (newvalue is JsonGeneratorExpression)
                     {
-                        InstantiateOrUpdate<JObject, JsonGeneratorMetadata, JsonExpressionEditor>(jsGem, js, JsonExpressionEditorPrefab);
+                        InstantiateOrUpdate<JsonObject, JsonGeneratorMetadata, JsonExpressionEditor>(jsGem, js, JsonExpressionEditorPrefab);
                     }
                     else if (newvalue is JsonGeneratorRef)
                     {
-                        InstantiateOrUpdate<JObject, JsonGeneratorMetadata, JsonRefEditor>(jsGem, js, JsonRefEditorPrefab);
+                        InstantiateOrUpdate<JsonObject, JsonGeneratorMetadata, JsonRefEditor>(jsGem, js, JsonRefEditorPrefab);
                     }
                     else //Unknown Generator Type, should never occur
                     {
                         if (ContextualProperty != null)
-                            InstantiateOrUpdate<JObject, JsonGeneratorMetadata, PropertyValueConstEditor>(jsGem, js, PropertyValueConstPrefab);
+                            InstantiateOrUpdate<JsonObject, JsonGeneratorMetadata, PropertyValueConstEditor>(jsGem, js, PropertyValueConstPrefab);
                         else
                         {
-                            InstantiateOrUpdate<JObject, JsonGeneratorMetadata, NamedGeneratorEditor>(jsGem, js, NamedGeneratorEditorPrefab);
+                            InstantiateOrUpdate<JsonObject, JsonGeneratorMetadata, NamedGeneratorEditor>(jsGem, js, NamedGeneratorEditorPrefab);
                         }
                     }
                 }

@@ -4,7 +4,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Base.Collections;
-using Newtonsoft.Json.Linq;
+using System.Text.Json.Nodes;
 using Velletra.Base.Math;
 
 namespace Velletra.UI.Content
@@ -73,13 +73,13 @@ namespace Velletra.UI.Content
                     else value.Value = pc.Value.ToString();
                 });
             }
-            else if (p is IProperty<JObject> jsonProp)
+            else if (p is IProperty<JsonObject> jsonProp)
             {
                 // JSON values are written without indentation so the object fits on one line.
                 pbind = jsonProp.Current.Bind(pc =>
                 {
                     if (pc.Error != null) value.Value = "ERROR: " + pc.Error.Message;
-                    else value.Value = pc.Value.ToString(Newtonsoft.Json.Formatting.None);
+                    else value.Value = pc.Value.ToJsonString();
                 });
             }
 

@@ -27,7 +27,7 @@ namespace Velletra.UI.Content
 		/// The controls menu is handed the caller's context before it wakes, so it follows the
 		/// display space that opened it.
 		/// </summary>
-		public void TipsAndShortcuts(VelletraPointerEvent cpe) => cpe.Context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Controls Menu"), awake: go => go.GetComponent<ControlsMenuBindings>().Setup(cpe.Context));
+		public void TipsAndShortcuts(VelletraPointerEvent cpe) => cpe.Context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Controls Menu"), onCreate: go => go.GetComponent<ControlsMenuBindings>().Setup(cpe.Context));
 
 		public void ViewAllSpaces(VelletraPointerEvent cpe) => cpe.Context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("View All Spaces Menu"));
 	}

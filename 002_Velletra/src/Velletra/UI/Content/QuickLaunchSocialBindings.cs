@@ -54,7 +54,7 @@ namespace Velletra.UI.Content
 			cpe.Context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Video Conference Menu VR"), false, true, go => {
 				var uiRef = go.GetComponentInChildren<VideoConferenceMenuBindings>();
 				// Uses the local user value at click time.
-				uiRef.Setup(cpe.Context, Singletons.SessionController().UsersController.LocalUser.Value, showRotation: true);
+				uiRef.Setup(cpe.Context, Singletons.SessionController().UsersController.LocalUser.Value, affectsDesktop: true);
 			});
 		}
 

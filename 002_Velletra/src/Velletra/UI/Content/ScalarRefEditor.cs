@@ -1,7 +1,6 @@
 using System;
 using Assets._UI_Content.Bindings.Panels.PropertyEditors.GeneratorEditors;
 using Velletra.Base.Collections;
-using Velletra.Base.Collections.Arrays;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.ScalarProp;

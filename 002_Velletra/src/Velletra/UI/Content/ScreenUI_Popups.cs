@@ -52,7 +52,7 @@ namespace Velletra.UI.Content
 
         private void ScrimClicked() => TryClosingTopPopup();
 
-        public void CreatePopup(GameObject popup, bool stacking, bool scrimClosesPopup = true,
+        public void CreatePopup(GameObject popup, bool stacking = false, bool scrimClosesPopup = true,
             Action<GameObject> onCreate = null, Action<GameObject> onClose = null)
         {
             // A non-stacking popup clears the stack first, so it becomes the only entry.

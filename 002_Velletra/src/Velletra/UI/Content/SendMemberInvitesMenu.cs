@@ -269,7 +269,7 @@ namespace Velletra.UI.Content
 
 		private void OpenManageSpaceAccessMenu(IContextAccessor c)
 		{
-			c.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName(pName: "Manage Space Access Menu"),
+			c.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Manage Space Access Menu"),
 				false,
 				true,
 				go => go.GetComponent<ManageSpaceAccessMenu>().Setup(context, roomData));

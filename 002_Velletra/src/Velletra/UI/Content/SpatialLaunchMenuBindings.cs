@@ -1,7 +1,6 @@
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 namespace Velletra.UI.Content
 {

@@ -1,6 +1,7 @@
 using Velletra.EngineConnector;
 using Velletra.UI.Content.MenuManagement;
 using UnityEngine;
+using MenuBindings;
 
 namespace Velletra.UI.Content
 {

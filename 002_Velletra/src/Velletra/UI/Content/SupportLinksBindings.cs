@@ -1,5 +1,4 @@
 using Velletra.Base.Settings;
-using Velletra.Base.Utilities.Infrastructure.Base;
 using Velletra.EngineConnector;
 using UnityEngine;
 

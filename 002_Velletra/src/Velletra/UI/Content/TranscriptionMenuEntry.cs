@@ -145,7 +145,7 @@ namespace Velletra.UI.Content
             bools["ShowTime"] = showTheDays.OrSetting(showTheUser).OrSetting(showTime);
 
             {
-                var binding = showUser.RefreshPhoto(userPhoto, photoLayout);
+                var binding = HelperFunctions.RefreshPhoto(showUser, userPhoto, photoLayout);
                 if (binding != null)
                     binding.DisposeOnDestroy(this);
             }

@@ -182,7 +182,7 @@ namespace Velletra.UI.Content
 				if (i < allDisplayableEntries.Count - 1)
 					prevEntry = allDisplayableEntries[i + 1];
 				
-				allDisplayableEntries[i].NextChatEntry.Value = prevEntry;
+				((Setting<MessageEntryObject>)allDisplayableEntries[i].NextChatEntry).Value = prevEntry;
 			}
 		}
 		

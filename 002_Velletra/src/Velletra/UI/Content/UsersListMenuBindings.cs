@@ -1,7 +1,6 @@
 using Assets.Scripts;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm;
-using Velletra.Core;
 using System.Collections.Generic;
 
 namespace Velletra.UI.Content

@@ -2,6 +2,7 @@ using System;
 using Assets.Scripts;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
+using NotifyApi = Velletra.Comm.Comm.NotifyApi;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -9,6 +9,7 @@ using UnityEngine;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.Comm.Comm.LiveTypes;
 using VectorProp = Velletra.Comm.Prop.VectorProp;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 namespace Velletra.UI.Content
 {

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Utilities;
 using UnityEngine;
 
 namespace Velletra.UI.Content

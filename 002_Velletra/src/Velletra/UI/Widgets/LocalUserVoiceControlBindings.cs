@@ -1,6 +1,5 @@
 using System.Linq;
 using Velletra.Base.Settings;
-using Velletra.Comm.Comm.Data;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.EngineConnector;
 using Velletra.RtcCommon;

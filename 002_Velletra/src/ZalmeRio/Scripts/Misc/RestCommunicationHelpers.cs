@@ -7,7 +7,6 @@ using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
 using Velletra.LiveRoomSystem;
-using Velletra.LiveRoomSystem.Components;
 using Velletra.RtcCommon;
 using LitJson;
 using UnityEngine;

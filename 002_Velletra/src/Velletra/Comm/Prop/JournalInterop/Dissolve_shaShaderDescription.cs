@@ -12,6 +12,7 @@ using Velletra.Holo.HoloComponents;
                           
 namespace Velletra.Comm.Prop.JournalInterop
 {
+    using Comm = global::Velletra.Comm;
 	/// <summary>
 	/// Lists the editable properties of the Dissolve_sha shader graph so users can adjust the
 	/// material live in a shared space.

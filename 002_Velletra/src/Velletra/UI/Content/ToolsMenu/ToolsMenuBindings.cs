@@ -1,24 +1,16 @@
 using System;
-using Amazon.TiltFive;
 using Assets.Scripts;
 using Assets.Scripts.Misc;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.NotifyApi;
-using Velletra.Comm.Comm.SerializableTypes;
 using Velletra.EngineConnector;
 using Velletra.HoloScript;
-using Velletra.HoloScript.Nodes.ContentNodeTypes;
 using Velletra.Holo;
 using Velletra.LiveRoomSystem;
-using Velletra.NativeFilePicker.Runtime;
-using Velletra.NativeGallery.Runtime;
 using Velletra.RtcCommon;
-using Velletra.TiltFive.Utility;
 using Velletra.UI.Content.TopRibbon;
-using Velletra.UI.Content.Yoga;
 using ImaginationOverflow.UniversalDeepLinking;
 using Newtonsoft.Json;
-using SpatialWorkspaces;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
@@ -61,7 +53,7 @@ namespace Velletra.UI.Content.ToolsMenu
 			// desktop menus data this line throws and Awake stops.
 			menusData!.PropertiesMenuOpen.ChangedEvent += PropertiesMenuOpenOnChangedEvent;
 
-			modeController = gameObject.GetModeControllerFromParentCamera();
+			modeController = HelperFunctions.GetModeControllerFromParentCamera(gameObject);
 
 			context = modeController.GetContext();
 

@@ -1,6 +1,5 @@
 using Velletra.Base.Settings;
 using Velletra.EngineConnector;
-using Velletra.LiveRoomSystem.InternalSettings.Internal.Meetings;
 using Velletra.Comm;
 
 namespace Velletra.UI.Content.TopRibbon

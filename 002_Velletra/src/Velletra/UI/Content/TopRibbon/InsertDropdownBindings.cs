@@ -14,7 +14,6 @@ using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
 using Velletra.UI.Content.Capture_Menu;
 using UnityEngine;
-using TextureLoader = Velletra.EngineConnector.TextureLoader;
 
 namespace Velletra.UI.Content.TopRibbon
 {

@@ -36,7 +36,7 @@ namespace Velletra.UI.Content.TopRibbon
             
             strings["OptionName"] = ob.GetDisplayName();
 
-            var serverThumb = new ServerContentThumbnailLive(ob, thumbnailHandle);
+            var serverThumb = new ServerContentThumbnailLive(ob, null);
             serverThumb.DisposeOnDestroy(this);
             textures["OptionIcon"] = serverThumb.Thumbnail;
         }

@@ -87,7 +87,7 @@ namespace Velletra.UI.Content.TopRibbon
 			// 350x197, which keeps the same 16:9 ratio.
 			var defaultStreamSize = new Vector2(350, 197);
 
-			vectors["StreamSize"] = streamTexture.SizeOfTextureSetting()
+			vectors["StreamSize"] = streamTexture.SizeOfTextureSetting(Vector2.zero)
 			                                     .Translating(texSize => HelperFunctions.ConstrainTextureSizeToDefaults(texSize, defaultStreamSize));
 
 			Singletons.SessionController().UsersController.LocalUser.ChangedEvent += LocalUserOnChangedEvent;

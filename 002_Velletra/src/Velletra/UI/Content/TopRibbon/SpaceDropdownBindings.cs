@@ -5,7 +5,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
-using RoomMenuInitializer;
+using static Velletra.UI.Content.RoomMenuInitializer;
 
 namespace Velletra.UI.Content.TopRibbon
 {
@@ -127,7 +127,7 @@ namespace Velletra.UI.Content.TopRibbon
       // the given context.
       if (cpe.Context.IsDesktop())
       {
-        DesktopPropertiesMenuController.SetPropertiesMenuState(true, new NodeSelection(PropertyDefs.RoomGlobals), StackAction.Replace);
+        RoomMenuInitializer.DesktopPropertiesMenuController.SetPropertiesMenuState(true, new NodeSelection(PropertyDefs.RoomGlobals), StackAction.Replace);
         return;
       }
 
@@ -165,7 +165,7 @@ namespace Velletra.UI.Content.TopRibbon
 
     public void ObjectsList(VelletraPointerEvent cpe)
     {
-      cpe.Context.Get<PopupPlacerSpatial>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Objects List View"), placeAtContextsTransform: false);
+      cpe.Context.Get<PopupPlacerSpatial>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Objects List View"));
     }
   }
 }

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Velletra.EngineConnector
+{
+    /// <summary>
+    /// Tolerant comparisons of vectors, used to tell whether a position or rotation really changed.
+    /// </summary>
+    public static class EpsilonExtensions
+    {
+        /// <summary>
+        /// True when every component of a and b differs by at most epsilon.
+        /// </summary>
+        public static bool EqualsEpsilon(this Vector3 a, Vector3 b, float epsilon) =>
+            HelperFunctions.EqualsEpsilon(a, b, epsilon);
+
+        /// <summary>
+        /// True when every Euler angle of a and b differs by at most epsilon degrees, going the
+        /// short way round (359 and 1 are 2 apart).
+        /// </summary>
+        public static bool AngleEpsilon(this Vector3 a, Vector3 b, float epsilon) =>
+            Mathf.Abs(Mathf.DeltaAngle(a.x, b.x)) <= epsilon &&
+            Mathf.Abs(Mathf.DeltaAngle(a.y, b.y)) <= epsilon &&
+            Mathf.Abs(Mathf.DeltaAngle(a.z, b.z)) <= epsilon;
+    }
+}
