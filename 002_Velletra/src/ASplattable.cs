@@ -4,7 +4,6 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Types.Math;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

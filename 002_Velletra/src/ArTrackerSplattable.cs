@@ -1,7 +1,6 @@
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Types.Math;
 using System.Threading.Tasks;
 
 /// <summary>

@@ -67,7 +67,7 @@ public class BlankMaterialObjectManager : AObjectTypeManager
     {
         // Shared teardown runs first, then the status turns Destroyed, before the material is
         // freed.
-        CommonShutdown();
+        CommonShutdown(null);
 
         status.Value = ObjectLoadStatusEnum.Destroyed;
         // The bindings exist only after Setup, so they may still be null here.

@@ -2,7 +2,6 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Types.Math;
 using System.Threading.Tasks;
 
 

@@ -4,6 +4,7 @@ using Velletra.EngineConnector;
 using Velletra.EngineConnector.CameraSystem;
 using System.Linq;
 using UnityEngine;
+using Velletra.Base.Settings;
 
 public class CameraFollower : MonoBehaviour {
 

@@ -111,7 +111,7 @@ public class DefaultMouseUiMode : AMode
 
             if (button.Button.IsKey(KeyCode.K))
             {
-                ScreenUi_Dialogs.Dialogs.AddAlert("Test Alert");
+                ScreenUi_Dialogs.Dialogs.AddAlert("Test Alert", 3f);
             }
 
             if (button.Button.IsKey(KeyCode.E) && ctrl)

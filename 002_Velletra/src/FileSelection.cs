@@ -8,7 +8,7 @@ internal class FileSelection
 {
     public static void SpawnButtonObject(ISplattable splattable, IContextAccessor context, string name = "")
     {
-        context.Get<ModeController>().SetTransientMode(new SplatterMode(splattable));
+        context.Get<ModeController>().SetTransientMode(new SplatterMode(splattable, null, 1));
         context.ControllerDataContainer().Get<SelectionData>().SelectObject(null);
     }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Velletra.EngineConnector.ObjectControlling.Placers;
 using Velletra.Base.Core;
 
 /// <summary>

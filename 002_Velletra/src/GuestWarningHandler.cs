@@ -3,7 +3,6 @@ using System.Collections;
 using Assets.Scripts;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.NotifyApi;
-using Velletra.EngineConnector.Engine.Controllers.SessionController;
 using Velletra.UI;
 using Velletra.UI.Content;
 using UnityEngine;

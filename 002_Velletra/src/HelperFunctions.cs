@@ -1897,7 +1897,7 @@ public static partial class HelperFunctions
                 //If it's uploading, we add a ui uploading item
                 case ProgressLibraryEntry p:
                     var uploadingSplat =
-                        new UploadingContentSplattable(p.FilePath, p.UploadTask, p.ConversionTask, p.Progress, asTracker, asTag);
+                        new UploadingContentSplattable(p.FilePath, p.UploadTask, p.ConversionTask, p.Progress, asTracker, asTag, false);
                     splatObjects.Add(uploadingSplat);
                     break;
 

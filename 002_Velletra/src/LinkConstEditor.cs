@@ -207,7 +207,7 @@ public class LinkConstEditor : AGeneratorEditor<PropertyId, LinkGeneratorMetadat
     /// </summary>
     private async void UpdateLinkSelection(PaintStateData.MaterialSource src)
     {
-        input.Value = PaintStateData.ResolveContentToAsset(src);
+        input.Value = PaintStateData.ResolveContentToAsset(src, false);
     }
     
     protected override void DoSetup()

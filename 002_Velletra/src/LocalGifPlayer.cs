@@ -24,7 +24,7 @@ public class LocalGifPlayer : MonoBehaviour
         
         using var fs = File.OpenRead(fullPath);
         
-        loadedTex = await TextureLoader.ConvertImageStreamToTexture(fs, fs.Length, ".gif", "LoadingSpinner");
+        loadedTex = await TextureLoader.ConvertImageStreamToTexture(fs, fs.Length, ".gif", "LoadingSpinner", false);
         
         Singletons.Scheduler().ExecInMainThread(() =>
         {

@@ -71,7 +71,7 @@ namespace Velletra.Server
                     refusal = "You are not a member of this space.";
                 if (refusal == null)
                 {
-                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb() };
+                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb(), DeviceId = ctx.Request.Query["DeviceId"].FirstOrDefault() ?? "" };
                     room.members[user._id].lastAccess = DateTime.UtcNow;
                     conns.Add(c);
                     var w = new LiveApiServerMessage.Types.Welcome

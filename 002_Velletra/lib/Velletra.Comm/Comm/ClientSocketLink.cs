@@ -9,13 +9,13 @@ namespace Velletra.Comm.Comm
 {
     /// <summary>
     /// One client web socket: connects, sends queued messages in order (those sent before the
-    /// connection opens wait), and reads whole messages until closed. Reports SettingUp, Running
-    /// and, when the server closes or the link fails, Failed; a stop is reported at once and
-    /// ends with a proper close handshake.
+    /// connection opens wait), and reads whole messages until closed. Reports true when open and
+    /// false when the server closes or the link fails; a stop is reported at once and ends with a
+    /// proper close handshake.
     /// </summary>
     public class ClientSocketLink
     {
-        private readonly Action<ConnectionStatusEnum> status;
+        private readonly Action<bool> status;
         private readonly Action<string> error;
         private readonly Action<byte[]> received;
         private BlockingCollection<byte[]> outgoing = new BlockingCollection<byte[]>();
@@ -24,7 +24,7 @@ namespace Velletra.Comm.Comm
         private Task running;
         private bool binary;
 
-        public ClientSocketLink(Action<ConnectionStatusEnum> status, Action<string> error, Action<byte[]> received)
+        public ClientSocketLink(Action<bool> status, Action<string> error, Action<byte[]> received)
         {
             this.status = status;
             this.error = error;
@@ -40,7 +40,6 @@ namespace Velletra.Comm.Comm
             var s = socket;
             var st = stop;
             var queue = outgoing;
-            status(ConnectionStatusEnum.SettingUp);
             running = Task.Run(() => Run(s, uri, st, queue));
         }
 
@@ -49,7 +48,7 @@ namespace Velletra.Comm.Comm
             try
             {
                 await s.ConnectAsync(uri, st.Token);
-                status(ConnectionStatusEnum.Running);
+                status(true);
                 var text = !binary;
                 _ = Task.Run(() => SendLoop(s, st.Token, queue, !text));
                 var buffer = new byte[64 * 1024];
@@ -87,7 +86,7 @@ namespace Velletra.Comm.Comm
             finally
             {
                 if (!st.IsCancellationRequested)
-                    status(ConnectionStatusEnum.Failed);
+                    status(false);
             }
         }
 
@@ -130,7 +129,7 @@ namespace Velletra.Comm.Comm
             socket = null;
             running = null;
             outgoing = new BlockingCollection<byte[]>();
-            status(ConnectionStatusEnum.Failed);
+            status(false);
         }
     }
 }

@@ -20,6 +20,9 @@ namespace Velletra.Comm.Comm.LiveApi
         /// <summary>Shows others where this user's avatar is.</summary>
         void UpdateCopresence(CoPresenceLive copresence);
 
+        /// <summary>As <see cref="UpdateCopresence"/>: the pose this client's own avatar shows others.</summary>
+        void UpdateLocalUserCopresence(CoPresenceLive copresence);
+
         /// <summary>Changes the profile others see in this room.</summary>
         void SetUserProfileInfo(UserProfileInfoLive profile);
 

@@ -179,7 +179,9 @@ namespace Velletra.Comm.Comm.LiveApi
             StoredTransients = w.StoredTransients.ToList();
             ClearUsers();
             var lu = w.LocalUser;
-            localCommUser.Value = new SessionCommunicationLocalUser(new SessionUser(lu.UserId, lu.ConnectionId, lu.Profile) { permission = SessionUser.ParsePermission(lu.Permission) }, Send);
+            var local = new SessionUser(lu.UserId, lu.ConnectionId, lu.Profile) { permission = SessionUser.ParsePermission(lu.Permission) };
+            local.SetDevice(string.IsNullOrEmpty(lu.DeviceId) ? null : lu.DeviceId);
+            localCommUser.Value = new SessionCommunicationLocalUser(local, Send);
             foreach (var u in w.Users.Where(u => u.ConnectionId != lu.ConnectionId))
                 AddOrUpdateUser(u);
             welcomed = true;

@@ -43,6 +43,8 @@ namespace Velletra.Comm.Comm.LiveApi
             send?.Invoke(new LiveApiClientMessage { PostTransient = new LiveApiClientMessage.Types.PostTransient { Ev = new TransientEvent { CoPresence = copresence.ToPb() }, Store = true } });
         }
 
+        public void UpdateLocalUserCopresence(CoPresenceLive copresence) => UpdateCopresence(copresence);
+
         public void SetUserProfileInfo(UserProfileInfoLive profile)
         {
             User.SetUserProfileInfo(profile);

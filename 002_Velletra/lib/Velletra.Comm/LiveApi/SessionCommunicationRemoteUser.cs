@@ -27,6 +27,7 @@ namespace Velletra.Comm.Comm.LiveApi
             if (u.Profile != null)
                 User.SetUserProfileInfo(UserProfileInfoLive.FromPb(u.Profile));
             User.permission = SessionUser.ParsePermission(u.Permission);
+            User.SetDevice(string.IsNullOrEmpty(u.DeviceId) ? null : u.DeviceId);
             Rtc.Muted.Value = u.Muted;
             presenting.Value = u.Presenting;
         }

@@ -18,6 +18,7 @@ namespace Velletra.Comm.Comm.LiveApi
         }
 
         private readonly Setting<UserProfileInfoLive> userData;
+        private readonly Setting<SessionUserDeviceState> deviceState = new Setting<SessionUserDeviceState>(new SessionUserDeviceState(null));
 
         public SessionUser(string id, string connectionId, UserProfileInfo profile)
         {
@@ -31,6 +32,15 @@ namespace Velletra.Comm.Comm.LiveApi
         public PermissionLevel permission { get; set; }
         public IReadonlySetting<UserProfileInfoLive> UserData => userData;
 
+        /// <summary>The device the user is connected from.</summary>
+        public IReadonlySetting<SessionUserDeviceState> DeviceState => deviceState;
+
+        internal void SetDevice(string deviceId)
+        {
+            if (deviceState.Value.DeviceId != deviceId)
+                deviceState.Value = new SessionUserDeviceState(deviceId);
+        }
+
         public void SetUserProfileInfo(UserProfileInfoLive profile)
         {
             userData.Value = profile ?? new UserProfileInfoLive();
@@ -38,5 +48,16 @@ namespace Velletra.Comm.Comm.LiveApi
 
         public static PermissionLevel ParsePermission(string text) =>
             System.Enum.TryParse(text, true, out PermissionLevel p) ? p : PermissionLevel.Unknown;
+    }
+
+    /// <summary>The device a user is connected from; the id is null when not told.</summary>
+    public class SessionUserDeviceState
+    {
+        public SessionUserDeviceState(string deviceId)
+        {
+            DeviceId = deviceId;
+        }
+
+        public string DeviceId { get; }
     }
 }

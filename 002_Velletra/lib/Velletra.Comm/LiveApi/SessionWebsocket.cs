@@ -10,12 +10,13 @@ namespace Velletra.Comm.Comm.LiveApi
 
         public SessionWebsocket(IScheduler scheduler) : base(scheduler)
         {
-            link = new ClientSocketLink(NotifyChangedStatus, OnError, ReceiveData);
+            link = new ClientSocketLink(open => NotifyChangedStatus(open ? ConnectionStatusEnum.Running : ConnectionStatusEnum.Failed), OnError, ReceiveData);
         }
 
         public override void Initialize(RestApiEndpoint ep, string sessionId)
         {
             initTime = System.DateTime.UtcNow;
+            NotifyChangedStatus(ConnectionStatusEnum.SettingUp);
             link.Start(LiveUri(ep, sessionId), true);
         }
 

@@ -34,6 +34,8 @@ namespace Velletra.Comm.Comm.LiveApi
                 dict.Add("Authorization", ep.AuthorizationToken);
             if (!string.IsNullOrEmpty(ep.CustomerSubDomain))
                 dict.Add("X-Customer-Domain", ep.CustomerSubDomain);
+            if (!string.IsNullOrEmpty(IntegrationInfo.Info.DeviceId))
+                dict.Add("DeviceId", IntegrationInfo.Info.DeviceId);
             var query = string.Join("&", dict.Select(h => h.Key + "=" + Uri.EscapeDataString(h.Value)));
             return new Uri($"{(ep.UseSsl ? "wss" : "ws")}://{ep.Server}/api/live/{Uri.EscapeDataString(sessionId)}/v2?{query}");
         }

@@ -22,11 +22,11 @@ namespace Velletra.Comm.Comm.NotifyApi
             if (context == "client")
             {
                 var c = notify.CustomerData;
-                return new RoleHash(c != null && c.userRoles != null && c.userRoles.TryGetValue(userId, out var r) ? r : null);
+                return new RoleHash(c != null && c.userRoles != null && c.userRoles.TryGetValue(userId, out var r) ? r : null, context, notify.RolesSystem);
             }
             var room = notify.RoomsSystem.GetIfExists(context);
             if (room != null && room.Members.TryGetValue(userId, out var m))
-                return new RoleHash(m.Roles.Value);
+                return new RoleHash(m.Roles.Value, context, notify.RolesSystem);
             return new RoleHash();
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.RestApi;
+using Velletra.Comm.Languages;
 
 namespace Velletra.Comm.Comm.NotifyApi
 {
@@ -23,6 +24,9 @@ namespace Velletra.Comm.Comm.NotifyApi
         RestApiEndpoint LiveEndpoint { get; }
 
         IEnumerable<INotifyDataObject> GetCurrentObjects();
+        /// <summary>The languages the customer offers for transcription, in the client's order.</summary>
+        IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranscriptionLanguages();
+        IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranslationLanguages();
         IEnumerable<INotifyDataRoom> GetCurrentSystemRoomTemplates();
         IEnumerable<INotifyDataRoom> GetCurrentCustomerRoomTemplates();
         IEnumerable<INotifyDataRoom> GetCurrentUserRoomTemplates();

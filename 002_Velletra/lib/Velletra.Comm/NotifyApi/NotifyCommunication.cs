@@ -8,6 +8,7 @@ using Velletra.Base.Core;
 using Velletra.Base.Scheduler;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.RestApi;
+using Velletra.Comm.Languages;
 
 namespace Velletra.Comm.Comm.NotifyApi
 {
@@ -67,6 +68,15 @@ namespace Velletra.Comm.Comm.NotifyApi
         internal NotifyCustomerData CustomerData { get; private set; }
 
         public IEnumerable<INotifyDataObject> GetCurrentObjects() => ObjectsSystem.Info.Values;
+
+        private static IReadOnlyList<LanguageEntry> Offered(string[] codes) =>
+            codes == null ? LocalOrderedTranscriptionLanguages.All : LocalOrderedTranscriptionLanguages.All.Where(l => codes.Contains(l.code)).ToList();
+
+        public IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranscriptionLanguages() =>
+            customerInfo.Translating(c => Offered(c == null ? new string[0] : CustomerData?.transcriptionLanguages));
+
+        public IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranslationLanguages() =>
+            customerInfo.Translating(c => Offered(c == null ? new string[0] : CustomerData?.translationLanguages));
 
         private IEnumerable<INotifyDataRoom> Templates(string scope) => RoomsSystem.Info.Values.Where(r => r.IsTemplate && r.TemplateScope == scope);
         public IEnumerable<INotifyDataRoom> GetCurrentSystemRoomTemplates() => Templates("system");

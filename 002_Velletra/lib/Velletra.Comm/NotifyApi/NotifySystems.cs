@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Velletra.Base.Settings;
+using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.RestApi;
 
 namespace Velletra.Comm.Comm.NotifyApi
@@ -53,14 +54,19 @@ namespace Velletra.Comm.Comm.NotifyApi
         public INotifyDataObject GetNdoIfExists(string id) => GetIfExists(id);
     }
 
-    public class NotifyRolesSystem : NotifyTopicSystem<NotifyRoleData, NotifyRoleData>
+    public class NotifyRolesSystem : NotifyTopicSystem<NotifyRoleData, Role>
     {
         public NotifyRolesSystem(Action<NotifyMessage> send)
-            : base("roles", send, (id, d) => d, (l, d) => { l.name = d.name; l.description = d.description; l.permissionLevel = d.permissionLevel; l.uiOrder = d.uiOrder; })
+            : base("roles", send, (id, d) => d.ToPb(), (l, d) =>
+            {
+                l.Applications.Clear();
+                l.Tags.Clear();
+                l.MergeFrom(d.ToPb());
+            })
         {
         }
 
-        public IReadonlyNotifyDictionary<string, NotifyRoleData> AllRoles => Info;
+        public IReadonlyNotifyDictionary<string, Role> AllRoles => Info;
     }
 
     public class NotifyPoliciesSystem : NotifyTopicSystem<NotifyPolicyData, NotifyPolicyData>

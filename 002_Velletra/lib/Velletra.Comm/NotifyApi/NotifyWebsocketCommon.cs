@@ -78,12 +78,13 @@ namespace Velletra.Comm.Comm.NotifyApi
 
         public NotifyWebsocket(IScheduler scheduler) : base(scheduler)
         {
-            link = new ClientSocketLink(NotifyChangedStatus, OnError, ReceiveData);
+            link = new ClientSocketLink(open => NotifyChangedStatus(open ? ConnectionStatusEnum.Running : ConnectionStatusEnum.Failed), OnError, ReceiveData);
         }
 
         public override void Initialize(RestApiEndpoint ep, bool providesPresence)
         {
             initTime = DateTime.UtcNow;
+            NotifyChangedStatus(ConnectionStatusEnum.SettingUp);
             link.Start(NotifyUri(ep, providesPresence), false);
         }
 

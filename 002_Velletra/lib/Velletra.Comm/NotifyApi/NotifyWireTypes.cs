@@ -78,15 +78,36 @@ namespace Velletra.Comm.Comm.NotifyApi
         public List<NotifyObjectMemberData> members = new List<NotifyObjectMemberData>();
     }
 
-    /// <summary>A role: a named set of permissions, on the customer ("client") or on spaces.</summary>
+    /// <summary>
+    /// A role: a named set of permissions, on the customer ("client") or on spaces. Its level orders
+    /// roles by power: a user may grant roles up to their own level.
+    /// </summary>
     public class NotifyRoleData
     {
         public string _id;
         public string name;
         public string description;
+        public bool enabled = true;
         /// <summary>SessionUser.PermissionLevel by name.</summary>
         public string permissionLevel;
+        public int level;
         public int uiOrder;
+        /// <summary>Role.Types.Application names: "Core", "Space", "Engine", "Invite", "ZalmeRio".</summary>
+        public string[] applications = Array.Empty<string>();
+
+        /// <summary>The role as the client keeps it; level and order travel as tags.</summary>
+        public Velletra.Comm.Comm.LiveTypes.Role ToPb()
+        {
+            var r = new Velletra.Comm.Comm.LiveTypes.Role { Id = _id ?? "", Name = name ?? "", Description = description ?? "", Enabled = enabled };
+            foreach (var a in applications ?? Array.Empty<string>())
+            {
+                if (Enum.TryParse(a, true, out Velletra.Comm.Comm.LiveTypes.Role.Types.Application app))
+                    r.Applications.Add(app);
+            }
+            r.Tags.Add(new Velletra.Comm.Comm.LiveTypes.Role.Types.Tag { Key = RoleHelpers.LevelTag, Value = level.ToString() });
+            r.Tags.Add(new Velletra.Comm.Comm.LiveTypes.Role.Types.Tag { Key = RoleHelpers.UiOrderTag, Value = uiOrder.ToString() });
+            return r;
+        }
     }
 
     /// <summary>A policy: an action allowed to holders of some roles, or to owners.</summary>
@@ -110,6 +131,10 @@ namespace Velletra.Comm.Comm.NotifyApi
         public bool policiesActive = true;
         public string[] allowedFeatures = Array.Empty<string>();
         public string[] defaultRoomTemplates = Array.Empty<string>();
+        /// <summary>Language codes speech may be transcribed from; null for every language the client knows.</summary>
+        public string[] transcriptionLanguages;
+        /// <summary>Language codes transcripts may be translated to; null for every language the client knows.</summary>
+        public string[] translationLanguages;
         /// <summary>Customer-level ("client") roles of each user.</summary>
         public Dictionary<string, string[]> userRoles = new Dictionary<string, string[]>();
     }

@@ -3,21 +3,23 @@ using System.Linq;
 
 namespace Velletra.Comm
 {
-    /// <summary>The set of role ids a user holds in one context.</summary>
+    /// <summary>The role ids a user holds in one context, each with the context it was granted in.</summary>
     public class RoleHash
     {
-        private readonly HashSet<string> roles;
-
-        public RoleHash(IEnumerable<string> roles = null)
+        public RoleHash(IEnumerable<string> roles = null, string context = null, Comm.NotifyApi.NotifyRolesSystem source = null)
         {
-            this.roles = new HashSet<string>(roles ?? Enumerable.Empty<string>());
+            RolesHash = (roles ?? Enumerable.Empty<string>()).Distinct().ToDictionary(r => r, r => context);
+            Source = source;
         }
 
-        public IReadOnlyCollection<string> Roles => roles;
+        public Dictionary<string, string> RolesHash { get; }
 
-        public bool Contains(string roleId) => roles.Contains(roleId);
+        /// <summary>Where the roles' definitions are kept; null when unknown.</summary>
+        public Comm.NotifyApi.NotifyRolesSystem Source { get; }
 
-        public bool Any() => roles.Count > 0;
+        public bool Contains(string roleId) => RolesHash.ContainsKey(roleId);
+
+        public bool Any() => RolesHash.Count > 0;
     }
 
     /// <summary>The name of something a user may or may not do ("space.edit", "content.delete"...).</summary>

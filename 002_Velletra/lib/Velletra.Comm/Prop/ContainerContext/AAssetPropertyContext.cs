@@ -21,6 +21,9 @@ namespace Velletra.Comm.Prop.ContainerContext
         public IReadonlySetting<T> LiveAsset => liveAsset;
         public IReadonlySetting<object> Progress => ProgressOb;
 
+        /// <summary>The asset as it is now, without requesting it (unset unless someone else holds a request).</summary>
+        public IReadonlySetting<T> Peek() => liveAsset;
+
         public IDisposable RequestAsset()
         {
             return requests.Request();

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Velletra.RtcCommon;
-using UnityEngine;
 
 namespace Velletra.EngineConnector
 {
@@ -10,15 +8,5 @@ namespace Velletra.EngineConnector
     public class CaptureOptions
     {
         public List<CaptureOption> Options = new List<CaptureOption>();
-    }
-
-    /// <summary>
-    /// One capturable screen or window: its id, a thumbnail and whether it can be captured now.
-    /// </summary>
-    public class CaptureOption
-    {
-        public string Id;
-        public Sprite Thumbnail;
-        public ECaptureAvailability Availability;
     }
 }

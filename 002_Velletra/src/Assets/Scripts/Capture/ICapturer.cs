@@ -1,5 +1,3 @@
-using System.Threading.Tasks;
-
 namespace Velletra.EngineConnector
 {
     /// <summary>
@@ -8,24 +6,5 @@ namespace Velletra.EngineConnector
     /// </summary>
     public interface ICapturer
     {
-    }
-
-    /// <summary>
-    /// Captures at once, without a choice; the task gives the path of the written file.
-    /// </summary>
-    public interface ISingleCapturer : ICapturer
-    {
-        Task<string> Capture();
-    }
-
-    /// <summary>
-    /// Offers several things to capture (screens, windows); the user picks one by its id.
-    /// </summary>
-    public interface IMultiCapturer : ICapturer
-    {
-        Task<CaptureOptions> GetCaptureOptions();
-
-        /// <summary>Captures the option with this id; the task gives the path of the written file.</summary>
-        Task<string> Capture(string id);
     }
 }

@@ -11,6 +11,7 @@ using Velletra.HoloScript.Environment;
 using Velletra.LiveRoomSystem;
 using Velletra.UI.Content;
 using UnityEngine;
+using RoomMetadata = Velletra.Comm.Comm.LiveTypes.RoomMetadata;
 
 namespace Assets.Scripts.HoloScript
 {

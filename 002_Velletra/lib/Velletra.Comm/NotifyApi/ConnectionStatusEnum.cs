@@ -1,6 +1,6 @@
-namespace Velletra.Comm.Comm
+namespace Velletra.Comm.Comm.NotifyApi
 {
-    /// <summary>The state of a live or notify socket link.</summary>
+    /// <summary>The state of the notify socket link.</summary>
     public enum ConnectionStatusEnum
     {
         Disconnected,
