@@ -1,6 +1,7 @@
 using Velletra.Base.Math;
 using UnityEngine;
 using Velletra.EngineConnector;
+using Helpers = Velletra.Base.Math.Helpers;
 
 /// <summary> Renders an series of points as a mesh line with consistent width, in 2d or 3d space </summary>
 public static class AnnoLineRenderer 

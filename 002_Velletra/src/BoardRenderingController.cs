@@ -9,6 +9,7 @@ using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
+using RenderModeEnum = Velletra.Comm.Comm.LocalTypes.CurrentRenderedModeEnum;
 
 
 /// <summary>

@@ -7,10 +7,7 @@ using UnityEngine.XR;
 using Velletra.RtcCommon;
 using ReadyPlayerMe;
 using Velletra.Comm;
-using Velletra.LiveRoomSystem.Data;
 using UnityEngine.SceneManagement;
-using ShadowStateSystem;
-using static ZalmeRio.Scripts.Input.FileHelperScript;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -16,9 +16,9 @@ public class DeviceInitManager : MonoBehaviour
     public DeviceImplementation Device { get; protected set; }
 
     /// <summary>
-    /// The device this build runs on (its id answers IsWindows, IsMacOS, ...).
+    /// The id of the device this build runs on ("windows", "macos", ...; answers IsWindows, IsMacOS, ...).
     /// </summary>
-    public IDeviceInfoImpl CurrentDevice => DeviceInfo.Info;
+    public string CurrentDevice => DeviceInfo.Info.DeviceInfo.DeviceId;
 
     private void Awake()
     {

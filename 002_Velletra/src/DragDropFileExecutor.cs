@@ -9,8 +9,6 @@ using Velletra.Comm.Comm.LiveTypes;
 using static Velletra.Comm.Comm.LiveTypes.Operation.Types;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
-using Velletra.Comm.Comm.NotifyApi.Event;
-using Velletra.Comm.Comm.NotifyApi.NestedTypes;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Content;
 using Velletra.Comm.Prop;

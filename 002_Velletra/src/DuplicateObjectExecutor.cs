@@ -5,7 +5,6 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.LiveJournal;
-using Velletra.Comm.LiveJournal.TimelineEntries;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;

@@ -11,7 +11,7 @@ namespace Velletra.EngineConnector
         /// True when every component of a and b differs by at most epsilon.
         /// </summary>
         public static bool EqualsEpsilon(this Vector3 a, Vector3 b, float epsilon) =>
-            HelperFunctions.EqualsEpsilon(a, b, epsilon);
+            Mathf.Abs(a.x - b.x) <= epsilon && Mathf.Abs(a.y - b.y) <= epsilon && Mathf.Abs(a.z - b.z) <= epsilon;
 
         /// <summary>
         /// True when every Euler angle of a and b differs by at most epsilon degrees, going the

@@ -1274,7 +1274,7 @@ public static partial class HelperFunctions
         return new Vector3(vec.x, 0, vec.z);
     }
     
-    public static bool NormalIsFlatGroundSurface(Vector3 normal)
+    public static bool NormalIsFlatGroundSurface(this Vector3 normal)
     {
         // A threshold of 0.7 accepts surfaces within about 45 degrees of horizontal. Abs means
         // ceilings, whose normals point down, also count.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public interface ISplatterVisualizer
 {
-    void Display(IContextAccessor context, ISplatProcessData splatPreviewData, ISplatObjectProcessData splatObjectPreview);
+    void Display(IContextAccessor context, ISplatProcessData splatPreviewData, ISplatObjectProcessData splatObjectPreview = null);
     void UpdatePosition(Vector3 pos, Vector3 rot, Vector3 scl);
     void Shutdown();
 }

@@ -62,8 +62,8 @@ public class ModeInteractor : ControllerAttachment
                       IMode inputModuleMode,
                       IMode uiMode,
                       ModeController mc,
-                      IMode defaultMode,
-                      IMode underMode)
+                      IMode defaultMode = null,
+                      IMode underMode = null)
     {
         this.modeController = mc;
         this.overridingMode = overMode;

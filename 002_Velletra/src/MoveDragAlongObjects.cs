@@ -4,6 +4,7 @@ using Velletra.Base.Settings;
 using Velletra.EngineConnector;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using DataFlags = Velletra.EngineConnector.DataFlags;
 
 /// <summary>
 /// Drags an object so it follows where the pointer ray lands on other scene objects, optionally

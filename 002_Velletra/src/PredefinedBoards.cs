@@ -3,6 +3,7 @@ using UnityEngine;
 
 using Velletra.UI.Content.Boards;
 using Velletra.Comm.Prop;
+using Velletra.EngineConnector;
 
 public static class PredefinedBoards  {
 

@@ -25,7 +25,7 @@ public static class PropertyShortcuts
     /// <summary>
     /// A null identifier reads as unlocked.
     /// </summary>
-    public static IReadonlySetting<bool> ObjectLocked(RootObjectIdentifier rootOb)
+    public static IReadonlySetting<bool> ObjectLocked(this RootObjectIdentifier rootOb)
     {
         if (rootOb == null)
         {
@@ -39,7 +39,7 @@ public static class PropertyShortcuts
         return relObIdTask.GetBoolProp("lockedState");
     }
     
-    public static IReadonlySetting<bool> IsVisible(PropertyId id)
+    public static IReadonlySetting<bool> IsVisible(this PropertyId id)
     {
         return id.GetBoolProp("vis");
     }

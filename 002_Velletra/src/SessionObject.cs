@@ -12,7 +12,7 @@ public class SessionObject
 	public bool isObjectRoot = false;
 	public OperationIdLive creationId;
 	public GameObject obj;
-	public SessionObject(PropertyId objectId, OperationIdLive creationId, GameObject obj, bool isObjectRoot)
+	public SessionObject(PropertyId objectId, OperationIdLive creationId, GameObject obj, bool isObjectRoot = false)
 	{
 		this.objectId = objectId;
 		this.creationId = creationId;

@@ -15,7 +15,7 @@ public class TextEntryObject2D
     private readonly IReadonlySetting<string> viewingLanguage;
     public OpInfo<OpText2dLive> CreationOp { get; set; }
 
-    public IReadonlySetting<string> Text { get; set; } = new Setting<string>("");
+    public ISetting<string> Text { get; set; } = new Setting<string>("");
     public IReadonlySetting<FontStyle> TextFontStyle { get; set; } = new Setting<FontStyle>(FontStyle.Normal);
 
     LiveJournalObject textEntryObject;

@@ -14,7 +14,7 @@ public class TextEntryObject3D
     private readonly IReadonlySetting<string> viewingLanguage;
     public OpInfo<OpText3dLive> CreationOp { get; set; }
 
-    public IReadonlySetting<string> Text { get; set; } = new Setting<string>("");
+    public ISetting<string> Text { get; set; } = new Setting<string>("");
     public IReadonlySetting<string> OriginalText { get; set; } = new Setting<string>();
     public IReadonlySetting<FontStyle> TextFontStyle { get; set; } = new Setting<FontStyle>(FontStyle.Normal);
 

@@ -71,7 +71,7 @@ namespace Velletra.Server
                     refusal = "You are not a member of this space.";
                 if (refusal == null)
                 {
-                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb(), DeviceId = ctx.Request.Query["DeviceId"].FirstOrDefault() ?? "" };
+                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb(), DeviceId = ctx.Request.Query["DeviceId"].FirstOrDefault() ?? "", DeviceMode = ctx.Request.Query["DeviceMode"].FirstOrDefault() ?? "" };
                     room.members[user._id].lastAccess = DateTime.UtcNow;
                     conns.Add(c);
                     var w = new LiveApiServerMessage.Types.Welcome
@@ -182,6 +182,12 @@ namespace Velletra.Server
                     case LiveApiClientMessage.MsgOneofCase.Rtc:
                         c.User.Muted = m.Rtc.Muted;
                         c.User.Presenting = m.Rtc.Presenting;
+                        c.User.Camera = m.Rtc.Camera;
+                        Broadcast(c.RoomId, new LiveApiServerMessage { UserUpdated = c.User });
+                        break;
+                    case LiveApiClientMessage.MsgOneofCase.Claims:
+                        c.User.ClaimedObjects.Clear();
+                        c.User.ClaimedObjects.AddRange(m.Claims.Ids);
                         Broadcast(c.RoomId, new LiveApiServerMessage { UserUpdated = c.User });
                         break;
                 }

@@ -158,6 +158,7 @@ namespace Velletra.Server
         {
             _id = r._id, name = r.name, description = r.description, ownerId = r.ownerId, access = r.access, thumbnailUrl = r.thumbnailUrl,
             createdAt = r.createdAt, modifiedAt = r.modifiedAt, isTemplate = r.isTemplate, templateScope = r.templateScope,
+            roomType = r.roomType ?? "space", roomUserSort = r.roomUserSort, customerId = r.customerId, watermarkEnabled = r.watermarkEnabled,
             members = r.members.ToDictionary(kv => kv.Key, kv => new NotifyRoomMemberData
             {
                 userId = kv.Key, roles = kv.Value.roles, inviteDate = kv.Value.inviteDate, lastAccess = kv.Value.lastAccess,

@@ -45,7 +45,7 @@ namespace Velletra.Server
                 throw Err(400, "LengthMismatch", $"Expected {len} bytes, received {b.Length}.");
             var hash = Convert.ToHexString(SHA256.HashData(b)).ToLowerInvariant();
             var ct = ContentTypeOf(filename);
-            return new ObjectAssetDataInfo { key = id.ToKey(), filename = filename, length = b.Length, hash = hash, contentType = ct, url = st.Data.StoreFile(filename, ct, b) };
+            return new ObjectAssetDataInfo { assetCategory = id.assetCategory, assetCategoryParameter = id.assetCategoryParameter, key = id.ToKey(), filename = filename, length = b.Length, hash = hash, contentType = ct, url = st.Data.StoreFile(filename, ct, b) };
         }
 
         private static NotifyObjectData ObjectOf(HttpContext ctx, ServerState st, ServerUser u)
@@ -109,12 +109,16 @@ namespace Velletra.Server
                 var u = Caller(ctx, st);
                 var ob = ObjectOf(ctx, st, u);
                 RequireCreator(st, u, ob, "content.manage");
-                var original = ob.assets.Values.FirstOrDefault(a => a.key == ObjectAssetCategoryEnum.Original.ToString()) ?? throw Err(400, "NothingToImport", "The object has no uploaded original.");
+                var original = ob.assets.Values.FirstOrDefault(a => a.assetCategory == ObjectAssetCategoryEnum.Original) ?? throw Err(400, "NothingToImport", "The object has no uploaded original.");
                 ob.importSource = original.filename;
                 // A file already in the product's own format is its canonical form; others wait
                 // for the importer, which the stand-in does not run.
                 if (Path.GetExtension(original.filename).ToLowerInvariant() == ".holo")
-                    ob.assets[ObjectAssetIdentifier.SimpleCanonical.ToKey()] = original;
+                    ob.assets[ObjectAssetIdentifier.SimpleCanonical.ToKey()] = new ObjectAssetDataInfo
+                    {
+                        assetCategory = ObjectAssetCategoryEnum.Canonical, key = ObjectAssetIdentifier.SimpleCanonical.ToKey(), url = original.url,
+                        filename = original.filename, length = original.length, hash = original.hash, contentType = original.contentType,
+                    };
                 else
                     ob.metadata["importState"] = "queued";
                 Changed("object", ob._id);

@@ -22,7 +22,7 @@ namespace Velletra.Server
             if (string.IsNullOrWhiteSpace(name))
                 throw Err(400, "NameRequired", "A space needs a name.");
             var now = DateTime.UtcNow;
-            var room = new ServerRoom { _id = ServerData.NewId(), name = name, description = description ?? "", ownerId = owner._id, access = "Public", createdAt = now, modifiedAt = now };
+            var room = new ServerRoom { _id = ServerData.NewId(), name = name, description = description ?? "", ownerId = owner._id, access = "Public", createdAt = now, modifiedAt = now, customerId = st.Data.customer._id };
             room.members[owner._id] = new NotifyRoomMemberData { userId = owner._id, roles = new[] { st.Data.ownerRole }, inviteDate = now };
             st.Data.rooms.Add(room);
             Changed("room", room._id);

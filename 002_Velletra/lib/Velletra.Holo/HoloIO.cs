@@ -47,7 +47,14 @@ namespace Velletra.Holo
         /// </summary>
         public static RootMetadataHoloStreamComponent LoadHoloMetadata(string path)
         {
-            using var reader = new JsonTextReader(new StreamReader(File.OpenRead(path), Encoding.UTF8));
+            using var fs = File.OpenRead(path);
+            return LoadHoloMetadata(fs);
+        }
+
+        /// <summary>The root metadata of a document read from <paramref name="stream"/> (an upload, say); null when it has none.</summary>
+        public static RootMetadataHoloStreamComponent LoadHoloMetadata(Stream stream)
+        {
+            using var reader = new JsonTextReader(new StreamReader(stream, Encoding.UTF8, false, 1 << 16, true));
             while (reader.Read())
             {
                 if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Format" && reader.Depth == 1)

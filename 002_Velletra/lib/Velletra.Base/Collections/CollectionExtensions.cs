@@ -97,6 +97,10 @@ namespace Velletra.Base.Collections
         /// <summary>The items followed by the given ones.</summary>
         public static IEnumerable<T> And<T>(this IEnumerable<T> source, params T[] more) => source.Concat(more);
 
+        /// <summary>The item followed by the items when the condition holds; the items alone otherwise.</summary>
+        public static IEnumerable<T> PrependIf<T>(this IEnumerable<T> source, bool condition, T item) =>
+            condition ? source.Prepend(item) : source;
+
         /// <summary>Runs the action on every item.</summary>
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {

@@ -35,6 +35,16 @@ namespace Velletra.Base.Math
         /// <summary>Half the diagonal: the distance from the centre to each corner.</summary>
         public float GetCenterToCornerDistance() => (max - min).Magnitude() * 0.5f;
 
+        /// <summary>
+        /// Half the box's extent along <paramref name="axis"/> (a unit vector): for an axis of the box
+        /// this is half its size on that axis.
+        /// </summary>
+        public float CalculateAxialRadius(Float3 axis)
+        {
+            var half = (max - min) * 0.5f;
+            return MathF.Abs(axis.x) * half.x + MathF.Abs(axis.y) * half.y + MathF.Abs(axis.z) * half.z;
+        }
+
         /// <summary>True when min exceeds max on any axis (the box is empty or unset).</summary>
         public bool IsInverted() => min.x > max.x || min.y > max.y || min.z > max.z;
 

@@ -34,8 +34,20 @@ namespace Velletra.Base.ProcessSys
         /// <summary>Makes the value for <paramref name="k"/>.</summary>
         protected abstract Task<TVal> Process(TKey k, IProcessFeedback pf);
 
-        /// <summary>Frees a value the store drops.</summary>
-        protected abstract void Release(TKey k, TVal v);
+        /// <summary>Frees a value the store drops; the store itself holds nothing more to free.</summary>
+        protected virtual void Release(TKey k, TVal v)
+        {
+        }
+
+        /// <summary>
+        /// Forgets every stored key, so the next request for a key makes its value anew. Handles
+        /// already given out keep their values until they are released.
+        /// </summary>
+        public void Flush()
+        {
+            lock (entries)
+                entries.Clear();
+        }
 
         /// <summary>Keys held now.</summary>
         public int Count

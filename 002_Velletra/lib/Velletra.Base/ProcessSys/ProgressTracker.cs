@@ -108,6 +108,12 @@ namespace Velletra.Base.ProcessSys
             Notify();
         }
 
+        /// <summary>Sets the innermost step's progress to <paramref name="done"/> of <paramref name="total"/> items (complete when there are none).</summary>
+        public void UpdateCurrentStep(int done, int total, string status = null)
+        {
+            UpdateCurrentStep(total > 0 ? (float)done / total : 1f, status);
+        }
+
         void Pop(Frame frame)
         {
             lock (sync)

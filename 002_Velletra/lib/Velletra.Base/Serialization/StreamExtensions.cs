@@ -14,12 +14,16 @@ namespace Velletra.Base.Serialization
     {
         const int ChunkSize = 81920;
 
-        /// <summary>The file's bytes, or null when it cannot be read.</summary>
-        public static byte[] FileToBytes(string path)
+        /// <summary>
+        /// The file's bytes in a memory stream whose buffer is exposed (GetBuffer), or null when
+        /// the file cannot be read.
+        /// </summary>
+        public static MemoryStream FileToBytes(string path)
         {
             try
             {
-                return File.ReadAllBytes(path);
+                var bytes = File.ReadAllBytes(path);
+                return new MemoryStream(bytes, 0, bytes.Length, false, true);
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
             {
@@ -103,6 +107,30 @@ namespace Velletra.Base.Serialization
             }
             ms.Position = 0;
             return ms;
+        }
+
+        /// <summary>
+        /// Copies the stream into <paramref name="destination"/> until it ends or
+        /// <paramref name="maxLength"/> bytes are copied, reporting progress against maxLength and
+        /// honouring cancellation through <paramref name="pf"/>. Returns the bytes copied.
+        /// </summary>
+        public static async Task<long> StreamToStreamAsyncWithMaxLength(this Stream stream, Stream destination, long maxLength, IProcessFeedback pf = null)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(nameof(stream));
+            var token = pf?.CancelToken ?? CancellationToken.None;
+            var chunk = new byte[ChunkSize];
+            long total = 0;
+            while (total < maxLength)
+            {
+                var n = await stream.ReadAsync(chunk, 0, (int)System.Math.Min(ChunkSize, maxLength - total), token).ConfigureAwait(false);
+                if (n <= 0)
+                    break;
+                await destination.WriteAsync(chunk, 0, n, token).ConfigureAwait(false);
+                total += n;
+                pf?.Progress?.UpdateCurrentStep((float)total / maxLength);
+            }
+            return total;
         }
 
         /// <summary>The rest of the stream read as UTF-8 text (null for a null stream).</summary>

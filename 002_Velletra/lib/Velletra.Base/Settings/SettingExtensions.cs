@@ -79,6 +79,15 @@ public static class SettingExtensions
     }
 
     /// <summary>
+    /// As <see cref="SubSettingReadonly{TOuter,T}"/>, writable: writes go to the inner setting
+    /// <paramref name="select"/> gives for the current outer value.
+    /// </summary>
+    public static ISetting<T> SubSetting<TOuter, T>(this IReadonlySetting<TOuter> setting, Func<TOuter, ISetting<T>> select, T defaultValue = default)
+    {
+        return new SubSetting<TOuter, T>(setting, select, defaultValue);
+    }
+
+    /// <summary>
     /// The enum setting as its member name; writing a name stores that member (a name that is
     /// not a member throws).
     /// </summary>

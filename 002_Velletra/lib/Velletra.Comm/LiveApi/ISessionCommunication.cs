@@ -8,5 +8,8 @@ namespace Velletra.Comm.Comm.LiveApi
         IReadonlyNotifyList<ISessionCommunicationRemoteUser> ConnectedUsers { get; }
         IReadonlySetting<ISessionCommunicationLocalUser> LocalCommUser { get; }
         IReadonlySetting<ConnectionStatusEnum> ServerConnectionStatus { get; }
+
+        /// <summary>An id for a new object that no other client makes.</summary>
+        string CreateNewUniqueObjectId();
     }
 }

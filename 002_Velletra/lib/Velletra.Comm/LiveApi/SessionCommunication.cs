@@ -14,7 +14,9 @@ namespace Velletra.Comm.Comm.LiveApi
     /// <summary>
     /// The connection to one room's live socket. On connecting the server sends the room, the
     /// local user, the users present and the journal; afterwards journal entries, transients and
-    /// users joining or leaving. Events are raised on the scheduler's thread.
+    /// users joining or leaving. A dropped link is connected again (<see cref="ServerMaintained"/>);
+    /// entries the server already handed over are not handed on twice. Events are raised on the
+    /// scheduler's thread.
     /// </summary>
     public class SessionCommunication : ISessionCommunication
     {
@@ -23,6 +25,12 @@ namespace Velletra.Comm.Comm.LiveApi
         private ISessionWebsocketRaw socket;
         private string lastError;
         private bool welcomed;
+        private bool everWelcomed;
+        private int journalCount;
+        private RestApiEndpoint endpoint;
+        private IScheduledHandle retry;
+        private readonly List<LiveApiClientMessage> unsent = new List<LiveApiClientMessage>();
+        private int uniqueIdCounter;
 
         private readonly NotifyList<ISessionCommunicationRemoteUser> connectedUsers = new NotifyList<ISessionCommunicationRemoteUser>();
         private readonly Setting<ISessionCommunicationLocalUser> localCommUser = new Setting<ISessionCommunicationLocalUser>();
@@ -46,6 +54,7 @@ namespace Velletra.Comm.Comm.LiveApi
         public event Action<JournalEntry> JournalEntryEvent;
 
         public string SessionId { get; private set; }
+        public ServerMaintainedConnection ServerMaintained { get; } = new ServerMaintainedConnection();
         public IReadonlyNotifyList<ISessionCommunicationRemoteUser> ConnectedUsers => connectedUsers;
         public IReadonlySetting<ISessionCommunicationLocalUser> LocalCommUser => localCommUser;
         public IReadonlySetting<ConnectionStatusEnum> ServerConnectionStatus => serverConnectionStatus;
@@ -61,16 +70,28 @@ namespace Velletra.Comm.Comm.LiveApi
         {
             Shutdown();
             SessionId = sessionId;
+            endpoint = ep;
+            everWelcomed = false;
+            journalCount = 0;
+            unsent.Clear();
+            ServerMaintained.Attempt = 0;
+            ServerMaintained.ForceAttempt = () => Reconnect();
+            Open();
+        }
+
+        private void Open()
+        {
             lastError = null;
+            refused = false;
             welcomed = false;
             socket = socketFactory();
             socket.DataReceivedEvent += OnData;
             socket.StatusChangedEvent += OnStatus;
             socket.ErrorEvent += OnError;
-            socket.Initialize(ep, sessionId);
+            socket.Initialize(endpoint, SessionId);
         }
 
-        public void Shutdown()
+        private void CloseSocket()
         {
             if (socket == null)
                 return;
@@ -80,8 +101,42 @@ namespace Velletra.Comm.Comm.LiveApi
             s.StatusChangedEvent -= OnStatus;
             s.ErrorEvent -= OnError;
             s.Shutdown();
+        }
+
+        public void Shutdown()
+        {
+            retry?.Cancel();
+            retry = null;
+            ServerMaintained.ForceAttempt = null;
+            if (socket == null)
+                return;
+            CloseSocket();
             ClearUsers();
             serverConnectionStatus.Value = ConnectionStatusEnum.Disconnected;
+        }
+
+        /// <summary>Opens the link again now (the next attempt of <see cref="ServerMaintained"/>).</summary>
+        private void Reconnect()
+        {
+            retry?.Cancel();
+            retry = null;
+            if (endpoint == null)
+                return;
+            CloseSocket();
+            ServerMaintained.Attempt++;
+            ServerMaintained.RaiseAttempt(ServerMaintained.Attempt);
+            serverConnectionStatus.Value = ConnectionStatusEnum.SettingUp;
+            Open();
+        }
+
+        /// <summary>
+        /// An id no other client makes: this connection's id and a running number (e.g.
+        /// "3f2a...-17"). Before connecting, a random id stands in for the connection.
+        /// </summary>
+        public string CreateNewUniqueObjectId()
+        {
+            var prefix = localCommUser.Value?.ConnectionId ?? Guid.NewGuid().ToString("N");
+            return $"{prefix}-{++uniqueIdCounter}";
         }
 
         private void ClearUsers()
@@ -90,7 +145,11 @@ namespace Velletra.Comm.Comm.LiveApi
             localCommUser.Value = null;
         }
 
-        private void Send(LiveApiClientMessage msg) => socket?.Send(msg.ToByteArray());
+        private void Send(LiveApiClientMessage msg)
+        {
+            if (welcomed)
+                socket?.Send(msg.ToByteArray());
+        }
 
         /// <summary>
         /// Hands a transient event to everyone in the room. <paramref name="store"/> asks the
@@ -104,8 +163,18 @@ namespace Velletra.Comm.Comm.LiveApi
         /// <summary>Appends an operation to the room's journal; <paramref name="consumedId"/> names the transient it replaces.</summary>
         public void SendJournalEntry(Operation op, string consumedId)
         {
-            Send(new LiveApiClientMessage { PostEntry = new LiveApiClientMessage.Types.PostEntry { Op = op, ConsumedId = consumedId ?? "" } });
+            var msg = new LiveApiClientMessage { PostEntry = new LiveApiClientMessage.Types.PostEntry { Op = op, ConsumedId = consumedId ?? "" } };
+            if (welcomed)
+            {
+                Send(msg);
+                return;
+            }
+            // Kept until the link is up again.
+            unsent.Add(msg);
+            ServerMaintained.RaiseUnsent(unsent.Count);
         }
+
+        private bool refused;
 
         private void OnError(string err)
         {
@@ -118,13 +187,28 @@ namespace Velletra.Comm.Comm.LiveApi
             if (status == ConnectionStatusEnum.Failed)
             {
                 bool wasConnected = welcomed;
+                welcomed = false;
                 ClearUsers();
-                serverConnectionStatus.Value = ConnectionStatusEnum.Failed;
                 if (wasConnected)
                     SocketDeadEvent?.Invoke();
-                // A link that worked and dropped may come back; a refusal will not.
-                ClosedEvent?.Invoke(new SessionClosedEventArgs(wasConnected && lastError == null, lastError));
-                welcomed = false;
+                // A link that worked and dropped (or a retry of one) is tried again; a refusal is final.
+                if ((everWelcomed || ServerMaintained.Attempt > 0) && !refused)
+                {
+                    if (ServerMaintained.Attempt < ServerMaintainedConnection.MaxAttempts)
+                    {
+                        var delay = ServerMaintainedConnection.DelayBefore(ServerMaintained.Attempt + 1);
+                        serverConnectionStatus.Value = ConnectionStatusEnum.Failed;
+                        ServerMaintained.RaiseFail(delay);
+                        retry = scheduler.InsertTask(delay, Reconnect, "SessionReconnect");
+                        return;
+                    }
+                    serverConnectionStatus.Value = ConnectionStatusEnum.RetriesFailed;
+                    ServerMaintained.RaiseFinalFail();
+                    ClosedEvent?.Invoke(new SessionClosedEventArgs(false, lastError ?? "The connection to the space was lost."));
+                    return;
+                }
+                serverConnectionStatus.Value = ConnectionStatusEnum.Failed;
+                ClosedEvent?.Invoke(new SessionClosedEventArgs(false, lastError));
                 return;
             }
             // Running means the socket is open; Connected waits for the server's welcome.
@@ -150,6 +234,7 @@ namespace Velletra.Comm.Comm.LiveApi
                     HandleWelcome(msg.Welcome);
                     break;
                 case LiveApiServerMessage.MsgOneofCase.Entry:
+                    journalCount++;
                     JournalEntryEvent?.Invoke(msg.Entry);
                     break;
                 case LiveApiServerMessage.MsgOneofCase.Transient:
@@ -166,6 +251,8 @@ namespace Velletra.Comm.Comm.LiveApi
                     GenericMessageEvent?.Invoke(msg.Generic.V1?.Category ?? default, msg.Generic.V1?.Message);
                     break;
                 case LiveApiServerMessage.MsgOneofCase.Error:
+                    // An error before the welcome is the server refusing the connection.
+                    refused |= !welcomed;
                     OnError(msg.Error);
                     break;
             }
@@ -180,13 +267,36 @@ namespace Velletra.Comm.Comm.LiveApi
             ClearUsers();
             var lu = w.LocalUser;
             var local = new SessionUser(lu.UserId, lu.ConnectionId, lu.Profile) { permission = SessionUser.ParsePermission(lu.Permission) };
-            local.SetDevice(string.IsNullOrEmpty(lu.DeviceId) ? null : lu.DeviceId);
+            local.SetDevice(lu);
             localCommUser.Value = new SessionCommunicationLocalUser(local, Send);
             foreach (var u in w.Users.Where(u => u.ConnectionId != lu.ConnectionId))
                 AddOrUpdateUser(u);
             welcomed = true;
+            refused = false;
             serverConnectionStatus.Value = ConnectionStatusEnum.Connected;
-            JournalReceivedEvent?.Invoke(w.Journal.ToList());
+            if (!everWelcomed)
+            {
+                everWelcomed = true;
+                journalCount = w.Journal.Count;
+                JournalReceivedEvent?.Invoke(w.Journal.ToList());
+            }
+            else
+            {
+                // Connected again: only what was added while away is new.
+                ServerMaintained.Attempt = 0;
+                ServerMaintained.RaiseSuccess();
+                foreach (var e in w.Journal.Skip(journalCount).ToList())
+                {
+                    journalCount++;
+                    JournalEntryEvent?.Invoke(e);
+                }
+            }
+            if (unsent.Count > 0)
+            {
+                unsent.ForEach(Send);
+                unsent.Clear();
+                ServerMaintained.RaiseUnsent(0);
+            }
             foreach (var t in StoredTransients)
                 HandleTransient(t);
         }

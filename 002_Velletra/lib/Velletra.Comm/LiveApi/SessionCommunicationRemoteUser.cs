@@ -1,6 +1,9 @@
+using System.Linq;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Comm.Prop;
+using Velletra.RtcCommon;
 
 namespace Velletra.Comm.Comm.LiveApi
 {
@@ -8,7 +11,9 @@ namespace Velletra.Comm.Comm.LiveApi
     public class SessionCommunicationRemoteUser : ISessionCommunicationRemoteUser
     {
         internal readonly Setting<CoPresenceLive> latestCoPresence = new Setting<CoPresenceLive>();
-        internal readonly Setting<bool> presenting = new Setting<bool>();
+        private readonly Setting<bool> presenting = new Setting<bool>();
+        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>();
+        private readonly NotifyList<PropertyId> claimed = new NotifyList<PropertyId>();
 
         public SessionCommunicationRemoteUser(LiveApiUser u)
         {
@@ -17,19 +22,34 @@ namespace Velletra.Comm.Comm.LiveApi
         }
 
         public SessionUser User { get; }
+        public string Id => User.Id;
         public string ConnectionId => User.ConnectionId;
+        public IReadonlySetting<SessionUserDeviceState> DeviceState => User.DeviceState;
         public RemoteUserRtc Rtc { get; } = new RemoteUserRtc();
+        public IReadonlySetting<bool> Muted => Rtc.Muted;
         public IReadonlySetting<CoPresenceLive> LatestCoPresence => latestCoPresence;
         public IReadonlySetting<bool> PresentationStreamActive => presenting;
+        public IReadonlySetting<RtcInputSource> ActiveVideoSource => activeVideo;
+        public NotifyList<PropertyId> ClaimedObjects => claimed;
+
+        /// <summary>The video a user sends, as others know it: their screen or their camera.</summary>
+        internal static RtcInputSource VideoOf(bool presenting, bool camera) =>
+            presenting ? new RtcInputSource { Id = "screen", Name = "Screen" } : camera ? new RtcInputSource { Id = "camera", Name = "Camera" } : null;
 
         internal void Update(LiveApiUser u)
         {
             if (u.Profile != null)
                 User.SetUserProfileInfo(UserProfileInfoLive.FromPb(u.Profile));
             User.permission = SessionUser.ParsePermission(u.Permission);
-            User.SetDevice(string.IsNullOrEmpty(u.DeviceId) ? null : u.DeviceId);
+            User.SetDevice(u);
             Rtc.Muted.Value = u.Muted;
             presenting.Value = u.Presenting;
+            var video = VideoOf(u.Presenting, u.Camera);
+            if (!Equals(video, activeVideo.Value))
+                activeVideo.Value = video;
+            var ids = u.ClaimedObjects.Select(i => new PropertyId(i)).ToList();
+            if (!ids.SequenceEqual(claimed))
+                claimed.UpdateToMatch(ids);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Velletra.Comm.Comm.LiveApi
         }
 
         private readonly Setting<UserProfileInfoLive> userData;
-        private readonly Setting<SessionUserDeviceState> deviceState = new Setting<SessionUserDeviceState>(new SessionUserDeviceState(null));
+        private readonly Setting<SessionUserDeviceState> deviceState = new Setting<SessionUserDeviceState>(new SessionUserDeviceState(null, null));
 
         public SessionUser(string id, string connectionId, UserProfileInfo profile)
         {
@@ -35,10 +35,12 @@ namespace Velletra.Comm.Comm.LiveApi
         /// <summary>The device the user is connected from.</summary>
         public IReadonlySetting<SessionUserDeviceState> DeviceState => deviceState;
 
-        internal void SetDevice(string deviceId)
+        internal void SetDevice(LiveApiUser u)
         {
-            if (deviceState.Value.DeviceId != deviceId)
-                deviceState.Value = new SessionUserDeviceState(deviceId);
+            var id = string.IsNullOrEmpty(u.DeviceId) ? null : u.DeviceId;
+            var mode = string.IsNullOrEmpty(u.DeviceMode) ? null : u.DeviceMode;
+            if (deviceState.Value.DeviceId != id || deviceState.Value.DeviceMode != mode)
+                deviceState.Value = new SessionUserDeviceState(id, mode);
         }
 
         public void SetUserProfileInfo(UserProfileInfoLive profile)
@@ -50,14 +52,19 @@ namespace Velletra.Comm.Comm.LiveApi
             System.Enum.TryParse(text, true, out PermissionLevel p) ? p : PermissionLevel.Unknown;
     }
 
-    /// <summary>The device a user is connected from; the id is null when not told.</summary>
+    /// <summary>
+    /// The device a user is connected from ("windows", "ios"...) and how they use it ("desktop",
+    /// "vr", "ar"); null when not told.
+    /// </summary>
     public class SessionUserDeviceState
     {
-        public SessionUserDeviceState(string deviceId)
+        public SessionUserDeviceState(string deviceId, string deviceMode)
         {
             DeviceId = deviceId;
+            DeviceMode = deviceMode;
         }
 
         public string DeviceId { get; }
+        public string DeviceMode { get; }
     }
 }

@@ -1,4 +1,5 @@
 using Velletra.Base.Settings;
+using Velletra.RtcCommon;
 
 namespace Velletra.Comm.Comm.LiveApi
 {
@@ -9,10 +10,11 @@ namespace Velletra.Comm.Comm.LiveApi
         public ISetting<float> CurrentTransmittingVolume { get; } = new Setting<float>(0f);
     }
 
-    /// <summary>A remote user's voice state as this client hears it.</summary>
+    /// <summary>A remote user's voice link as this client has it: state, loudness heard (0..1).</summary>
     public class RemoteUserRtc
     {
         public ISetting<bool> Muted { get; } = new Setting<bool>(false);
         public ISetting<float> CurrentReceivingVolume { get; } = new Setting<float>(0f);
+        public ISetting<RtcConnectionStatus> ConnectionStatus { get; } = new Setting<RtcConnectionStatus>(RtcConnectionStatus.New);
     }
 }

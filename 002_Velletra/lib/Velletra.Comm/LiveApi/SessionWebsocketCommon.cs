@@ -36,6 +36,8 @@ namespace Velletra.Comm.Comm.LiveApi
                 dict.Add("X-Customer-Domain", ep.CustomerSubDomain);
             if (!string.IsNullOrEmpty(IntegrationInfo.Info.DeviceId))
                 dict.Add("DeviceId", IntegrationInfo.Info.DeviceId);
+            if (!string.IsNullOrEmpty(IntegrationInfo.Info.DeviceMode))
+                dict.Add("DeviceMode", IntegrationInfo.Info.DeviceMode);
             var query = string.Join("&", dict.Select(h => h.Key + "=" + Uri.EscapeDataString(h.Value)));
             return new Uri($"{(ep.UseSsl ? "wss" : "ws")}://{ep.Server}/api/live/{Uri.EscapeDataString(sessionId)}/v2?{query}");
         }

@@ -44,7 +44,7 @@ namespace Velletra.Comm.LiveJournal
         public LiveOpsSystem System { get; }
 
         /// <summary>The operation, as edited by its maker (read when it is shown or posted).</summary>
-        public OpLive UntypedOpData { get; }
+        public OpLive UntypedOpData { get; protected set; }
 
         /// <summary>The id of this operation's preview; the committed operation names it as the one it replaces.</summary>
         public string UniqueTransientId { get; }

@@ -3,12 +3,11 @@ using Velletra.Comm.Comm.LocalTypes;
 namespace Velletra.Comm.LiveJournal
 {
     /// <summary>
-    /// A live op handler seen with its operation's type. Covariant, so a handler of an object creation is
-    /// also a handler of a created thing.
+    /// A live op handler seen with its operation's type.
     /// </summary>
-    public interface LiveOpHandler<out TOp> : ILiveOpHandler where TOp : OpLive
+    public interface LiveOpHandler<TOp> : ILiveOpHandler where TOp : OpLive
     {
-        /// <summary>The operation; edit it, then show or post it again.</summary>
-        TOp OpData { get; }
+        /// <summary>The operation; edit or replace it, then show or post it again.</summary>
+        TOp OpData { get; set; }
     }
 }

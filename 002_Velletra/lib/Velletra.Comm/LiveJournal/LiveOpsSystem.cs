@@ -41,7 +41,9 @@ namespace Velletra.Comm.LiveJournal
         /// </summary>
         public LiveOpHandler<TOp> Create<TOp>(TOp op, string consumedId = null) where TOp : OpLive
         {
-            var handler = new TypedLiveOpHandler<TOp>(this, op, consumedId);
+            var handler = typeof(OpCreateNewThingLive).IsAssignableFrom(typeof(TOp))
+                ? (TypedLiveOpHandler<TOp>)Activator.CreateInstance(typeof(TypedCreationLiveOpHandler<>).MakeGenericType(typeof(TOp)), this, op, consumedId)
+                : new TypedLiveOpHandler<TOp>(this, op, consumedId);
             liveHandlers.Add(handler);
             return handler;
         }

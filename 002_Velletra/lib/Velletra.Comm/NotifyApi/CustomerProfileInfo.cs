@@ -12,6 +12,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             DisplaySpaceOwner = d.displaySpaceOwner;
             WatermarkUrl = d.watermarkUrl;
             WatermarkEnabled = d.watermarkEnabled;
+            ReadyPlayerMeEnabled = d.readyPlayerMeEnabled;
             AllowedFeatures = new List<string>(d.allowedFeatures ?? new string[0]);
             DefaultRoomTemplates = new List<string>(d.defaultRoomTemplates ?? new string[0]);
         }
@@ -22,6 +23,8 @@ namespace Velletra.Comm.Comm.NotifyApi
         public string WatermarkUrl { get; }
         public bool HasWatermarkUrl => !string.IsNullOrWhiteSpace(WatermarkUrl);
         public bool WatermarkEnabled { get; }
+        /// <summary>Whether users may make avatars with Ready Player Me.</summary>
+        public bool ReadyPlayerMeEnabled { get; }
         public List<string> AllowedFeatures { get; }
         public List<string> DefaultRoomTemplates { get; }
     }

@@ -23,13 +23,13 @@ namespace Velletra.Comm.Comm.NotifyApi
         IReadonlyNotifyList<Product> AllProducts { get; }
         RestApiEndpoint LiveEndpoint { get; }
 
-        IEnumerable<INotifyDataObject> GetCurrentObjects();
+        IReadonlyNotifyDictionary<string, INotifyDataObject> GetCurrentObjects();
         /// <summary>The languages the customer offers for transcription, in the client's order.</summary>
         IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranscriptionLanguages();
         IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranslationLanguages();
-        IEnumerable<INotifyDataRoom> GetCurrentSystemRoomTemplates();
-        IEnumerable<INotifyDataRoom> GetCurrentCustomerRoomTemplates();
-        IEnumerable<INotifyDataRoom> GetCurrentUserRoomTemplates();
+        IReadonlyNotifyDictionary<string, INotifyDataRoom> GetCurrentSystemRoomTemplates();
+        IReadonlyNotifyDictionary<string, INotifyDataRoom> GetCurrentCustomerRoomTemplates();
+        IReadonlyNotifyDictionary<string, INotifyDataRoom> GetCurrentUserRoomTemplates();
     }
 
     /// <summary>The notify connection: opened after login, closed at logout.</summary>

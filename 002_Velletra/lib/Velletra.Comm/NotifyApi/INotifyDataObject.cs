@@ -11,8 +11,15 @@ namespace Velletra.Comm.Comm.NotifyApi
     {
         string EntityId { get; }
         ObjectMemberEntityType EntityType { get; }
-        string UserSet { get; }
-        string Access { get; }
+        /// <summary>"" when the object is offered to the entity's users, "nonbrowsable" when hidden.</summary>
+        IReadonlySetting<string> UserSet { get; }
+        IReadonlySetting<ObjectMemberAccess> Access { get; }
+        /// <summary>Whether the object is in the entity's quick-access list.</summary>
+        IReadonlySetting<bool> QuickAccess { get; }
+        /// <summary>The library category the entity filed it under; "uncategorized" when none.</summary>
+        IReadonlySetting<string> UserCategory { get; }
+        /// <summary>Where the entity lists the object.</summary>
+        IReadonlySetting<int> UserSort { get; }
     }
 
     /// <summary>A content object of the library as the notify socket keeps it current.</summary>
@@ -24,13 +31,13 @@ namespace Velletra.Comm.Comm.NotifyApi
         string Filename { get; }
         IReadonlySetting<string> Name { get; }
         IReadonlySetting<ObjectCategoryEnum> Category { get; }
-        IReadonlySetting<ObjectUsageEnumRest> Usage { get; }
+        IReadonlySetting<ObjectUsageEnum> Usage { get; }
         IReadonlySetting<NotifyHoloMetadata> HoloMetadata { get; }
         IReadonlySetting<NotifyScriptMetadata> ScriptMetadata { get; }
         IReadonlySetting<string> ImportSource { get; }
         IReadonlySetting<ObjectAssetDataInfo> Thumbnail { get; }
         IReadOnlyDictionary<string, string> Metadata { get; }
-        IReadOnlyDictionary<ObjectAssetIdentifier, ObjectAssetDataInfo> Assets { get; }
+        Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo> Assets { get; }
         IReadonlyNotifyDictionary<string, INotifyDataObjectMember> Members { get; }
         /// <summary>The membership through which the local user sees the object.</summary>
         IReadonlySetting<INotifyDataObjectMember> ConnectedMember { get; }

@@ -8,6 +8,7 @@ namespace Velletra.Comm.Comm.NotifyApi
     public interface INotifyDataRoomMember
     {
         string UserId { get; }
+        IReadonlySetting<INotifyDataUser> User { get; }
         IReadonlySetting<string[]> Roles { get; }
         IReadonlySetting<DateTime?> InviteDate { get; }
         DateTime? LastAccess { get; }
@@ -23,10 +24,17 @@ namespace Velletra.Comm.Comm.NotifyApi
         string OwnerId { get; }
         DateTime CreatedAt { get; }
         bool IsTemplate { get; }
+        /// <summary>"space", or "instance" for a space made for one session.</summary>
+        string RoomType { get; }
+        /// <summary>Where the space (or template) is listed.</summary>
+        IReadonlySetting<int> RoomUserSort { get; }
         string TemplateScope { get; }
         IReadonlySetting<string> Name { get; }
         IReadonlySetting<string> Description { get; }
         IReadonlySetting<string> ThumbnailUrl { get; }
+        IReadonlySetting<string> CustomerId { get; }
+        /// <summary>Whether the customer's watermark is shown in this space.</summary>
+        IReadonlySetting<bool> WatermarkEnabled { get; }
         IReadonlySetting<DateTime> ModifiedAt { get; }
         IReadonlySetting<RoomMetadata.Types.RoomAccess> Access { get; }
         IReadonlySetting<INotifyDataUser> Owner { get; }

@@ -12,6 +12,8 @@ namespace Velletra.Comm.Comm.NotifyApi
         IReadonlySetting<string> FirstName { get; }
         IReadonlySetting<string> LastName { get; }
         IReadonlySetting<string> ScreenName { get; }
+        /// <summary>Where the user says they are.</summary>
+        IReadonlySetting<string> Location { get; }
         IReadonlySetting<string> PictureUrl { get; }
         IReadonlySetting<AvatarDataLive> AvatarData { get; }
         IReadonlyNotifyDictionary<string, string> UserMetadata { get; }

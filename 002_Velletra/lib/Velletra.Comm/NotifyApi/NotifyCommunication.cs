@@ -38,7 +38,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             this.socketFactory = socketFactory;
             this.scheduler = scheduler;
             UsersSystem = new NotifyUsersSystem(Send);
-            RoomsSystem = new NotifyRoomsSystem(Send, id => UsersSystem.GetIfExists(id), () => localUserId.Value);
+            RoomsSystem = new NotifyRoomsSystem(Send, id => id == null ? null : UsersSystem.LookupUser(id), () => localUserId.Value);
             ObjectsSystem = new NotifyObjectsSystem(Send, () => localUserId.Value, () => localCustomerId.Value);
             RolesSystem = new NotifyRolesSystem(Send);
             PoliciesSystem = new NotifyPoliciesSystem(Send);
@@ -67,7 +67,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         public RestApiEndpoint LiveEndpoint { get; private set; }
         internal NotifyCustomerData CustomerData { get; private set; }
 
-        public IEnumerable<INotifyDataObject> GetCurrentObjects() => ObjectsSystem.Info.Values;
+        public IReadonlyNotifyDictionary<string, INotifyDataObject> GetCurrentObjects() => ObjectsSystem.Info;
 
         private static IReadOnlyList<LanguageEntry> Offered(string[] codes) =>
             codes == null ? LocalOrderedTranscriptionLanguages.All : LocalOrderedTranscriptionLanguages.All.Where(l => codes.Contains(l.code)).ToList();
@@ -78,10 +78,19 @@ namespace Velletra.Comm.Comm.NotifyApi
         public IReadonlySetting<IReadOnlyList<LanguageEntry>> AvailableOrderedTranslationLanguages() =>
             customerInfo.Translating(c => Offered(c == null ? new string[0] : CustomerData?.translationLanguages));
 
-        private IEnumerable<INotifyDataRoom> Templates(string scope) => RoomsSystem.Info.Values.Where(r => r.IsTemplate && r.TemplateScope == scope);
-        public IEnumerable<INotifyDataRoom> GetCurrentSystemRoomTemplates() => Templates("system");
-        public IEnumerable<INotifyDataRoom> GetCurrentCustomerRoomTemplates() => Templates("customer");
-        public IEnumerable<INotifyDataRoom> GetCurrentUserRoomTemplates() => Templates("user");
+        private readonly Dictionary<string, NotifyDictionaryFilterer<string, INotifyDataRoom>> templates = new Dictionary<string, NotifyDictionaryFilterer<string, INotifyDataRoom>>();
+
+        /// <summary>The templates of one scope among the spaces received, kept current.</summary>
+        private IReadonlyNotifyDictionary<string, INotifyDataRoom> Templates(string scope)
+        {
+            if (!templates.TryGetValue(scope, out var f))
+                templates[scope] = f = new NotifyDictionaryFilterer<string, INotifyDataRoom>(RoomsSystem.Info, (id, r) => r.IsTemplate && r.TemplateScope == scope);
+            return f.Result;
+        }
+
+        public IReadonlyNotifyDictionary<string, INotifyDataRoom> GetCurrentSystemRoomTemplates() => Templates("system");
+        public IReadonlyNotifyDictionary<string, INotifyDataRoom> GetCurrentCustomerRoomTemplates() => Templates("customer");
+        public IReadonlyNotifyDictionary<string, INotifyDataRoom> GetCurrentUserRoomTemplates() => Templates("user");
 
         public void Initialize(RestApiEndpoint endpoint)
         {

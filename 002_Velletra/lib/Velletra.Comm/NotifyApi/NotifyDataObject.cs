@@ -10,25 +10,42 @@ namespace Velletra.Comm.Comm.NotifyApi
 {
     public class NotifyDataObjectMember : INotifyDataObjectMember
     {
+        private readonly Setting<string> userSet = new Setting<string>();
+        private readonly Setting<ObjectMemberAccess> access = new Setting<ObjectMemberAccess>();
+        private readonly Setting<bool> quickAccess = new Setting<bool>();
+        private readonly Setting<string> userCategory = new Setting<string>();
+        private readonly Setting<int> userSort = new Setting<int>();
+
         public NotifyDataObjectMember(NotifyObjectMemberData d)
         {
             EntityId = d.entityId;
             EntityType = Enum.TryParse(d.entityType, true, out ObjectMemberEntityType t) ? t : ObjectMemberEntityType.Nobody;
-            UserSet = d.userSet;
-            Access = d.access;
+            Update(d);
         }
 
         public string EntityId { get; }
         public ObjectMemberEntityType EntityType { get; }
-        public string UserSet { get; }
-        public string Access { get; }
+        public IReadonlySetting<string> UserSet => userSet;
+        public IReadonlySetting<ObjectMemberAccess> Access => access;
+        public IReadonlySetting<bool> QuickAccess => quickAccess;
+        public IReadonlySetting<string> UserCategory => userCategory;
+        public IReadonlySetting<int> UserSort => userSort;
+
+        public void Update(NotifyObjectMemberData d)
+        {
+            userSet.Value = d.userSet;
+            access.Value = Enum.TryParse(d.access, true, out ObjectMemberAccess a) ? a : ObjectMemberAccess.None;
+            quickAccess.Value = d.quickAccess;
+            userCategory.Value = d.userCategory ?? "uncategorized";
+            userSort.Value = d.userSort;
+        }
     }
 
     public class NotifyDataObject : INotifyDataObject
     {
         private readonly Setting<string> name = new Setting<string>();
         private readonly Setting<ObjectCategoryEnum> category = new Setting<ObjectCategoryEnum>();
-        private readonly Setting<ObjectUsageEnumRest> usage = new Setting<ObjectUsageEnumRest>();
+        private readonly Setting<ObjectUsageEnum> usage = new Setting<ObjectUsageEnum>();
         private readonly Setting<NotifyHoloMetadata> holoMetadata = new Setting<NotifyHoloMetadata>();
         private readonly Setting<NotifyScriptMetadata> scriptMetadata = new Setting<NotifyScriptMetadata>();
         private readonly Setting<string> importSource = new Setting<string>();
@@ -53,13 +70,13 @@ namespace Velletra.Comm.Comm.NotifyApi
         public string Filename => data.filename;
         public IReadonlySetting<string> Name => name;
         public IReadonlySetting<ObjectCategoryEnum> Category => category;
-        public IReadonlySetting<ObjectUsageEnumRest> Usage => usage;
+        public IReadonlySetting<ObjectUsageEnum> Usage => usage;
         public IReadonlySetting<NotifyHoloMetadata> HoloMetadata => holoMetadata;
         public IReadonlySetting<NotifyScriptMetadata> ScriptMetadata => scriptMetadata;
         public IReadonlySetting<string> ImportSource => importSource;
         public IReadonlySetting<ObjectAssetDataInfo> Thumbnail => thumbnail;
         public IReadOnlyDictionary<string, string> Metadata { get; private set; } = new Dictionary<string, string>();
-        public IReadOnlyDictionary<ObjectAssetIdentifier, ObjectAssetDataInfo> Assets { get; private set; } = new Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo>();
+        public Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo> Assets { get; private set; } = new Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo>();
         public IReadonlyNotifyDictionary<string, INotifyDataObjectMember> Members => members;
         public IReadonlySetting<INotifyDataObjectMember> ConnectedMember => connectedMember;
 
@@ -68,8 +85,8 @@ namespace Velletra.Comm.Comm.NotifyApi
             data = d;
             name.Value = d.name;
             category.Value = (ObjectCategoryEnum)d.objectCategory;
-            usage.Value = d.usage;
-            holoMetadata.Value = NotifyHoloMetadata.Parse(d.holoMetadata);
+            usage.Value = ToLiveUsage(d.usage);
+            holoMetadata.Value = NotifyHoloMetadata.From(d.holoMetadata);
             scriptMetadata.Value = d.scriptModuleName == null ? null : new NotifyScriptMetadata { ModuleName = d.scriptModuleName, ModuleVersion = d.scriptModuleVersion };
             importSource.Value = d.importSource;
             thumbnail.Value = string.IsNullOrEmpty(d.thumbnailUrl) ? null : new ObjectAssetDataInfo { key = "thumbnail", url = d.thumbnailUrl };
@@ -80,8 +97,30 @@ namespace Velletra.Comm.Comm.NotifyApi
             foreach (var k in members.Keys.Where(k => !incoming.ContainsKey(k)).ToList())
                 members.Remove(k);
             foreach (var kv in incoming)
-                members[kv.Key] = new NotifyDataObjectMember(kv.Value);
+            {
+                if (members.TryGetValue(kv.Key, out var m))
+                    ((NotifyDataObjectMember)m).Update(kv.Value);
+                else
+                    members[kv.Key] = new NotifyDataObjectMember(kv.Value);
+            }
             RefreshConnectedMember();
+        }
+
+        /// <summary>What an upload was for, as the live messages name uses.</summary>
+        public static ObjectUsageEnum ToLiveUsage(ObjectUsageEnumRest u)
+        {
+            switch (u)
+            {
+                case ObjectUsageEnumRest.Undefined: return ObjectUsageEnum.Undefined;
+                case ObjectUsageEnumRest.Skybox: return ObjectUsageEnum.Lighting;
+                case ObjectUsageEnumRest.FullAvatar: return ObjectUsageEnum.AvatarBody;
+                case ObjectUsageEnumRest.AvatarHand: return ObjectUsageEnum.AvatarHands;
+                case ObjectUsageEnumRest.ARTracker: return ObjectUsageEnum.ArTracker;
+                case ObjectUsageEnumRest.ImageMaterial:
+                case ObjectUsageEnumRest.ColorMapMaterial: return ObjectUsageEnum.Texture;
+                case ObjectUsageEnumRest.NormalMapMaterial: return ObjectUsageEnum.NormalMap;
+                default: return ObjectUsageEnum.None;
+            }
         }
 
         /// <summary>The user's own membership first, then the customer's project, then any other.</summary>

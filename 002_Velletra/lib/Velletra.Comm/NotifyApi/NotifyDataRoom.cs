@@ -10,13 +10,15 @@ namespace Velletra.Comm.Comm.NotifyApi
         private readonly Setting<string[]> roles = new Setting<string[]>(new string[0]);
         private readonly Setting<DateTime?> inviteDate = new Setting<DateTime?>();
 
-        public NotifyDataRoomMember(NotifyRoomMemberData d)
+        public NotifyDataRoomMember(NotifyRoomMemberData d, Func<string, IReadonlySetting<INotifyDataUser>> lookupUser)
         {
             UserId = d.userId;
+            User = lookupUser(d.userId);
             Update(d);
         }
 
         public string UserId { get; }
+        public IReadonlySetting<INotifyDataUser> User { get; }
         public IReadonlySetting<string[]> Roles => roles;
         public IReadonlySetting<DateTime?> InviteDate => inviteDate;
         public DateTime? LastAccess { get; private set; }
@@ -47,10 +49,13 @@ namespace Velletra.Comm.Comm.NotifyApi
         private readonly Setting<INotifyDataRoomMember> connectedMember = new Setting<INotifyDataRoomMember>();
         private readonly NotifyDictionary<string, INotifyDataRoomMember> members = new NotifyDictionary<string, INotifyDataRoomMember>();
         private readonly NotifyList<string> activeConnections = new NotifyList<string>();
-        private readonly Func<string, INotifyDataUser> lookupUser;
+        private readonly Setting<int> roomUserSort = new Setting<int>();
+        private readonly Setting<string> customerId = new Setting<string>();
+        private readonly Setting<bool> watermarkEnabled = new Setting<bool>();
+        private readonly Func<string, IReadonlySetting<INotifyDataUser>> lookupUser;
         private readonly Func<string> localUserId;
 
-        public NotifyDataRoom(string id, NotifyRoomData d, Func<string, INotifyDataUser> lookupUser, Func<string> localUserId)
+        public NotifyDataRoom(string id, NotifyRoomData d, Func<string, IReadonlySetting<INotifyDataUser>> lookupUser, Func<string> localUserId)
         {
             Id = id;
             this.lookupUser = lookupUser;
@@ -62,10 +67,14 @@ namespace Velletra.Comm.Comm.NotifyApi
         public string OwnerId { get; private set; }
         public DateTime CreatedAt { get; private set; }
         public bool IsTemplate { get; private set; }
+        public string RoomType { get; private set; }
+        public IReadonlySetting<int> RoomUserSort => roomUserSort;
         public string TemplateScope { get; private set; }
         public IReadonlySetting<string> Name => name;
         public IReadonlySetting<string> Description => description;
         public IReadonlySetting<string> ThumbnailUrl => thumbnailUrl;
+        public IReadonlySetting<string> CustomerId => customerId;
+        public IReadonlySetting<bool> WatermarkEnabled => watermarkEnabled;
         public IReadonlySetting<DateTime> ModifiedAt => modifiedAt;
         public IReadonlySetting<RoomMetadata.Types.RoomAccess> Access => access;
         public IReadonlySetting<INotifyDataUser> Owner => owner;
@@ -78,13 +87,17 @@ namespace Velletra.Comm.Comm.NotifyApi
             OwnerId = d.ownerId;
             CreatedAt = d.createdAt;
             IsTemplate = d.isTemplate;
+            RoomType = d.roomType ?? "space";
+            roomUserSort.Value = d.roomUserSort;
+            customerId.Value = d.customerId;
+            watermarkEnabled.Value = d.watermarkEnabled;
             TemplateScope = d.templateScope;
             name.Value = d.name;
             description.Value = d.description;
             thumbnailUrl.Value = d.thumbnailUrl;
             modifiedAt.Value = d.modifiedAt;
             access.Value = Enum.TryParse(d.access, true, out RoomMetadata.Types.RoomAccess a) ? a : RoomMetadata.Types.RoomAccess.Public;
-            owner.Value = lookupUser(d.ownerId);
+            owner.Value = lookupUser(d.ownerId)?.Value;
 
             var incoming = d.members ?? new System.Collections.Generic.Dictionary<string, NotifyRoomMemberData>();
             foreach (var k in members.Keys.Where(k => !incoming.ContainsKey(k)).ToList())
@@ -95,7 +108,7 @@ namespace Velletra.Comm.Comm.NotifyApi
                 if (members.TryGetValue(kv.Key, out var m))
                     ((NotifyDataRoomMember)m).Update(kv.Value);
                 else
-                    members[kv.Key] = new NotifyDataRoomMember(kv.Value);
+                    members[kv.Key] = new NotifyDataRoomMember(kv.Value, lookupUser);
             }
             RefreshConnectedMember();
             activeConnections.UpdateToMatch(d.activeConnections ?? new string[0]);
@@ -107,7 +120,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             var uid = localUserId();
             connectedMember.Value = uid != null && members.TryGetValue(uid, out var m) ? m : null;
             if (owner.Value == null)
-                owner.Value = lookupUser(OwnerId);
+                owner.Value = lookupUser(OwnerId)?.Value;
         }
     }
 }

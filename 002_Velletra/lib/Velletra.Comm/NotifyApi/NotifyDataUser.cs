@@ -11,6 +11,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         private readonly Setting<string> firstName = new Setting<string>();
         private readonly Setting<string> lastName = new Setting<string>();
         private readonly Setting<string> screenName = new Setting<string>();
+        private readonly Setting<string> location = new Setting<string>();
         private readonly Setting<string> pictureUrl = new Setting<string>();
         private readonly Setting<AvatarDataLive> avatarData = new Setting<AvatarDataLive>();
         private readonly NotifyDictionary<string, string> userMetadata = new NotifyDictionary<string, string>();
@@ -22,6 +23,13 @@ namespace Velletra.Comm.Comm.NotifyApi
             Update(data);
         }
 
+        /// <summary>A user known only by address (someone to invite), not yet from the server.</summary>
+        public NotifyDataUser(string id, string email, bool isGuest, string type)
+            : this(id, new RestUserProfile { _id = id, email = email, type = isGuest ? "guest" : type })
+        {
+            IsGuest = isGuest;
+        }
+
         public string Id { get; }
         public string Email { get; private set; }
         public bool IsGuest { get; private set; }
@@ -31,6 +39,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         public IReadonlySetting<string> LastName => lastName;
         public IReadonlySetting<string> ScreenName => screenName;
         public IReadonlySetting<string> PictureUrl => pictureUrl;
+        public IReadonlySetting<string> Location => location;
         public IReadonlySetting<AvatarDataLive> AvatarData => avatarData;
         public IReadonlyNotifyDictionary<string, string> UserMetadata => userMetadata;
         public string[] DefaultRoomTemplates { get; private set; } = new string[0];
@@ -45,6 +54,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             lastName.Value = d.lastName;
             screenName.Value = d.screenName;
             pictureUrl.Value = d.pictureUrl;
+            location.Value = d.userLocation;
             avatarData.Value = d.ToUserProfileInfo()?.AvatarSelection;
             DefaultRoomTemplates = d.defaultRoomTemplates ?? new string[0];
             var meta = d.userMetadata ?? new Dictionary<string, string>();

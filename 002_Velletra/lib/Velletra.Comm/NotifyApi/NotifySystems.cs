@@ -32,7 +32,7 @@ namespace Velletra.Comm.Comm.NotifyApi
 
     public class NotifyRoomsSystem : NotifyTopicSystem<NotifyRoomData, INotifyDataRoom>
     {
-        public NotifyRoomsSystem(Action<NotifyMessage> send, Func<string, INotifyDataUser> lookupUser, Func<string> localUserId)
+        public NotifyRoomsSystem(Action<NotifyMessage> send, Func<string, IReadonlySetting<INotifyDataUser>> lookupUser, Func<string> localUserId)
             : base("rooms", send, (id, d) => new NotifyDataRoom(id, d, lookupUser, localUserId), (l, d) => ((NotifyDataRoom)l).Update(d))
         {
         }

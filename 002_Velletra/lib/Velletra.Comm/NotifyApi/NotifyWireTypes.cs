@@ -51,6 +51,12 @@ namespace Velletra.Comm.Comm.NotifyApi
         public DateTime createdAt;
         public DateTime modifiedAt;
         public bool isTemplate;
+        /// <summary>"space", or "instance" for a space made for one session and not listed.</summary>
+        public string roomType;
+        /// <summary>The customer the space belongs to; empty for the product's own (system) templates.</summary>
+        public string customerId;
+        public bool watermarkEnabled;
+        public int roomUserSort;
         /// <summary>For templates: "system", "customer" or "user".</summary>
         public string templateScope;
         public Dictionary<string, NotifyRoomMemberData> members = new Dictionary<string, NotifyRoomMemberData>();
@@ -64,7 +70,11 @@ namespace Velletra.Comm.Comm.NotifyApi
         public string entityId;
         public string entityType;
         public string userSet;
+        /// <summary>ObjectMemberAccess by name ("View", "RW", "Owner"...).</summary>
         public string access;
+        public bool quickAccess;
+        public string userCategory;
+        public int userSort;
     }
 
     /// <summary>A content object as the notify socket sends it.</summary>
@@ -72,7 +82,6 @@ namespace Velletra.Comm.Comm.NotifyApi
     {
         public int objectCategory;
         public string importSource;
-        public string holoMetadata;
         public string scriptModuleName;
         public string scriptModuleVersion;
         public List<NotifyObjectMemberData> members = new List<NotifyObjectMemberData>();
@@ -128,6 +137,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         public bool displaySpaceOwner;
         public string watermarkUrl;
         public bool watermarkEnabled;
+        public bool readyPlayerMeEnabled;
         public bool policiesActive = true;
         public string[] allowedFeatures = Array.Empty<string>();
         public string[] defaultRoomTemplates = Array.Empty<string>();

@@ -15,7 +15,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             int.TryParse(role?.Tags.FirstOrDefault(t => t.Key == key)?.Value, out var v) ? v : fallback;
 
         /// <summary>The role's level; 0 when it has none.</summary>
-        public static int PermissionLevel(Role role) => Tag(role, LevelTag, 0);
+        public static int PermissionLevel(this Role role) => Tag(role, LevelTag, 0);
 
         /// <summary>Where the role is listed; unordered roles last.</summary>
         public static int UiOrder(this Role role) => Tag(role, UiOrderTag, 100000);

@@ -35,6 +35,7 @@ namespace Velletra.Comm.Comm.RestApi
     public enum UploadObjectInfoCategory
     {
         Asset = 0,
+        Text,
         Board,
         Textboard,
         Uvc,

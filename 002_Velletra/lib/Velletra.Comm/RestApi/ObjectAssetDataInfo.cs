@@ -1,10 +1,10 @@
 namespace Velletra.Comm.Comm.RestApi
 {
     /// <summary>
-    /// One stored file of a content object: where to fetch it, its size and content hash, and, for
-    /// encrypted content, the key (base64 AES key and IV) to decrypt it with.
+    /// One stored file of a content object: which asset it is, where to fetch it, its size and
+    /// content hash, and, for encrypted content, the key (base64 AES key and IV) to decrypt it with.
     /// </summary>
-    public class ObjectAssetDataInfo
+    public class ObjectAssetDataInfo : ObjectAssetIdentifier
     {
         public string key;
         public string url;

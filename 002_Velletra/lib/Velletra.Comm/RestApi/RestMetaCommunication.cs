@@ -67,6 +67,8 @@ namespace Velletra.Comm.Comm.RestApi
 
         public class CustomerSettings
         {
+            /// <summary>Email and password logins are off; users log in through single sign-on.</summary>
+            public bool disableDirectLogin;
             public OidcConfig oidcConfig;
             public Saml2Config saml2Config;
         }

@@ -15,6 +15,7 @@ namespace Velletra.Comm.Comm.RestApi
         public DateTime createdAt;
         public string thumbnailUrl;
         public Dictionary<string, string> metadata;
+        public UploadObjectHoloMetadata holoMetadata;
         /// <summary>Keyed by <see cref="ObjectAssetIdentifier.ToKey"/>.</summary>
         public Dictionary<string, ObjectAssetDataInfo> assets = new Dictionary<string, ObjectAssetDataInfo>();
     }

@@ -13,8 +13,8 @@ namespace Velletra.Holo.ImportProxy
     /// <summary>
     /// Finds the importer program for a file: one downloaded for the server's current release
     /// (under <see cref="InstallRoot"/>/PRODUCT/VERSION), else the one shipped in the app's
-    /// streaming assets (StreamingAssets/Importer), else none until
-    /// <see cref="AcquireAndUnpackImporter"/> has fetched the release.
+    /// streaming assets (StreamingAssets/Importer), else one next to the program's own assemblies,
+    /// else none until <see cref="AcquireAndUnpackImporter"/> has fetched the release.
     /// </summary>
     public static class ImporterHelper
     {
@@ -28,7 +28,7 @@ namespace Velletra.Holo.ImportProxy
         static readonly string[] SecondaryExtensions = { ".step", ".stp", ".iges", ".igs", ".jt", ".ifc", ".x_t", ".sat", ".3dm" };
 
         /// <summary>The executable names of an importer, in the order they are looked for.</summary>
-        static readonly string[] ExecutableNames = { "Importer.exe", "Importer", "Importer.dll" };
+        static readonly string[] ExecutableNames = { "Importer.exe", "Importer.dll", "Importer" };
 
         /// <summary>Where downloaded importers are unpacked; set by the app at start.</summary>
         public static string InstallRoot { get; set; } =
@@ -50,10 +50,10 @@ namespace Velletra.Holo.ImportProxy
                 if (downloaded != null)
                     return downloaded;
             }
-            if (streamingAssetsPath == null)
-                return null;
             var folder = product?.ProductId == "importer-secondary" ? "ImporterSecondary" : "Importer";
-            return FindExecutable(Path.Combine(streamingAssetsPath, folder));
+            var shipped = streamingAssetsPath == null ? null : FindExecutable(Path.Combine(streamingAssetsPath, folder));
+            // An importer built along with the program sits next to its assemblies.
+            return shipped ?? (folder == "Importer" ? FindExecutable(AppContext.BaseDirectory) : null);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using Velletra.Comm.Prop;
 using Velletra.EngineConnector.Objects;
 using System;
 using UnityEngine;
+using Velletra.LiveRoomSystem;
 
 namespace Velletra.PropertyImplementations
 {

@@ -59,5 +59,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type t, bool includeInactive) { return gameObject.GetComponentInParent(t, includeInactive); }
         public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+        public void GetComponentsInParent<T>(bool includeInactive, System.Collections.Generic.List<T> results) { gameObject.GetComponentsInParent(includeInactive, results); }
     }
 }

@@ -352,6 +352,13 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        /// <summary>As GetComponentsInParent, filling <paramref name="results"/> (cleared first) instead of a new array.</summary>
+        public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInParent<T>(includeInactive));
+        }
+
         // ---- Find ----------------------------------------------------------------------------
 
         /// <summary>An active GameObject by name, or by path "a/b" from a root.</summary>

@@ -8,5 +8,7 @@ namespace Velletra.Comm.Comm.LocalTypes
         None = 0,
         LowRes = 1,
         FullRes = 2,
+        /// <summary>Drawn straight to the screen as an overlay (BoardRenderingController still renders it).</summary>
+        ScreenSpaceOverlay = 3,
     }
 }

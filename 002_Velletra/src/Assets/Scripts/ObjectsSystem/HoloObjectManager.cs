@@ -19,7 +19,7 @@ using Velletra.EngineConnector.Content;
 using Velletra.EngineConnector.LiveUnityManagement;
 using Velletra.EngineConnector.UnityServices;
 using Velletra.Base.Core;
-using Velletra.EngineConnector.Helpers;
+using static Velletra.EngineConnector.Helpers;
 using Velletra.EngineConnector.Objects;
 using Velletra.EngineConnector.PropRenderers;
 using Velletra.Comm.Prop.JournalInterop;
@@ -29,6 +29,7 @@ using Velletra.Comm.Prop.Gen;
 using PropertyId = Velletra.Comm.Prop.PropertyId;
 using Video = UnityEngine.Video;
 using Assets.Avatar.Scripts;
+using Helpers = Velletra.EngineConnector.Helpers;
 
 namespace Assets.Scripts.ObjectsSystem
 {

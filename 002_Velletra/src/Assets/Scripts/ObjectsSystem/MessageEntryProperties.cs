@@ -10,7 +10,7 @@ namespace Assets.Scripts.ObjectsSystem
     /// The properties of a chat or transcription entry: its text, defined on the entry's container
     /// when the entry is set up.
     /// </summary>
-    public class MessageEntryProperties : IDisposable
+    public class MessageEntryProperties
     {
         private readonly List<IDisposable> registrations = new List<IDisposable>();
 
@@ -31,7 +31,8 @@ namespace Assets.Scripts.ObjectsSystem
             registrations.Add(container.DefineStringProperty("text", Text, PropertyDefs.Objects_Text_Meta));
         }
 
-        public void Dispose()
+        /// <summary>Removes the properties Setup defined.</summary>
+        public void Shutdown()
         {
             foreach (var r in registrations)
                 r.Dispose();

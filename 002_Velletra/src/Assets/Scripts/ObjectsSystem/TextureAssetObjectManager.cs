@@ -11,6 +11,7 @@ using Velletra.EngineConnector;
 using Velletra.EngineConnector.PropRenderers;
 using UnityEngine;
 using StringProp = Velletra.Comm.Prop.StringProp;
+using Velletra.Comm.Comm.LocalTypes;
 
 namespace Assets.Scripts.ObjectsSystem
 {

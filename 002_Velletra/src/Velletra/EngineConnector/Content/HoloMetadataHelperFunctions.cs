@@ -27,7 +27,7 @@
         public static string IsReadyPlayerMe => "IsReadyPlayerMe";
 
 
-        public static bool MetadataFlagExists(PropertyId id, string key)
+        public static bool MetadataFlagExists(this PropertyId id, string key)
         {
             if (id == null) return false;
             // Looks up the root object for the id; if the tracker finds nothing,
@@ -46,7 +46,7 @@
             return r?.Any(s => s.Key == key) ?? false;
         }
 
-        public static bool MetadataFlagExists(GameObject go, string key)
+        public static bool MetadataFlagExists(this GameObject go, string key)
         {
             // Checks only the object itself, not its children, unlike the PropertyId overload
             // which searches children of the root.
