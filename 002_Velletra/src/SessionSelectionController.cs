@@ -18,6 +18,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
+using Velletra.EngineConnector.CameraSystem;
 
 /// <summary>
 /// Drives the pre-room flow: login methods, version gate, profile restore, and joining and leaving

@@ -228,9 +228,9 @@ public class HoloComponentFactories : IHoloComponentFactory
         var uiText = o.AddComponent<UnityEngine.UI.Text>();
         uiText.text = text;
         uiText.font = Singletons.WellKnownAssets().MainFont;
-        uiText.alignment = alignment;
-        uiText.horizontalOverflow = horizontalOverflow;
-        uiText.verticalOverflow = verticalOverflow;
+        uiText.alignment = (TextAnchor)alignment;
+        uiText.horizontalOverflow = (HorizontalWrapMode)horizontalOverflow;
+        uiText.verticalOverflow = (VerticalWrapMode)verticalOverflow;
         uiText.fontSize = fontSize;
         uiText.color = color.ToColor();
         var rt = o.GetComponent<RectTransform>();

@@ -43,9 +43,11 @@ namespace Velletra.Server
             id = new ObjectAssetIdentifier(cat, string.IsNullOrEmpty(Q(ctx, "assetCategoryParameter")) ? null : Q(ctx, "assetCategoryParameter"));
             if (long.TryParse(Q(ctx, "filelength"), out var len) && len != b.Length)
                 throw Err(400, "LengthMismatch", $"Expected {len} bytes, received {b.Length}.");
-            var hash = Convert.ToHexString(SHA256.HashData(b)).ToLowerInvariant();
+            var hash = Convert.ToHexString(MD5.HashData(b)).ToLowerInvariant();
+            if (!string.IsNullOrEmpty(Q(ctx, "md5Hash")) && Q(ctx, "md5Hash") != hash)
+                throw Err(400, "HashMismatch", "The file arrived damaged.");
             var ct = ContentTypeOf(filename);
-            return new ObjectAssetDataInfo { assetCategory = id.assetCategory, assetCategoryParameter = id.assetCategoryParameter, key = id.ToKey(), filename = filename, length = b.Length, hash = hash, contentType = ct, url = st.Data.StoreFile(filename, ct, b) };
+            return new ObjectAssetDataInfo { assetCategory = id.assetCategory, assetCategoryParameter = id.assetCategoryParameter, key = id.ToKey(), filename = filename, length = b.Length, md5Hash = hash, contentType = ct, url = st.Data.StoreFile(filename, ct, b) };
         }
 
         private static NotifyObjectData ObjectOf(HttpContext ctx, ServerState st, ServerUser u)
@@ -67,13 +69,13 @@ namespace Velletra.Server
             Map(app, s, "POST", "/api/objects", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
-                if (u.type == "guest" || !st.Allowed(u, "content.upload"))
+                if (u.type == "guest" || !st.Allowed(u, "content:addDataToLibrary"))
                     throw Err(403, "Forbidden", "You may not upload content.");
                 if (b.Length == 0)
                     throw Err(400, "EmptyFile", "No file was sent.");
                 var asset = StoreAsset(st, ctx, b, out var aid);
                 // The same file uploaded again by the same user is the same object.
-                var same = st.Data.objects.FirstOrDefault(o => o.creatorId == u._id && o.assets.Values.Any(a => a.hash == asset.hash));
+                var same = st.Data.objects.FirstOrDefault(o => o.creatorId == u._id && o.assets.Values.Any(a => a.md5Hash == asset.md5Hash));
                 if (same != null)
                 {
                     st.Data.files.Remove(asset.url.Split('/')[3]);
@@ -98,7 +100,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var ob = ObjectOf(ctx, st, u);
-                RequireCreator(st, u, ob, "content.manage");
+                RequireCreator(st, u, ob, "content:addDataToLibrary");
                 var asset = StoreAsset(st, ctx, b, out var aid);
                 ob.assets[aid.ToKey()] = asset;
                 Changed("object", ob._id);
@@ -108,19 +110,21 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var ob = ObjectOf(ctx, st, u);
-                RequireCreator(st, u, ob, "content.manage");
+                RequireCreator(st, u, ob, "content:addDataToLibrary");
                 var original = ob.assets.Values.FirstOrDefault(a => a.assetCategory == ObjectAssetCategoryEnum.Original) ?? throw Err(400, "NothingToImport", "The object has no uploaded original.");
-                ob.importSource = original.filename;
+                ob.importSource = new NotifyImportSourceData { primaryFile = original.filename, primaryFileMd5Hash = original.md5Hash, progress = 0, lastProgressMessage = "Queued for import" };
                 // A file already in the product's own format is its canonical form; others wait
                 // for the importer, which the stand-in does not run.
                 if (Path.GetExtension(original.filename).ToLowerInvariant() == ".holo")
+                {
                     ob.assets[ObjectAssetIdentifier.SimpleCanonical.ToKey()] = new ObjectAssetDataInfo
                     {
                         assetCategory = ObjectAssetCategoryEnum.Canonical, key = ObjectAssetIdentifier.SimpleCanonical.ToKey(), url = original.url,
-                        filename = original.filename, length = original.length, hash = original.hash, contentType = original.contentType,
+                        filename = original.filename, length = original.length, md5Hash = original.md5Hash, contentType = original.contentType,
                     };
-                else
-                    ob.metadata["importState"] = "queued";
+                    ob.importSource.progress = 1;
+                    ob.importSource.lastProgressMessage = "Imported";
+                }
                 Changed("object", ob._id);
                 return ob;
             });
@@ -149,7 +153,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var ob = ObjectOf(ctx, st, u);
-                RequireCreator(st, u, ob, "content.manage");
+                RequireCreator(st, u, ob, "content:addDataToLibrary");
                 var req = Body<RestContentCommunication.UpdateObjectMemberRequest>(b) ?? new RestContentCommunication.UpdateObjectMemberRequest();
                 var m = ob.members.FirstOrDefault(x => x.entityType == R(ctx, "type") && x.entityId == R(ctx, "entity"));
                 if (m == null)
@@ -163,7 +167,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var ob = ObjectOf(ctx, st, u);
-                RequireCreator(st, u, ob, "content.delete");
+                RequireCreator(st, u, ob, "content:addDataToLibrary");
                 st.Data.objects.Remove(ob);
                 Changed("object", ob._id);
                 return new CommIdResult { _id = ob._id };

@@ -37,7 +37,7 @@ namespace Velletra.Server
             Map(app, s, "POST", "/api/rooms", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
-                Require(st, u, "space.create");
+                Require(st, u, "org:createSpace");
                 var req = Body<RestRoomCommunication.CreateRoomRequest>(b) ?? new RestRoomCommunication.CreateRoomRequest();
                 var room = NewRoom(st, u, req.name, req.description);
                 // An environment names a template whose journal the new space starts from.
@@ -50,7 +50,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var room = RoomOf(ctx, st, u);
-                Require(st, u, "space.manage", room);
+                Require(st, u, "space:renameSpace", room);
                 var req = Body<RestRoomCommunication.CreateRoomRequest>(b) ?? new RestRoomCommunication.CreateRoomRequest();
                 room.name = req.name ?? room.name;
                 room.description = req.description ?? room.description;
@@ -62,7 +62,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var src = RoomOf(ctx, st, u);
-                Require(st, u, "space.create");
+                Require(st, u, "space:duplicateSpace", src);
                 var req = Body<RestRoomCommunication.CopyRoomRequest>(b) ?? new RestRoomCommunication.CopyRoomRequest();
                 var room = NewRoom(st, u, req.name ?? src.name, req.description ?? src.description);
                 room.access = req.roomAccess == null || req.roomAccess == "copy" ? src.access : req.roomAccess;
@@ -73,7 +73,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var src = RoomOf(ctx, st, u);
-                Require(st, u, "space.manage", src);
+                Require(st, u, "org:createTemplateSpace");
                 var req = Body<RestRoomCommunication.CreateRoomRequest>(b) ?? new RestRoomCommunication.CreateRoomRequest();
                 var room = NewRoom(st, u, req.name ?? src.name, req.description ?? src.description);
                 room.isTemplate = true;
@@ -103,7 +103,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var room = RoomOf(ctx, st, u);
-                Require(st, u, "customer.manage");
+                Require(st, u, "org:createTemplateSpace");
                 if (!room.isTemplate)
                     throw Err(400, "NotATemplate", "Only templates can be defaults.");
                 room.templateScope = "customer";
@@ -114,7 +114,7 @@ namespace Velletra.Server
             Map(app, s, "DELETE", "/api/rooms/{id}/customerdefault", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
-                Require(st, u, "customer.manage");
+                Require(st, u, "org:createTemplateSpace");
                 st.Data.customer.defaultRoomTemplates = (st.Data.customer.defaultRoomTemplates ?? new string[0]).Where(x => x != R(ctx, "id")).ToArray();
                 return new CommIdResult { _id = R(ctx, "id") };
             });
@@ -122,7 +122,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var room = RoomOf(ctx, st, u);
-                Require(st, u, "space.invite", room);
+                Require(st, u, "space:inviteMembers", room);
                 var req = Body<RestRoomCommunication.InviteUserRequest>(b) ?? new RestRoomCommunication.InviteUserRequest();
                 foreach (var inv in req.invitees ?? new RestRoomCommunication.InviteUserRequest.Invitee[0])
                 {
@@ -142,7 +142,7 @@ namespace Velletra.Server
                 var ids = Body<RestRoomCommunication.RemoveUserFromRoomRequest>(b)?.userIds ?? new string[0];
                 // Anyone may leave; removing others needs the right.
                 if (ids.Any(id => id != u._id))
-                    Require(st, u, "space.invite", room);
+                    Require(st, u, "space:inviteMembers", room);
                 if (ids.Contains(room.ownerId))
                     throw Err(400, "CannotRemoveOwner", "The owner cannot be removed from the space.");
                 foreach (var id in ids)
@@ -154,7 +154,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var room = RoomOf(ctx, st, u);
-                Require(st, u, "space.manage", room);
+                Require(st, u, "space:renameSpace", room);
                 var req = Body<RestRoomCommunication.UpdateMemberRolesRequest>(b) ?? new RestRoomCommunication.UpdateMemberRolesRequest();
                 if (req.userId == null || !room.members.TryGetValue(req.userId, out var m))
                     throw Err(404, "MemberNotFound", "That user is not a member of the space.");
@@ -179,7 +179,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var room = RoomOf(ctx, st, u);
-                Require(st, u, "space.manage", room);
+                Require(st, u, "space:renameSpace", room);
                 if (b.Length == 0)
                     throw Err(400, "EmptyFile", "No thumbnail was sent.");
                 if (Q(ctx, "replace") == "false" && room.thumbnailUrl != null)
@@ -205,7 +205,7 @@ namespace Velletra.Server
                 var room = st.Data.Room(req.roomId);
                 if (room == null || !st.CanSee(u, room))
                     throw Err(404, "RoomNotFound", "No such space.");
-                Require(st, u, "space.invite", room);
+                Require(st, u, "space:inviteGuests", room);
                 if (!room.guestAccess)
                     throw Err(403, "GuestAccessDisabled", "This space does not allow guests.");
                 var jc = new RestRoomCommunication.JoinCodeData { id = ServerData.NewId().Substring(0, 8).ToUpperInvariant(), roomId = room._id, roles = req.roles, expiresAt = DateTime.UtcNow.AddDays(7) };
@@ -234,7 +234,7 @@ namespace Velletra.Server
             {
                 var u = Caller(ctx, st);
                 var jc = ValidCode(st, R(ctx, "code"));
-                Require(st, u, "space.invite", st.Data.Room(jc.roomId));
+                Require(st, u, "space:inviteGuests", st.Data.Room(jc.roomId));
                 // The stand-in sends no mail: it logs who would be invited.
                 foreach (var e in Body<RestRoomCommunication.InviteGuestsToJoinCodeRequest>(b)?.emails ?? new string[0])
                     Console.WriteLine($"Invite to join code {jc.id}: {e}");

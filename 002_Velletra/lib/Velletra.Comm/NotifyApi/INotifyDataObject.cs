@@ -34,7 +34,8 @@ namespace Velletra.Comm.Comm.NotifyApi
         IReadonlySetting<ObjectUsageEnum> Usage { get; }
         IReadonlySetting<NotifyHoloMetadata> HoloMetadata { get; }
         IReadonlySetting<NotifyScriptMetadata> ScriptMetadata { get; }
-        IReadonlySetting<string> ImportSource { get; }
+        /// <summary>Null for an object that was not imported.</summary>
+        IReadonlySetting<NotifyImportSource> ImportSource { get; }
         IReadonlySetting<ObjectAssetDataInfo> Thumbnail { get; }
         IReadOnlyDictionary<string, string> Metadata { get; }
         Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo> Assets { get; }

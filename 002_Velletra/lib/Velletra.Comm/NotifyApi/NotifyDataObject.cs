@@ -48,7 +48,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         private readonly Setting<ObjectUsageEnum> usage = new Setting<ObjectUsageEnum>();
         private readonly Setting<NotifyHoloMetadata> holoMetadata = new Setting<NotifyHoloMetadata>();
         private readonly Setting<NotifyScriptMetadata> scriptMetadata = new Setting<NotifyScriptMetadata>();
-        private readonly Setting<string> importSource = new Setting<string>();
+        private readonly Setting<NotifyImportSource> importSource = new Setting<NotifyImportSource>();
         private readonly Setting<ObjectAssetDataInfo> thumbnail = new Setting<ObjectAssetDataInfo>();
         private readonly NotifyDictionary<string, INotifyDataObjectMember> members = new NotifyDictionary<string, INotifyDataObjectMember>();
         private readonly Setting<INotifyDataObjectMember> connectedMember = new Setting<INotifyDataObjectMember>();
@@ -73,7 +73,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         public IReadonlySetting<ObjectUsageEnum> Usage => usage;
         public IReadonlySetting<NotifyHoloMetadata> HoloMetadata => holoMetadata;
         public IReadonlySetting<NotifyScriptMetadata> ScriptMetadata => scriptMetadata;
-        public IReadonlySetting<string> ImportSource => importSource;
+        public IReadonlySetting<NotifyImportSource> ImportSource => importSource;
         public IReadonlySetting<ObjectAssetDataInfo> Thumbnail => thumbnail;
         public IReadOnlyDictionary<string, string> Metadata { get; private set; } = new Dictionary<string, string>();
         public Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo> Assets { get; private set; } = new Dictionary<ObjectAssetIdentifier, ObjectAssetDataInfo>();
@@ -88,7 +88,12 @@ namespace Velletra.Comm.Comm.NotifyApi
             usage.Value = ToLiveUsage(d.usage);
             holoMetadata.Value = NotifyHoloMetadata.From(d.holoMetadata);
             scriptMetadata.Value = d.scriptModuleName == null ? null : new NotifyScriptMetadata { ModuleName = d.scriptModuleName, ModuleVersion = d.scriptModuleVersion };
-            importSource.Value = d.importSource;
+            if (d.importSource == null)
+                importSource.Value = null;
+            else if (importSource.Value == null)
+                importSource.Value = new NotifyImportSource(d.importSource);
+            else
+                importSource.Value.Update(d.importSource);
             thumbnail.Value = string.IsNullOrEmpty(d.thumbnailUrl) ? null : new ObjectAssetDataInfo { key = "thumbnail", url = d.thumbnailUrl };
             Metadata = d.metadata ?? new Dictionary<string, string>();
             Assets = (d.assets ?? new Dictionary<string, ObjectAssetDataInfo>()).ToDictionary(kv => ObjectAssetIdentifier.FromKey(kv.Key), kv => kv.Value);

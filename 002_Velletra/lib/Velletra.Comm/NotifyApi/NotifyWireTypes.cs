@@ -77,11 +77,21 @@ namespace Velletra.Comm.Comm.NotifyApi
         public int userSort;
     }
 
+    /// <summary>Where an imported object came from, and how far its import is.</summary>
+    public class NotifyImportSourceData
+    {
+        public string primaryFile;
+        public string primaryFileMd5Hash;
+        /// <summary>0..1.</summary>
+        public float progress;
+        public string lastProgressMessage;
+    }
+
     /// <summary>A content object as the notify socket sends it.</summary>
     public class NotifyObjectData : UploadObjectInfo
     {
         public int objectCategory;
-        public string importSource;
+        public NotifyImportSourceData importSource;
         public string scriptModuleName;
         public string scriptModuleVersion;
         public List<NotifyObjectMemberData> members = new List<NotifyObjectMemberData>();

@@ -2,7 +2,7 @@ namespace Velletra.Comm.Comm.RestApi
 {
     /// <summary>
     /// One stored file of a content object: which asset it is, where to fetch it, its size and
-    /// content hash, and, for encrypted content, the key (base64 AES key and IV) to decrypt it with.
+    /// MD5 content hash (lower-case hex, as <see cref="Velletra.Comm.Content.ContentHash"/> makes it), and, for encrypted content, the key (base64 AES key and IV) to decrypt it with.
     /// </summary>
     public class ObjectAssetDataInfo : ObjectAssetIdentifier
     {
@@ -10,7 +10,7 @@ namespace Velletra.Comm.Comm.RestApi
         public string url;
         public string filename;
         public long length;
-        public string hash;
+        public string md5Hash;
         public string contentType;
         public string encryptionKey;
         public string encryptionIv;

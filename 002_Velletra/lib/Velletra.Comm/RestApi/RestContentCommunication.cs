@@ -19,7 +19,8 @@ namespace Velletra.Comm.Comm.RestApi
             public UploadObjectInfoCategory category;
             public ObjectUsageEnumRest usage;
             public string keyword1;
-            public string hash;
+            /// <summary>MD5 of the file, lower-case hex.</summary>
+            public string md5Hash;
         }
 
         public class ImportObjectSimpleRequest
@@ -49,7 +50,7 @@ namespace Velletra.Comm.Comm.RestApi
 
         private static string Query(UploadObjectRequest r) =>
             $"filename={E(r.filename)}&name={E(r.name)}&assetCategory={r.assetCategory}&assetCategoryParameter={E(r.assetCategoryParameter)}" +
-            $"&filelength={r.filelength}&category={r.category}&usage={r.usage}&keyword1={E(r.keyword1)}&hash={E(r.hash)}";
+            $"&filelength={r.filelength}&category={r.category}&usage={r.usage}&keyword1={E(r.keyword1)}&md5Hash={E(r.md5Hash)}";
 
         /// <summary>Makes a new object with the stream as its first asset.</summary>
         public Task<UploadObjectInfo> PostUploadObject(UploadObjectRequest req, Stream data, IProcessFeedback pf = null) =>

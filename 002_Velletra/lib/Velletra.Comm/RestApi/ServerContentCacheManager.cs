@@ -8,8 +8,8 @@ namespace Velletra.Comm.Comm.RestApi
 {
     /// <summary>
     /// Fetches content objects' files from the server and keeps them in a local cache keyed by
-    /// object, asset and content hash; decrypts encrypted assets; uploads new content unless the
-    /// same file was uploaded before.
+    /// object, asset and MD5 content hash; decrypts encrypted assets; uploads new content unless
+    /// the same file was uploaded before.
     /// </summary>
     public class ServerContentCacheManager
     {
@@ -80,7 +80,7 @@ namespace Velletra.Comm.Comm.RestApi
         /// <summary>Fetches (or reads from the cache) one asset, decrypts it and hands it to <paramref name="process"/>.</summary>
         public async Task<T> GetAndDecryptObject<T>(UploadObjectInfo uoi, ObjectAssetDataInfo asset, ContentProcessorDelegate<T> process, IProcessFeedback pf = null)
         {
-            var path = await Fetch(uoi, asset.key ?? "asset", asset.url, asset.hash, pf);
+            var path = await Fetch(uoi, asset.key ?? "asset", asset.url, asset.md5Hash, pf);
             pf?.CancelToken.ThrowIfCancellationRequested();
             using (var fs = File.OpenRead(path))
             using (var data = Decrypt(fs, asset))
@@ -97,13 +97,6 @@ namespace Velletra.Comm.Comm.RestApi
                 return await process(uoi, fs, fs.Length, pf);
         }
 
-        public static string HashFile(string file)
-        {
-            using (var fs = File.OpenRead(file))
-            using (var sha = SHA256.Create())
-                return Convert.ToHexString(sha.ComputeHash(fs)).ToLowerInvariant();
-        }
-
         /// <summary>
         /// Uploads a local file as a new content object and returns its id. When the server already
         /// holds an object of this user with the same content hash, that object's id is returned.
@@ -111,7 +104,7 @@ namespace Velletra.Comm.Comm.RestApi
         public async Task<string> UploadPotentiallyNewObject(string file, string userId, ObjectUsageEnumRest usage, IProcessFeedback pf = null, string name = null)
         {
             var rest = new RestContentCommunication(endpoint, network);
-            var hash = HashFile(file);
+            var hash = Content.ContentHash.Md5ForFile(file);
             using (var fs = File.OpenRead(file))
             {
                 var ob = await rest.PostUploadObject(new RestContentCommunication.UploadObjectRequest
@@ -122,7 +115,7 @@ namespace Velletra.Comm.Comm.RestApi
                     filelength = fs.Length,
                     category = UploadObjectInfoCategory.Asset,
                     usage = usage,
-                    hash = hash,
+                    md5Hash = hash,
                 }, fs, pf);
                 return ob._id;
             }

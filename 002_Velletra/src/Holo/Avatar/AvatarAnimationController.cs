@@ -7,6 +7,7 @@ using Velletra.EngineConnector;
 using Unity.AI.Navigation;
 using UnityEngine;
 using UnityEngine.Animations.Rigging;
+using CameraSystem = Velletra.EngineConnector.CameraSystem;
 
 namespace Holo.Avatar
 {

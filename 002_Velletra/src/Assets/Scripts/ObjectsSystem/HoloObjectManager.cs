@@ -30,6 +30,7 @@ using PropertyId = Velletra.Comm.Prop.PropertyId;
 using Video = UnityEngine.Video;
 using Assets.Avatar.Scripts;
 using Helpers = Velletra.EngineConnector.Helpers;
+using ObjectMemberAccess = Velletra.Comm.Comm.LiveTypes.ObjectMemberAccess;
 
 namespace Assets.Scripts.ObjectsSystem
 {

@@ -18,13 +18,11 @@ using Velletra.Comm.Prop.StringProp;
 using Velletra.Comm.Prop.TransformProp;
 using Velletra.Comm.Prop.VectorProp;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.Api;
-using Velletra.Holo.UnityInteraction.ClickDrop;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Helpers = Velletra.EngineConnector.Helpers;
 using Object = UnityEngine.Object;
-using SceneContext = Velletra.Comm.Prop.SceneProp.SceneContext;
+using VectorEditingMetadata = Velletra.Comm.Comm.LiveTypes.VectorEditingMetadata;
 
 namespace Velletra.UI.Content
 {

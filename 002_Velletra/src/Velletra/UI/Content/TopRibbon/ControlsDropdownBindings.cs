@@ -2,6 +2,7 @@ using Velletra.Base.Settings;
 using Velletra.Comm;
 using Velletra.EngineConnector;
 using UnityEngine;
+using Velletra.EngineConnector.CameraSystem;
 
 namespace Velletra.UI.Content.TopRibbon
 {
