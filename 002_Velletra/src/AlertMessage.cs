@@ -73,8 +73,9 @@ public static class AlertMessage
         static DateTime lastErrorSoundTime = DateTimeCache.UtcNow;
         /// <summary>
         /// Only the first occurrence of an id creates an alert; later calls just raise its count.
+        /// The alert menu has no headline or button caption, so headline and buttonText are not shown.
         /// </summary>
-        public static void HandleErrorMessage(Severity severity, string message, bool expandable = false, string expandedMessage = "", string location = null, string callstack = null, string threadDesc = null)
+        public static void HandleErrorMessage(Severity severity, string message, bool expandable = false, string expandedMessage = "", string location = null, string callstack = null, string threadDesc = null, string headline = null, string buttonText = null)
         {
             var id = message;
             if (!String.IsNullOrEmpty(expandedMessage))

@@ -14,7 +14,7 @@ public class ArcDragMovementVisuals : IMovementStrategyVisuals
     private IContextAccessor context;
     private Transform obToMove;
 
-    public ArcDragMovementVisuals(IContextAccessor context, Transform obToMove)
+    public ArcDragMovementVisuals(IContextAccessor context, Transform obToMove = null)
     {
         this.context = context;
         this.obToMove = obToMove;

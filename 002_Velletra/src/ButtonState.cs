@@ -185,6 +185,9 @@ public class AxisStateData : IButtonStateData
         PrevAxis = prevAxis;
     }
 
+    /// <summary>A lone delta: PrevAxis stays zero, so Change is the delta.</summary>
+    public AxisStateData(Vector2 delta) : this(delta, Vector2.zero) { }
+
     public override bool Equals(object obj)
     {
         if (obj == null || this.GetType() != obj.GetType())

@@ -423,7 +423,7 @@ public static class CameraMovementHelpers
     /// Updates only the continuous types; discrete pans and other strategies are left unchanged.
     /// </summary>
     public static void UpdatePanCameraMovementBehavior(
-        ACameraMovementStrategy strat, float forwardVel, float rightVel, float upVel)
+        ACameraMovementStrategy strat, float forwardVel, float rightVel, float upVel = 0f)
     {
         switch (strat)
         {

@@ -36,6 +36,10 @@ public class CameraStreamDriverImpl : MonoBehaviour
     {
         Constant,
         WindowAspectRatio,
+        /// <summary>Follows the active (spectator) camera's aspect, as WindowAspectRatio does.</summary>
+        ActiveCameraAspectRatio,
+        /// <summary>A fixed 16:9 width from ResolutionHeight.</summary>
+        Constant16_9,
     }
 
     public enum CameraStreamVisibilityEnum
@@ -394,7 +398,11 @@ public class CameraStreamDriverImpl : MonoBehaviour
 
         switch (AspectRatioSelection)
         {
+            case AspectRatioSelectionEnum.Constant16_9:
+                resWidth = (int)Math.Round(ResolutionHeight * 16f / 9f);
+                break;
             case AspectRatioSelectionEnum.WindowAspectRatio:
+            case AspectRatioSelectionEnum.ActiveCameraAspectRatio:
                 {
                     if (Singletons.ActiveCameraTracker().DesktopViewActive.Value)
                         resWidth = (int)Math.Round((ResolutionHeight * Singletons.DeviceInitManager().Device.Spectator.mainCamera?.aspect) ?? 1f);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 /// <summary>
 /// The main scene's start. It sits on the scene's root object next to the ControllerSpawner
@@ -22,6 +23,9 @@ public class DeviceInitManager : MonoBehaviour
 
     private void Awake()
     {
+        // The client's identity (product id, version) and data paths come before any request.
+        AppInfo.EstablishIntegrationInfoAndPerBuildSettings();
+
         // A link on the command line (server host, room, token) overrides the saved settings
         // before anything reads them.
         CommandLineArgHandler.HandleCommandLineArguments(Environment.GetCommandLineArgs());

@@ -21,5 +21,11 @@ namespace Velletra.EngineConnector
             Mathf.Abs(Mathf.DeltaAngle(a.x, b.x)) <= epsilon &&
             Mathf.Abs(Mathf.DeltaAngle(a.y, b.y)) <= epsilon &&
             Mathf.Abs(Mathf.DeltaAngle(a.z, b.z)) <= epsilon;
+
+        /// <summary>
+        /// True when the value is within epsilon of zero, allowing for float rounding drift (1e-6), so
+        /// an epsilon of 0 catches the tiny leftovers of float arithmetic.
+        /// </summary>
+        public static bool AlmostZero(this float value, float epsilon) => Mathf.Abs(value) <= epsilon + 1e-6f;
     }
 }

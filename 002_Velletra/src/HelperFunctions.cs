@@ -1082,7 +1082,7 @@ public static partial class HelperFunctions
             .Where(s => s.Length > 0));
     }
 
-    public static IReadonlySetting<string> GetDynamicObjectName(PropertyId id)
+    public static IReadonlySetting<string> GetDynamicObjectName(this PropertyId id)
     {
         var nameId = id.Push("name");
         var nameSetting = Singletons.SessionController().PropertiesSystem.SearchForStringProperty(nameId);
@@ -1881,7 +1881,7 @@ public static partial class HelperFunctions
     /// Swapping " -" for " –" (space plus en dash) avoids a TextMeshPro wrap loop that this exact
     /// sequence triggers. A null input stays null.
     /// </summary>
-    public static string CleanupStupidTMPTextInfiniteLoopText(string intext)
+    public static string CleanupStupidTMPTextInfiniteLoopText(this string intext)
     {
         //For some reason tmp gets stuck with this sequence at the end of wrap; replacing the hyphen prevents the infinite loop
         return intext?.Replace(" -", " –");

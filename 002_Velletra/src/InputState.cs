@@ -51,7 +51,7 @@ public class InputState
     /// This initializer is used in pretty much all of the MouseUIInputHandler
     /// and GenericOverlayInputHandler events for things like click/drag.
     /// </summary>
-    public InputState(Camera cam, Ray ray, Ray offsetRay, Int32 cull, Int32 overlayCull, Vector2 cursorPos, Boolean shift, Boolean alt, Boolean ctrl)
+    public InputState(Camera cam, Ray ray, Ray offsetRay, Int32 cull, Int32 overlayCull, Vector2 cursorPos, Boolean shift = false, Boolean alt = false, Boolean ctrl = false)
     {
         InputCamera = cam;
         PointerRay = ray;
@@ -71,7 +71,7 @@ public class InputState
     /// for instance, and we just pass the xy position and say that it's screen space
     /// so that there will be no raycast performed to produce the end position.
     /// </summary>
-    public InputState(Camera cam, Ray ray, Ray offsetRay, Int32 cull, Vector2 cursorPos, Boolean isScreenSpace)
+    public InputState(Camera cam, Ray ray, Ray offsetRay, Int32 cull, Vector2 cursorPos, Boolean isScreenSpace = false, Boolean rayCast = false)
     {
         // Overlay masks stay null and all modifier flags stay false with this constructor.
         InputCamera = cam;
@@ -79,6 +79,7 @@ public class InputState
         OffsetRay = offsetRay;
         PointerCullingMask = cull;
         CursorScreenSpacePosition = cursorPos;
-        IsScreenSpace = isScreenSpace;
+        // A caller that asks for a raycast (touch on screen UI) is not screen space only.
+        IsScreenSpace = isScreenSpace && !rayCast;
     }
 }

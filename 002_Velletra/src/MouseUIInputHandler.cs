@@ -278,7 +278,7 @@ public class MouseUIInputHandler : ControllerAttachment, IInputHandler
             // Scroll is sent as a Changed axis event with the wheel delta; it has no press or
             // release.
             var pressState = new ButtonState(
-                new ButtonIdentifier.ButtonPressIdentifier(ButtonIdentifier.ButtonPressIdentifier.PressableButtons
+                new ButtonPressIdentifier(ButtonPressIdentifier.PressableButtons
                     .MouseScroll, ButtonIdentifier.ButtonCategory.Other), ButtonState.CurrButtonState.Changed,
                 new AxisStateData(e.delta)); ;
             

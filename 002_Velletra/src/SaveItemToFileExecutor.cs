@@ -5,7 +5,6 @@ using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
-using Velletra.EngineConnector.EntityModel;
 using Velletra.EngineConnector.LiveUnityManagement;
 using Velletra.Holo;
 using UnityEngine;

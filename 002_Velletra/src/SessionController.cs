@@ -561,7 +561,7 @@ public class SessionController : MonoBehaviour, IRoomSystemLifecycleHook
     /// When the event is rendered locally, the server is told not to echo it back; the last
     /// argument is !renderLocal. Sending is skipped after a version-mismatch error.
     /// </summary>
-    public void PostTransient(TransientEvent transient, bool store, bool renderLocal = true)
+    public void PostTransient(TransientEvent transient, bool store = false, bool renderLocal = true)
     {
         if (conn == null)
             return;

@@ -19,6 +19,7 @@ using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using Velletra.EngineConnector.CameraSystem;
+using CameraSystem = Velletra.EngineConnector.CameraSystem;
 
 /// <summary>
 /// Drives the pre-room flow: login methods, version gate, profile restore, and joining and leaving
@@ -364,7 +365,7 @@ public class SessionSelectionController : MonoBehaviour
 				// display spaces always get it.
 				if (!context.IsDesktop() || Singletons.ActiveCameraTracker().DesktopViewActive.Value)
 				{
-					context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Controls Menu"), makerModeOnly: true, spawnInFrontOfUser: true, (go) =>
+					context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Controls Menu"), onCreate: (go) =>
 					{
 						go.GetComponent<ControlsMenuBindings>().Setup(context);
 					});

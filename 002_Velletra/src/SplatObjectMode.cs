@@ -135,7 +135,7 @@ public class SplatObjectMode : AMode
 			liveFrameVisOp = Singletons.SessionController().RoomSystem.LiveOpsSys.Create(frameVisOp);
 		}
 		liveCreateOp.State.ChangedEvent += new SettingChangeEvent<LiveOpHandler.OperationState>(CreateStateChanged);
-		MoveDragAlongObjects dragStrategy = new MoveDragAlongObjects(Singletons.SessionObjectTracker().FindGameObjectWithId(propObjectsContainerEntry), force2d: false, constrainToCardinalAngles);
+		MoveDragAlongObjects dragStrategy = new MoveDragAlongObjects(Singletons.SessionObjectTracker().FindGameObjectWithId(propObjectsContainerEntry), keepAtFixedHeight: false, constrainToCardinalAngles);
 		SnapPosToGrid gridSnapper = new SnapPosToGrid(c, null, UserSettings.Instance.DefaultSnapToGrid);
 		pointSnapper = new SnapToOtherObjects(propObjectsContainerEntry);
 		FlipAzimuthMovementStrategy flipStrategy = new FlipAzimuthMovementStrategy();

@@ -82,6 +82,12 @@ public class StoreMobileReference : MonoBehaviour
         _selectedObjName = selectedId?.ToString() ?? string.Empty;
     }
 
+    /// <summary>The selection as its GameObject, stored by the object's name.</summary>
+    public static void GetSelectedObject(GameObject selected)
+    {
+        _selectedObjName = selected != null ? selected.name : string.Empty;
+    }
+
     public static void AddInProgressDisplay(Renderer display)
     {
         InProgressDisplays.RemoveAll(r => r == null);

@@ -22,6 +22,7 @@ using Velletra.EngineConnector;
 using Velletra.EngineConnector.Content;
 using Velletra.EngineConnector.Content.DefaultHoloComponents;
 using HoloComponents = Velletra.Holo.HoloComponents;
+using DefaultComponentImplementations = Velletra.EngineConnector.Content.DefaultHoloComponents.DefaultComponentImplementations;
 
 /// <summary>
 /// Adds engine components for each kind of loaded content component; most methods return the

@@ -36,6 +36,9 @@ public class UiInteractionMode : AMode
         this.isScreenUi = isScreenUi;
     }
 
+    /// <summary>The screen UI form; MouseKeyboardCtrlSetup builds it for the screen context.</summary>
+    public UiInteractionMode() : this(true) { }
+
     public override void ShutdownMode(IContextAccessor c)
     {
         if (!HelperFunctions.NullOrDestroyed(currPointerObj))

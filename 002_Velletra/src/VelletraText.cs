@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using static Velletra.UI.Content.SpatialUi_Base;
 using TMPro;
 using UnityEngine;
+using Velletra.EngineConnector;
 
 [RequireComponent(typeof(TMP_Text))]
 public class VelletraText : MonoBehaviour

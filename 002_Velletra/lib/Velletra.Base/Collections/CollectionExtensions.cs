@@ -97,6 +97,19 @@ namespace Velletra.Base.Collections
         /// <summary>The items followed by the given ones.</summary>
         public static IEnumerable<T> And<T>(this IEnumerable<T> source, params T[] more) => source.Concat(more);
 
+        /// <summary>The index of the first item that matches, or -1.</summary>
+        public static int IndexOf<T>(this IEnumerable<T> source, Func<T, bool> match)
+        {
+            var i = 0;
+            foreach (var item in source)
+            {
+                if (match(item))
+                    return i;
+                i++;
+            }
+            return -1;
+        }
+
         /// <summary>The item followed by the items when the condition holds; the items alone otherwise.</summary>
         public static IEnumerable<T> PrependIf<T>(this IEnumerable<T> source, bool condition, T item) =>
             condition ? source.Prepend(item) : source;

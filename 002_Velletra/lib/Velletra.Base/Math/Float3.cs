@@ -28,6 +28,12 @@ namespace Velletra.Base.Math
         public float Y { get => y; set => y = value; }
         public float Z { get => z; set => z = value; }
 
+        /// <summary>The vector as a direction (w 0).</summary>
+        public Float4 XYZ0 => new Float4(x, y, z, 0f);
+
+        /// <summary>The vector as a point (w 1).</summary>
+        public Float4 XYZ1 => new Float4(x, y, z, 1f);
+
         public static Float3 Origin => new Float3(0, 0, 0);
         public static Float3 Ones => new Float3(1, 1, 1);
         public static Float3 XAxis => new Float3(1, 0, 0);

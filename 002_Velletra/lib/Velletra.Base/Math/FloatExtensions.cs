@@ -13,5 +13,8 @@ namespace Velletra.Base.Math
 
         /// <summary>True when <paramref name="a"/> is above <paramref name="b"/> by more than the tolerance.</summary>
         public static bool GreaterThan(this float a, float b, float epsilon = Epsilon) => a > b + epsilon;
+
+        /// <summary><paramref name="value"/> limited to the range min..max.</summary>
+        public static float Clamp(this float value, float min, float max) => value < min ? min : value > max ? max : value;
     }
 }

@@ -11,8 +11,10 @@ namespace Velletra.Comm.Comm.NotifyApi
         IReadonlySetting<INotifyDataUser> User { get; }
         IReadonlySetting<string[]> Roles { get; }
         IReadonlySetting<DateTime?> InviteDate { get; }
-        DateTime? LastAccess { get; }
-        bool Hidden { get; }
+        /// <summary>When the member last entered the space; null until the first visit.</summary>
+        IReadonlySetting<DateTime?> LastAccess { get; }
+        /// <summary>Whether the member archived the space for themselves.</summary>
+        IReadonlySetting<bool> Hidden { get; }
         bool QuickAccess { get; }
         int UserSort { get; }
     }
@@ -35,7 +37,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         IReadonlySetting<string> CustomerId { get; }
         /// <summary>Whether the customer's watermark is shown in this space.</summary>
         IReadonlySetting<bool> WatermarkEnabled { get; }
-        IReadonlySetting<DateTime> ModifiedAt { get; }
+        IReadonlySetting<DateTime?> ModifiedAt { get; }
         IReadonlySetting<RoomMetadata.Types.RoomAccess> Access { get; }
         IReadonlySetting<INotifyDataUser> Owner { get; }
         /// <summary>The local user's membership; null when the user is not a member.</summary>

@@ -9,6 +9,8 @@ namespace Velletra.Comm.Comm.NotifyApi
     {
         private readonly Setting<string[]> roles = new Setting<string[]>(new string[0]);
         private readonly Setting<DateTime?> inviteDate = new Setting<DateTime?>();
+        private readonly Setting<DateTime?> lastAccess = new Setting<DateTime?>();
+        private readonly Setting<bool> hidden = new Setting<bool>();
 
         public NotifyDataRoomMember(NotifyRoomMemberData d, Func<string, IReadonlySetting<INotifyDataUser>> lookupUser)
         {
@@ -21,8 +23,8 @@ namespace Velletra.Comm.Comm.NotifyApi
         public IReadonlySetting<INotifyDataUser> User { get; }
         public IReadonlySetting<string[]> Roles => roles;
         public IReadonlySetting<DateTime?> InviteDate => inviteDate;
-        public DateTime? LastAccess { get; private set; }
-        public bool Hidden { get; private set; }
+        public IReadonlySetting<DateTime?> LastAccess => lastAccess;
+        public IReadonlySetting<bool> Hidden => hidden;
         public bool QuickAccess { get; private set; }
         public int UserSort { get; private set; }
 
@@ -31,8 +33,8 @@ namespace Velletra.Comm.Comm.NotifyApi
             if (!(d.roles ?? new string[0]).SequenceEqual(roles.Value))
                 roles.Value = d.roles ?? new string[0];
             inviteDate.Value = d.inviteDate;
-            LastAccess = d.lastAccess;
-            Hidden = d.hidden;
+            lastAccess.Value = d.lastAccess;
+            hidden.Value = d.hidden;
             QuickAccess = d.quickAccess;
             UserSort = d.userSort;
         }
@@ -43,7 +45,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         private readonly Setting<string> name = new Setting<string>();
         private readonly Setting<string> description = new Setting<string>();
         private readonly Setting<string> thumbnailUrl = new Setting<string>();
-        private readonly Setting<DateTime> modifiedAt = new Setting<DateTime>();
+        private readonly Setting<DateTime?> modifiedAt = new Setting<DateTime?>();
         private readonly Setting<RoomMetadata.Types.RoomAccess> access = new Setting<RoomMetadata.Types.RoomAccess>();
         private readonly Setting<INotifyDataUser> owner = new Setting<INotifyDataUser>();
         private readonly Setting<INotifyDataRoomMember> connectedMember = new Setting<INotifyDataRoomMember>();
@@ -75,7 +77,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         public IReadonlySetting<string> ThumbnailUrl => thumbnailUrl;
         public IReadonlySetting<string> CustomerId => customerId;
         public IReadonlySetting<bool> WatermarkEnabled => watermarkEnabled;
-        public IReadonlySetting<DateTime> ModifiedAt => modifiedAt;
+        public IReadonlySetting<DateTime?> ModifiedAt => modifiedAt;
         public IReadonlySetting<RoomMetadata.Types.RoomAccess> Access => access;
         public IReadonlySetting<INotifyDataUser> Owner => owner;
         public IReadonlySetting<INotifyDataRoomMember> ConnectedMember => connectedMember;

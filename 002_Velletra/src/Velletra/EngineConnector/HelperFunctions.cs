@@ -222,7 +222,7 @@ namespace Velletra.EngineConnector
         /// <summary>
         /// For example "3:05 PM on Jan 5, 2026", in local time.
         /// </summary>
-        public static string ToLocalHoursOnDateString(DateTime time) =>
+        public static string ToLocalHoursOnDateString(this DateTime time) =>
             time.ToLocalTime().ToString("h:mm tt 'on' MMM d, yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>

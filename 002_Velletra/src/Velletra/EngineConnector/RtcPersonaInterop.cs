@@ -84,6 +84,7 @@ namespace Velletra.EngineConnector {
 	public enum UnitSpaces
 	{
 		Imperial,
-		Metric
+		Metric,
+		feet
 	}
 }

@@ -81,6 +81,23 @@ namespace Velletra.LiveRoomSystem
         /// <summary>The room's property tree (objects, assets, users, room settings).</summary>
         public PropertySetManager PropertiesRoot { get; }
 
+        /// <summary>
+        /// Every property set of the room's tree that carries an asset context (a material, texture,
+        /// mesh, ... the engine supplies), keyed by its absolute id.
+        /// </summary>
+        public IEnumerable<KeyValuePair<PropertyId, PropertySetManager>> AssetContexts => WithAssetContexts(PropertiesRoot);
+
+        static IEnumerable<KeyValuePair<PropertyId, PropertySetManager>> WithAssetContexts(PropertySetManager set)
+        {
+            if (set.ContainerContexts.Any(c => c is Velletra.Comm.Prop.ContainerContext.IBaseAssetPropertyContext))
+                yield return new KeyValuePair<PropertyId, PropertySetManager>(set.AbsoluteId, set);
+            foreach (var child in set.AllChildren.Values.ToList())
+            {
+                foreach (var found in WithAssetContexts(child))
+                    yield return found;
+            }
+        }
+
         /// <summary>The generator kinds properties may be given in this room.</summary>
         public GeneratorFactorySet GeneratorFactories => PropertiesRoot.FactorySet;
 

@@ -46,6 +46,46 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sets the Transform values of <paramref name="go"/>'s hierarchy that the curves drive to their values at <paramref name="time"/>.</summary>
+        public void SampleAnimation(GameObject go, float time)
+        {
+            foreach (Binding binding in Bindings)
+            {
+                if (binding.Type != typeof(Transform))
+                {
+                    continue;
+                }
+                Transform target = binding.Path.Length == 0 ? go.transform : go.transform.Find(binding.Path);
+                string[] parts = binding.Property.Split('.');
+                if (target == null || parts.Length != 2)
+                {
+                    continue;
+                }
+                float value = binding.Curve.Evaluate(time);
+                switch (parts[0])
+                {
+                    case "localPosition":
+                        target.localPosition = WithAxis(target.localPosition, parts[1], value);
+                        break;
+                    case "localScale":
+                        target.localScale = WithAxis(target.localScale, parts[1], value);
+                        break;
+                    case "localEulerAngles":
+                    case "localEulerAnglesRaw":
+                        target.localEulerAngles = WithAxis(target.localEulerAngles, parts[1], value);
+                        break;
+                }
+            }
+        }
+
+        private static Vector3 WithAxis(Vector3 v, string axis, float value)
+        {
+            if (axis == "x") v.x = value;
+            else if (axis == "y") v.y = value;
+            else if (axis == "z") v.z = value;
+            return v;
+        }
+
         internal sealed class Binding
         {
             public Binding(string path, Type type, string property, AnimationCurve curve)

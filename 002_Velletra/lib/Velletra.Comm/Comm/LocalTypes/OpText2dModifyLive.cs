@@ -7,7 +7,7 @@ namespace Velletra.Comm.Comm.LocalTypes
     /// A new text for an existing 2d text annotation: an edit when Language is empty, otherwise a
     /// translation into Language of TranslatedFromText.
     /// </summary>
-    public class OpText2dModifyLive : OpModifyIdLive
+    public class OpText2dModifyLive : OpModifyIdLive, Velletra.LiveRoomSystem.Systems.ITranslationFinalizingOperation
     {
         public OpText2dModifyLive(PropertyId modifiedId) : base(modifiedId)
         {

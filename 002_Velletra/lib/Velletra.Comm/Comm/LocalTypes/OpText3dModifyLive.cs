@@ -7,7 +7,7 @@ namespace Velletra.Comm.Comm.LocalTypes
     /// A new text for an existing 3d text annotation: an edit when Language is empty, otherwise a
     /// translation into Language of TranslatedFromText.
     /// </summary>
-    public class OpText3dModifyLive : OpModifyIdLive
+    public class OpText3dModifyLive : OpModifyIdLive, Velletra.LiveRoomSystem.Systems.ITranslationFinalizingOperation
     {
         public OpText3dModifyLive(PropertyId modifiedId) : base(modifiedId)
         {

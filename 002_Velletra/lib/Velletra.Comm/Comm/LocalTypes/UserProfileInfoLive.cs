@@ -20,6 +20,9 @@ namespace Velletra.Comm.Comm.LocalTypes
         /// <summary>The user's customer; only the profile read from the server has it.</summary>
         public UserCustomerInfoLive Customer { get; set; }
 
+        /// <summary>What kind of account this is; the server sets it, a profile update does not send it.</summary>
+        public NotifyApi.UserTypes UserType { get; set; }
+
         /// <summary>The screen name, else the full name; null when the profile has neither.</summary>
         public string GetVisibleName()
         {
@@ -57,6 +60,7 @@ namespace Velletra.Comm.Comm.LocalTypes
                 LastName = pb.HasLastName ? pb.LastName : null,
                 UserLocation = pb.HasUserLocation ? pb.UserLocation : null,
                 AvatarSelection = AvatarDataLive.FromPb(pb.AvatarData),
+                UserType = pb.HasUserType ? (NotifyApi.UserTypes)pb.UserType : NotifyApi.UserTypes.User_Member,
             };
         }
     }

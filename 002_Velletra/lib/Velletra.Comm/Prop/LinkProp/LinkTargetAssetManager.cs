@@ -1,4 +1,5 @@
 using System;
+using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop.ContainerContext;
 
@@ -34,6 +35,13 @@ namespace Velletra.Comm.Prop.LinkProp
             target = linkContainer.SearchForContainer(link);
             target.Root.ContextsChanged += OnContextsChanged;
             TryAttach();
+        }
+
+        /// <summary>The same, for callers that take the progress as an IProgressStatusView (null when the
+        /// asset context reports none or another kind).</summary>
+        public LinkTargetAssetManager(PropertyId link, PropertySetManager linkContainer, bool preview, Action<T> onAsset, Action<IProgressStatusView> onProgress)
+            : this(link, linkContainer, preview, onAsset, (Action<object>)(p => onProgress?.Invoke(p as IProgressStatusView)))
+        {
         }
 
         private void OnContextsChanged(PropertySetManager node)

@@ -3,7 +3,7 @@ using Velletra.Comm.Prop.Gen;
 namespace Velletra.Comm.Prop.StringProp
 {
     /// <summary>A synchronised text property (see <see cref="AProperty{T}"/>).</summary>
-    public class StringProperty : AProperty<string>, IStringProperty
+    public class StringProperty : AProperty<string>, IStringProperty, IStringPropertyDiagnostics
     {
         public StringProperty(PropertySetManager container, string identifier) : base(container, identifier)
         {

@@ -15,5 +15,7 @@ namespace Assets.Scripts.Misc
             // Copied to an array so the set cannot change through the source sequence.
             Multi = multi.ToArray();
         }
+
+        public MultiSelection(params ISingularSelection[] multi) : this((IEnumerable<ISingularSelection>)multi) { }
     }
 }

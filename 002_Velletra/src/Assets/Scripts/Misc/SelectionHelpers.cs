@@ -110,7 +110,7 @@ namespace Assets.Scripts.Misc
         /// <summary>
         /// For a given select, get any game objects represented within it
         /// </summary>
-        public static IEnumerable<Tuple<PropertyId, GameObject>> GetSelectedGameObjects(ISelection sel)
+        public static IEnumerable<Tuple<PropertyId, GameObject>> GetSelectedGameObjects(this ISelection sel)
         {
             // Space selections can yield a null object when the id is not found; game object
             // selections carry a null id.

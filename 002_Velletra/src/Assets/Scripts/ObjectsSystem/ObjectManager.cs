@@ -792,7 +792,7 @@ namespace Assets.Scripts.ObjectsSystem
                             {
                                 // The local user counts as owner only when the connection that
                                 // sent the creation op is this session's local connection.
-                                await ripm.Setup(tid, ndo, pf, initializationProgress, isOwnedByMe: CreationCommand.ConnId == Singletons.SessionController().LocalUserConnId);
+                                await ripm.Setup(tid, ndo, pf, initializationProgress, isPlacedByLocalUser: CreationCommand.ConnId == Singletons.SessionController().LocalUserConnId);
                             }
 
                             pf?.CancelToken.ThrowIfCancellationRequested();

@@ -9,6 +9,7 @@ using Velletra.Comm.Prop.Gen;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.PropRenderers;
+using Velletra.EngineConnector.UnityServices;
 using UnityEngine;
 using StringProp = Velletra.Comm.Prop.StringProp;
 using Velletra.Comm.Comm.LocalTypes;

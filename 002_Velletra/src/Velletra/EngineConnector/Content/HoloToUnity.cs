@@ -57,6 +57,8 @@ namespace Velletra.EngineConnector.Content
                         c.TextAreaWidth, c.TextAreaHeight, c.ComponentId);
                 case AnimationClipHoloComponent c:
                     var clip = new AnimationClip { name = c.Name ?? "Clip" + c.ComponentId, wrapMode = c.Loop ? WrapMode.Loop : WrapMode.Once };
+                    var animation = owner.GetComponent<Animation>() ?? owner.AddComponent<Animation>();
+                    animation.AddClip(clip, clip.name);
                     factory.AddAnimationClip(owner, clip, c);
                     return clip;
                 default:

@@ -22,5 +22,17 @@ namespace Velletra.EngineConnector.Objects
             transform.localEulerAngles = srt.euler.ToVec3();
             transform.localScale = srt.scale.ToVec3();
         }
+
+        /// <summary>The transform's local position, rotation and scale as a transform property value.</summary>
+        public static TransformDataSRT ToSrt(this Transform transform)
+        {
+            return new TransformDataSRT(transform.localPosition.ToFloat3(), transform.localEulerAngles.ToFloat3(), transform.localScale.ToFloat3());
+        }
+
+        /// <summary>The value's rotation as a Unity quaternion.</summary>
+        public static Quaternion ResolveOrientation(this TransformComplete complete)
+        {
+            return Quaternion.Euler(complete.CompleteToSrt().euler.ToVec3());
+        }
     }
 }

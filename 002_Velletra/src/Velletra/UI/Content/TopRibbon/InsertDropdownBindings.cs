@@ -190,7 +190,7 @@ namespace Velletra.UI.Content.TopRibbon
                     case ProgressLibraryEntry progEntry:
                         {
                             var splatter = new UploadingContentSplattable(progEntry.FilePath, progEntry.UploadTask,
-                                progEntry.ConversionTask, progEntry.Progress, asTracker, asTag);
+                                progEntry.ConversionTask, progEntry.Progress, asTracker, asTag, false);
                         
                             splatObjects.Add(splatter);
                             break;
@@ -379,7 +379,7 @@ namespace Velletra.UI.Content.TopRibbon
             // placement preview.
             var progressSetting = uploadHandle.Progress.ProgressSnapshotSetting(callInterval: 0.01f).Translating(p => new ProgressObject(ProgressObject.ProgressMode.PROGRESS, p.overallProgress));
 
-            var splatter = new UploadingContentSplattable(selectedFile, uploadHandle, null, progressSetting, false, false);
+            var splatter = new UploadingContentSplattable(selectedFile, uploadHandle, null, progressSetting, false, false, false);
 
             return splatter;
         }
