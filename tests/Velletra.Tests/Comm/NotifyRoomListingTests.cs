@@ -39,7 +39,7 @@ namespace Velletra.Tests.Comm
 
             Assert.True(await Eventually(scheduler, () => notify.ServerConnectionStatus.Value == ConnectionStatusEnum.Connected && notify.UsersSystem.ConnectedUser.Value?.Id == "u-alice"));
             Assert.True(await Eventually(scheduler, () => notify.RoomsSystem.RoomsInfo.Values.Select(r => r.Name.Value).OrderBy(n => n).SequenceEqual(new[] { "Demo Space", "Workshop" })));
-            Assert.True(await Eventually(scheduler, () => notify.RoomsSystem.RoomsInfo["r-demo"].ConnectedMember.Value?.Roles.Value.Contains("owner") == true));
+            Assert.True(await Eventually(scheduler, () => notify.RoomsSystem.RoomsInfo["r-demo"].ConnectedMember.Value?.Roles.ContainsKey("owner") == true));
 
             var created = await new RestRoomCommunication(ep, server.Net).PostCreateRoomAsync(new RestRoomCommunication.CreateRoomRequest { name = "Fresh" });
 

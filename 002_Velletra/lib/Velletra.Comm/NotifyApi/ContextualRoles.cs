@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 
 namespace Velletra.Comm.Comm.NotifyApi
@@ -26,7 +27,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             }
             var room = notify.RoomsSystem.GetIfExists(context);
             if (room != null && room.Members.TryGetValue(userId, out var m))
-                return new RoleHash(m.Roles.Value, context, notify.RolesSystem);
+                return new RoleHash(m.Roles.Keys.ToArray(), context, notify.RolesSystem);
             return new RoleHash();
         }
     }

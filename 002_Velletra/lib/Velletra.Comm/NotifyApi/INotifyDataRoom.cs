@@ -9,7 +9,8 @@ namespace Velletra.Comm.Comm.NotifyApi
     {
         string UserId { get; }
         IReadonlySetting<INotifyDataUser> User { get; }
-        IReadonlySetting<string[]> Roles { get; }
+        /// <summary>The member's roles in this space, keyed by role id.</summary>
+        IReadonlyNotifyDictionary<string, string> Roles { get; }
         IReadonlySetting<DateTime?> InviteDate { get; }
         /// <summary>When the member last entered the space; null until the first visit.</summary>
         IReadonlySetting<DateTime?> LastAccess { get; }
@@ -33,7 +34,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         string TemplateScope { get; }
         IReadonlySetting<string> Name { get; }
         IReadonlySetting<string> Description { get; }
-        IReadonlySetting<string> ThumbnailUrl { get; }
+        IReadonlySetting<Uri> ThumbnailUrl { get; }
         IReadonlySetting<string> CustomerId { get; }
         /// <summary>Whether the customer's watermark is shown in this space.</summary>
         IReadonlySetting<bool> WatermarkEnabled { get; }

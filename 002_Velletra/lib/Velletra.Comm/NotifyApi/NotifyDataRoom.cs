@@ -7,7 +7,7 @@ namespace Velletra.Comm.Comm.NotifyApi
 {
     public class NotifyDataRoomMember : INotifyDataRoomMember
     {
-        private readonly Setting<string[]> roles = new Setting<string[]>(new string[0]);
+        private readonly NotifyDictionary<string, string> roles = new NotifyDictionary<string, string>();
         private readonly Setting<DateTime?> inviteDate = new Setting<DateTime?>();
         private readonly Setting<DateTime?> lastAccess = new Setting<DateTime?>();
         private readonly Setting<bool> hidden = new Setting<bool>();
@@ -21,7 +21,7 @@ namespace Velletra.Comm.Comm.NotifyApi
 
         public string UserId { get; }
         public IReadonlySetting<INotifyDataUser> User { get; }
-        public IReadonlySetting<string[]> Roles => roles;
+        public IReadonlyNotifyDictionary<string, string> Roles => roles;
         public IReadonlySetting<DateTime?> InviteDate => inviteDate;
         public IReadonlySetting<DateTime?> LastAccess => lastAccess;
         public IReadonlySetting<bool> Hidden => hidden;
@@ -30,8 +30,11 @@ namespace Velletra.Comm.Comm.NotifyApi
 
         public void Update(NotifyRoomMemberData d)
         {
-            if (!(d.roles ?? new string[0]).SequenceEqual(roles.Value))
-                roles.Value = d.roles ?? new string[0];
+            var newRoles = d.roles ?? new string[0];
+            foreach (var gone in roles.Keys.Where(r => !newRoles.Contains(r)).ToList())
+                roles.Remove(gone);
+            foreach (var role in newRoles.Where(r => !roles.ContainsKey(r)))
+                roles.Add(role, role);
             inviteDate.Value = d.inviteDate;
             lastAccess.Value = d.lastAccess;
             hidden.Value = d.hidden;
@@ -44,7 +47,7 @@ namespace Velletra.Comm.Comm.NotifyApi
     {
         private readonly Setting<string> name = new Setting<string>();
         private readonly Setting<string> description = new Setting<string>();
-        private readonly Setting<string> thumbnailUrl = new Setting<string>();
+        private readonly Setting<Uri> thumbnailUrl = new Setting<Uri>();
         private readonly Setting<DateTime?> modifiedAt = new Setting<DateTime?>();
         private readonly Setting<RoomMetadata.Types.RoomAccess> access = new Setting<RoomMetadata.Types.RoomAccess>();
         private readonly Setting<INotifyDataUser> owner = new Setting<INotifyDataUser>();
@@ -74,7 +77,7 @@ namespace Velletra.Comm.Comm.NotifyApi
         public string TemplateScope { get; private set; }
         public IReadonlySetting<string> Name => name;
         public IReadonlySetting<string> Description => description;
-        public IReadonlySetting<string> ThumbnailUrl => thumbnailUrl;
+        public IReadonlySetting<Uri> ThumbnailUrl => thumbnailUrl;
         public IReadonlySetting<string> CustomerId => customerId;
         public IReadonlySetting<bool> WatermarkEnabled => watermarkEnabled;
         public IReadonlySetting<DateTime?> ModifiedAt => modifiedAt;
@@ -96,7 +99,7 @@ namespace Velletra.Comm.Comm.NotifyApi
             TemplateScope = d.templateScope;
             name.Value = d.name;
             description.Value = d.description;
-            thumbnailUrl.Value = d.thumbnailUrl;
+            thumbnailUrl.Value = string.IsNullOrEmpty(d.thumbnailUrl) ? null : new Uri(d.thumbnailUrl, UriKind.RelativeOrAbsolute);
             modifiedAt.Value = d.modifiedAt;
             access.Value = Enum.TryParse(d.access, true, out RoomMetadata.Types.RoomAccess a) ? a : RoomMetadata.Types.RoomAccess.Public;
             owner.Value = lookupUser(d.ownerId)?.Value;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Velletra.Comm.Prop;
 
 namespace Velletra.Comm
 {
@@ -10,14 +11,14 @@ namespace Velletra.Comm
     public class PolicyEvalContentContext
     {
         public bool OwnedByLocalUser { get; set; }
-        public IList<string> ObjectMetadataTags { get; set; } = new List<string>();
+        public IReadOnlyDictionary<string, string> ObjectMetadataTags { get; set; }
     }
 
     public class PolicyEvalObjectContext
     {
         public bool OwnedByLocalUser { get; set; }
-        /// <summary>The id of the container the object sits in, if any.</summary>
-        public string ObjectContainer { get; set; }
+        /// <summary>The property node of the container the object sits in, if any.</summary>
+        public PropertySetManager ObjectContainer { get; set; }
     }
 
     /// <summary>Who asks (customer and space roles) and about what (space, content, object).</summary>

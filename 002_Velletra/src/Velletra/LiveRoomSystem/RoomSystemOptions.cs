@@ -29,5 +29,8 @@ namespace Velletra.LiveRoomSystem
         /// </summary>
         public ResponseLivePropertyCapabilities.Types.V1.Types.LivePropertyCapabilityEnum LivePropertiesPermissiveness { get; set; }
             = ResponseLivePropertyCapabilities.Types.V1.Types.LivePropertyCapabilityEnum.OverridableForJournal;
+
+        /// <summary>The audio levels the local user chose for other users (per user and device), kept in the user's settings.</summary>
+        public Velletra.Comm.Comm.LiveApi.UserAudioLevelAssignmentMemory AudioLevelsMemory { get; set; }
     }
 }

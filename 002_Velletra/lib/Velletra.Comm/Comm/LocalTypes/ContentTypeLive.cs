@@ -30,6 +30,12 @@ namespace Velletra.Comm.Comm.LocalTypes
                 case ContentTypePb.KindOneofCase.ChatEntry:
                     var c = pb.ChatEntry;
                     return new ContentTypeChatEntry(c.ChatText, c.TimeCreated?.ToDateTime() ?? default(DateTime), c.CreatorId, c.ChatType);
+                case ContentTypePb.KindOneofCase.CustomContentId:
+                    return new LiveRoomConnector.ContentTypeCustomContentId(pb.CustomContentId.CustomType, pb.CustomContentId.ContentId);
+                case ContentTypePb.KindOneofCase.CustomWithVelletraContentId:
+                    return new LiveRoomConnector.ContentTypeCustomWithVelletraContentId(pb.CustomWithVelletraContentId.CustomType, pb.CustomWithVelletraContentId.ContentId);
+                case ContentTypePb.KindOneofCase.Url:
+                    return new LiveRoomConnector.ContentTypeUrl(pb.Url.Url_);
                 default:
                     throw new ArgumentException($"Unknown content type {pb.KindCase}");
             }
