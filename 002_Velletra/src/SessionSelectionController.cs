@@ -298,7 +298,8 @@ public class SessionSelectionController : MonoBehaviour
 		if (stateData.SessionState.Value == SessionStateData.State.InRoom) return;
 
 		// Polls every 200 ms until the notify layer reports a real user id; "..." counts as not
-		// ready yet.
+		// ready yet. LoggingIn is what opens the notify link (NotifyController).
+		stateData.SessionState.Value = SessionStateData.State.LoggingIn;
 		while (Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.Value?.Id == null || Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.Value?.Id == "...")
 		{
 			await Task.Delay(200);

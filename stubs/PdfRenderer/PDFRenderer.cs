@@ -15,18 +15,19 @@ namespace Paroxe.PdfRenderer
             int h = pageReader.GetPageHeight();
             byte[] bgra = pageReader.GetImage();
 
-            // PDFium gives BGRA rows from the top; Unity textures start at the bottom row.
-            var pixels = new Color32[w * h];
-            for (int y = 0; y < h; y++)
+            // PDFium gives BGRA rows from the top; Unity textures start at the bottom row. PDFium keeps
+            // the page aspect and may come out a pixel short, so the texture takes the asked size.
+            var pixels = new Color32[width * height];
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < w; x++)
+                for (int x = 0; x < width; x++)
                 {
-                    int i = ((h - 1 - y) * w + x) * 4;
-                    pixels[y * w + x] = new Color32(bgra[i + 2], bgra[i + 1], bgra[i], bgra[i + 3]);
+                    int i = ((h - 1 - y * h / height) * w + x * w / width) * 4;
+                    pixels[y * width + x] = new Color32(bgra[i + 2], bgra[i + 1], bgra[i], bgra[i + 3]);
                 }
             }
 
-            var texture = new Texture2D(w, h, TextureFormat.RGBA32, false);
+            var texture = new Texture2D(width, height, TextureFormat.RGBA32, false);
             texture.SetPixels32(pixels);
             texture.Apply();
             return texture;

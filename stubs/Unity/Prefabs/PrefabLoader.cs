@@ -104,7 +104,9 @@ namespace UnityHost
             {
                 go.transform.SetParent(parent, false);
             }
+            // A child without its own "layer" is on its parent's layer (UI prefabs set it once, on the root).
             if (data.TryGetProperty("layer", out JsonElement layer)) go.layer = layer.GetInt32();
+            else if (parent != null) go.layer = parent.gameObject.layer;
             if (data.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
             if (data.TryGetProperty("position", out JsonElement pos)) go.transform.localPosition = (Vector3)Convert(pos, typeof(Vector3), build);
             if (data.TryGetProperty("rotation", out JsonElement rot)) go.transform.localEulerAngles = (Vector3)Convert(rot, typeof(Vector3), build);
