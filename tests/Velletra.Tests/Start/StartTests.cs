@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityHost;
 using Velletra.Example;
@@ -22,7 +23,8 @@ namespace Velletra.Tests.Start
         public void BootsLogsInJoinsASpaceAndQuits()
         {
             var server = Velletra.Server.Program.Build(ServerData.Load(SeedPath()), 0);
-            server.StartAsync().GetAwaiter().GetResult();
+            // Started and stopped off this thread: the player makes it the main thread (its own SynchronizationContext).
+            Assert.True(Task.Run(() => server.StartAsync()).Wait(TimeSpan.FromSeconds(20)));
             try
             {
                 var port = new Uri(server.Urls.First()).Port;
@@ -57,7 +59,7 @@ namespace Velletra.Tests.Start
             }
             finally
             {
-                server.StopAsync().GetAwaiter().GetResult();
+                Task.Run(() => server.StopAsync()).Wait(TimeSpan.FromSeconds(10));
             }
         }
 
