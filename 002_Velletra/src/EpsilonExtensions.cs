@@ -3,16 +3,10 @@ using UnityEngine;
 namespace Velletra.EngineConnector
 {
     /// <summary>
-    /// Tolerant comparisons of vectors, used to tell whether a position or rotation really changed.
+    /// Tolerant comparisons of angles and floats, used to tell whether a rotation or value really changed (vectors: HelperFunctions.EqualsEpsilon).
     /// </summary>
     public static class EpsilonExtensions
     {
-        /// <summary>
-        /// True when every component of a and b differs by at most epsilon.
-        /// </summary>
-        public static bool EqualsEpsilon(this Vector3 a, Vector3 b, float epsilon) =>
-            Mathf.Abs(a.x - b.x) <= epsilon && Mathf.Abs(a.y - b.y) <= epsilon && Mathf.Abs(a.z - b.z) <= epsilon;
-
         /// <summary>
         /// True when every Euler angle of a and b differs by at most epsilon degrees, going the
         /// short way round (359 and 1 are 2 apart).

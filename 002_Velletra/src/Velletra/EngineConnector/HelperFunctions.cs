@@ -210,7 +210,7 @@ namespace Velletra.EngineConnector
         /// <summary>
         /// True when every component of a and b differs by at most epsilon.
         /// </summary>
-        public static bool EqualsEpsilon(Vector3 a, Vector3 b, float epsilon) =>
+        public static bool EqualsEpsilon(this Vector3 a, Vector3 b, float epsilon) =>
             Mathf.Abs(a.x - b.x) <= epsilon && Mathf.Abs(a.y - b.y) <= epsilon && Mathf.Abs(a.z - b.z) <= epsilon;
 
         /// <summary>
