@@ -9,7 +9,8 @@ using UnityEngine;
 /// <summary>
 /// Service locator for the app-wide controllers. The spawned controllers are found once their
 /// prefabs exist (ControllerSpawner calls InitIndependentSingletons, then InitSingletons); plain
-/// services are created on first use. A cached object that was destroyed is looked up again.
+/// services are created on first use. A cached object that was destroyed is looked up again, and
+/// kept while no live one replaces it.
 /// </summary>
 public static class Singletons
 {
@@ -112,12 +113,14 @@ public static class Singletons
     }
 
     /// <summary>
-    /// Returns the cached object, or looks it up again when it is missing or destroyed.
+    /// Returns the cached object, or looks it up again when it is missing or destroyed. A destroyed
+    /// object with no live replacement stays cached, so teardown code (OnDestroy at quit) can still
+    /// unhook from it, as a held reference in Unity allows.
     /// </summary>
     private static T Resolve<T>(ref T cache) where T : Object
     {
         if (cache == null)
-            cache = Find<T>();
+            cache = Find<T>() ?? cache;
         return cache;
     }
 

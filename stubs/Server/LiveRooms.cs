@@ -71,7 +71,7 @@ namespace Velletra.Server
                     refusal = "You are not a member of this space.";
                 if (refusal == null)
                 {
-                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = user.ToPb(), DeviceId = ctx.Request.Query["DeviceId"].FirstOrDefault() ?? "", DeviceMode = ctx.Request.Query["DeviceMode"].FirstOrDefault() ?? "" };
+                    c.User = new LiveApiUser { ConnectionId = ServerData.NewId(), UserId = user._id, Permission = permission, Profile = ServerData.Public(user).ToPb(), DeviceId = ctx.Request.Query["DeviceId"].FirstOrDefault() ?? "", DeviceMode = ctx.Request.Query["DeviceMode"].FirstOrDefault() ?? "" };
                     room.members[user._id].lastAccess = DateTime.UtcNow;
                     conns.Add(c);
                     var w = new LiveApiServerMessage.Types.Welcome

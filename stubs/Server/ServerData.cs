@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 
@@ -60,11 +61,14 @@ namespace Velletra.Server
 
         public ServerRoom Room(string id) => rooms.FirstOrDefault(r => r._id == id);
 
+        /// <summary>A user who never chose an avatar gets the library's default body and hands.</summary>
+        public static readonly string DefaultAvatarData = RestUserProfile.AvatarToText(new AvatarDataLive().ToPb());
+
         /// <summary>The user as others may see it: without password or second-factor secret.</summary>
         public static RestUserProfile Public(ServerUser u) => u == null ? null : new RestUserProfile
         {
             _id = u._id, email = u.email, firstName = u.firstName, lastName = u.lastName, screenName = u.screenName, userLocation = u.userLocation,
-            type = u.type, pictureUrl = u.pictureUrl, avatarData = u.avatarData, customerId = u.customerId,
+            type = u.type, pictureUrl = u.pictureUrl, avatarData = u.avatarData ?? DefaultAvatarData, customerId = u.customerId,
             userMetadata = u.userMetadata == null ? null : new Dictionary<string, string>(u.userMetadata), defaultRoomTemplates = u.defaultRoomTemplates,
         };
 

@@ -122,7 +122,12 @@ namespace UnityHost
         static void DoQuit()
         {
             s_QuitRequested = false;
-            if (!Application.InvokeWantsToQuit()) return;
+            if (!Application.InvokeWantsToQuit())
+            {
+                // The quit runs at the end of the frame: what a cancelling handler destroyed goes with this frame.
+                Engine.ProcessDestroyQueue();
+                return;
+            }
             foreach (Behaviour b in Engine.Behaviours.ToArray())
             {
                 if (!b.m_Destroyed && b.m_Awoken) Messages.Send(b, "OnApplicationQuit");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -25,6 +26,10 @@ namespace Velletra.Tests.Start
             var server = Velletra.Server.Program.Build(ServerData.Load(SeedPath()), 0);
             // Started and stopped off this thread: the player makes it the main thread (its own SynchronizationContext).
             Assert.True(Task.Run(() => server.StartAsync()).Wait(TimeSpan.FromSeconds(20)));
+            // Every exception the program logs on the way fails the run.
+            var exceptions = new ConcurrentQueue<string>();
+            Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Enqueue(message + "\n" + stack); };
+            Application.logMessageReceivedThreaded += onLog;
             try
             {
                 var port = new Uri(server.Urls.First()).Port;
@@ -56,9 +61,11 @@ namespace Velletra.Tests.Start
 
                 Application.Quit();
                 Assert.True(RunUntil(() => Player.HasQuit));
+                Assert.Empty(exceptions);
             }
             finally
             {
+                Application.logMessageReceivedThreaded -= onLog;
                 Task.Run(() => server.StopAsync()).Wait(TimeSpan.FromSeconds(10));
             }
         }

@@ -38,9 +38,10 @@ namespace Velletra.Comm.Prop
             return property.DefinedSetting.Value;
         }
 
+        /// <summary>Whether the property is defined; a property that does not exist (null) is not.</summary>
         public static IReadonlySetting<bool> IsDefinedSetting(this IProperty property)
         {
-            return property.DefinedSetting;
+            return property == null ? new Setting<bool>(false) : property.DefinedSetting;
         }
 
         /// <summary>
