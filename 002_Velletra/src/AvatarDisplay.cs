@@ -154,6 +154,7 @@ public class AvatarDisplay : MonoBehaviour
 
         coPresenceInterpolator?.Shutdown();
         coPresenceInterpolator = null;
+        User = null;
 
         contentLoadTaskSequence.Next(async () =>
         {

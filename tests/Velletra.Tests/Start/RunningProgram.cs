@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -43,6 +46,7 @@ namespace Velletra.Tests.Start
             onLog = (message, stack, type) => { if (type == LogType.Exception) Exceptions.Enqueue(message + "\n" + stack); };
             Application.logMessageReceivedThreaded += onLog;
             Player.Reset();
+            ReloadScripts();
             // A fresh user profile: no saved token, so the program starts logged out.
             Application.persistentDataPath = Directory.CreateTempSubdirectory("velletra-start").FullName;
             // As the link on the example's command line does: the server host comes from it.
@@ -104,6 +108,73 @@ namespace Velletra.Tests.Start
         {
             Application.logMessageReceivedThreaded -= onLog;
             Task.Run(() => server.StopAsync()).Wait(TimeSpan.FromSeconds(10));
+        }
+
+        /// <summary>The app's static fields as they were before the first program here ran (with their collections' items).</summary>
+        private static List<(FieldInfo Field, object Value, object[] Items)> firstStatics;
+
+        /// <summary>
+        /// As a new player process does (Unity reloads the scripts on each start): the app's static
+        /// fields, left by an earlier program in this test process, go back to their first values.
+        /// </summary>
+        private static void ReloadScripts()
+        {
+            // Handlers the earlier program hooked into the engine's static events go with it.
+            foreach (var f in typeof(Application).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            {
+                if (!f.IsInitOnly && typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(null) is Delegate handlers)
+                    f.SetValue(null, Delegate.Combine(handlers.GetInvocationList()
+                        .Where(h => h.Method.Module.Assembly == f.DeclaringType.Assembly || h.Method.Module.Assembly == typeof(RunningProgram).Assembly).ToArray()));
+            }
+            if (firstStatics == null)
+            {
+                firstStatics = new List<(FieldInfo, object, object[])>();
+                foreach (var type in typeof(Singletons).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+                {
+                    try
+                    {
+                        foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral))
+                        {
+                            var value = f.GetValue(null);
+                            firstStatics.Add((f, value, Items(value)));
+                        }
+                    }
+                    catch (TypeInitializationException)
+                    {
+                    }
+                }
+                return;
+            }
+            foreach (var (field, value, items) in firstStatics)
+            {
+                if (!field.IsInitOnly)
+                    field.SetValue(null, value);
+                if (items == null)
+                    continue;
+                value.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(value, null);
+                foreach (var item in items)
+                {
+                    if (value is IDictionary d)
+                        d.Add(((DictionaryEntry)item).Key, ((DictionaryEntry)item).Value);
+                    else
+                        value.GetType().GetMethod("Add", new[] { item.GetType() })?.Invoke(value, new[] { item });
+                }
+            }
+        }
+
+        /// <summary>A collection's items, to refill it with; null for anything else.</summary>
+        private static object[] Items(object value)
+        {
+            if (value is IDictionary d)
+            {
+                var entries = new List<object>();
+                for (var entry = d.GetEnumerator(); entry.MoveNext();)
+                    entries.Add(entry.Entry);
+                return entries.ToArray();
+            }
+            if (value is IEnumerable e && !(value is string) && !(value is Array) && value.GetType().GetMethod("Clear", Type.EmptyTypes) != null)
+                return e.Cast<object>().ToArray();
+            return null;
         }
 
         private static string SeedPath()

@@ -18,9 +18,9 @@ namespace Velletra.Comm.LiveJournal
             Pending,
             /// <summary>Shown as a preview.</summary>
             Transient,
-            /// <summary>Posted; the journal has not handed it back yet.</summary>
+            /// <summary>Posted; passes on to Completed once sent.</summary>
             PostedCompleted,
-            /// <summary>In the journal.</summary>
+            /// <summary>Sent to the journal.</summary>
             Completed,
             /// <summary>Cancelled, and the preview withdrawn from the others.</summary>
             PostedCancelled,
@@ -128,7 +128,7 @@ namespace Velletra.Comm.LiveJournal
             state.Value = OperationState.Transient;
         }
 
-        /// <summary>Posts the operation to the journal; it is completed when the journal hands it back.</summary>
+        /// <summary>Posts the operation to the journal; it is completed once sent (its preview stays until the journal hands it back).</summary>
         public void PostAndComplete()
         {
             if (IsFinishedOrCancelled())
@@ -152,7 +152,9 @@ namespace Velletra.Comm.LiveJournal
                 DebugOutput.Warning($"{UntypedOpData.GetType().Name} not posted: {ex.Message}");
                 Withdraw();
                 Finish(OperationState.Failed);
+                return;
             }
+            Finish(OperationState.Completed);
         }
 
         /// <summary>Drops the operation and withdraws its preview.</summary>
@@ -163,12 +165,6 @@ namespace Velletra.Comm.LiveJournal
             Withdraw();
             state.Value = OperationState.PostedCancelled;
             Finish(OperationState.Cancelled);
-        }
-
-        internal void OnCommitted()
-        {
-            if (state.Value == OperationState.PostedCompleted)
-                Finish(OperationState.Completed);
         }
 
         private void ShowLocally()

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Velletra.Base.Settings;
 using Velletra.Comm.Comm.LocalTypes;
 
@@ -15,7 +14,6 @@ namespace Velletra.Comm.LiveJournal
             Journal = journal ?? throw new ArgumentNullException(nameof(journal));
             Connection = connection;
             this.localUserId = localUserId;
-            journal.EntryReceived += OnEntryReceived;
         }
 
         private readonly Func<string> localUserId;
@@ -58,17 +56,6 @@ namespace Velletra.Comm.LiveJournal
         internal void Finished(LiveOpHandler handler)
         {
             liveHandlers.Remove(handler);
-        }
-
-        private void OnEntryReceived(LiveJournalEntry entry, string consumedId)
-        {
-            if (consumedId == null)
-                return;
-            var local = Journal.LocalConnectionId.Value;
-            if (!string.IsNullOrEmpty(local) && entry.ConnId != local)
-                return;
-            foreach (var handler in liveHandlers.Where(h => h.UniqueTransientId == consumedId).ToList())
-                handler.OnCommitted();
         }
     }
 }

@@ -268,15 +268,21 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
-        /// <summary>Depth-first: this object, then its children in order; inactive ones only when asked.</summary>
-        public Component GetComponentInChildren(Type type, bool includeInactive)
+        /// <summary>
+        /// Depth-first: this object, then its children in order; inactive children only when asked.
+        /// As in Unity, the object searched from counts whatever its own or its parents' state, so a
+        /// template kept inactive still finds what it holds.
+        /// </summary>
+        public Component GetComponentInChildren(Type type, bool includeInactive) { return FindInChildren(type, includeInactive, true); }
+
+        Component FindInChildren(Type type, bool includeInactive, bool start)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
+            if (!includeInactive && !start && !activeSelf) return null;
             Component c = GetComponent(type);
             if (c != null) return c;
             foreach (Transform child in transform.m_Children.ToArray())
             {
-                c = child.gameObject.GetComponentInChildren(type, includeInactive);
+                c = child.gameObject.FindInChildren(type, includeInactive, false);
                 if (c != null) return c;
             }
             return null;
@@ -308,13 +314,13 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        internal void CollectInChildren<T>(Type type, bool includeInactive, List<T> results)
+        internal void CollectInChildren<T>(Type type, bool includeInactive, List<T> results, bool start = true)
         {
-            if (!includeInactive && !activeInHierarchy) return;
+            if (!includeInactive && !start && !activeSelf) return;
             CollectComponents(type, results);
             foreach (Transform child in transform.m_Children.ToArray())
             {
-                child.gameObject.CollectInChildren(type, includeInactive, results);
+                child.gameObject.CollectInChildren(type, includeInactive, results, false);
             }
         }
 

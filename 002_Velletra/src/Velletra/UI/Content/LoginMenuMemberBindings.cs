@@ -80,7 +80,7 @@ namespace Velletra.UI.Content
                 TryValidateServer(s, serverInputField.text);
             });
             
-            serverInputField.text = AppInfo.IsWhitelabelledBuild ? "platform.example" : UserSettings.Instance.ServerHostname.Value;
+            serverInputField.text = UserSettings.Instance.ServerHostname.Value;
             editingServer = new Setting<bool>(AppInfo.localServerBuild);
             bools[LoginMenuElementKeys.EditingServer] = editingServer;
             serverInputField.onValueChanged.AddListener(s =>
