@@ -62,7 +62,10 @@ public class SessionUserWrapper
             return;
 
         var userData = User.User.UserData;
-        display = new GameObject(userData.Value?.GetVisibleName() ?? User.ConnectionId).AddComponent<AvatarDisplay>();
+        // The avatar fades as the camera nears it; following a user marks their avatar as leading.
+        var avatar = new GameObject(userData.Value?.GetVisibleName() ?? User.ConnectionId);
+        avatar.AddComponent<AvatarTransparencyController>();
+        display = avatar.AddComponent<AvatarDisplay>();
         var volume = (User as ISessionCommunicationRemoteUser)?.Rtc?.CurrentReceivingVolume
                      ?? (User as ISessionCommunicationLocalUser)?.Rtc?.CurrentTransmittingVolume;
         display.Setup(this, User.LatestCoPresence,

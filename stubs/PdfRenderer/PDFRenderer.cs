@@ -9,7 +9,8 @@ namespace Paroxe.PdfRenderer
     {
         public Texture2D RenderPageToTexture(PDFPage page, int width, int height)
         {
-            using var reader = DocLib.Instance.GetDocReader(page.Document.Data, new PageDimensions(width, height));
+            // PDFium fits the page's shorter side to the first dimension and its longer side to the second.
+            using var reader = DocLib.Instance.GetDocReader(page.Document.Data, new PageDimensions(System.Math.Min(width, height), System.Math.Max(width, height)));
             using var pageReader = reader.GetPageReader(page.PageIndex);
             int w = pageReader.GetPageWidth();
             int h = pageReader.GetPageHeight();

@@ -197,7 +197,7 @@ namespace Velletra.Server
                 return new RestRoomCommunication.JoinConfigResponseData { id = room._id, name = room.name, guestAccess = room.guestAccess };
             });
 
-            // Join codes.
+            // Join codes: nine digits, as the client's guest form takes them.
             Map(app, s, "POST", "/api/joincodes", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
@@ -208,7 +208,7 @@ namespace Velletra.Server
                 Require(st, u, "space:inviteGuests", room);
                 if (!room.guestAccess)
                     throw Err(403, "GuestAccessDisabled", "This space does not allow guests.");
-                var jc = new RestRoomCommunication.JoinCodeData { id = ServerData.NewId().Substring(0, 8).ToUpperInvariant(), roomId = room._id, roles = req.roles, expiresAt = DateTime.UtcNow.AddDays(7) };
+                var jc = new RestRoomCommunication.JoinCodeData { id = System.Security.Cryptography.RandomNumberGenerator.GetInt32(100000000, 1000000000).ToString(), roomId = room._id, roles = req.roles, expiresAt = DateTime.UtcNow.AddDays(7) };
                 st.Data.joinCodes.Add(jc);
                 return jc;
             });

@@ -52,7 +52,8 @@ namespace UnityHost
 
         /// <summary>
         /// Reads a prefab file into a prefab asset (outside every scene). A file with a root "type"
-        /// is an asset instead: a ScriptableObject with its "fields", or blank art of that type.
+        /// is an asset instead: a ScriptableObject with its "fields", or blank art of that type
+        /// (with any "fields" it gives, such as a mesh's vertices, uv and triangles).
         /// </summary>
         public static Object Load(string file)
         {
@@ -69,8 +70,14 @@ namespace UnityHost
                         Debug.LogWarning("The referenced script (" + assetType.GetString() + ") of asset " + file + " is missing!");
                         return null;
                     }
-                    // Art that is not shipped (textures, sounds, ...) loads as a blank placeholder.
-                    if (!typeof(ScriptableObject).IsAssignableFrom(type)) return Placeholder(name, type);
+                    // Art that is not shipped (textures, sounds, ...) loads as a blank placeholder,
+                    // with the "fields" given (e.g. a mesh's vertices, uv and triangles).
+                    if (!typeof(ScriptableObject).IsAssignableFrom(type))
+                    {
+                        Object art = Placeholder(name, type);
+                        if (root.TryGetProperty("fields", out JsonElement artFields)) SetFields(art, artFields, build);
+                        return art;
+                    }
                     ScriptableObject asset = ScriptableObject.CreateInstance(type);
                     asset.name = name;
                     if (root.TryGetProperty("fields", out JsonElement fields)) SetFields(asset, fields, build);
