@@ -71,12 +71,12 @@ public class ReconnectionHandler : MonoBehaviour
         {
             if (DeviceInfo.Info.HasScreen)
             {
-                Velletra.UI.Content.ScreenUi_Dialogs.Dialogs.CloseDialogById("reconnect");
+                Velletra.UI.Content.ScreenUi_Dialogs.Dialogs.CloseDialogById("ReconnectionDisplay");
             }
 
             if (DeviceInfo.Info.HasSpatial)
             {
-                Velletra.UI.Content.SpatialUi_Dialogs.Dialogs.CloseDialogById("reconnect");
+                Velletra.UI.Content.SpatialUi_Dialogs.Dialogs.CloseDialogById("ReconnectionDisplay");
             }
         });
     }

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Google.Protobuf;
+using UnityEngine;
+using UnityHost;
+using Velletra.Comm.Comm.LiveTypes;
+using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Comm.Comm.RestApi;
+using Velletra.Comm.Prop.JournalInterop;
+using Velletra.Example;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.ContentJobs
+{
+    /// <summary>
+    /// Content jobs (section 2, table C) as the running program does them: boards from the room
+    /// canvas's Insert menu placed on the floor (27) or in a batch (25), deleted (31), duplicated (30);
+    /// content in the journal shown (26), a dropped file uploaded and placed (23), PDF paging and frame
+    /// off (28), the F10 screenshot (42).
+    /// </summary>
+    [Collection("UnityEngine")]
+    public class ContentJobTests
+    {
+        [Fact]
+        public void InsertWhiteboardPlacesABoardOnTheFloorAndPostsIt()
+        {
+            using var program = Joined();
+            var board = Place(program, "Whiteboard");
+            Assert.NotNull(board.GetComponentInChildren<WhiteboardController>());
+            Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => op.ObjectType is ContentTypeWhiteboard);
+            program.Quit();
+        }
+
+        [Fact]
+        public void SplatAtPlacesABatchOfBoardsAtTheGivenSpot()
+        {
+            using var program = Joined();
+            var splats = new List<ISplattable> { new BoardsWithNoContentSplattable(new ContentTypeWhiteboard { SizeData = new BoardSizeDataLive() }), new BoardsWithNoContentSplattable(new ContentTypeWhiteboard { SizeData = new BoardSizeDataLive() }) };
+            var placed = SplatterMethod.DoSplatAt(splats, new Vector3(2, 0, 1), Vector3.zero, Vector3.one);
+            Assert.True(program.RunUntil(() => placed.IsCompleted && Boards().Length == 2), program.Screen);
+            Assert.Equal(2, placed.Result.Distinct().Count());
+            Assert.All(Boards(), b => Assert.Equal(2f, b.transform.position.x, 2));
+            program.Quit();
+        }
+
+        [Fact]
+        public void DeleteFromTheBoardTopBarRemovesTheBoardAfterYes()
+        {
+            using var program = Joined();
+            var board = Place(program, "Whiteboard");
+            var id = Singletons.SessionObjectTracker().FindIdWithGameObject(board);
+            board.GetComponentInChildren<Velletra.UI.Content.Boards.BoardTopBarBindings>(true).DeleteBoard(Click());
+            Assert.True(program.RunUntilShown("Remove \"Whiteboard"), program.Screen);
+            Assert.True(ScreenReader.Click("Yes"));
+            Assert.True(program.RunUntil(() => board == null && Journal(program).OfType<OpRemoveOpsLive>().Any()));
+            Assert.Null(Singletons.SessionObjectTracker().FindGameObjectWithId(id));
+            program.Quit();
+        }
+
+        [Fact]
+        public void DuplicateCopiesTheBoardUnderANewIdAndDropsItWhereClicked()
+        {
+            using var program = Joined();
+            var board = Place(program, "Whiteboard");
+            DuplicateObjectExecutor.DuplicateObject(Singletons.SessionObjectTracker().FindIdWithGameObject(board), Singletons.DesktopScenePointerContext());
+            Assert.True(program.RunUntil(() => Singletons.DesktopScenePointerContext().Get<ModeController>().Mode.Value is MovementMode));
+            ClickFloor(new Vector2(Screen.width * 0.7f, Screen.height / 3f));
+            Assert.True(program.RunUntil(() => Boards().Length == 2 && Journal(program).OfType<OpCreateObjectLive>().Count() == 2));
+            Assert.Single(Boards(), b => b != board && b.GetComponentInChildren<WhiteboardController>() != null);
+            program.Quit();
+        }
+
+        [Fact]
+        public void ImageInTheJournalIsDownloadedAndShownOnAnImageBoard()
+        {
+            using var program = new RunningProgram();
+            // Content another user placed: a 3x2 PNG in the library (with its full-quality asset) and its create op in the journal.
+            var png = Red;
+            var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality);
+            var image = new NotifyObjectData { _id = "img-1", name = "Red", filename = "red.png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image2d_2 };
+            image.assets[full.ToKey()] = new ObjectAssetDataInfo { assetCategory = full.assetCategory, key = full.ToKey(), filename = "red.png", length = png.Length, contentType = "image/png", url = program.Data.StoreFile("red.png", "image/png", png) };
+            program.Data.objects.Add(image);
+            var create = new OpCreateObjectLive(null, PropertyDefs.ObjectsContainer.Push("red"), "u-alice", new ContentTypeId("img-1"));
+            program.Data.Room("r-demo").journal.Add(Convert.ToBase64String(new JournalEntry { Id = "e-1", Op = create.ToOp(), UserId = "u-alice" }.ToByteArray()));
+            Join(program);
+            Assert.True(program.RunUntil(() => ShownImage()?.width == 3));
+            Assert.Equal(2, ShownImage().height);
+            program.Quit();
+        }
+
+        [Fact]
+        public void FileDroppedOnTheWindowIsUploadedPlacedAndShown()
+        {
+            using var program = Joined();
+            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "red.png");
+            File.WriteAllBytes(file, Red);
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => ShownImage()?.width == 3));
+            var uploaded = Assert.Single(program.Data.objects, o => o.filename == "red.png");
+            Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
+            program.Quit();
+        }
+
+        [Fact]
+        public void F10SavesAScreenshotOfTheActiveCamera()
+        {
+            using var program = Joined();
+            var before = Directory.Exists(CollabPaths.ScreenshotsPath) ? Directory.GetFiles(CollabPaths.ScreenshotsPath) : new string[0];
+            HostInput.SetKey(KeyCode.F10, true);
+            Player.Frame();
+            HostInput.SetKey(KeyCode.F10, false);
+            Assert.True(program.RunUntil(() => Directory.GetFiles(CollabPaths.ScreenshotsPath).Except(before).Any(f => new FileInfo(f).Length > 0)));
+            var shot = Directory.GetFiles(CollabPaths.ScreenshotsPath).Except(before).Single();
+            Assert.Equal(".jpg", Path.GetExtension(shot));
+            File.Delete(shot);
+            program.Quit();
+        }
+
+        [Fact]
+        public void NextPageAndFrameOffOnAPdfBoardReachEveryone()
+        {
+            using var program = Joined();
+            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "two.pdf");
+            File.WriteAllBytes(file, Convert.FromBase64String(TwoPagePdf));
+            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2));
+            UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.Boards.BoardPdfControlsBindings>(true).NextPage();
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>().CurrentPage.Value == 2));
+            Assert.Contains(Journal(program).OfType<OpPropertyUpdateLive>(), op => op.Property.ToString().EndsWith("content/page"));
+            // Frame off (the context menu's Toggle Frame).
+            var frame = Boards()[0].GetComponentInChildren<Board>().gameObject;
+            ObjectActions.ToggleBoardFrame(Singletons.SessionObjectTracker().FindIdWithGameObject(Boards()[0]));
+            Assert.True(program.RunUntil(() => !frame.activeInHierarchy && Journal(program).OfType<OpPropertyUpdateLive>().Any(op => op.Property.ToString().EndsWith("frame/vis"))));
+            program.Quit();
+        }
+
+        /// <summary>Two blank pages, 200x100 and 100x300 points.</summary>
+        private const string TwoPagePdf = "JVBERi0xLjQKMSAwIG9iago8PCAvVHlwZSAvQ2F0YWxvZyAvUGFnZXMgMiAwIFIgPj4KZW5kb2JqCjIgMCBvYmoKPDwgL1R5cGUgL1BhZ2VzIC9LaWRzIFszIDAgUiA0IDAgUl0gL0NvdW50IDIgPj4KZW5kb2JqCjMgMCBvYmoKPDwgL1R5cGUgL1BhZ2UgL1BhcmVudCAyIDAgUiAvTWVkaWFCb3ggWzAgMCAyMDAgMTAwXSA+PgplbmRvYmoKNCAwIG9iago8PCAvVHlwZSAvUGFnZSAvUGFyZW50IDIgMCBSIC9NZWRpYUJveCBbMCAwIDEwMCAzMDBdID4+CmVuZG9iagp4cmVmCjAgNQowMDAwMDAwMDAwIDY1NTM1IGYgCjAwMDAwMDAwMDkgMDAwMDAgbiAKMDAwMDAwMDA1OCAwMDAwMCBuIAowMDAwMDAwMTIxIDAwMDAwIG4gCjAwMDAwMDAxOTIgMDAwMDAgbiAKdHJhaWxlcgo8PCAvU2l6ZSA1IC9Sb290IDEgMCBSID4+CnN0YXJ0eHJlZgoyNjMKJSVFT0YK";
+
+        private static readonly byte[] Red = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
+
+        private static Texture ShownImage() => UnityEngine.Object.FindObjectOfType<ImageBoardController>()?.GetComponent<Renderer>().sharedMaterial.mainTexture;
+
+        private static RunningProgram Joined() => Join(new RunningProgram());
+
+        private static RunningProgram Join(RunningProgram program)
+        {
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("[button Close]", 2))
+                ScreenReader.Click("Close");
+            return program;
+        }
+
+        /// <summary>Clicks the Insert entry, then the floor, and waits for the board the journal builds.</summary>
+        private static GameObject Place(RunningProgram program, string insertEntry)
+        {
+            Assert.True(ScreenReader.Click(insertEntry), program.Screen);
+            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+            ClickFloor(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Assert.True(program.RunUntil(() => Boards().Length == 1), program.Screen);
+            return Boards()[0];
+        }
+
+        private static GameObject[] Boards() => Singletons.SessionObjectTracker().AllSessionObjects().Values
+            .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentInChildren<Board>() != null).Select(o => o.obj).ToArray();
+
+        private static void ClickFloor(Vector2 at)
+        {
+            HostInput.SetMousePosition(at);
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Player.Frame();
+            HostInput.SetMouseButton(0, false);
+            Player.Frame();
+        }
+
+        private static VelletraPointerEvent Click() =>
+            new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current);
+
+        /// <summary>The operations the server stand-in holds in the space's journal.</summary>
+        private static OpLive[] Journal(RunningProgram program) => program.Data.Room("r-demo").journal.ToArray()
+            .Select(e => OpLive.FromOp(JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op)).ToArray();
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using Velletra.Base.Scheduler;
+using Velletra.Comm.Comm;
+using Velletra.Comm.Comm.LiveApi;
+using Velletra.Comm.Comm.LiveTypes;
+using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Comm.Comm.RestApi;
+using Velletra.Server;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.PresenceJobs
+{
+    /// <summary>
+    /// Another user (Bob) in the running program's demo space: his own connection to the server
+    /// stand-in, on its own thread, as a second client is. Also what the stand-in holds of the space.
+    /// </summary>
+    public sealed class Presence : IDisposable
+    {
+        public readonly SessionCommunication Conn;
+        public readonly ConcurrentQueue<TransientEntry> Received = new ConcurrentQueue<TransientEntry>();
+        private readonly ThreadScheduler scheduler = new ThreadScheduler("presence-bob");
+
+        /// <summary>Adds Bob to the stand-in's users and the demo space's members, logs him in and joins him.</summary>
+        public Presence(RunningProgram program)
+        {
+            program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
+            program.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
+            var ep = RestApiEndpoint.ParseFromHostname($"127.0.0.1:{program.Port}");
+            var token = System.Threading.Tasks.Task.Run(() => new RestUserCommunication(ep, new FrameworkNetworkRequestImplementation())
+                .PostLocalAccountLoginAsync(new RestUserCommunication.LoginRequest { email = "bob@example.com", password = "bob-pass" })).Result;
+            Conn = new SessionCommunication(() => new SessionWebsocket(scheduler), scheduler);
+            Conn.TransientEvent += Received.Enqueue;
+            scheduler.InsertTaskImmediate(() => Conn.Initialize(ep.WithAuthorization(token.token), "r-demo"));
+            Assert.True(program.RunUntil(() => Conn.LocalCommUser.Value != null));
+        }
+
+        /// <summary>Runs on Bob's client thread.</summary>
+        public void Do(Action action) => scheduler.InsertTaskImmediate(action);
+
+        /// <summary>The other connection in the space: the running program's user as Bob sees it.</summary>
+        public ISessionCommunicationRemoteUser Program => Conn.ConnectedUsers.ToList().FirstOrDefault();
+
+        public void Dispose()
+        {
+            Do(Conn.Shutdown);
+            scheduler.Dispose();
+        }
+
+        /// <summary>Logs in, joins the demo space and closes the controls popup the first join shows.</summary>
+        public static RunningProgram Join()
+        {
+            var program = new RunningProgram();
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                Velletra.Example.ScreenReader.Click("Close");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Controls")), program.Screen);
+            return program;
+        }
+
+        /// <summary>The pointer leaves what it rests on (an input field it hovers holds the cursor context until it leaves).</summary>
+        public static void MoveMouseAway()
+        {
+            UnityHost.HostInput.SetMousePosition(UnityEngine.Vector2.zero);
+            UnityHost.Player.Frame();
+        }
+
+        /// <summary>The demo space's journal operations, each as its protobuf JSON.</summary>
+        public static string[] Journal(RunningProgram program) =>
+            program.Data.Room("r-demo").journal.ToArray().Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op.ToString()).ToArray();
+    }
+}
