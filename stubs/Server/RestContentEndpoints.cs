@@ -92,9 +92,9 @@ namespace Velletra.Server
                     members = new List<NotifyObjectMemberData> { new NotifyObjectMemberData { entityId = u._id, entityType = ObjectMemberEntityType.User.ToString(), access = "Owner" } },
                 };
                 ob.assets[aid.ToKey()] = asset;
-                // An image is its own full-quality rendition (what clients load to show it).
+                // An image or a .holo is its own full-quality rendition (what clients load to show it).
                 var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality).ToKey();
-                if (asset.contentType.StartsWith("image/"))
+                if (asset.contentType.StartsWith("image/") || Path.GetExtension(asset.filename).ToLowerInvariant() == ".holo")
                     ob.assets[full] = new ObjectAssetDataInfo { assetCategory = ObjectAssetCategoryEnum.BaseQuality, key = full, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType };
                 st.Data.objects.Add(ob);
                 Changed("object", ob._id);

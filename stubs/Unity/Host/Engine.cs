@@ -291,9 +291,15 @@ namespace UnityHost
         /// <summary>Destroys every object and forgets all pending work (host reset, and quitting).</summary>
         internal static void DestroyAll(Func<GameObject, bool> filter)
         {
-            foreach (GameObject go in AllGameObjects.ToArray())
+            GameObject[] roots = AllGameObjects.FindAll(go => go.transform.m_Parent == null && filter(go)).ToArray();
+            // As Unity tears everything down: every object is disabled (OnDisable) before any is destroyed (OnDestroy).
+            foreach (GameObject go in roots)
             {
-                if (!go.m_Destroyed && go.transform.m_Parent == null && filter(go)) DestroyNow(go);
+                if (!go.m_Destroyed && go.activeInHierarchy) PropagateActivation(go, false);
+            }
+            foreach (GameObject go in roots)
+            {
+                if (!go.m_Destroyed) DestroyNow(go);
             }
         }
 

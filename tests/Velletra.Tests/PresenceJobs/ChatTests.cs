@@ -16,7 +16,6 @@ namespace Velletra.Tests.PresenceJobs
             Assert.True(ScreenReader.Type("Chat Input", "Hello team\n"), program.Screen);
             Assert.True(program.RunUntil(() => Presence.Journal(program).Any(op => op.Contains("Hello team"))));
             Assert.True(program.RunUntilShown("Hello team"), program.Screen);
-            Presence.MoveMouseAway();
             program.Quit();
         }
     }

@@ -61,13 +61,6 @@ namespace Velletra.Tests.PresenceJobs
             return program;
         }
 
-        /// <summary>The pointer leaves what it rests on (an input field it hovers holds the cursor context until it leaves).</summary>
-        public static void MoveMouseAway()
-        {
-            UnityHost.HostInput.SetMousePosition(UnityEngine.Vector2.zero);
-            UnityHost.Player.Frame();
-        }
-
         /// <summary>The demo space's journal operations, each as its protobuf JSON.</summary>
         public static string[] Journal(RunningProgram program) =>
             program.Data.Room("r-demo").journal.ToArray().Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op.ToString()).ToArray();

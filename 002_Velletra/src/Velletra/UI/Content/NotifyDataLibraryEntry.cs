@@ -121,10 +121,10 @@ namespace Velletra.UI.Content
                 .Translating(set => (set ?? "nonbrowsable") != "nonbrowsable");
 
             // Promote, un-promote and delete all use this same setting. They are allowed only
-            // while the connected member's access equals NoAccess, with a null member treated as
+            // while the connected member's access equals Owner, with a null member treated as
             // NoAccess.
             CanPromote = ob.ConnectedMember.SubSettingReadonly(cm => cm?.Access, ObjectMemberAccess.NoAccess)
-                .Translating(acc => acc == ObjectMemberAccess.NoAccess);
+                .Translating(acc => acc == ObjectMemberAccess.Owner);
             CanUnPromote = CanPromote;
             CanDelete = CanPromote;
 
