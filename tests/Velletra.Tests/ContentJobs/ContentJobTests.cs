@@ -31,7 +31,7 @@ namespace Velletra.Tests.ContentJobs
             using var program = Joined();
             var board = Place(program, "Whiteboard");
             Assert.NotNull(board.GetComponentInChildren<WhiteboardController>());
-            Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => op.ObjectType is ContentTypeWhiteboard);
+            Assert.True(program.RunUntil(() => Journal(program).OfType<OpCreateObjectLive>().Any(op => op.ObjectType is ContentTypeWhiteboard)));
             program.Quit();
         }
 

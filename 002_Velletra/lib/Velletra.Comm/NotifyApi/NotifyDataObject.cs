@@ -121,7 +121,7 @@ namespace Velletra.Comm.Comm.NotifyApi
                 case ObjectUsageEnumRest.FullAvatar: return ObjectUsageEnum.AvatarBody;
                 case ObjectUsageEnumRest.AvatarHand: return ObjectUsageEnum.AvatarHands;
                 case ObjectUsageEnumRest.ARTracker: return ObjectUsageEnum.ArTracker;
-                case ObjectUsageEnumRest.ImageMaterial:
+                case ObjectUsageEnumRest.ImageMaterial: return ObjectUsageEnum.ImageTag;
                 case ObjectUsageEnumRest.ColorMapMaterial: return ObjectUsageEnum.Texture;
                 case ObjectUsageEnumRest.NormalMapMaterial: return ObjectUsageEnum.NormalMap;
                 default: return ObjectUsageEnum.None;

@@ -6,9 +6,12 @@ namespace Velletra.EngineConnector.Content
     /// <summary>
     /// Unity objects under string keys (holo component ids or tags), looked up both ways. Entries
     /// may be edited in place; <see cref="RebakeDictionaries"/> then refreshes the lookups.
+    /// Serialized, so an instantiated copy of a built model keeps its entries.
     /// </summary>
+    [System.Serializable]
     public class TaggedObjectCollection
     {
+        [System.Serializable]
         public class Entry
         {
             public string Id;
@@ -21,7 +24,7 @@ namespace Velletra.EngineConnector.Content
             }
         }
 
-        public List<Entry> Components { get; } = new List<Entry>();
+        public List<Entry> Components = new List<Entry>();
 
         readonly Dictionary<string, List<UnityEngine.Object>> byKey = new Dictionary<string, List<UnityEngine.Object>>();
         readonly Dictionary<UnityEngine.Object, List<string>> byObject = new Dictionary<UnityEngine.Object, List<string>>();

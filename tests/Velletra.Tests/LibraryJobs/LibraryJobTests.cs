@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityHost;
+using Velletra.Comm.Comm.LiveTypes;
+using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Comm.Comm.RestApi;
+using Velletra.Comm.Prop.JournalInterop;
+using Velletra.Example;
+using Velletra.Tests.Start;
+using Velletra.UI.Content;
+using Xunit;
+
+namespace Velletra.Tests.LibraryJobs
+{
+    /// <summary>
+    /// The content library (job 24) as the running program shows it: the top ribbon opens it on
+    /// the user's uploads; an entry is inserted, promoted and deleted.
+    /// The avatar body picker (13) and the image tag library (36) open the same library.
+    /// </summary>
+    [Collection("UnityEngine")]
+    public class LibraryJobTests
+    {
+        [Fact]
+        public void UploadedFileIsListedAndInsertedFromTheLibrary()
+        {
+            using var program = new RunningProgram();
+            var id = JoinWithUpload(program);
+            OpenLibrary(program);
+            Assert.True(ScreenReader.Click("red"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Insert]"), program.Screen);
+            Assert.True(ScreenReader.Click("Insert"));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("== Library Menu")), program.Screen);
+            HostInput.SetMousePosition(new Vector2(Screen.width * 0.7f, Screen.height / 3f));
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Player.Frame();
+            HostInput.SetMouseButton(0, false);
+            Assert.True(program.RunUntil(() => Created(program, id) == 1), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void PromoteAndDeleteFromTheEntryContextMenuReachTheServer()
+        {
+            using var program = new RunningProgram();
+            var id = JoinWithUpload(program);
+            var menu = OpenLibrary(program);
+            RightClick("red");
+            Assert.True(program.RunUntilShown("[button Promote]"), program.Screen);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Un-Promote]")), program.Screen);
+            UnityEngine.Object.FindObjectOfType<Contexts.ContextMenuLibraryEntryNew>().Promote(Ui());
+            Assert.True(program.RunUntil(() => program.Data.objects.Single(o => o._id == id).members.Any(m => m.entityType == "Project" && m.userSet == "")), program.Screen);
+            Assert.True(program.RunUntil(() => ((IPromotableLibraryEntry)menu.SelectedLibraryEntries[0]).IsPromoted.Value));
+            RightClick("red");
+            // The entry now shows as shared: its menu offers Un-Promote.
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Un-Promote]") && !program.Screen.Contains("[button Promote]")), program.Screen);
+            UnityEngine.Object.FindObjectOfType<Contexts.ContextMenuLibraryEntryNew>().Delete(Ui());
+            Assert.True(program.RunUntilShown("[button Delete Items]"), program.Screen);
+            Assert.True(ScreenReader.Click("Delete Items"));
+            Assert.True(program.RunUntil(() => !program.Data.objects.Any(o => o._id == id) && !program.Screen.Contains("[button red")), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void AvatarBodyPickedFromTheLibraryIsSavedToTheProfile()
+        {
+            using var program = new RunningProgram();
+            program.Data.objects.Add(new NotifyObjectData { _id = "holo-robot", name = "Robot", filename = "robot.holo", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Holo, usage = ObjectUsageEnumRest.FullAvatar,
+                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } });
+            program.LogIn();
+            ScreenReader.Click("Close");
+            ScreenReader.Click("Profile");
+            Assert.True(program.RunUntilShown("[button Velletra Avatar]"), program.Screen);
+            ScreenReader.Click("Velletra Avatar");
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<VelletraAvatarView>() != null), program.Screen);
+            UnityEngine.Object.FindObjectOfType<VelletraAvatarView>().PickAvatar(Ui());
+            Assert.True(program.RunUntilShown("[button Robot]"), program.Screen);
+            Assert.True(ScreenReader.Click("Robot"));
+            Assert.True(program.RunUntilShown("[button Select Avatar]"), program.Screen);
+            Assert.True(ScreenReader.Click("Select Avatar"));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Robot]")), program.Screen);
+            ScreenReader.Click("Save");
+            Assert.True(program.RunUntil(() => RestUserProfile.AvatarFromText(program.Data.User("u-alice").avatarData)?.AvatarBody?.ContentId == "holo-robot"), program.Data.User("u-alice").avatarData + program.Screen);
+            ScreenReader.Click("Close");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Velletra Avatar]")), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void ImageTagUploadIsListedInTheTagLibraryAndInsertAsksForAnObject()
+        {
+            using var program = new RunningProgram();
+            program.Data.objects.Add(new NotifyObjectData { _id = "img-tag", name = "Note", filename = "note.png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image, usage = ObjectUsageEnumRest.ImageMaterial,
+                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } });
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            new GameObject("tag menu").AddComponent<ContextMenuContent>().OpenTagLibraryMenu(Ui());
+            Assert.True(program.RunUntilShown("[button Note]"), program.Screen);
+            Assert.True(ScreenReader.Click("Note"));
+            Assert.True(program.RunUntilShown("[button Insert]"), program.Screen);
+            Assert.True(ScreenReader.Click("Insert"));
+            Assert.True(program.RunUntilShown("Click anywhere on an object to insert"), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>A secondary click on the library tile, as the right mouse button gives it.</summary>
+        private static void RightClick(string tile)
+        {
+            var press = new ButtonState(new ButtonPressIdentifier(ButtonPressIdentifier.PressableButtons.RightMouse, ButtonIdentifier.ButtonCategory.SecondaryExecute), ButtonState.CurrButtonState.Released);
+            UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile)
+                .Select(new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current, press));
+        }
+
+        private static VelletraPointerEvent Ui() => new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current);
+
+        /// <summary>Logs in and joins with a 3x2 PNG "red" (with its full-quality asset) in Alice's library, as an upload leaves it; its object id.</summary>
+        private static string JoinWithUpload(RunningProgram program)
+        {
+            var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
+            var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality);
+            var image = new NotifyObjectData { _id = "img-red", name = "red", filename = "red.png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image,
+                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } };
+            image.assets[full.ToKey()] = new ObjectAssetDataInfo { assetCategory = full.assetCategory, key = full.ToKey(), filename = "red.png", length = png.Length, contentType = "image/png", url = program.Data.StoreFile("red.png", "image/png", png) };
+            program.Data.objects.Add(image);
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            return image._id;
+        }
+
+        /// <summary>How many create operations for the object the space's journal holds.</summary>
+        private static int Created(RunningProgram program, string id) => program.Data.Room("r-demo").journal.ToArray()
+            .Select(e => OpLive.FromOp(JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op)).OfType<OpCreateObjectLive>()
+            .Count(op => (op.ObjectType as ContentTypeId)?.ContentId == id);
+
+        /// <summary>Opens the library as the top ribbon's Library entry does and waits for the uploaded file's tile.</summary>
+        private static LibraryMenuBindings OpenLibrary(RunningProgram program)
+        {
+            UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.TopRibbon.TopRibbonMenuBindings>()
+                .OpenLibraryMenu(Ui());
+            Assert.True(program.RunUntilShown("[button red"), program.Screen);
+            return UnityEngine.Object.FindObjectOfType<LibraryMenuBindings>();
+        }
+    }
+}
