@@ -15,6 +15,8 @@
 // component), "@Other/Prefab" (another registered prefab or asset, ":Type" likewise), anything
 // else names a placeholder asset. UnityEvents take a list of persistent calls,
 // [ { "target": "#path:Type", "method": "Name" } ], bound like the inspector's dynamic calls.
+// A child { "include": "Parts/Some Part" } is a nested part: the "children" of that file are built
+// in its place, as if written there ("#" paths in it are paths of the prefab that includes it).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +34,7 @@ namespace UnityHost
         const BindingFlags MemberFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>();
+        static string s_Folder;
 
         /// <summary>
         /// Registers every *.json under the folder as a prefab at its path without the extension
@@ -39,6 +42,7 @@ namespace UnityHost
         /// </summary>
         public static int RegisterFolder(string folder)
         {
+            s_Folder = folder;
             int count = 0;
             foreach (string file in Directory.GetFiles(folder, "*.json", SearchOption.AllDirectories))
             {
@@ -140,6 +144,17 @@ namespace UnityHost
             {
                 foreach (JsonElement child in children.EnumerateArray())
                 {
+                    if (child.TryGetProperty("include", out JsonElement part))
+                    {
+                        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(s_Folder, part.GetString() + ".json")), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+                        {
+                            foreach (JsonElement included in doc.RootElement.GetProperty("children").EnumerateArray())
+                            {
+                                CreateObject(included.Clone(), included.GetProperty("name").GetString(), go.transform, build);
+                            }
+                        }
+                        continue;
+                    }
                     CreateObject(child, child.GetProperty("name").GetString(), go.transform, build);
                 }
             }
