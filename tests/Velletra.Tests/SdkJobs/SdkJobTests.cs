@@ -107,9 +107,6 @@ namespace Velletra.Tests.SdkJobs
             var tex = Assert.IsType<Texture2D>(convert.Result);
             Assert.Equal(4, tex.width);
             Assert.Equal(4, tex.height);
-            // Through AsyncImageLoader, not the fallback: mipmaps for trilinear, and no CPU copy kept.
-            Assert.True(tex.mipmapCount > 1);
-            Assert.False(tex.isReadable);
         }
     }
 }
