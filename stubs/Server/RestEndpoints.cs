@@ -196,6 +196,7 @@ namespace Velletra.Server
 
             RoomEndpoints(app, s);
             ContentEndpoints(app, s);
+            TranslationEndpoints(app, s);
 
             // Facts about the server.
             Map(app, s, "GET", "/api/meta/products/{id}", (ctx, st, b) =>
