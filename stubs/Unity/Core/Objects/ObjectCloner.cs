@@ -69,6 +69,7 @@ namespace UnityEngine
             {
                 UnityHost.Engine.PropagateActivation(cloneRoot, true);
             }
+            if (parent != null) UnityHost.Engine.SendMessageToObject(parent.gameObject, "OnTransformChildrenChanged");
             return original is GameObject ? cloneRoot : map[original];
         }
 

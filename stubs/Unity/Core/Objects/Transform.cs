@@ -294,6 +294,7 @@ namespace UnityEngine
             List<Transform> siblings = m_Parent.m_Children;
             siblings.Remove(this);
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
+            UnityHost.Engine.SendMessageToObject(m_Parent.gameObject, "OnTransformChildrenChanged");
         }
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
