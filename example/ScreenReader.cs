@@ -40,7 +40,9 @@ namespace Velletra.Example
             if (selectable != null && selectable.enabled)
             {
                 text.AppendLine(indent + Describe(selectable));
-                return;
+                // An open dropdown's list sits under the dropdown itself.
+                if (!(selectable is TMP_Dropdown))
+                    return;
             }
             var label = t.GetComponent<TMP_Text>();
             if (label != null && label.enabled && !string.IsNullOrWhiteSpace(label.text))

@@ -1,0 +1,31 @@
+using Velletra.Example;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.LobbyJobs
+{
+    /// <summary>Job 7: finding a space on the home menu (search, filters, sort, flip, archived).</summary>
+    [Collection("UnityEngine")]
+    public class BrowseTests
+    {
+        [Fact]
+        public void SortFlipAndArchivedReorderTheTiles()
+        {
+            using var program = new RunningProgram();
+            program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-atelier", name = "Atelier", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, hidden = true } } });
+            program.LogIn();
+            ScreenReader.Click("Close");
+            Assert.True(Lobby.Before(program, "Workshop", "Demo Space"), program.Screen);
+            Assert.DoesNotContain("Atelier", program.Screen);
+            Lobby.Choose(program, "Recent", "Space Name");
+            Assert.True(program.RunUntil(() => Lobby.Before(program, "Demo Space", "Workshop")), program.Screen);
+            ScreenReader.Click("Flip Order");
+            Assert.True(program.RunUntil(() => Lobby.Before(program, "Workshop", "Demo Space")), program.Screen);
+            ScreenReader.Click("View Archived");
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Atelier]") && !program.Screen.Contains("[button Workshop]")), program.Screen);
+            ScreenReader.Click("Hide Archived");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Atelier]") && Lobby.Before(program, "Workshop", "Demo Space")), program.Screen);
+            program.Quit();
+        }
+    }
+}
