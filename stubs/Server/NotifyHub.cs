@@ -141,7 +141,7 @@ namespace Velletra.Server
                 case "users":
                     return d.users.Select(u => Msg(NotifyMessage.User, u._id, ServerData.Public(u)));
                 case "rooms":
-                    return d.rooms.Where(r => state.CanSee(user, r)).Select(r => Msg(NotifyMessage.Room, r._id, RoomView(r)));
+                    return d.rooms.Where(r => state.CanSee(user, r) || Offered(user, r)).Select(r => Msg(NotifyMessage.Room, r._id, RoomView(r)));
                 case "objects":
                     return d.objects.Where(o => state.CanSee(user, o)).Select(o => Msg(NotifyMessage.Object, o._id, o));
                 case "roles":
@@ -153,13 +153,17 @@ namespace Velletra.Server
             }
         }
 
-        /// <summary>A space as clients see it, with who is in it now.</summary>
+        /// <summary>A template the user may start a space from: the system's, the user's customer's and the user's own.</summary>
+        public bool Offered(ServerUser user, ServerRoom r) => user != null && r.isTemplate &&
+            (r.templateScope == "system" || (r.templateScope == "customer" && r.customerId == user.customerId) || (r.templateScope == "user" && r.ownerId == user._id));
+
+        /// <summary>A space as clients see it, with who is in it now; a template has no members (it is offered, nobody is in it).</summary>
         public NotifyRoomData RoomView(ServerRoom r) => new NotifyRoomData
         {
             _id = r._id, name = r.name, description = r.description, ownerId = r.ownerId, access = r.access, thumbnailUrl = r.thumbnailUrl,
             createdAt = r.createdAt, modifiedAt = r.modifiedAt, isTemplate = r.isTemplate, templateScope = r.templateScope,
             roomType = r.roomType ?? "space", roomUserSort = r.roomUserSort, customerId = r.customerId, watermarkEnabled = r.watermarkEnabled,
-            members = r.members.ToDictionary(kv => kv.Key, kv => new NotifyRoomMemberData
+            members = r.members.Where(kv => !r.isTemplate).ToDictionary(kv => kv.Key, kv => new NotifyRoomMemberData
             {
                 userId = kv.Key, roles = kv.Value.roles, inviteDate = kv.Value.inviteDate, lastAccess = kv.Value.lastAccess,
                 hidden = r.hidden || kv.Value.hidden, quickAccess = kv.Value.quickAccess, userSort = kv.Value.userSort,

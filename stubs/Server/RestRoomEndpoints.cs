@@ -61,8 +61,12 @@ namespace Velletra.Server
             Map(app, s, "POST", "/api/rooms/{id}/copy", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
-                var src = RoomOf(ctx, st, u);
-                Require(st, u, "space:duplicateSpace", src);
+                // A template offered to the user is copied into a new space; any other space is duplicated.
+                var src = st.Data.Room(R(ctx, "id"));
+                if (src != null && st.Notify.Offered(u, src))
+                    Require(st, u, "org:createSpace");
+                else
+                    Require(st, u, "space:duplicateSpace", src = RoomOf(ctx, st, u));
                 var req = Body<RestRoomCommunication.CopyRoomRequest>(b) ?? new RestRoomCommunication.CopyRoomRequest();
                 var room = NewRoom(st, u, req.name ?? src.name, req.description ?? src.description);
                 room.access = req.roomAccess == null || req.roomAccess == "copy" ? src.access : req.roomAccess;
@@ -95,8 +99,10 @@ namespace Velletra.Server
             Map(app, s, "DELETE", "/api/rooms/{id}/default", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
+                Require(st, u, "org:removeTemplateSpace");
                 u.defaultRoomTemplates = (u.defaultRoomTemplates ?? new string[0]).Where(x => x != R(ctx, "id")).ToArray();
                 Changed("user", u._id);
+                RemoveTemplate(st, R(ctx, "id"));
                 return new CommIdResult { _id = R(ctx, "id") };
             });
             Map(app, s, "PUT", "/api/rooms/{id}/customerdefault", (ctx, st, b) =>
@@ -114,8 +120,9 @@ namespace Velletra.Server
             Map(app, s, "DELETE", "/api/rooms/{id}/customerdefault", (ctx, st, b) =>
             {
                 var u = Caller(ctx, st);
-                Require(st, u, "org:createTemplateSpace");
+                Require(st, u, "org:removeOrgTemplateSpace");
                 st.Data.customer.defaultRoomTemplates = (st.Data.customer.defaultRoomTemplates ?? new string[0]).Where(x => x != R(ctx, "id")).ToArray();
+                RemoveTemplate(st, R(ctx, "id"));
                 return new CommIdResult { _id = R(ctx, "id") };
             });
             Map(app, s, "POST", "/api/rooms/{id}/invite", (ctx, st, b) =>
@@ -240,6 +247,13 @@ namespace Velletra.Server
                     Console.WriteLine($"Invite to join code {jc.id}: {e}");
                 return new CommIdResult { _id = jc.id };
             });
+        }
+
+        /// <summary>A template no longer offered as a default is gone.</summary>
+        private static void RemoveTemplate(ServerState st, string id)
+        {
+            if (st.Data.rooms.RemoveAll(r => r._id == id && r.isTemplate) > 0)
+                Changed("room", id);
         }
 
         private static object SetHidden(HttpContext ctx, ServerState st, bool hidden)

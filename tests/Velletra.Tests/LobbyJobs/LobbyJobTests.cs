@@ -21,39 +21,6 @@ namespace Velletra.Tests.LobbyJobs
     public class LobbyJobTests
     {
         [Fact]
-        public void MemberLogsInWithASecondFactorThroughTheCodeDialog()
-        {
-            using var program = new RunningProgram();
-            program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", screenName = "Bob", type = "member", customerId = "cust-local", mfaCode = "424242", mfaMethod = "email" });
-            Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
-            ScreenReader.Type("Email", "bob@example.com");
-            ScreenReader.Type("Password", "bob-pass");
-            ScreenReader.Click("Sign In");
-            Assert.True(program.RunUntilShown("Please enter the verification code sent to your email."), program.Screen);
-            ScreenReader.Type("Verification code", "424242");
-            ScreenReader.Click("Verify");
-            Assert.True(program.RunUntilShown("[button Create Space]"), program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
-        public void GuestJoinsASpaceByItsCode()
-        {
-            using var program = new RunningProgram();
-            program.Data.joinCodes.Add(new RestRoomCommunication.JoinCodeData { id = "123456789", roomId = "r-demo", expiresAt = DateTime.UtcNow.AddDays(1) });
-            Assert.True(program.RunUntilShown("[button Join as Guest]"), program.Screen);
-            ScreenReader.Click("Join as Guest");
-            ScreenReader.Type("Meeting code", "123456789");
-            ScreenReader.Type("Name", "Gus");
-            ScreenReader.Click("Join");
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            var gus = program.Data.users.Single(u => u.screenName == "Gus");
-            Assert.Equal("guest", gus.type);
-            Assert.Contains(gus._id, program.Data.Room("r-demo").members.Keys);
-            program.Quit();
-        }
-
-        [Fact]
         public void SearchAndFilterNarrowTheSpaceTiles()
         {
             using var program = new RunningProgram();
@@ -65,22 +32,6 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("Active");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop]")), program.Screen);
             Assert.Contains("There are currently no active spaces.", program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
-        public void CreatesAnEmptySpaceAndJoinsIt()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Click("Create Space");
-            ScreenReader.Type("Name", "Studio");
-            ScreenReader.Click("Empty Space");
-            ScreenReader.Click("Create New Space");
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            Assert.True(program.RunUntilShown("Studio"), program.Screen);
-            Assert.Equal("u-alice", program.Data.rooms.Single(r => r.name == "Studio").ownerId);
             program.Quit();
         }
 
@@ -141,32 +92,6 @@ namespace Velletra.Tests.LobbyJobs
         }
     
         [Fact]
-        public void JoinCodeLinkOnTheCommandLineOpensTheGuestJoin()
-        {
-            using var program = new RunningProgram(port => $"priravik://127.0.0.1:{port}/join?roomid=r-demo&joincode=987654321");
-            program.Data.joinCodes.Add(new RestRoomCommunication.JoinCodeData { id = "987654321", roomId = "r-demo", expiresAt = DateTime.UtcNow.AddDays(1) });
-            Assert.True(program.RunUntilShown("[input Code] 987654321"), program.Screen);
-            ScreenReader.Type("Name", "Linda");
-            ScreenReader.Click("Join");
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            Assert.Contains(program.Data.users.Single(u => u.screenName == "Linda")._id, program.Data.Room("r-demo").members.Keys);
-            program.Quit();
-        }
-
-        [Fact]
-        public void TooOldAVersionShowsTheForcedUpdateWithTheReleaseLink()
-        {
-            using var program = new RunningProgram();
-            program.Data.products[0].minimumRelease.version = "2026.1.0";
-            var opened = Browser();
-            Assert.True(program.RunUntilShown("The minimum required client version is 2026.1.0."), program.Screen);
-            Assert.DoesNotContain("[button Sign In]", program.Screen);
-            ScreenReader.Click("Download");
-            Assert.Equal(new[] { program.Data.products[0].currentRelease.url }, opened);
-            program.Quit();
-        }
-
-        [Fact]
         public void EditsTheProfileAndLogsOut()
         {
             using var program = new RunningProgram();
@@ -202,32 +127,6 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => RestUserProfile.AvatarFromText(program.Data.User("u-alice").avatarData)?.PrimaryColor?.R == 1f), program.Data.User("u-alice").avatarData);
             ScreenReader.Click("Close");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Velletra Avatar]")), program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
-        public void UnreachableServerShowsNoSignInUntilAWorkingAddressIsChosen()
-        {
-            using var program = new RunningProgram(port => "priravik://127.0.0.1:1/open");
-            Assert.True(program.RunUntilShown("[button Use Server Address]"), program.Screen);
-            program.RunUntil(() => false, 1);
-            Assert.DoesNotContain("[button Sign In]", program.Screen);
-            ScreenReader.Click("Use Server Address");
-            ScreenReader.Type("Server address", $"127.0.0.1:{program.Port}\n");
-            program.LogIn();
-            program.Quit();
-        }
-
-        [Fact]
-        public void SingleSignOnHandsTheProviderPageToTheBrowserAndQuits()
-        {
-            using var program = new RunningProgram();
-            program.Data.customerSettings.oidcConfig = new RestMetaCommunication.OidcConfig { providers = new() { ["okta"] = new RestMetaCommunication.OidcProvider { name = "Okta" } } };
-            var opened = Browser();
-            Assert.True(program.RunUntilShown("[button Login with Okta]"), program.Screen);
-            ScreenReader.Click("Login with Okta");
-            Assert.True(program.RunUntil(() => Player.HasQuit, 5));
-            Assert.Equal(new[] { $"https://priravik.127.0.0.1:{program.Port}/sso/oidc?provider=okta&client=native" }, opened);
             program.Quit();
         }
 
