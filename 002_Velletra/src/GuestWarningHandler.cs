@@ -28,6 +28,9 @@ public class GuestWarningHandler : MonoBehaviour
     void Start()
     {
         Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.ChangedEvent += OnConnectedUserChanged;
+        // The user connects before any room connection exists: a guest's countdown starts when
+        // they join the room.
+        Singletons.SessionSelectionController().JoinedRoom += state => OnConnectedUserChanged(Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.Value, null);
     }
     private void OnConnectedUserChanged(INotifyDataUser newValue, INotifyDataUser oldValue)
     {

@@ -1,6 +1,7 @@
 // Stand-in for ImaginationOverflow Universal Deep Linking: no URL scheme is registered with the
 // operating system here. The link the program was started with (a command-line argument holding
-// "://") is activated for each handler that subscribes, as the plug-in hands on the launch link.
+// "://") is activated for each handler that subscribes, as the plug-in hands on the launch link;
+// a link the operating system hands the running program comes in through Activate.
 using System;
 using System.Linq;
 
@@ -42,6 +43,12 @@ namespace ImaginationOverflow.UniversalDeepLinking
             {
                 linkActivated -= value;
             }
+        }
+
+        /// <summary>The operating system hands the running program a link (one opened elsewhere while it runs).</summary>
+        public void Activate(string uri)
+        {
+            linkActivated?.Invoke(new LinkActivation(uri));
         }
     }
 }

@@ -100,6 +100,22 @@ namespace Velletra.Server
             room = room == null ? null : new TokenResult.RoomRef { id = room._id, name = room.name },
         };
 
+        /// <summary>The user a single-sign-on token was handed out for.</summary>
+        private static ServerUser SsoUser(ServerState s, string token) =>
+            token != null && s.Data.ssoTokens.TryGetValue(token, out var id) && s.Data.User(id) != null ? s.Data.User(id) : throw Err(401, "InvalidSsoToken", "This sign-in is unknown or has expired.");
+
+        /// <summary>The address the client was asked at, e.g. "http://127.0.0.1:5080".</summary>
+        private static string Origin(HttpContext ctx) => $"{ctx.Request.Scheme}://{ctx.Request.Host}";
+
+        /// <summary>Makes the user a member of the room (as a guest) unless they are one already.</summary>
+        private static void Admit(ServerState s, ServerRoom room, ServerUser u, string[] roles)
+        {
+            if (room.members.ContainsKey(u._id))
+                return;
+            room.members[u._id] = new NotifyRoomMemberData { userId = u._id, roles = roles?.Length > 0 ? roles : new[] { s.Data.guestRole }, inviteDate = DateTime.UtcNow };
+            Changed("room", room._id);
+        }
+
         private static RestRoomCommunication.JoinCodeData ValidCode(ServerState s, string code)
         {
             var norm = (code ?? "").Replace("-", "").ToUpperInvariant();
@@ -118,10 +134,16 @@ namespace Velletra.Server
                 var u = st.Data.users.FirstOrDefault(x => x.type != "guest" && string.Equals(x.email, req.email, StringComparison.OrdinalIgnoreCase));
                 if (u == null || u.password == null || u.password != req.password)
                     throw Err(401, "InvalidCredentials", "Wrong email or password.");
+                if (u.mfaSetupRequired && string.IsNullOrEmpty(u.mfaCode))
+                    throw Err(403, "MfaSetupRequired", "Set up a second factor before you sign in.", $"{Origin(ctx)}/account/mfa?email={Uri.EscapeDataString(u.email)}");
                 if (!string.IsNullOrEmpty(u.mfaCode))
                 {
                     if (string.IsNullOrEmpty(req.mfaToken))
+                    {
+                        // The stand-in sends no mail: it logs the code it would send.
+                        Console.WriteLine($"Second-factor code for {u.email}: {u.mfaCode}");
                         throw Err(401, "TokenRequired", "A second-factor code is required.", u.mfaMethod ?? "totp");
+                    }
                     if (req.mfaToken != u.mfaCode)
                         throw Err(401, "InvalidMfaToken", "Wrong second-factor code.");
                 }
@@ -129,24 +151,48 @@ namespace Velletra.Server
             });
             Map(app, s, "POST", "/api/auth/guest/{code}", (ctx, st, b) =>
             {
-                if (!st.Data.loginMethods.Contains("guest"))
-                    throw Err(403, "GuestLoginDisabled", "Guest logins are not allowed on this server.");
                 var jc = ValidCode(st, R(ctx, "code"));
                 var req = Body<RestUserCommunication.GuestLoginRequest>(b) ?? new RestUserCommunication.GuestLoginRequest();
-                if (string.IsNullOrWhiteSpace(req.screenName))
-                    throw Err(400, "ScreenNameRequired", "A guest needs a name.");
                 var room = st.Data.Room(jc.roomId) ?? throw Err(404, "RoomNotFound", "The space of this join code is gone.");
-                var guest = new ServerUser { _id = ServerData.NewId(), email = req.email, screenName = req.screenName, type = "guest", customerId = st.Data.customer._id };
-                st.Data.users.Add(guest);
-                room.members[guest._id] = new NotifyRoomMemberData { userId = guest._id, roles = jc.roles?.Length > 0 ? jc.roles : new[] { st.Data.guestRole }, inviteDate = DateTime.UtcNow };
-                Changed("user", guest._id);
-                Changed("room", room._id);
-                return Token(ctx, st, guest, room);
+                if (!room.guestAccess)
+                    throw Err(403, "GuestAccessDisabled", "This space does not allow guests.");
+                // A user who signed in with single sign-on joins as themselves; anyone else as a new guest.
+                var user = string.IsNullOrEmpty(req.ssoToken) ? null : SsoUser(st, req.ssoToken);
+                if (user == null)
+                {
+                    if (string.IsNullOrWhiteSpace(req.screenName))
+                        throw Err(400, "ScreenNameRequired", "A guest needs a name.");
+                    user = new ServerUser { _id = ServerData.NewId(), email = req.email, screenName = req.screenName, type = "guest", customerId = st.Data.customer._id };
+                    st.Data.users.Add(user);
+                    Changed("user", user._id);
+                }
+                Admit(st, room, user, jc.roles);
+                return Token(ctx, st, user, room);
             });
-            Map(app, s, "POST", "/api/auth/instantlink/{code}", (ctx, st, b) => throw Err(404, "InvalidInstantLink", "This instant link does not exist."));
-            Map(app, s, "POST", "/api/auth/sso", (ctx, st, b) => throw Err(400, "SsoNotConfigured", "This server has no single sign-on provider."));
-            Map(app, s, "POST", "/api/auth/sso/token", (ctx, st, b) => throw Err(400, "SsoNotConfigured", "This server has no single sign-on provider."));
-            Map(app, s, "GET", "/api/auth/sso/url", (ctx, st, b) => throw Err(400, "SsoNotConfigured", "This server has no single sign-on provider."));
+            Map(app, s, "POST", "/api/auth/instantlink/{code}", (ctx, st, b) =>
+            {
+                var link = st.Data.instantLinks.FirstOrDefault(l => l.id == R(ctx, "code")) ?? throw Err(404, "InvalidInstantLink", "This instant link does not exist.");
+                var room = st.Data.Room(link.roomId) ?? throw Err(404, "RoomNotFound", "The space of this instant link is gone.");
+                var user = st.Data.User(link.userId) ?? throw Err(404, "InvalidInstantLink", "The user of this instant link is gone.");
+                Admit(st, room, user, null);
+                return Token(ctx, st, user, room);
+            });
+            Map(app, s, "POST", "/api/auth/sso", (ctx, st, b) =>
+            {
+                var req = Body<RestUserCommunication.SsoLoginRequest>(b) ?? new RestUserCommunication.SsoLoginRequest();
+                var u = SsoUser(st, req.token);
+                if (!string.Equals(u.email, req.email, StringComparison.OrdinalIgnoreCase))
+                    throw Err(401, "InvalidSsoToken", "This sign-in belongs to another email.");
+                return Token(ctx, st, u);
+            });
+            Map(app, s, "POST", "/api/auth/sso/token", (ctx, st, b) => Token(ctx, st, SsoUser(st, Body<RestUserCommunication.SsoTokenRequest>(b)?.token)));
+            Map(app, s, "GET", "/api/auth/sso/url", (ctx, st, b) =>
+            {
+                if (st.Data.customerSettings?.saml2Config?.enabled != true)
+                    throw Err(400, "SsoNotConfigured", "This server has no single sign-on provider.");
+                // The provider's sign-in page; it hands the client back a link with a token.
+                return new RestUserCommunication.SsoUrlResult { url = $"{Origin(ctx)}/sso/saml?domain={Uri.EscapeDataString(Q(ctx, "domain") ?? "")}&room={Uri.EscapeDataString(Q(ctx, "room") ?? "")}" };
+            });
 
             // Users.
             Map(app, s, "GET", "/api/users/self", (ctx, st, b) => ServerData.Public(Caller(ctx, st)));
@@ -210,15 +256,6 @@ namespace Velletra.Server
                 st.Data.exceptionReports.Add(Body<RestMetaCommunication.ExceptionData>(b) ?? throw Err(400, "EmptyReport", "No report was sent."));
                 return new CommIdResult { _id = st.Data.exceptionReports.Count.ToString() };
             });
-            Map(app, s, "POST", "/api/admin/save", (ctx, st, b) =>
-            {
-                var u = Caller(ctx, st);
-                if (u.type == "guest")
-                    throw Err(403, "Forbidden", "Guests may not save the server's data.");
-                st.Data.Save(st.SavePath);
-                return new CommIdResult { _id = st.SavePath };
-            });
-
             // Stored files: uploads, pictures, thumbnails.
             app.MapGet("/api/files/{id}/{name}", async (HttpContext ctx) =>
             {

@@ -17,6 +17,16 @@ namespace Velletra.Server
         /// <summary>When set, a login also needs this second-factor code.</summary>
         public string mfaCode;
         public string mfaMethod;
+        /// <summary>When set (and no second factor is set up yet), a login is refused until the user sets one up.</summary>
+        public bool mfaSetupRequired;
+    }
+
+    /// <summary>An instant link: it logs its user straight into its space.</summary>
+    public class InstantLink
+    {
+        public string id;
+        public string roomId;
+        public string userId;
     }
 
     public class ServerRoom : NotifyRoomData
@@ -46,6 +56,9 @@ namespace Velletra.Server
         public List<NotifyRoleData> roles = new List<NotifyRoleData>();
         public List<NotifyPolicyData> policies = new List<NotifyPolicyData>();
         public List<RestRoomCommunication.JoinCodeData> joinCodes = new List<RestRoomCommunication.JoinCodeData>();
+        public List<InstantLink> instantLinks = new List<InstantLink>();
+        /// <summary>Tokens a single-sign-on provider hands the client on its return link: token → user id.</summary>
+        public Dictionary<string, string> ssoTokens = new Dictionary<string, string>();
         public List<NotifyObjectData> objects = new List<NotifyObjectData>();
         public List<RestMetaCommunication.ExceptionData> exceptionReports = new List<RestMetaCommunication.ExceptionData>();
         /// <summary>Stored files (uploads, pictures, thumbnails) by id: base64 contents.</summary>

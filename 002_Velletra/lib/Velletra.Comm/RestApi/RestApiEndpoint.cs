@@ -45,18 +45,28 @@ namespace Velletra.Comm.Comm.RestApi
             return Uri.TryCreate(BaseUri, path.TrimStart('/'), out var rel) ? rel : null;
         }
 
-        private static bool IsLoopback(string host)
+        /// <summary>The host's name without port or path.</summary>
+        private static string NameOf(string host)
         {
             var name = host.Split('/')[0];
             if (name.StartsWith("["))
                 name = name.Substring(0, name.IndexOf(']') + 1);
             else if (name.Contains(":"))
                 name = name.Substring(0, name.IndexOf(':'));
+            return name;
+        }
+
+        private static bool IsLoopback(string host)
+        {
+            var name = NameOf(host);
             return name == "localhost" || name == "127.0.0.1" || name == "[::1]";
         }
 
         /// <summary>
-        /// A single host name: "https://" asks for TLS, "http://" or no scheme does not.
+        /// A single host name: "https://" asks for TLS, "http://" or no scheme does not. A first
+        /// label in front of a server's name is the customer sub-domain: "acme.host.net" and
+        /// "acme.127.0.0.1:5080" are customer "acme" on "host.net" and "127.0.0.1:5080"; "host.net",
+        /// "localhost" and an IP address have none.
         /// </summary>
         public static RestApiEndpoint ParseFromHostname(string hostname)
         {
@@ -71,7 +81,19 @@ namespace Velletra.Comm.Comm.RestApi
             {
                 h = h.Substring(7);
             }
-            return new RestApiEndpoint(h.TrimEnd('/'), null, null, ssl, true);
+            h = h.TrimEnd('/');
+            string customer = null;
+            var dot = h.IndexOf('.');
+            if (dot > 0 && !System.Net.IPAddress.TryParse(NameOf(h), out _))
+            {
+                var server = NameOf(h.Substring(dot + 1));
+                if (server.Contains(".") || server == "localhost")
+                {
+                    customer = h.Substring(0, dot);
+                    h = h.Substring(dot + 1);
+                }
+            }
+            return new RestApiEndpoint(h, customer, null, ssl, true);
         }
 
         /// <summary>
