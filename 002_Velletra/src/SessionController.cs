@@ -9,6 +9,7 @@ using Assets.Scripts;
 using Assets.Scripts.HoloScript;
 using B83.Win32;
 using Velletra.Base.Core;
+using Velletra.Base.Graphics;
 using Velletra.Base.ProcessSys;
 using Velletra.Base.Settings;
 using Velletra.Comm;
@@ -135,6 +136,8 @@ public class SessionController : MonoBehaviour, IRoomSystemLifecycleHook
         };
         UserSettings.Instance.AudioInputDeviceSelection.ChangedEvent += AudioInputDeviceSelectionOnChangedEvent;
         UserSettings.Instance.AudioOutputDeviceSelection.ChangedEvent += AudioOutputDeviceSelectionOnChangedEvent;
+        rtcContext.Events.ReportVideoStreamImageEvent += (connectionId, frame, image) =>
+            Singletons.Scheduler().ExecInMainThread(() => ShowVideoFrame(connectionId, frame, image), nameof(ShowVideoFrame));
 
         // Quit is intercepted so RTC and the session can be shut down first. See
         // ApplicationOnWantsToQuit.
@@ -330,6 +333,10 @@ public class SessionController : MonoBehaviour, IRoomSystemLifecycleHook
         if (newValue != null)
         {
             PermanentMutedStateOnChangedEvent(PermanentMutedState.Value, PermanentMutedState.Value);
+            // The user's active video (their camera, or the stream they present) is what RTC sends.
+            activeCamBnd = newValue.ActiveVideoSource.Bind(source => rtcContext?.ChangeVideoInputDevice(source,
+                s => DebugOutput.Log("Changed video input to: " + s),
+                err => DebugOutput.Log("Failed to change video input: " + err)));
         }
 
         (LocalCommUser as Setting<ISessionCommunicationLocalUser>).Value = newValue;
@@ -537,6 +544,24 @@ public class SessionController : MonoBehaviour, IRoomSystemLifecycleHook
         // place.
         CreateObjectController.Setup(LiveJournal.GetObjectCreationReciever());
         Draw3DLineController.Setup(LiveJournal.GetObjectCreationReciever());
+    }
+
+    private readonly Dictionary<string, Texture2D> videoTextures = new Dictionary<string, Texture2D>();
+
+    /// <summary>
+    /// A user's video frame from RTC becomes their video texture, while anything shows that video.
+    /// </summary>
+    private void ShowVideoFrame(string connectionId, int frame, IImage2D image)
+    {
+        var provider = UsersController?.FindUserByConnectionId(connectionId)?.VideoTextureProvider;
+        if (provider != null && provider.RequestedQuality.Value > 0 && image is Image2D managed && managed.Resolution.x > 0)
+        {
+            videoTextures.TryGetValue(connectionId, out var texture);
+            Velletra.EngineConnector.Content.TextureConvert.TextureFromImage2D(ref texture, managed);
+            videoTextures[connectionId] = texture;
+            provider.UpdateVideoTexture(new TextureWithUVs(texture));
+        }
+        rtcContext?.RtcSystem.NotifyVideoStreamImageProcessed(connectionId, frame);
     }
 
     private void RecvError(string err) { DebugOutput.Error($"Communications Failure: {err}"); }

@@ -1,6 +1,9 @@
 // Stand-in for the system proxy program (the product's local device and OS host, not in the
 // repo): what it does for one connected app.
 using System;
+using System.IO;
+using Velletra.Base.Graphics;
+using Velletra.Base.Math;
 using Velletra.Base.Net;
 using Velletra.RtcCommon;
 using Velletra.SystemProxy;
@@ -8,11 +11,12 @@ using Velletra.SystemProxy;
 namespace Velletra.SystemProxyStandIn
 {
     /// <summary>
-    /// Serves one app. The host has no audio or video devices and no windows to capture: device
-    /// lists are empty, only the default device (null) can be chosen, nothing is heard, so the
-    /// level sent is 0. With no one else in the channel, output gains, receive qualities and local
-    /// video frames have nowhere to go and are dropped. The state that decides the level sent
-    /// (mute, input gain, source enabled, the channel) is kept and reported back.
+    /// Serves one app with the host's devices (<see cref="HostDevices"/>). The chosen devices, mute,
+    /// input gain, source enabled and the channel are kept and reported back. The microphone hears
+    /// silence, so the level sent is 0. While the channel is entered and a video source is chosen,
+    /// each status poll also hands the app a frame of it as the local user's video: generated for
+    /// the camera and the window, the app's last image for the application source. With no one else
+    /// in the channel, output gains and receive qualities have nowhere to go.
     /// </summary>
     public class ProxySession
     {
@@ -22,25 +26,55 @@ namespace Velletra.SystemProxyStandIn
         bool sourceEnabled = true;
         float inputGain = 1;
         CRtcLocalUserEnter channel;
+        RtcInputSource audioInput;
+        RtcOutputSink audioOutput;
+        RtcInputSource videoInput;
+        CRtcProvideImage appImage;
+        int frame;
+
+        /// <summary>The devices chosen now; null for the default microphone and speaker, or no video.</summary>
+        public RtcInputSource AudioInput => audioInput;
+        public RtcOutputSink AudioOutput => audioOutput;
+        public RtcInputSource VideoInput => videoInput;
+        public bool Muted => muted;
+        /// <summary>How often the app has started the RTC system.</summary>
+        public int Starts { get; private set; }
 
         public ProxySession(NetGlobSocketTCP socket, FilePicker picker)
         {
             this.socket = socket;
 
             On<CRequestFileBrowser>(m => socket.Send(picker.Pick(m)));
-            On<CCapturerRequestOptions>(m => socket.Send(new SCapturerOptionsResponseSuccess { UniqueRequestIdentifier = m.UniqueRequestIdentifier }));
-            On<CCapturerRequestCapture>(m => socket.Send(new SCapturerCaptureResponseFailure
+            On<CCapturerRequestOptions>(m => socket.Send(new SCapturerOptionsResponseSuccess
             {
                 UniqueRequestIdentifier = m.UniqueRequestIdentifier,
-                ErrorMessage = $"There is no screen or window '{m.Id}' to capture on this host.",
+                CaptureOptions = { new SCaptureOption
+                {
+                    Id = HostDevices.WindowCaptureId,
+                    Availability = Equals(videoInput, HostDevices.Window) ? ECaptureAvailability.Capturing : ECaptureAvailability.Ready,
+                    Thumbnail = new Image2D(new Int2(32, 18), HostDevices.WindowFrame(32, 18)),
+                } },
             }));
+            On<CCapturerRequestCapture>(m =>
+            {
+                if (m.Id != HostDevices.WindowCaptureId)
+                {
+                    socket.Send(new SCapturerCaptureResponseFailure { UniqueRequestIdentifier = m.UniqueRequestIdentifier, ErrorMessage = $"There is no screen or window '{m.Id}' to capture on this host." });
+                    return;
+                }
+                var file = Path.Combine(Path.GetTempPath(), $"capture-{Guid.NewGuid():N}.png");
+                PngFile.Write(file, 320, 180, HostDevices.WindowFrame(320, 180));
+                socket.Send(new SCapturerCaptureResponseSuccess { UniqueRequestIdentifier = m.UniqueRequestIdentifier, WrittenFilename = file });
+            });
 
             On<CRtcInitialize>(m =>
             {
                 initialized = true;
+                Starts++;
                 Debug($"Started (send {m.SendMode}, receive {m.RecvMode}).");
-                if (m.InitialAudioInput?.Id != null || m.InitialAudioOutput?.Id != null || m.InitialVideoInput?.Id != null)
-                    Debug("The chosen devices are not present; using the defaults.");
+                audioInput = Known(HostDevices.AudioInputs, m.InitialAudioInput, d => d.Id);
+                audioOutput = Known(HostDevices.AudioOutputs, m.InitialAudioOutput, d => d.Id);
+                videoInput = Known(HostDevices.VideoInputs, m.InitialVideoInput, d => d.Id);
             });
             On<CRtcShutdown>(m =>
             {
@@ -70,35 +104,71 @@ namespace Velletra.SystemProxyStandIn
                 sourceEnabled = m.SetEnabled;
                 socket.Send(new SRtcResponseAudioSourceEnabled { ChangeSucceeded = true, RequestId = m.RequestId, IsEnabled = sourceEnabled });
             });
-            On<CRtcChangeAudioInput>(m => socket.Send(new SRtcResponseChangeAudioInputDevice
+            On<CRtcChangeAudioInput>(m =>
             {
-                ChangeSucceeded = m.Input?.Id == null,
-                RequestId = m.RequestId,
-                ErrorMsg = NoDevice(m.Input?.Id, m.Input?.Name),
-            }));
-            On<CRtcChangeAudioOutput>(m => socket.Send(new SRtcResponseChangeAudioOutputDevice
+                var found = m.Input?.Id == null || HostDevices.Find(HostDevices.AudioInputs, m.Input.Id, d => d.Id) != null;
+                if (found)
+                    audioInput = m.Input?.Id == null ? null : HostDevices.Find(HostDevices.AudioInputs, m.Input.Id, d => d.Id);
+                socket.Send(new SRtcResponseChangeAudioInputDevice { ChangeSucceeded = found, RequestId = m.RequestId, ActiveDevice = audioInput, ErrorMsg = found ? null : NoDevice(m.Input.Id, m.Input.Name) });
+            });
+            On<CRtcChangeAudioOutput>(m =>
             {
-                ChangeSucceeded = m.Output?.Id == null,
-                RequestId = m.RequestId,
-                ErrorMsg = NoDevice(m.Output?.Id, m.Output?.Name),
-            }));
-            On<CRtcChangeVideoInput>(m => socket.Send(new SRtcResponseChangeVideoInputDevice
+                var found = m.Output?.Id == null || HostDevices.Find(HostDevices.AudioOutputs, m.Output.Id, d => d.Id) != null;
+                if (found)
+                    audioOutput = m.Output?.Id == null ? null : HostDevices.Find(HostDevices.AudioOutputs, m.Output.Id, d => d.Id);
+                socket.Send(new SRtcResponseChangeAudioOutputDevice { ChangeSucceeded = found, RequestId = m.RequestId, ActiveDevice = audioOutput, ErrorMsg = found ? null : NoDevice(m.Output.Id, m.Output.Name) });
+            });
+            // No video source (null) stops the local video.
+            On<CRtcChangeVideoInput>(m =>
             {
-                ChangeSucceeded = m.Input?.Id == null,
-                RequestId = m.RequestId,
-                ErrorMsg = NoDevice(m.Input?.Id, m.Input?.Name),
-            }));
-            On<CRtcRequestAudioInputs>(m => socket.Send(new SRtcResponseAvailableAudioInputs { Sources = new RtcInputSource[0] }));
-            On<CRtcRequestAudioOutputs>(m => socket.Send(new SRtcResponseAvailableAudioOutputs { Sinks = new RtcOutputSink[0] }));
-            On<CRtcRequestVideoInputs>(m => socket.Send(new SRtcResponseAvailableVideoInputs { Sources = new RtcInputSource[0] }));
+                var found = m.Input?.Id == null || HostDevices.Find(HostDevices.VideoInputs, m.Input.Id, d => d.Id) != null;
+                if (found)
+                    videoInput = m.Input?.Id == null ? null : HostDevices.Find(HostDevices.VideoInputs, m.Input.Id, d => d.Id);
+                socket.Send(new SRtcResponseChangeVideoInputDevice { ChangeSucceeded = found, RequestId = m.RequestId, ActiveDevice = videoInput, ErrorMsg = found ? null : NoDevice(m.Input.Id, m.Input.Name) });
+            });
+            On<CRtcProvideImage>(m => appImage = m);
+            On<CRtcRequestAudioInputs>(m => socket.Send(new SRtcResponseAvailableAudioInputs { Sources = HostDevices.AudioInputs }));
+            On<CRtcRequestAudioOutputs>(m => socket.Send(new SRtcResponseAvailableAudioOutputs { Sinks = HostDevices.AudioOutputs }));
+            On<CRtcRequestVideoInputs>(m => socket.Send(new SRtcResponseAvailableVideoInputs { Sources = HostDevices.VideoInputs }));
             On<CRtcRequestPollStatus>(m =>
             {
-                if (initialized)
-                    socket.Send(new SRtcReportLocalStatus { LocalUserReport = new LocalUserReportInfo { Volume = SentLevel(0) } });
+                if (!initialized)
+                    return;
+                socket.Send(new SRtcReportLocalStatus { LocalUserReport = new LocalUserReportInfo { Volume = SentLevel(0), CurrentInput = audioInput, CurrentOutput = audioOutput, CurrentVideoInput = videoInput } });
+                SendLocalVideoFrame();
             });
         }
 
-        /// <summary>The level of the audio sent: the captured level (none here) after mute, source and gain.</summary>
+        /// <summary>The chosen video source's next picture, as the local user's video in the channel.</summary>
+        void SendLocalVideoFrame()
+        {
+            if (channel == null || videoInput == null)
+                return;
+            int w, h;
+            byte[] data;
+            if (Equals(videoInput, HostDevices.Camera))
+                (w, h, data) = (64, 48, HostDevices.CameraFrame(64, 48, frame));
+            else if (Equals(videoInput, HostDevices.Window))
+                (w, h, data) = (160, 90, HostDevices.WindowFrame(160, 90));
+            else if (appImage != null)
+                (w, h, data) = (appImage.Width, appImage.Height, appImage.Data);
+            else
+                return;
+            socket.Send(new SRtcReportVideoStreamImage { ConnectionId = channel.LocalConnectionId, FrameIndex = frame++, Width = w, Height = h, Data = data });
+        }
+
+        /// <summary>The host's device with the id of the one asked for; null (the default, or none) when it has none such.</summary>
+        T Known<T>(T[] devices, T wanted, Func<T, string> idOf) where T : class
+        {
+            if (wanted == null || idOf(wanted) == null)
+                return null;
+            var found = HostDevices.Find(devices, idOf(wanted), idOf);
+            if (found == null)
+                Debug($"The chosen device '{idOf(wanted)}' is not present; using the default.");
+            return found;
+        }
+
+        /// <summary>The level of the audio sent: the captured level after mute, source and gain.</summary>
         float SentLevel(float capturedLevel) => muted || !sourceEnabled || channel == null ? 0 : Math.Min(1, capturedLevel * inputGain);
 
         void On<T>(Action<T> handle) => socket.GetReceiveEvent<T>().Event += (m, a, p) => handle(m);
@@ -112,6 +182,6 @@ namespace Velletra.SystemProxyStandIn
 
         void Debug(string message) => socket.Send(new SRtcDebugMessage { Category = "rtc", Message = message });
 
-        static string NoDevice(string id, string name) => id == null ? null : $"There is no device '{name ?? id}' on this host.";
+        static string NoDevice(string id, string name) => $"There is no device '{name ?? id}' on this host.";
     }
 }

@@ -18,6 +18,7 @@ namespace Velletra.SystemProxyStandIn
         readonly TcpListener listener;
         readonly FilePicker picker;
         readonly List<NetGlobSocketTCP> sockets = new List<NetGlobSocketTCP>();
+        readonly List<ProxySession> sessions = new List<ProxySession>();
 
         public SystemProxyHost(int port, FilePicker picker)
         {
@@ -26,6 +27,16 @@ namespace Velletra.SystemProxyStandIn
         }
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+        /// <summary>The apps served so far, in the order they connected.</summary>
+        public ProxySession[] Sessions
+        {
+            get
+            {
+                lock (sessions)
+                    return sessions.ToArray();
+            }
+        }
 
         public void Start()
         {
@@ -55,7 +66,9 @@ namespace Velletra.SystemProxyStandIn
                     lock (sockets)
                         sockets.Remove(s);
                 };
-                new ProxySession(socket, picker);
+                var session = new ProxySession(socket, picker);
+                lock (sessions)
+                    sessions.Add(session);
             }
         }
 

@@ -61,6 +61,24 @@ namespace Velletra.Tests.PresenceJobs
             return program;
         }
 
+        /// <summary>Right-clicks the visible control with the label, as ScreenReader.Click left-clicks it.</summary>
+        public static bool RightClick(string label)
+        {
+            var target = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>()
+                .FirstOrDefault(s => s.isActiveAndEnabled && s.GetComponentsInChildren<TMPro.TMP_Text>().FirstOrDefault(t => !string.IsNullOrWhiteSpace(t.text))?.text.Trim() == label);
+            if (target == null)
+                return false;
+            var corners = new UnityEngine.Vector3[4];
+            ((UnityEngine.RectTransform)target.transform).GetWorldCorners(corners);
+            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2f);
+            UnityHost.Player.Frame();
+            UnityHost.HostInput.SetMouseButton(1, true);
+            UnityHost.Player.Frame();
+            UnityHost.HostInput.SetMouseButton(1, false);
+            UnityHost.Player.Frame();
+            return true;
+        }
+
         /// <summary>The demo space's journal operations, each as its protobuf JSON.</summary>
         public static string[] Journal(RunningProgram program) =>
             program.Data.Room("r-demo").journal.ToArray().Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op.ToString()).ToArray();

@@ -1,37 +1,64 @@
 using System.Linq;
-using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Example;
+using Velletra.SystemProxyStandIn;
 using Xunit;
 
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 15, voice: the users list's mute widgets. The own row's Mute mutes this user for everyone;
-    /// another user's Mute asks (after a confirmation) that user to mute.
+    /// Job 15, voice: the own row's Mute in the users list mutes this user for everyone and on the
+    /// microphone; another user's Mute and Mute All ask (after a confirmation) the others to mute;
+    /// the voice settings pick the microphone and speaker and restart voice and video.
     /// </summary>
     [Collection("UnityEngine")]
     public class VoiceTests
     {
         [Fact]
-        public void MuteSelfAndMuteAnotherUserFromTheUsersList()
+        public void MuteSelfAnotherUserAndEveryone()
         {
+            using var devices = new Devices();
             using var program = Presence.Join();
             using var bob = new Presence(program);
             Assert.True(program.RunUntilShown("[button Bob]"), program.Screen);
-            // Each row's mute widget, as its Mute button calls it.
-            Mute("u-alice");
-            Assert.True(program.RunUntil(() => bob.Program.Muted.Value), program.Screen);
+            // The own row comes first; once muted it reads Muted, so the next Mute is Bob's.
+            Assert.True(ScreenReader.Click("Mute"));
+            Assert.True(program.RunUntil(() => bob.Program.Muted.Value && devices.Host.Sessions.Single().Muted), program.Screen);
+            Assert.True(program.RunUntilShown("[button Unmute Yourself]"), program.Screen);
 
-            Mute("u-bob");
+            Assert.True(ScreenReader.Click("Mute"));
             Assert.True(program.RunUntilShown("[button Yes]"), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));
-            var bobId = bob.Conn.LocalCommUser.Value.ConnectionId;
-            Assert.True(program.RunUntil(() => bob.Received.Any(t => t.Ev.UserMuteRequest?.V1.ConnectionId == bobId && t.Ev.UserMuteRequest.V1.Muted)));
+            Assert.True(program.RunUntil(() => MuteRequests(bob) == 1));
+            Assert.True(ScreenReader.Click("Mute All"));
+            Assert.True(program.RunUntilShown("[button Yes]"), program.Screen);
+            Assert.True(ScreenReader.Click("Yes"));
+            Assert.True(program.RunUntil(() => MuteRequests(bob) == 2));
             program.Quit();
         }
 
-        private static void Mute(string userId) =>
-            UnityEngine.Object.FindObjectsOfType<Velletra.UI.Widgets.MuteUserWidget>().First(w => w.User?.Value?.User.User.Id == userId)
-                .ToggleMic(new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), null));
+        [Fact]
+        public void PickMicrophoneAndSpeakerThenResetVoiceAndVideo()
+        {
+            using var devices = new Devices();
+            using var program = Presence.Join();
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Stand-in Speakers]"), program.Screen);
+            Assert.True(ScreenReader.Click("Stand-in Microphone"));
+            Assert.True(ScreenReader.Click("Stand-in Speakers"));
+            var proxy = devices.Host.Sessions.Single();
+            Assert.True(program.RunUntil(() => Equals(proxy.AudioInput, HostDevices.Microphone) && Equals(proxy.AudioOutput, HostDevices.Speaker)));
+
+            Assert.True(ScreenReader.Click("Reset Voice and Video"));
+            Assert.True(program.RunUntil(() => proxy.Starts == 2));
+            Assert.Equal(HostDevices.Microphone, proxy.AudioInput);
+            Assert.Equal(HostDevices.Speaker, proxy.AudioOutput);
+            program.Quit();
+        }
+
+        private static int MuteRequests(Presence bob)
+        {
+            var bobId = bob.Conn.LocalCommUser.Value.ConnectionId;
+            return bob.Received.Count(t => t.Ev.UserMuteRequest?.V1.ConnectionId == bobId && t.Ev.UserMuteRequest.V1.Muted);
+        }
     }
 }
