@@ -91,6 +91,10 @@ public class VelletraUiMode : AMode
 
         if (ev.eligibleForClick)
         {
+            // As UiInteractionMode does: a press outside the open context menu or ribbon dropdown closes it.
+            if (OnScreen(target))
+                Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionBegin(target);
+
             var pressed = ExecuteEvents.ExecuteHierarchy(target, ev, ExecuteEvents.pointerDownHandler)
                           ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             ev.pointerPress = pressed;
@@ -185,6 +189,10 @@ public class VelletraUiMode : AMode
             lastClickCount = ev.clickCount;
         }
 
+        // A released menu entry (a tracked button without a submenu) closes its menu.
+        if (OnScreen(target) && (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) || button.Button.IsKey(ButtonPressIdentifier.PressableButtons.RightMouse)))
+            Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionEnd(target);
+
         if (ev.dragging)
         {
             if (target != null)
@@ -227,6 +235,15 @@ public class VelletraUiMode : AMode
         if (hit == null || hit.GetComponentInAllParents<Canvas>() == null)
             return null;
         return hit;
+    }
+
+    /// <summary>
+    /// True for an element of a screen-space canvas, where the screen's context menus and ribbon dropdowns live.
+    /// </summary>
+    private static bool OnScreen(GameObject target)
+    {
+        var canvas = target != null ? target.GetComponentInAllParents<Canvas>() : null;
+        return canvas != null && canvas.rootCanvas.renderMode != RenderMode.WorldSpace;
     }
 
     private static bool IsInteractable(GameObject target)
