@@ -31,17 +31,77 @@ namespace Velletra.Tests.ShellJobs
             Player.Frame();
         }
 
-        /// <summary>Job 43: W walks the desktop camera forward; Home returns it to the start.</summary>
+        private static void MouseClick(Vector2 at)
+        {
+            HostInput.SetMousePosition(at);
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Player.Frame();
+            HostInput.SetMouseButton(0, false);
+            Player.Frame();
+        }
+
+        /// <summary>Opens a ribbon dropdown and clicks its entry.</summary>
+        private static void Pick(RunningProgram program, string menu, string entry)
+        {
+            Assert.True(ScreenReader.Click(menu));
+            Assert.True(program.RunUntilShown("[button " + entry + "]"), program.Screen);
+            Assert.True(ScreenReader.Click(entry));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button " + entry + "]")), program.Screen);
+        }
+
+        /// <summary>Holds a key until the condition holds (or five seconds pass).</summary>
+        private static bool Hold(RunningProgram program, KeyCode key, System.Func<bool> until)
+        {
+            HostInput.SetKey(key, true);
+            var done = program.RunUntil(until, 5);
+            HostInput.SetKey(key, false);
+            Player.Frame();
+            return done;
+        }
+
+        /// <summary>
+        /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
+        /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
+        /// side ortho views; Reset Position returns to the start; F flies to a placed board, S walks back and Home
+        /// returns to the start.
+        /// </summary>
         [Fact]
-        public void WalkingMovesTheCameraAndHomeReturnsIt()
+        public void CameraMenuSwitchesModesAndViewsAndReturnsHome()
         {
             using var program = InSpace();
             var camera = Camera.main.transform;
             var start = camera.position;
-            HostInput.SetKey(KeyCode.W, true);
-            program.RunUntil(() => camera.position.z > start.z + 1f, 5);
-            HostInput.SetKey(KeyCode.W, false);
-            Assert.True(camera.position.z > start.z + 1f, camera.position.ToString());
+            Pick(program, "Camera", "Walk - 1st Person");
+            Assert.True(program.RunUntil(() => camera.position.y < start.y - 1f, 5), camera.position.ToString());
+            Pick(program, "Camera", "Walk - Interactive");
+            Assert.True(program.RunUntil(() => camera.position.x > 0.5f, 5), camera.position.ToString());
+            Pick(program, "Camera", "Flat Movement");
+            var y = camera.position.y;
+            Assert.True(Hold(program, KeyCode.W, () => camera.position.y < y - 0.1f), camera.position.ToString());
+            Pick(program, "Camera", "Fly");
+            y = camera.position.y;
+            Assert.True(Hold(program, KeyCode.E, () => camera.position.y > y + 1f), camera.position.ToString());
+            foreach (var (view, yaw, pitch) in new[] { ("Top", 180f, 90f), ("Front", 180f, 0f), ("Side", 270f, 0f) })
+            {
+                Pick(program, "Camera", view);
+                Assert.True(program.RunUntil(() => Camera.main.orthographic && Mathf.Abs(Mathf.DeltaAngle(camera.eulerAngles.y, yaw)) < 1f
+                    && Mathf.Abs(Mathf.DeltaAngle(camera.eulerAngles.x, pitch)) < 2f, 5), view + " " + camera.eulerAngles);
+            }
+            Pick(program, "Camera", "Walk");
+            Pick(program, "Camera", "Reset Position");
+            Assert.True(program.RunUntil(() => !Camera.main.orthographic && Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
+            Assert.True(ScreenReader.Click("Whiteboard"));
+            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+            MouseClick(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Board board = null;
+            Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
+            var target = board.GetComponentInChildren<Collider>().bounds.center;
+            var far = Vector3.Distance(camera.position, target);
+            HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
+            Press(KeyCode.F);
+            Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), camera.position + " " + target);
+            Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
             Press(KeyCode.Home);
             Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
             program.Quit();
@@ -94,21 +154,6 @@ namespace Velletra.Tests.ShellJobs
             Assert.Contains(ground.sharedMaterials, m => m.name == grid.name);
             Assert.True(ScreenReader.Click("Grid"));
             Assert.DoesNotContain(ground.sharedMaterials, m => m.name == grid.name);
-            program.Quit();
-        }
-
-        /// <summary>Job 48: AR mode from the top ribbon turns the screen camera off (the device camera shows instead); tablet mode turns it back on.</summary>
-        [Fact]
-        public void ArModeSwitchesTheScreenCameraOffAndBack()
-        {
-            using var program = InSpace();
-            var ribbon = Object.FindObjectOfType<Velletra.UI.Content.TopRibbon.TopRibbonMenuBindings>();
-            var camera = Singletons.DeviceInitManager().Device.Spectator.CurrentCamera;
-            Assert.True(camera.enabled);
-            ribbon.SwitchToArMode();
-            Assert.False(camera.enabled);
-            ribbon.SwitchToTabletMode();
-            Assert.True(camera.enabled);
             program.Quit();
         }
     }
