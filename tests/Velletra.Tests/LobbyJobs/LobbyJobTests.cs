@@ -56,26 +56,6 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
-        public void InvitesGuestsWithANewJoinCode()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Type("Search", "demo");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop]")), program.Screen);
-            ScreenReader.Click("Options");
-            ScreenReader.Click("Invite Guests");
-            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
-            ScreenReader.Click("Create Guest Link");
-            Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 1), program.Screen);
-            var code = program.Data.joinCodes[0];
-            Assert.Equal("r-demo", code.roomId);
-            Assert.Equal(new[] { "editor" }, code.roles);
-            Assert.True(program.RunUntilShown($"{code.id.Substring(0, 3)}-{code.id.Substring(3, 3)}-{code.id.Substring(6)}"), program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
         public void LeavesASpaceAndJoinsItAgain()
         {
             using var program = new RunningProgram();

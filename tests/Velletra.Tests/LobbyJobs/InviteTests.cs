@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Example;
+using Velletra.Server;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.LobbyJobs
+{
+    /// <summary>Job 10: inviting guests (by email and by code) and members, changing a member's role, removing a member.</summary>
+    [Collection("UnityEngine")]
+    public class InviteTests
+    {
+        [Fact]
+        public void InvitesGuestsByEmailAndByCode()
+        {
+            using var program = new RunningProgram();
+            var mail = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(mail);
+            try
+            {
+                program.LogIn();
+                ScreenReader.Click("Close");
+                OpenTileMenu(program, "Demo Space", "Invite Guests");
+                Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+                Assert.DoesNotContain("[button Rename]", program.Screen);
+                ScreenReader.Click("Send");
+                Assert.True(program.RunUntilShown("Enter guest email."), program.Screen);
+                ScreenReader.Type("Guest emails", "gus@example.com");
+                ScreenReader.Click("Add");
+                Assert.True(program.RunUntilShown("gus@example.com"), program.Screen);
+                ScreenReader.Click("Send");
+                Assert.True(program.RunUntilShown("Your guests have been invited."), program.Screen);
+                var invited = program.Data.joinCodes.Single(c => c.roles != null);
+                Assert.Equal(new[] { "editor" }, invited.roles);
+                Assert.Contains($"Invite to join code {invited.id}: gus@example.com", mail.ToString());
+                Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 2), program.Screen);
+                ScreenReader.Click("Copy Code");
+                Assert.Equal(Hyphenated(program.Data.joinCodes.Single(c => c.roles == null).id), GUIUtility.systemCopyBuffer);
+                ScreenReader.Click("Close");
+                Assert.True(program.RunUntil(() => !program.Screen.Contains("invited")), program.Screen);
+
+                OpenTileMenu(program, "Demo Space", "Invite Guests");
+                Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+                ScreenReader.Click("Create Guest Link");
+                Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 3), program.Screen);
+                var code = Hyphenated(program.Data.joinCodes[2].id);
+                Assert.True(program.RunUntilShown(code), program.Screen);
+                ScreenReader.Click("Copy Link");
+                Assert.EndsWith("/join/" + code, GUIUtility.systemCopyBuffer);
+                ScreenReader.Click("Done");
+                Assert.True(program.RunUntil(() => !program.Screen.Contains(code) && !program.Screen.Contains("[button Rename]")), program.Screen);
+                program.Quit();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
+
+        [Fact]
+        public void InvitesAMemberChangesTheRoleAndRemovesTheMember()
+        {
+            using var program = new RunningProgram();
+            program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", screenName = "Bob", type = "member", customerId = "cust-local" });
+            program.Data.customer.userRoles["u-bob"] = new[] { "member" };
+            // Member rows offer the roles of this app (ZalmeRio) a member may be given in a space.
+            foreach (var role in program.Data.roles.Where(r => r._id == "editor" || r._id == "viewer"))
+                role.applications = role.applications.Append("ZalmeRio").ToArray();
+            program.LogIn();
+            ScreenReader.Click("Close");
+            OpenTileMenu(program, "Demo Space", "Manage Access");
+            Assert.True(program.RunUntilShown("Members (1)"), program.Screen);
+            ScreenReader.Type("Invite people", "zed");
+            Assert.True(program.RunUntilShown("No matches found"), program.Screen);
+            ScreenReader.Type("Invite people", "\b\b\bbob");
+            Assert.True(program.RunUntilShown("[button bob@example.com]"), program.Screen);
+            ScreenReader.Click("bob@example.com");
+            Assert.True(program.RunUntilShown("Invite Members"), program.Screen);
+            ScreenReader.Click("Send");
+            Assert.True(program.RunUntil(() => program.Data.Room("r-demo").members.TryGetValue("u-bob", out var m) && m.roles.SequenceEqual(new[] { "editor" })), program.Screen);
+            Assert.True(program.RunUntil(() => program.Screen.Contains("Members (2)") && program.Screen.Contains("[button Editor]")), program.Screen);
+            Lobby.Choose(program, "Editor", "Viewer");
+            ScreenReader.Click("Save");
+            Assert.True(program.RunUntil(() => program.Data.Room("r-demo").members["u-bob"].roles.SequenceEqual(new[] { "viewer" })), program.Screen);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Members (")), program.Screen);
+            OpenTileMenu(program, "Demo Space", "Manage Access");
+            Assert.True(program.RunUntilShown("[button Viewer]"), program.Screen);
+            ScreenReader.Click("Remove");
+            Assert.True(program.RunUntil(() => !program.Data.Room("r-demo").members.ContainsKey("u-bob")), program.Screen);
+            Assert.True(program.RunUntilShown("Members (1)"), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>Opens the tile's options menu and clicks the entry.</summary>
+        public static void OpenTileMenu(RunningProgram program, string tile, string entry)
+        {
+            ScreenReader.Type("Search", tile);
+            Assert.True(program.RunUntil(() => program.Screen.Split($"[button {tile}]").Length == 2 && program.Screen.Split("[button Options]").Length == 2), program.Screen);
+            ScreenReader.Click("Options");
+            Assert.True(program.RunUntilShown($"[button {entry}]"), program.Screen);
+            ScreenReader.Click(entry);
+        }
+
+        private static string Hyphenated(string code) => $"{code.Substring(0, 3)}-{code.Substring(3, 3)}-{code.Substring(6)}";
+    }
+}
