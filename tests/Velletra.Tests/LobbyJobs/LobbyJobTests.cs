@@ -36,26 +36,6 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
-        public void RenamesAndArchivesASpaceFromItsTileMenu()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Type("Search", "work");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Demo Space]")), program.Screen);
-            ScreenReader.Click("Options");
-            ScreenReader.Click("Rename");
-            ScreenReader.Type("Space name", "Workshop 2\n");
-            Assert.True(program.RunUntilShown("[button Workshop 2]"), program.Screen);
-            Assert.Equal("Workshop 2", program.Data.Room("r-workshop").name);
-            ScreenReader.Click("Options");
-            ScreenReader.Click("Archive");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop 2]")), program.Screen);
-            Assert.True(program.Data.Room("r-workshop").members["u-alice"].hidden);
-            program.Quit();
-        }
-
-        [Fact]
         public void LeavesASpaceAndJoinsItAgain()
         {
             using var program = new RunningProgram();

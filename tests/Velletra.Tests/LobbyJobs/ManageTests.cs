@@ -1,0 +1,74 @@
+using System.Linq;
+using Velletra.Example;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.LobbyJobs
+{
+    /// <summary>Job 9: managing spaces: rename, archive and unarchive, duplicate, make a template, set a thumbnail.</summary>
+    [Collection("UnityEngine")]
+    public class ManageTests
+    {
+        [Fact]
+        public void RenamesArchivesUnarchivesAndDuplicatesFromTheTileMenu()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            ScreenReader.Click("Close");
+            InviteTests.OpenTileMenu(program, "Workshop", "Rename");
+            ScreenReader.Type("Space name", "Workshop 2\n");
+            Assert.True(program.RunUntilShown("[button Workshop 2]"), program.Screen);
+            Assert.Equal("Workshop 2", program.Data.Room("r-workshop").name);
+            InviteTests.OpenTileMenu(program, "Workshop 2", "Archive");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop 2]") && !program.Screen.Contains("[button Rename]")), program.Screen);
+            Assert.True(program.Data.Room("r-workshop").members["u-alice"].hidden);
+            ScreenReader.Click("View Archived");
+            InviteTests.OpenTileMenu(program, "Workshop 2", "Unarchive");
+            Assert.True(program.RunUntil(() => !program.Data.Room("r-workshop").members["u-alice"].hidden && !program.Screen.Contains("[button Workshop 2]")), program.Screen);
+            ScreenReader.Click("Hide Archived");
+            InviteTests.OpenTileMenu(program, "Workshop 2", "Duplicate");
+            Assert.True(program.RunUntilShown("Duplicate: Workshop 2"), program.Screen);
+            Assert.Contains("[input Name] Workshop 2 (Copy)", program.Screen);
+            // Without a name nothing is copied.
+            ScreenReader.Type("Name", "\b");
+            ScreenReader.Click("Duplicate");
+            ScreenReader.Type("Name", "Workshop B");
+            ScreenReader.Click("Duplicate");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Duplicate: Workshop 2")), program.Screen);
+            Assert.Equal(new[] { "Demo Space", "Workshop 2", "Workshop B" }, program.Data.rooms.Select(r => r.name).OrderBy(n => n));
+            program.Quit();
+        }
+
+        [Fact]
+        public void InTheSpaceSetsTheThumbnailMakesATemplateAndDuplicatesIt()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            SpaceOption(program, "Set Thumbnail");
+            Assert.True(program.RunUntil(() => program.Data.Room("r-demo").thumbnailUrl != null), program.Screen);
+            SpaceOption(program, "Make Template");
+            Assert.True(program.RunUntilShown("[button Create Template]"), program.Screen);
+            ScreenReader.Click("Create Template");
+            Assert.True(program.RunUntil(() => program.Data.rooms.Any(r => r.isTemplate && r.name == "Demo Space" && program.Data.User("u-alice").defaultRoomTemplates?.Contains(r._id) == true)), program.Screen);
+            SpaceOption(program, "Duplicate Space");
+            Assert.True(program.RunUntilShown("[input Name] Demo Space (Copy)"), program.Screen);
+            ScreenReader.Click("Duplicate");
+            Assert.True(program.RunUntilShown("Demo Space (Copy) has been created!"), program.Screen);
+            ScreenReader.Click("Join New Space");
+            Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Demo Space (Copy)"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>Opens the room's Space Options dropdown and clicks the entry.</summary>
+        private static void SpaceOption(RunningProgram program, string entry)
+        {
+            ScreenReader.Click("Space Options");
+            Assert.True(program.RunUntilShown($"[button {entry}]"), program.Screen);
+            ScreenReader.Click(entry);
+        }
+    }
+}
