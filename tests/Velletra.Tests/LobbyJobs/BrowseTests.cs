@@ -27,5 +27,28 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Atelier]") && Lobby.Before(program, "Workshop", "Demo Space")), program.Screen);
             program.Quit();
         }
+
+        [Fact]
+        public void ViewsAllSpacesFromTheSpaceAndJoinsOneFromItsPanel()
+        {
+            using var program = new RunningProgram();
+            program.Data.Room("r-workshop").members["u-alice"].hidden = true;
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            ScreenReader.Click("Menu");
+            Assert.True(program.RunUntilShown("[button View All Spaces]"), program.Screen);
+            ScreenReader.Click("View All Spaces");
+            Assert.True(program.RunUntilShown("All (1)"), program.Screen);
+            Assert.DoesNotContain("[button Workshop]", program.Screen);
+            ScreenReader.Click("View Archived");
+            Assert.True(program.RunUntil(() => program.Screen.Contains("View Archived Spaces") && program.Screen.Contains("[button Workshop]")), program.Screen);
+            ScreenReader.Click("Workshop");
+            Assert.True(program.RunUntilShown("[button Join]"), program.Screen);
+            ScreenReader.Click("Join");
+            Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Workshop"), program.Screen);
+            program.Quit();
+        }
     }
 }
