@@ -36,22 +36,6 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
-        public void LeavesASpaceAndJoinsItAgain()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            program.JoinSpace();
-            ScreenReader.Click("Close");
-            ScreenReader.Click("Exit Space");
-            Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
-            ScreenReader.Click("Yes");
-            Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
-            Assert.DoesNotContain("Room Canvas", program.Screen);
-            program.JoinSpace();
-            program.Quit();
-        }
-    
-        [Fact]
         public void EditsTheProfileAndLogsOut()
         {
             using var program = new RunningProgram();

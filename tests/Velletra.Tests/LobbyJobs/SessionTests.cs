@@ -1,0 +1,57 @@
+using System.Net.WebSockets;
+using System.Reflection;
+using Velletra.Comm.Comm.LiveApi;
+using Velletra.Example;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.LobbyJobs
+{
+    /// <summary>Job 11: leaving and rejoining a space, and a dropped live connection coming back through the reconnection dialog.</summary>
+    [Collection("UnityEngine")]
+    public class SessionTests
+    {
+        [Fact]
+        public void LeavesASpaceAndJoinsItAgain()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            program.JoinSpace();
+            ScreenReader.Click("Close");
+            ScreenReader.Click("Exit Space");
+            Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
+            ScreenReader.Click("Yes");
+            Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
+            Assert.DoesNotContain("Room Canvas", program.Screen);
+            program.JoinSpace();
+            program.Quit();
+        }
+
+        [Fact]
+        public void ADroppedConnectionShowsTheReconnectionDialogAndRetryReconnects()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            var conn = Singletons.SessionController().conn;
+            DropLiveSocket(conn);
+            Assert.True(program.RunUntilShown("Attempting to reconnect in"), program.Screen);
+            ScreenReader.Click("Retry");
+            Assert.True(program.RunUntilShown("Reconnected."), program.Screen);
+            Assert.Equal(ConnectionStatusEnum.Connected, conn.ServerConnectionStatus.Value);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Reconnected.")), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>The network drops the room's socket under the client (its link's socket is aborted).</summary>
+        private static void DropLiveSocket(SessionCommunication conn)
+        {
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            var socket = typeof(SessionCommunication).GetField("socket", Private).GetValue(conn);
+            var link = typeof(SessionWebsocket).GetField("link", Private).GetValue(socket);
+            ((ClientWebSocket)link.GetType().GetField("socket", Private).GetValue(link)).Abort();
+        }
+    }
+}
