@@ -79,6 +79,8 @@ namespace Velletra.Example
             // The build's player settings.
             Application.productName = "PriraVik";
             Application.version = BuildVersion;
+            // The player's data folder (its StreamingAssets ship beside the prefabs).
+            Application.dataPath = Path.GetDirectoryName(prefabFolder);
 
             Player.EnsureInitialized();
             PrefabLoader.RegisterFolder(prefabFolder);

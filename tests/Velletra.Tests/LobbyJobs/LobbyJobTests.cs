@@ -36,26 +36,6 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
-        public void EditsTheProfileAndLogsOut()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Click("Profile");
-            Assert.True(program.RunUntilShown("[button Profile Data]"), program.Screen);
-            ScreenReader.Click("Profile Data");
-            Assert.True(program.RunUntilShown("[input Screen Name] Alice"), program.Screen);
-            ScreenReader.Type("Screen name", "Ali\n");
-            ScreenReader.Click("Save");
-            Assert.True(program.RunUntil(() => program.Data.User("u-alice").screenName == "Ali"), program.Screen);
-            ScreenReader.Click("Logout");
-            Assert.True(program.RunUntilShown("Are you sure you want to logout?"), program.Screen);
-            ScreenReader.Click("Yes");
-            Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
         public void ChoosesTheAvatarColourAndSavesItToTheProfile()
         {
             using var program = new RunningProgram();

@@ -13,17 +13,17 @@ namespace Velletra.Comm.Comm.LocalTypes
             /// <summary>A body from the avatar library (ContentId).</summary>
             Library = 0,
 
-            /// <summary>A body made by the avatar generator (ContentId).</summary>
-            AvatarGen = 1,
+            /// <summary>The profile menu's name for a content body (<see cref="Library"/>).</summary>
+            AvatarGen = Library,
 
             /// <summary>A Ready Player Me avatar (ReadyPlayerMeId).</summary>
             ReadyPlayerMe = 2,
 
-            /// <summary>A Ready Player Me avatar stored as room content (ContentId).</summary>
-            RpmContent = 3,
+            /// <summary>The avatar display's name for <see cref="ReadyPlayerMe"/>.</summary>
+            RpmContent = ReadyPlayerMe,
 
-            /// <summary>A body at a given content location (ContentId).</summary>
-            SpecificContentLocation = 4,
+            /// <summary>The avatar display's name for a content body (<see cref="Library"/>).</summary>
+            SpecificContentLocation = Library,
         }
 
         public AvatarSelectionSourceEnum AvatarSelectionSource { get; set; }
