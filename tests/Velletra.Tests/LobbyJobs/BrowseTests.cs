@@ -9,6 +9,21 @@ namespace Velletra.Tests.LobbyJobs
     public class BrowseTests
     {
         [Fact]
+        public void SearchAndFilterNarrowTheSpaceTiles()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            ScreenReader.Click("Close");
+            ScreenReader.Type("Search", "work");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Demo Space]")), program.Screen);
+            Assert.Contains("[button Workshop]", program.Screen);
+            ScreenReader.Click("Active");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop]")), program.Screen);
+            Assert.Contains("There are currently no active spaces.", program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
         public void SortFlipAndArchivedReorderTheTiles()
         {
             using var program = new RunningProgram();

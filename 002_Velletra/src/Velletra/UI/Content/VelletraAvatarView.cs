@@ -75,7 +75,9 @@ namespace Velletra.UI.Content
       // selects.
       currentDialogColorPicker =
         Instantiate(Singletons.UiPrefabLookup().GetUiPrefabByName("Inline Color Picker"), colorPickerTransform).GetComponent<DialogColorPicker>();
-      if (isScreenSpace)
+      // A picker on a world-space menu is kept out of the spectator view (on screen it stays on the
+      // UI layer, where the pointer reaches it).
+      if (!isScreenSpace)
       {
         currentDialogColorPicker.gameObject.SetLayerRecursive(Layers.NotInSpectator);
       }
