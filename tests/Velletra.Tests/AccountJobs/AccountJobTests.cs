@@ -148,13 +148,33 @@ namespace Velletra.Tests.AccountJobs
             program.Data.joinCodes.Add(new RestRoomCommunication.JoinCodeData { id = "123456789", roomId = "r-demo", expiresAt = DateTime.UtcNow.AddDays(1) });
             Assert.True(program.RunUntilShown("[button Join as Guest]"), program.Screen);
             ScreenReader.Click("Join as Guest");
-            ScreenReader.Type("Meeting code", "123456789");
+            ScreenReader.Type("Meeting code", "111111111");
             ScreenReader.Type("Name", "Gus");
+            ScreenReader.Click("Join");
+            Assert.True(program.RunUntilShown("Could not find guest code"), program.Screen);
+            ScreenReader.Type("Meeting code", "123456789");
             ScreenReader.Click("Join");
             Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
             var gus = program.Data.users.Single(u => u.screenName == "Gus");
             Assert.Equal("guest", gus.type);
             Assert.Contains(gus._id, program.Data.Room("r-demo").members.Keys);
+            program.Quit();
+        }
+
+        [Fact]
+        public void ServerSwitcherTakesAJoinCodeToTheGuestJoin()
+        {
+            using var program = new RunningProgram();
+            program.Data.joinCodes.Add(new RestRoomCommunication.JoinCodeData { id = "123456789", roomId = "r-demo", expiresAt = DateTime.UtcNow.AddDays(1) });
+            Assert.True(program.RunUntilShown("[button Change Server]"), program.Screen);
+            ScreenReader.Click("Change Server");
+            ScreenReader.Type("Meeting code", "111111111");
+            ScreenReader.Click("Join with Code");
+            Assert.True(program.RunUntilShown("This code is not valid."), program.Screen);
+            ScreenReader.Type("Meeting code", "123456789");
+            ScreenReader.Click("Join with Code");
+            Assert.True(program.RunUntilShown("[button Member Login]"), program.Screen);
+            Assert.Contains("[input Code] 123", program.Screen);
             program.Quit();
         }
 
