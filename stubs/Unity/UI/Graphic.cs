@@ -168,8 +168,10 @@ namespace UnityEngine.UI
         {
             if (gameObject.activeInHierarchy)
             {
+                // A size change made by the layout rebuild itself does not ask for another layout.
                 SetVerticesDirty();
-                SetLayoutDirty();
+                if (!CanvasUpdateRegistry.IsRebuildingLayout())
+                    SetLayoutDirty();
             }
         }
 
