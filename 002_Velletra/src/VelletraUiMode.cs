@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The UI input module of a context: sends Unity UI events (enter, exit, down, up, click, drag,
 /// drop, scroll) to the canvas element under the context's pointer, as VelletraPointerEvents that
-/// carry the context. Execute-category presses click; other buttons only reach drag and scroll.
+/// carry the context. Execute-category presses click, and so do SecondaryExecute presses (the right
+/// mouse button) on buttons that accept right clicks; other buttons only reach drag and scroll.
 /// </summary>
 public class VelletraUiMode : AMode
 {
@@ -64,7 +65,7 @@ public class VelletraUiMode : AMode
             return false;
         if (!IsInteractable(target))
             return false;
-        if (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute))
+        if (Clicks(button, target))
         {
             return ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) != null
                    || ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) != null
@@ -83,10 +84,15 @@ public class VelletraUiMode : AMode
         if (target == null)
             return;
 
+        // As UiInteractionMode does for the presses it takes: a press outside the open context
+        // menu closes it.
+        if (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) && IsScreenUi(target))
+            Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionBegin(target);
+
         var ev = NewEvent(c, button, state);
         ev.pressPosition = ev.position;
         ev.pointerPressRaycast = ev.pointerCurrentRaycast;
-        ev.eligibleForClick = button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute);
+        ev.eligibleForClick = Clicks(button, target);
         ev.rawPointerPress = target;
 
         if (ev.eligibleForClick)
@@ -196,6 +202,10 @@ public class VelletraUiMode : AMode
         ev.pointerPress = null;
         ev.rawPointerPress = null;
         ev.pointerDrag = null;
+
+        // A release on a context menu's own button closes the menu.
+        if ((button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) || button.Button.IsKey(ButtonPressIdentifier.PressableButtons.RightMouse)) && IsScreenUi(target))
+            Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionEnd(target);
     }
 
     public override void ShutdownMode(IContextAccessor c)
@@ -227,6 +237,24 @@ public class VelletraUiMode : AMode
         if (hit == null || hit.GetComponentInAllParents<Canvas>() == null)
             return null;
         return hit;
+    }
+
+    /// <summary>
+    /// Execute presses click; SecondaryExecute presses click only a VelletraButton that accepts right clicks.
+    /// </summary>
+    private static bool Clicks(ButtonState button, GameObject target)
+    {
+        if (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute))
+            return true;
+        return button.Button.IsCategory(ButtonIdentifier.ButtonCategory.SecondaryExecute)
+               && ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) is { } clicked
+               && clicked.GetComponent<Velletra.UI.VelletraButton>() is { AcceptsRightClicks: true };
+    }
+
+    private static bool IsScreenUi(GameObject target)
+    {
+        var canvas = target != null ? target.GetComponentInAllParents<Canvas>() : null;
+        return canvas != null && canvas.rootCanvas.renderMode != RenderMode.WorldSpace;
     }
 
     private static bool IsInteractable(GameObject target)

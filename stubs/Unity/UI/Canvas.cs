@@ -36,7 +36,18 @@ namespace UnityEngine
 
         public bool overrideSorting { get; set; }
 
-        public int sortingOrder { get; set; }
+        private int m_SortingOrder;
+
+        /// <summary>A nested canvas that does not override sorting draws in its parent's order and reports it.</summary>
+        public int sortingOrder
+        {
+            get
+            {
+                var parent = overrideSorting ? null : FindParentCanvas(this);
+                return parent != null ? parent.sortingOrder : m_SortingOrder;
+            }
+            set { m_SortingOrder = value; }
+        }
 
         public int sortingLayerID { get; set; }
 

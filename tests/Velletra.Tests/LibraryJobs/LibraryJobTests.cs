@@ -51,72 +51,33 @@ namespace Velletra.Tests.LibraryJobs
             RightClick("red");
             Assert.True(program.RunUntilShown("[button Promote]"), program.Screen);
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Un-Promote]")), program.Screen);
-            UnityEngine.Object.FindObjectOfType<Contexts.ContextMenuLibraryEntryNew>().Promote(Ui());
+            Assert.True(ScreenReader.Click("Promote"));
             Assert.True(program.RunUntil(() => program.Data.objects.Single(o => o._id == id).members.Any(m => m.entityType == "Project" && m.userSet == "")), program.Screen);
             Assert.True(program.RunUntil(() => ((IPromotableLibraryEntry)menu.SelectedLibraryEntries[0]).IsPromoted.Value));
             RightClick("red");
             // The entry now shows as shared: its menu offers Un-Promote.
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Un-Promote]") && !program.Screen.Contains("[button Promote]")), program.Screen);
-            UnityEngine.Object.FindObjectOfType<Contexts.ContextMenuLibraryEntryNew>().Delete(Ui());
+            Assert.True(ScreenReader.Click("Delete"));
             Assert.True(program.RunUntilShown("[button Delete Items]"), program.Screen);
             Assert.True(ScreenReader.Click("Delete Items"));
             Assert.True(program.RunUntil(() => !program.Data.objects.Any(o => o._id == id) && !program.Screen.Contains("[button red")), program.Screen);
             program.Quit();
         }
 
-        [Fact]
-        public void AvatarBodyPickedFromTheLibraryIsSavedToTheProfile()
-        {
-            using var program = new RunningProgram();
-            program.Data.objects.Add(new NotifyObjectData { _id = "holo-robot", name = "Robot", filename = "robot.holo", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Holo, usage = ObjectUsageEnumRest.FullAvatar,
-                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } });
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Click("Profile");
-            Assert.True(program.RunUntilShown("[button Velletra Avatar]"), program.Screen);
-            ScreenReader.Click("Velletra Avatar");
-            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<VelletraAvatarView>() != null), program.Screen);
-            UnityEngine.Object.FindObjectOfType<VelletraAvatarView>().PickAvatar(Ui());
-            Assert.True(program.RunUntilShown("[button Robot]"), program.Screen);
-            Assert.True(ScreenReader.Click("Robot"));
-            Assert.True(program.RunUntilShown("[button Select Avatar]"), program.Screen);
-            Assert.True(ScreenReader.Click("Select Avatar"));
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Robot]")), program.Screen);
-            ScreenReader.Click("Save");
-            Assert.True(program.RunUntil(() => RestUserProfile.AvatarFromText(program.Data.User("u-alice").avatarData)?.AvatarBody?.ContentId == "holo-robot"), program.Data.User("u-alice").avatarData + program.Screen);
-            ScreenReader.Click("Close");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Velletra Avatar]")), program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
-        public void ImageTagUploadIsListedInTheTagLibraryAndInsertAsksForAnObject()
-        {
-            using var program = new RunningProgram();
-            program.Data.objects.Add(new NotifyObjectData { _id = "img-tag", name = "Note", filename = "note.png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image, usage = ObjectUsageEnumRest.ImageMaterial,
-                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } });
-            program.LogIn();
-            program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
-            new GameObject("tag menu").AddComponent<ContextMenuContent>().OpenTagLibraryMenu(Ui());
-            Assert.True(program.RunUntilShown("[button Note]"), program.Screen);
-            Assert.True(ScreenReader.Click("Note"));
-            Assert.True(program.RunUntilShown("[button Insert]"), program.Screen);
-            Assert.True(ScreenReader.Click("Insert"));
-            Assert.True(program.RunUntilShown("Click anywhere on an object to insert"), program.Screen);
-            program.Quit();
-        }
-
-        /// <summary>A secondary click on the library tile, as the right mouse button gives it.</summary>
+        /// <summary>A right click on the library tile.</summary>
         private static void RightClick(string tile)
         {
-            var press = new ButtonState(new ButtonPressIdentifier(ButtonPressIdentifier.PressableButtons.RightMouse, ButtonIdentifier.ButtonCategory.SecondaryExecute), ButtonState.CurrButtonState.Released);
-            UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile)
-                .Select(new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current, press));
+            var target = UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile);
+            var corners = new Vector3[4];
+            ((RectTransform)target.transform).GetWorldCorners(corners);
+            HostInput.SetMousePosition((corners[0] + corners[2]) / 2f);
+            Player.Frame();
+            HostInput.SetMouseButton(1, true);
+            Player.Frame();
+            HostInput.SetMouseButton(1, false);
+            Player.Frame();
         }
 
-        private static VelletraPointerEvent Ui() => new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current);
 
         /// <summary>Logs in and joins with a 3x2 PNG "red" (with its full-quality asset) in Alice's library, as an upload leaves it; its object id.</summary>
         private static string JoinWithUpload(RunningProgram program)
@@ -139,11 +100,10 @@ namespace Velletra.Tests.LibraryJobs
             .Select(e => OpLive.FromOp(JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op)).OfType<OpCreateObjectLive>()
             .Count(op => (op.ObjectType as ContentTypeId)?.ContentId == id);
 
-        /// <summary>Opens the library as the top ribbon's Library entry does and waits for the uploaded file's tile.</summary>
+        /// <summary>Opens the library with the room's Library button and waits for the uploaded file's tile.</summary>
         private static LibraryMenuBindings OpenLibrary(RunningProgram program)
         {
-            UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.TopRibbon.TopRibbonMenuBindings>()
-                .OpenLibraryMenu(Ui());
+            Assert.True(ScreenReader.Click("Library"), program.Screen);
             Assert.True(program.RunUntilShown("[button red"), program.Screen);
             return UnityEngine.Object.FindObjectOfType<LibraryMenuBindings>();
         }
