@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Http;
+using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 
@@ -71,7 +72,13 @@ namespace Velletra.Server
 
         public bool CanSee(ServerUser user, ServerRoom room) => user != null && room != null && room.members.ContainsKey(user._id);
 
+        /// <summary>Its creator and members see an object, and so does everyone in a space whose journal refers to it (content placed there).</summary>
         public bool CanSee(ServerUser user, NotifyObjectData ob) =>
-            user != null && (ob.creatorId == user._id || (user.type != "guest" && (ob.members ?? new List<NotifyObjectMemberData>()).Any(m => m.entityType != "User" || m.entityId == user._id)));
+            user != null && (ob.creatorId == user._id || (user.type != "guest" && (ob.members ?? new List<NotifyObjectMemberData>()).Any(m => m.entityType != "User" || m.entityId == user._id))
+                || Data.rooms.Any(r => CanSee(user, r) && r.journal.Any(e => RefersTo(e, ob._id))));
+
+        /// <summary>Whether the journal entry's operation names the object (as placed content, a linked material, script or sound).</summary>
+        private static bool RefersTo(string entry, string objectId) =>
+            JournalEntry.Parser.ParseFrom(Convert.FromBase64String(entry)).Op.ToString().Contains("\"" + objectId + "\"");
     }
 }

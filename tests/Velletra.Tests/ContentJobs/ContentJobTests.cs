@@ -11,6 +11,8 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Example;
+using Velletra.SystemProxy;
+using Velletra.SystemProxyStandIn;
 using Velletra.Tests.Start;
 using Xunit;
 
@@ -105,6 +107,36 @@ namespace Velletra.Tests.ContentJobs
             var uploaded = Assert.Single(program.Data.objects, o => o.filename == "red.png");
             Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
             program.Quit();
+        }
+
+        [Fact]
+        public void FilesPickedWithTheFileButtonAreUploadedAndPlaced()
+        {
+            var dir = Directory.CreateTempSubdirectory("velletra-pick").FullName;
+            var picks = Path.Combine(dir, "picks.txt");
+            using var proxy = new SystemProxyHost(0, new FilePicker(null, picks));
+            proxy.Start();
+            Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, proxy.Port.ToString());
+            try
+            {
+                using var program = Joined();
+                File.WriteAllBytes(Path.Combine(dir, "red.png"), Red);
+                File.WriteAllBytes(Path.Combine(dir, "two.pdf"), Convert.FromBase64String(TwoPagePdf));
+                foreach (var (file, shown) in new (string, Func<bool>)[] { ("red.png", () => ShownImage()?.width == 3), ("two.pdf", () => UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2) })
+                {
+                    File.WriteAllText(picks, Path.Combine(dir, file));
+                    Assert.True(ScreenReader.Click("File..."), program.Screen);
+                    Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+                    ClickFloor(new Vector2(Screen.width / 2f, Screen.height / 3f));
+                    Assert.True(program.RunUntil(shown), program.Screen);
+                    Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == program.Data.objects.Single(o => o.filename == file)._id);
+                }
+                program.Quit();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, null);
+            }
         }
 
         [Fact]

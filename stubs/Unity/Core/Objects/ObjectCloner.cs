@@ -270,7 +270,9 @@ namespace UnityEngine
             if (IsSerializableClass(type))
             {
                 object copy = CreateInstance(type);
+                (value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
                 CopyAllFields(value, copy, map);
+                (copy as ISerializationCallbackReceiver)?.OnAfterDeserialize();
                 return copy;
             }
             return value;

@@ -557,6 +557,8 @@ namespace Assets.Scripts.ObjectsSystem
                     hco.Object = oldToNew[m];
                 }
             }
+            // The entries were edited in place: their lookups follow.
+            h.IdComponents.RebakeDictionaries();
 
             // Update all renderer materials which are connected to this material
             foreach (var renderer in newlyInstantiatedModel.GetComponentsInChildren<Renderer>(true))

@@ -6,10 +6,11 @@ namespace Velletra.EngineConnector.Content
     /// <summary>
     /// Unity objects under string keys (holo component ids or tags), looked up both ways. Entries
     /// may be edited in place; <see cref="RebakeDictionaries"/> then refreshes the lookups.
-    /// Serialized, so an instantiated copy of a built model keeps its entries.
+    /// Serialized, so an instantiated copy of a built model keeps its entries, and its lookups are
+    /// rebuilt from them once it is read back.
     /// </summary>
     [System.Serializable]
-    public class TaggedObjectCollection
+    public class TaggedObjectCollection : UnityEngine.ISerializationCallbackReceiver
     {
         [System.Serializable]
         public class Entry
@@ -54,6 +55,12 @@ namespace Velletra.EngineConnector.Content
             foreach (var e in Components)
                 Index(e);
         }
+
+        public void OnBeforeSerialize()
+        {
+        }
+
+        public void OnAfterDeserialize() => RebakeDictionaries();
 
         void Index(Entry e)
         {
