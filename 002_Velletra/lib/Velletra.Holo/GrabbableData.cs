@@ -5,16 +5,20 @@ namespace Velletra.Holo
     /// </summary>
     public class GrabbableData : ComponentData
     {
+        /// <summary>
+        /// The default (what every root object gets) pulls the object along the pointer, as
+        /// CanGrabAndMove does: MovementStrategyPicker gives ControllerPull its movers.
+        /// </summary>
         public enum MovementTypeEnum
         {
+            ControllerPull,
+            CanGrabAndMove = ControllerPull,
             None,
-            CanGrabAndMove,
             Plane,
             Root,
             Ignored,
             Mirrored,
-            BodyFollow,
-            ControllerPull
+            BodyFollow
         }
 
         public MovementTypeEnum MoveType = MovementTypeEnum.CanGrabAndMove;
