@@ -60,7 +60,7 @@ namespace UnityEngine
                 t.position = position;
                 t.rotation = rotation;
             }
-            else if (parent == null || worldSpace)
+            else if (worldSpace)
             {
                 t.position = source.position;
                 t.rotation = source.rotation;

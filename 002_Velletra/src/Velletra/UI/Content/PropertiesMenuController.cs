@@ -160,12 +160,11 @@ namespace Velletra.UI.Content
                 return;
 
             var id = new PropertyId(propPath);
-            ContextHelpers.ControllerDataContainer(Singletons.DesktopScenePointerContext()).Get<SelectionData>()
-                .SelectObject(id);
-            
-            // Opening the menu after selecting makes the selection handler build it for the new
+            // Opening the menu before selecting makes the selection handler build it for the new
             // object.
             menusData.PropertiesMenuOpen.Value = true;
+            ContextHelpers.ControllerDataContainer(Singletons.DesktopScenePointerContext()).Get<SelectionData>()
+                .SelectObject(id);
         }
 
         public void Dispose()
