@@ -79,7 +79,7 @@ namespace UnityEngine.UI
                 mask.PerformClipping();
         }
 
-        /// <summary>Culls the maskable graphics below that the clip rect (of this and outer masks) misses.</summary>
+        /// <summary>Culls the maskable graphics below that the clip rect (of this and outer masks, up to a canvas that overrides sorting) misses.</summary>
         public virtual void PerformClipping()
         {
             foreach (var graphic in GetComponentsInChildren<MaskableGraphic>())
@@ -95,6 +95,10 @@ namespace UnityEngine.UI
                         visible = false;
                         break;
                     }
+                    // Masks above a canvas that overrides sorting (a dropdown's list) do not clip it.
+                    var nested = t.GetComponent<Canvas>();
+                    if (nested != null && nested.overrideSorting)
+                        break;
                 }
                 graphic.SetCulled(!visible);
             }
