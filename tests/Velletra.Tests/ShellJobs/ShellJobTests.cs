@@ -12,9 +12,9 @@ namespace Velletra.Tests.ShellJobs
     public class ShellJobTests
     {
         /// <summary>Logs in, joins the demo space and closes the controls popup shown on first join.</summary>
-        private static RunningProgram InSpace()
+        private static RunningProgram InSpace(RunningProgram program = null)
         {
-            var program = new RunningProgram();
+            program ??= new RunningProgram();
             program.LogIn();
             program.JoinSpace();
             Assert.True(program.RunUntilShown("Controls"), program.Screen);
@@ -48,6 +48,14 @@ namespace Velletra.Tests.ShellJobs
             Assert.True(program.RunUntilShown("[button " + entry + "]"), program.Screen);
             Assert.True(ScreenReader.Click(entry));
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button " + entry + "]")), program.Screen);
+        }
+
+        /// <summary>Opens a dropdown and picks the option once its list is drawn (a frame later).</summary>
+        private static void Choose(string dropdown, string option)
+        {
+            Assert.True(ScreenReader.Click(dropdown));
+            Player.Frame();
+            Assert.True(ScreenReader.Click(option));
         }
 
         /// <summary>Holds a key until the condition holds (or five seconds pass).</summary>
@@ -121,25 +129,47 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: Settings opens the preferences popup; its Dark Mode toggle switches the theme, which is
-        /// stored in PlayerPrefs; F11 then hides the menus and shows them again.
+        /// Job 46: the Settings menu's pages: Dark Mode and grid units (Preferences) and the volume
+        /// (Notifications) are kept across a restart with the same profile; F11 hides the room's menus
+        /// and shows them again.
         /// </summary>
         [Fact]
-        public void SettingsAreStoredAndF11HidesTheMenus()
+        public void SettingsAreKeptAcrossARestartAndF11HidesTheMenus()
         {
-            using var program = InSpace();
-            Assert.True(ScreenReader.Click("Settings"));
-            Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
-            Assert.True(ScreenReader.Click("Dark Mode"));
-            Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
-            Assert.Equal("Dark", PlayerPrefs.GetString("ColorScheme" + AppInfo.PreferencesKey));
-            Assert.True(ScreenReader.Click("Close"));
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("Dark Mode")), program.Screen);
-            Press(KeyCode.F11);
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("Exit Space")), program.Screen);
-            Press(KeyCode.F11);
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            program.Quit();
+            string profile;
+            using (var program = InSpace())
+            {
+                profile = Application.persistentDataPath;
+                Assert.True(ScreenReader.Click("Settings"));
+                Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                Assert.True(ScreenReader.Click("Preferences"));
+                Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
+                Assert.True(ScreenReader.Click("Dark Mode"));
+                Choose("Units", "Feet");
+                Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
+                Assert.True(ScreenReader.Click("Notifications"));
+                Assert.True(program.RunUntilShown("[button Volume]"), program.Screen);
+                Assert.True(ScreenReader.Click("Volume"));
+                Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
+                Assert.True(ScreenReader.Click("Close"));
+                Assert.True(program.RunUntil(() => !program.Screen.Contains("Notifications")), program.Screen);
+                Press(KeyCode.F11);
+                Assert.True(program.RunUntil(() => !program.Screen.Contains("Exit Space") && !program.Screen.Contains("Explore")), program.Screen);
+                Press(KeyCode.F11);
+                Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
+                program.Quit();
+            }
+            // The same profile again: as the example's --profile does, the link handler starts on it.
+            using (var program = InSpace(new RunningProgram(port => { Application.persistentDataPath = profile; return $"priravik://127.0.0.1:{port}/open"; })))
+            {
+                Assert.True(ScreenReader.Click("Settings"));
+                Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                Assert.True(ScreenReader.Click("Preferences"));
+                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
+                Assert.Contains("[button Feet]", program.Screen);
+                Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
+                program.Quit();
+            }
         }
 
         /// <summary>Job 47: the Grid button (SpaceDropdownBindings.ToggleGrid) lays the grid material over the ground and takes it off again.</summary>
