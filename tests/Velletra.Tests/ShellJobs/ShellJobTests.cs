@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityHost;
 using Velletra.EngineConnector;
@@ -113,6 +114,26 @@ namespace Velletra.Tests.ShellJobs
             Press(KeyCode.Home);
             Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
             program.Quit();
+        }
+
+        /// <summary>
+        /// Job 43: modes the space's policies forbid are refused: the default walk falls back to the
+        /// next allowed mode on joining, and neither it nor flying is offered in the Camera menu.
+        /// </summary>
+        [Fact]
+        public void CameraModesForbiddenByPolicyAreRefused()
+        {
+            var program = new RunningProgram();
+            foreach (var mode in new[] { "groundWalkHigh", "groundWalkFly" })
+                program.Data.policies.Single(p => p.action == "scene:playerMovement:desktop:" + mode).enabled = false;
+            using (InSpace(program))
+            {
+                Assert.True(ScreenReader.Click("Camera"));
+                Assert.True(program.RunUntil(() => program.Screen.Contains("[button Top]") && !program.Screen.Contains("[button Fly]")), program.Screen);
+                Assert.DoesNotContain("[button Walk]", program.Screen);
+                Assert.Matches(@"\[button Walk - Interactive\]\s+\(on\)", program.Screen);
+                program.Quit();
+            }
         }
 
         /// <summary>Job 45: the top ribbon's Tools button closes the tools menu (open on entry) and opens it again.</summary>
