@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using System.Linq;
 using UnityEngine;
 using UnityHost;
@@ -134,6 +135,49 @@ namespace Velletra.Tests.ShellJobs
                 Assert.Matches(@"\[button Walk - Interactive\]\s+\(on\)", program.Screen);
                 program.Quit();
             }
+        }
+
+        /// <summary>
+        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile and controls help
+        /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
+        /// Defaults asks first and then confirms; Exit Space asks before leaving.
+        /// </summary>
+        [Fact]
+        public void RibbonMenusTooltipsAndDialogs()
+        {
+            using var program = InSpace();
+            var room = program.Data.rooms.Single(r => r.name == "Demo Space");
+            Assert.True(ScreenReader.Click("Grid"));
+            Assert.True(program.RunUntil(() => Regex.IsMatch(program.Screen, @"== Tooltips Canvas\s+Hide Grid")), program.Screen);
+            Pick(program, "Menu", "Profile");
+            Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Menu", "Tips and Shortcuts");
+            Assert.True(program.RunUntilShown("Home: back to the start"), program.Screen);
+            Assert.True(ScreenReader.Click("Mouse"));
+            Assert.True(program.RunUntilShown("Middle drag: pan"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Space Options", "Space Properties");
+            Assert.True(program.RunUntilShown("Properties: Environment"), program.Screen);
+            Pick(program, "Space Options", "Set Thumbnail");
+            Assert.True(program.RunUntil(() => room.thumbnailUrl != null), program.Screen);
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(ScreenReader.Click("Dark Mode"));
+            Assert.True(ScreenReader.Click("Restore Defaults"));
+            Assert.True(program.RunUntilShown("Restore to default?"), program.Screen);
+            Assert.True(ScreenReader.Click("Yes"));
+            Assert.True(program.RunUntilShown("Defaults restored"), program.Screen);
+            Assert.True(ScreenReader.Click("OK"));
+            Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+            Assert.True(ScreenReader.Click("Exit Space"));
+            Assert.True(program.RunUntilShown("[button No]"), program.Screen);
+            Assert.True(ScreenReader.Click("No"));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button No]")), program.Screen);
+            Assert.Contains("[button Exit Space]", program.Screen);
+            program.Quit();
         }
 
         /// <summary>Job 45: the top ribbon's Tools button closes the tools menu (open on entry) and opens it again.</summary>
