@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -26,6 +27,9 @@ namespace Velletra.Example
 
         private static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
 
+        /// <summary>The first start's arguments, which a restarted player (started without any) takes over.</summary>
+        private const string RestartArguments = "VELLETRA_EXAMPLE_ARGS";
+
         /// <summary>
         /// velletra-example [link] [--show] [--profile dir]: the link (first, e.g.
         /// priravik://127.0.0.1:5080/open) sets the server host; --show prints the screen whenever it
@@ -33,6 +37,14 @@ namespace Velletra.Example
         /// </summary>
         public static int Main(string[] args)
         {
+            // The client restarts its player (XR device choice) as the executable beside its data
+            // folder, <name>_Data, with no arguments: that is this program (see Example.csproj), which
+            // then takes the arguments of the start that restarted it from its environment.
+            string saved = Environment.GetEnvironmentVariable(RestartArguments);
+            if (args.Length == 0 && saved != null)
+                args = JsonSerializer.Deserialize<string[]>(saved);
+            Environment.SetEnvironmentVariable(RestartArguments, JsonSerializer.Serialize(args));
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, typeof(Program).Assembly.GetName().Name + "_Data").Replace('\\', '/');
             bool follow = args.Contains("--show");
             int profile = Array.IndexOf(args, "--profile");
             if (profile >= 0 && profile + 1 < args.Length)

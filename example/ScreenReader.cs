@@ -40,6 +40,9 @@ namespace Velletra.Example
             if (selectable != null && selectable.enabled)
             {
                 text.AppendLine(indent + Describe(selectable));
+                // A list a control opens (a dropdown's) is a canvas of its own under it.
+                foreach (var list in t.GetComponentsInChildren<Canvas>().Where(c => c.transform != t))
+                    Describe(list.transform, depth + 1, text);
                 return;
             }
             var label = t.GetComponent<TMP_Text>();
@@ -88,7 +91,7 @@ namespace Velletra.Example
         /// <summary>Clicks the visible button whose label or name is given.</summary>
         public static bool Click(string label)
         {
-            var target = Visible().FirstOrDefault(s => !(s is TMP_InputField) && Matches(s, label, Label(s)));
+            var target = Visible().FirstOrDefault(s => !(s is TMP_InputField) && Matches(s, label, Label(s)) && OnScreen(s));
             if (target == null)
                 return false;
             ClickAt(target);
@@ -106,6 +109,16 @@ namespace Velletra.Example
             HostInput.TypeText(text);
             Player.Frame();
             return true;
+        }
+
+        /// <summary>Whether the control's centre is on the screen (a list placed a frame after it opens is not yet).</summary>
+        private static bool OnScreen(Selectable s)
+        {
+            var corners = new Vector3[4];
+            ((RectTransform)s.transform).GetWorldCorners(corners);
+            var canvas = s.GetComponentInParent<Canvas>().rootCanvas;
+            var centre = RectTransformUtility.WorldToScreenPoint(canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera, (corners[0] + corners[2]) / 2f);
+            return centre.x >= 0 && centre.y >= 0 && centre.x <= Screen.width && centre.y <= Screen.height;
         }
 
         private static bool Matches(Selectable s, string wanted, string label) =>

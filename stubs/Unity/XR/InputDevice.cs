@@ -1,49 +1,76 @@
-// Stand-in for UnityEngine.XR.InputDevice and HapticCapabilities. No headset is attached to this machine, so the
-// only device there is is the invalid default one: it has no features and no haptics.
+// Stand-in for UnityEngine.XR.InputDevice and HapticCapabilities: a handle on one of the host's tracked devices
+// (UnityHost.HostXr); the default value is the invalid "no device". Features read the state the host sets.
+using UnityHost;
+
 namespace UnityEngine.XR
 {
     /// <summary>An XR input device; the default value is the invalid "no device".</summary>
     public struct InputDevice
     {
-        /// <summary>False: the default device is the invalid one, and without a headset there is no other.</summary>
-        public bool isValid
+        private readonly HostXrDevice device;
+
+        internal InputDevice(HostXrDevice device)
         {
-            get { return false; }
+            this.device = device;
         }
 
-        /// <summary>An invalid device has no name.</summary>
+        /// <summary>True while the device is connected (its loader runs).</summary>
+        public bool isValid
+        {
+            get { return device != null && device.Connected; }
+        }
+
         public string name
         {
-            get { return null; }
+            get { return isValid ? device.Name : null; }
         }
 
         public InputDeviceCharacteristics characteristics
         {
-            get { return InputDeviceCharacteristics.None; }
+            get { return isValid ? device.Characteristics : InputDeviceCharacteristics.None; }
         }
 
-        /// <summary>Reads a button; an invalid device has none, so this is false.</summary>
+        /// <summary>Reads a button; false for an invalid device.</summary>
         public bool TryGetFeatureValue(InputFeatureUsage<bool> usage, out bool value)
         {
-            value = false;
-            return false;
+            value = isValid && device.Get(usage);
+            return isValid;
         }
 
         public bool TryGetFeatureValue(InputFeatureUsage<Vector2> usage, out Vector2 value)
         {
-            value = Vector2.zero;
-            return false;
+            value = isValid ? device.Get(usage) : Vector2.zero;
+            return isValid;
         }
 
+        public bool TryGetFeatureValue(InputFeatureUsage<Vector3> usage, out Vector3 value)
+        {
+            value = isValid && usage.name == CommonUsages.devicePosition.name ? device.Position : Vector3.zero;
+            return isValid && usage.name == CommonUsages.devicePosition.name;
+        }
+
+        public bool TryGetFeatureValue(InputFeatureUsage<Quaternion> usage, out Quaternion value)
+        {
+            value = isValid && usage.name == CommonUsages.deviceRotation.name ? device.Rotation : Quaternion.identity;
+            return isValid && usage.name == CommonUsages.deviceRotation.name;
+        }
+
+        /// <summary>Controllers have one impulse channel; the headset has none.</summary>
         public bool TryGetHapticCapabilities(out HapticCapabilities capabilities)
         {
-            capabilities = new HapticCapabilities();
-            return false;
+            bool haptic = isValid && (device.Characteristics & InputDeviceCharacteristics.Controller) != 0;
+            capabilities = new HapticCapabilities { numChannels = haptic ? 1u : 0u, supportsImpulse = haptic };
+            return isValid;
         }
 
         public bool SendHapticImpulse(uint channel, float amplitude, float duration = 1f)
         {
-            return false;
+            if (!TryGetHapticCapabilities(out HapticCapabilities caps) || channel >= caps.numChannels)
+            {
+                return false;
+            }
+            device.LastHaptic = new Vector2(amplitude, duration);
+            return true;
         }
     }
 

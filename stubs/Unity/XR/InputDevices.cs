@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.XR.InputDevices: the list of connected XR devices, which is empty on this machine
-// (no headset); deviceConnected is never raised.
+// Stand-in for UnityEngine.XR.InputDevices: the connected XR devices, those of the host's headset
+// (UnityHost.HostXr) while a loader runs; deviceConnected is raised as a loader connects them.
 using System;
 using System.Collections.Generic;
+using UnityHost;
 
 namespace UnityEngine.XR
 {
@@ -10,7 +11,7 @@ namespace UnityEngine.XR
     {
         public static event Action<InputDevice> deviceConnected;
 
-        /// <summary>Clears <paramref name="inputDevices"/>: no devices are connected.</summary>
+        /// <summary>Fills <paramref name="inputDevices"/> with the connected devices.</summary>
         public static void GetDevices(List<InputDevice> inputDevices)
         {
             if (inputDevices == null)
@@ -18,12 +19,37 @@ namespace UnityEngine.XR
                 throw new ArgumentNullException(nameof(inputDevices));
             }
             inputDevices.Clear();
+            foreach (HostXrDevice device in HostXr.All)
+            {
+                if (device.Connected)
+                {
+                    inputDevices.Add(new InputDevice(device));
+                }
+            }
         }
 
-        /// <summary>The device at a node: the invalid device, as nothing is tracked.</summary>
+        /// <summary>The device tracked at a node; the invalid device where nothing is connected.</summary>
         public static InputDevice GetDeviceAtXRNode(XRNode node)
         {
-            return new InputDevice();
+            switch (node)
+            {
+                case XRNode.Head:
+                case XRNode.CenterEye:
+                case XRNode.LeftEye:
+                case XRNode.RightEye:
+                    return new InputDevice(HostXr.Head);
+                case XRNode.LeftHand:
+                    return new InputDevice(HostXr.LeftHand);
+                case XRNode.RightHand:
+                    return new InputDevice(HostXr.RightHand);
+                default:
+                    return new InputDevice();
+            }
+        }
+
+        internal static void RaiseConnected(InputDevice device)
+        {
+            deviceConnected?.Invoke(device);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.XR.XRDisplaySubsystem and UnityEngine.SubsystemManager: subsystems are created by XR
-// loaders; with no headset none is running, so GetInstances finds none.
+// loaders (XRHeadsetLoader adds one while it runs); while none runs, GetInstances finds none.
 using System;
 using System.Collections.Generic;
 
@@ -35,7 +35,7 @@ namespace UnityEngine
     /// <summary>Finds running subsystem instances.</summary>
     public static class SubsystemManager
     {
-        /// <summary>The running XR display subsystems, one per loaded XR plug-in; none on this machine.</summary>
+        /// <summary>The running XR display subsystems, one per loaded XR plug-in.</summary>
         internal static readonly List<XR.XRDisplaySubsystem> DisplaySubsystems = new List<XR.XRDisplaySubsystem>();
 
         public static void GetInstances<T>(List<T> subsystems)

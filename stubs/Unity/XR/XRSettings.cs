@@ -1,23 +1,25 @@
-// Stand-in for UnityEngine.XR.XRSettings: the XR display state, reporting that no XR device is loaded.
+// Stand-in for UnityEngine.XR.XRSettings: the XR display state, on while an XR loader runs the host's headset.
+using UnityHost;
+
 namespace UnityEngine.XR
 {
-    /// <summary>Global XR state; no headset here, so XR is off and no device is loaded.</summary>
+    /// <summary>Global XR state: enabled, with the loaded device's name, while a loader runs.</summary>
     public static class XRSettings
     {
         public static bool enabled
         {
-            get { return false; }
+            get { return HostXr.LoadedDevice != null; }
         }
 
         public static bool isDeviceActive
         {
-            get { return false; }
+            get { return HostXr.LoadedDevice != null && HostXr.Head.Connected; }
         }
 
-        /// <summary>The loaded XR device's name; empty when none is loaded.</summary>
+        /// <summary>The loaded device's name; empty when none is loaded.</summary>
         public static string loadedDeviceName
         {
-            get { return string.Empty; }
+            get { return HostXr.LoadedDevice ?? string.Empty; }
         }
 
         public static string[] supportedDevices

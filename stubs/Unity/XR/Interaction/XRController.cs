@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine.XR.Interaction.Toolkit.XRController (XR Interaction Toolkit 2.x): a tracked controller's
-// node and model prefab, as data; nothing is tracked without a headset.
+// Stand-in for UnityEngine.XR.Interaction.Toolkit.XRController (XR Interaction Toolkit 2.x): drives its object's
+// local pose from the tracked device at its node (the host's headset and controllers, UnityHost.HostXr).
 namespace UnityEngine.XR.Interaction.Toolkit
 {
-    /// <summary>Binds a GameObject to an XR controller node.</summary>
+    /// <summary>Binds a GameObject to an XR node and follows that device's pose.</summary>
     public class XRController : MonoBehaviour
     {
         [SerializeField]
@@ -21,6 +21,20 @@ namespace UnityEngine.XR.Interaction.Toolkit
         {
             get { return m_ModelPrefab; }
             set { m_ModelPrefab = value; }
+        }
+
+        /// <summary>Follows the device's pose each frame while it is tracked.</summary>
+        protected virtual void Update()
+        {
+            InputDevice device = InputDevices.GetDeviceAtXRNode(m_ControllerNode);
+            if (device.TryGetFeatureValue(CommonUsages.devicePosition, out Vector3 position))
+            {
+                transform.localPosition = position;
+            }
+            if (device.TryGetFeatureValue(CommonUsages.deviceRotation, out Quaternion rotation))
+            {
+                transform.localRotation = rotation;
+            }
         }
     }
 }
