@@ -17,6 +17,7 @@ namespace Velletra.Tests.XrJobs
             Assert.Equal("Oculus", XRSettings.loadedDeviceName);
             Assert.Equal("Oculus Loader", Velletra.EngineConnector.UserSettings.Instance.XRLoader.Value);
             Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
+            Assert.True(program.Exceptions.IsEmpty, string.Join("\n-----\n", program.Exceptions));
             program.Quit();
         }
     }
