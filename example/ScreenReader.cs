@@ -26,9 +26,21 @@ namespace Velletra.Example
             return text.Length == 0 ? "(nothing on screen)" : text.ToString().TrimEnd();
         }
 
-        private static IEnumerable<Canvas> RootCanvases() =>
+        /// <summary>What the headset shows: the visible texts and controls of the world-space canvases.</summary>
+        public static string ReadSpatial()
+        {
+            var text = new StringBuilder();
+            foreach (var canvas in RootCanvases(true))
+            {
+                text.AppendLine("== " + canvas.name);
+                Describe(canvas.transform, 1, text);
+            }
+            return text.Length == 0 ? "(nothing in the headset)" : text.ToString().TrimEnd();
+        }
+
+        private static IEnumerable<Canvas> RootCanvases(bool spatial = false) =>
             UnityEngine.Object.FindObjectsOfType<Canvas>()
-                .Where(c => c.isRootCanvas && c.enabled && c.renderMode != RenderMode.WorldSpace)
+                .Where(c => c.isRootCanvas && c.enabled && (c.renderMode == RenderMode.WorldSpace) == spatial)
                 .OrderBy(c => c.sortingOrder);
 
         private static void Describe(Transform t, int depth, StringBuilder text)
@@ -84,8 +96,8 @@ namespace Velletra.Example
             return texts.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x))?.Trim() ?? c.name;
         }
 
-        private static IEnumerable<Selectable> Visible() =>
-            RootCanvases().SelectMany(c => c.GetComponentsInChildren<Selectable>())
+        private static IEnumerable<Selectable> Visible(bool spatial = false) =>
+            RootCanvases(spatial).SelectMany(c => c.GetComponentsInChildren<Selectable>())
                 .Where(s => s.enabled && s.interactable && !s.GetComponentsInParent<CanvasGroup>().Any(g => g.enabled && g.alpha <= 0f));
 
         /// <summary>Clicks the visible button whose label or name is given.</summary>
@@ -95,6 +107,37 @@ namespace Velletra.Example
             if (target == null)
                 return false;
             ClickAt(target);
+            return true;
+        }
+
+        /// <summary>
+        /// Points the right controller at the headset's control whose label or name is given and pulls
+        /// the trigger, as a user in the headset does.
+        /// </summary>
+        public static bool Point(string label)
+        {
+            var target = Visible(true).FirstOrDefault(s => !(s is TMP_InputField) && Matches(s, label, Label(s)));
+            if (target == null)
+                return false;
+            var corners = new Vector3[4];
+            ((RectTransform)target.transform).GetWorldCorners(corners);
+            var centre = (corners[0] + corners[2]) / 2f;
+            // Half a metre in front of the control (a canvas is seen from behind its forward axis).
+            var hand = centre - target.GetComponentInParent<Canvas>().rootCanvas.transform.forward * 0.5f;
+            var controller = HostXr.RightHand;
+            var rig = UnityEngine.Object.FindObjectsOfType<UnityEngine.XR.Interaction.Toolkit.XRController>()
+                .First(c => c.controllerNode == UnityEngine.XR.XRNode.RightHand).transform.parent;
+            controller.Position = rig != null ? rig.InverseTransformPoint(hand) : hand;
+            var look = Quaternion.LookRotation(centre - hand);
+            controller.Rotation = rig != null ? Quaternion.Inverse(rig.rotation) * look : look;
+            Player.Frame();
+            Player.Frame();
+            controller.Set(UnityEngine.XR.CommonUsages.triggerButton, true);
+            Player.Frame();
+            Player.Frame();
+            controller.Set(UnityEngine.XR.CommonUsages.triggerButton, false);
+            Player.Frame();
+            Player.Frame();
             return true;
         }
 
