@@ -45,12 +45,32 @@ namespace Velletra.Tests.Start
             Port = new Uri(server.Urls.First()).Port;
             onLog = (message, stack, type) => { if (type == LogType.Exception) Exceptions.Enqueue(message + "\n" + stack); };
             Application.logMessageReceivedThreaded += onLog;
-            Player.Reset();
-            ReloadScripts();
             // A fresh user profile: no saved token, so the program starts logged out.
             Application.persistentDataPath = Directory.CreateTempSubdirectory("velletra-start").FullName;
+            commandLine = new[] { "example", link == null ? $"priravik://127.0.0.1:{Port}/open" : link(Port) };
+            // The headset the host has, if any, as a new machine has it.
+            HostXr.Reset();
+            Start();
+        }
+
+        private readonly string[] commandLine;
+
+        /// <summary>
+        /// As the user starting the program again after it quit: the same command line, user profile
+        /// and server.
+        /// </summary>
+        public void Restart()
+        {
+            Assert.True(RunUntil(() => Player.HasQuit));
+            Start();
+        }
+
+        private void Start()
+        {
+            Player.Reset();
+            ReloadScripts();
             // As the link on the example's command line does: the server host comes from it.
-            CommandLineArgHandler.HandleCommandLineArguments(new[] { "example", link == null ? $"priravik://127.0.0.1:{Port}/open" : link(Port) });
+            CommandLineArgHandler.HandleCommandLineArguments(commandLine);
             Velletra.Example.Program.Boot(Velletra.Example.Program.FindPrefabFolder());
         }
 
