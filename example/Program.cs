@@ -15,7 +15,8 @@ namespace Velletra.Example
     /// Plays the Unity player's part: loads the app's prefabs, creates each scene's root objects
     /// when the code loads that scene, hands the command line to the program (Unity passes it on
     /// unchanged) and runs the player loop until the program quits. Nothing is drawn: "show"
-    /// prints what the screen would show; "click", "type" and "quit" act as the user would.
+    /// prints what the screen would show, "wait" waits until it shows a text; "click", "type" and
+    /// "quit" act as the user would.
     /// </summary>
     public static class Program
     {
@@ -60,11 +61,23 @@ namespace Velletra.Example
             }) { IsBackground = true };
             reader.Start();
 
-            string lastScreen = null;
+            string lastScreen = null, pending = null;
+            var deadline = DateTime.MinValue;
             Player.Run(() =>
             {
-                while (commands.TryDequeue(out string command))
-                    Console.WriteLine(Execute(command));
+                // One command a frame. A click, typing or wait whose control or text is not on the
+                // screen yet waits for it (up to a minute), as a user waits for the screen to show it.
+                if (pending == null && commands.TryDequeue(out pending))
+                    deadline = DateTime.UtcNow.AddMinutes(1);
+                if (pending != null)
+                {
+                    string result = Execute(pending);
+                    if (!result.StartsWith("no ") || DateTime.UtcNow > deadline)
+                    {
+                        Console.WriteLine(result);
+                        pending = null;
+                    }
+                }
                 if (follow)
                 {
                     string screen = ScreenReader.Read();
@@ -125,8 +138,8 @@ namespace Velletra.Example
         }
 
         /// <summary>
-        /// show | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; | quit. Clicks and typing go
-        /// through the mouse and keyboard, over the following frames.
+        /// show | wait &lt;text&gt; | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; | quit. Clicks and
+        /// typing go through the mouse and keyboard, over the following frames.
         /// </summary>
         public static string Execute(string command)
         {
@@ -137,6 +150,8 @@ namespace Velletra.Example
                     return string.Empty;
                 case "show":
                     return ScreenReader.Read();
+                case "wait":
+                    return parts.Length > 1 && ScreenReader.Read().Contains(parts[1]) ? "shown " + parts[1] : "no text " + (parts.Length > 1 ? parts[1] : "");
                 case "click":
                     return parts.Length > 1 && ScreenReader.Click(parts[1]) ? "clicked " + parts[1] : "no button " + (parts.Length > 1 ? parts[1] : "");
                 case "type":
@@ -146,7 +161,7 @@ namespace Velletra.Example
                     Application.Quit();
                     return "quitting";
                 default:
-                    return "commands: show | click <label> | type <field> <text> | quit";
+                    return "commands: show | wait <text> | click <label> | type <field> <text> | quit";
             }
         }
     }
