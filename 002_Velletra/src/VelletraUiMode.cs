@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The UI input module of a context: sends Unity UI events (enter, exit, down, up, click, drag,
 /// drop, scroll) to the canvas element under the context's pointer, as VelletraPointerEvents that
-/// carry the context. Execute-category presses click; other buttons only reach drag and scroll.
+/// carry the context. Execute-category presses click (secondary ones too on buttons that accept
+/// right clicks); other buttons only reach drag and scroll.
 /// </summary>
 public class VelletraUiMode : AMode
 {
@@ -64,7 +65,7 @@ public class VelletraUiMode : AMode
             return false;
         if (!IsInteractable(target))
             return false;
-        if (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute))
+        if (Clicks(button, target))
         {
             return ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) != null
                    || ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) != null
@@ -73,6 +74,14 @@ public class VelletraUiMode : AMode
         return ExecuteEvents.GetEventHandler<IDragHandler>(target) != null
                || ExecuteEvents.GetEventHandler<IScrollHandler>(target) != null;
     }
+
+    /// <summary>
+    /// Execute presses click; secondary (right) presses click only buttons that accept right clicks.
+    /// </summary>
+    private static bool Clicks(ButtonState button, GameObject target) =>
+        button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute)
+        || button.Button.IsCategory(ButtonIdentifier.ButtonCategory.SecondaryExecute)
+        && ExecuteEvents.GetEventHandler<IPointerClickHandler>(target)?.GetComponent<Velletra.UI.VelletraButton>()?.AcceptsRightClicks == true;
 
     public override bool ReceiveInteractionAllowed(IContextAccessor c, ButtonState button, PointingState state) =>
         CheckInteractionAllowed(c, button, state);
@@ -83,10 +92,15 @@ public class VelletraUiMode : AMode
         if (target == null)
             return;
 
+        // As for the UI presses the UI interaction mode takes: a press outside an open screen
+        // context menu closes it.
+        if (OnScreen(target) && button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute))
+            Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionBegin(target);
+
         var ev = NewEvent(c, button, state);
         ev.pressPosition = ev.position;
         ev.pointerPressRaycast = ev.pointerCurrentRaycast;
-        ev.eligibleForClick = button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute);
+        ev.eligibleForClick = Clicks(button, target);
         ev.rawPointerPress = target;
 
         if (ev.eligibleForClick)
@@ -196,7 +210,14 @@ public class VelletraUiMode : AMode
         ev.pointerPress = null;
         ev.rawPointerPress = null;
         ev.pointerDrag = null;
+
+        // A click on a screen context menu's item closes the menu.
+        if (OnScreen(target) && (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) || button.Button.IsKey(ButtonPressIdentifier.PressableButtons.RightMouse)))
+            Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionEnd(target);
     }
+
+    private static bool OnScreen(GameObject target) =>
+        target != null && target.GetComponentInAllParents<Canvas>()?.rootCanvas.renderMode != RenderMode.WorldSpace;
 
     public override void ShutdownMode(IContextAccessor c)
     {

@@ -70,13 +70,19 @@ namespace Velletra.Tests.PresenceJobs
                 return false;
             var corners = new UnityEngine.Vector3[4];
             ((UnityEngine.RectTransform)target.transform).GetWorldCorners(corners);
-            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2f);
-            UnityHost.Player.Frame();
-            UnityHost.HostInput.SetMouseButton(1, true);
-            UnityHost.Player.Frame();
-            UnityHost.HostInput.SetMouseButton(1, false);
-            UnityHost.Player.Frame();
+            ClickAt((corners[0] + corners[2]) / 2f, 1);
             return true;
+        }
+
+        /// <summary>Moves the mouse to the screen point and clicks the button (0 left, 1 right) there.</summary>
+        public static void ClickAt(UnityEngine.Vector2 point, int button = 0)
+        {
+            UnityHost.HostInput.SetMousePosition(point);
+            UnityHost.Player.Frame();
+            UnityHost.HostInput.SetMouseButton(button, true);
+            UnityHost.Player.Frame();
+            UnityHost.HostInput.SetMouseButton(button, false);
+            UnityHost.Player.Frame();
         }
 
         /// <summary>The demo space's journal operations, each as its protobuf JSON.</summary>
