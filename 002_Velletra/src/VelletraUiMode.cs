@@ -7,8 +7,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The UI input module of a context: sends Unity UI events (enter, exit, down, up, click, drag,
 /// drop, scroll) to the canvas element under the context's pointer, as VelletraPointerEvents that
-/// carry the context. Execute-category presses click (secondary ones too on buttons that accept
-/// right clicks); other buttons only reach drag and scroll.
+/// carry the context. Execute-category presses click, and so do SecondaryExecute presses (the right
+/// mouse button) on buttons that accept right clicks; other buttons only reach drag and scroll.
 /// </summary>
 public class VelletraUiMode : AMode
 {
@@ -75,14 +75,6 @@ public class VelletraUiMode : AMode
                || ExecuteEvents.GetEventHandler<IScrollHandler>(target) != null;
     }
 
-    /// <summary>
-    /// Execute presses click; secondary (right) presses click only buttons that accept right clicks.
-    /// </summary>
-    private static bool Clicks(ButtonState button, GameObject target) =>
-        button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute)
-        || button.Button.IsCategory(ButtonIdentifier.ButtonCategory.SecondaryExecute)
-        && ExecuteEvents.GetEventHandler<IPointerClickHandler>(target)?.GetComponent<Velletra.UI.VelletraButton>()?.AcceptsRightClicks == true;
-
     public override bool ReceiveInteractionAllowed(IContextAccessor c, ButtonState button, PointingState state) =>
         CheckInteractionAllowed(c, button, state);
 
@@ -92,9 +84,9 @@ public class VelletraUiMode : AMode
         if (target == null)
             return;
 
-        // As for the UI presses the UI interaction mode takes: a press outside an open screen
-        // context menu closes it.
-        if (OnScreen(target) && button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute))
+        // As UiInteractionMode does for the presses it takes: a press outside the open context
+        // menu closes it.
+        if (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) && IsScreenUi(target))
             Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionBegin(target);
 
         var ev = NewEvent(c, button, state);
@@ -211,13 +203,10 @@ public class VelletraUiMode : AMode
         ev.rawPointerPress = null;
         ev.pointerDrag = null;
 
-        // A click on a screen context menu's item closes the menu.
-        if (OnScreen(target) && (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) || button.Button.IsKey(ButtonPressIdentifier.PressableButtons.RightMouse)))
+        // A release on a context menu's own button closes the menu.
+        if ((button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute) || button.Button.IsKey(ButtonPressIdentifier.PressableButtons.RightMouse)) && IsScreenUi(target))
             Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.HandleUiInteractionEnd(target);
     }
-
-    private static bool OnScreen(GameObject target) =>
-        target != null && target.GetComponentInAllParents<Canvas>()?.rootCanvas.renderMode != RenderMode.WorldSpace;
 
     public override void ShutdownMode(IContextAccessor c)
     {
@@ -248,6 +237,24 @@ public class VelletraUiMode : AMode
         if (hit == null || hit.GetComponentInAllParents<Canvas>() == null)
             return null;
         return hit;
+    }
+
+    /// <summary>
+    /// Execute presses click; SecondaryExecute presses click only a VelletraButton that accepts right clicks.
+    /// </summary>
+    private static bool Clicks(ButtonState button, GameObject target)
+    {
+        if (button.Button.IsCategory(ButtonIdentifier.ButtonCategory.Execute))
+            return true;
+        return button.Button.IsCategory(ButtonIdentifier.ButtonCategory.SecondaryExecute)
+               && ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) is { } clicked
+               && clicked.GetComponent<Velletra.UI.VelletraButton>() is { AcceptsRightClicks: true };
+    }
+
+    private static bool IsScreenUi(GameObject target)
+    {
+        var canvas = target != null ? target.GetComponentInAllParents<Canvas>() : null;
+        return canvas != null && canvas.rootCanvas.renderMode != RenderMode.WorldSpace;
     }
 
     private static bool IsInteractable(GameObject target)
