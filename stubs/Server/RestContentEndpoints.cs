@@ -1,15 +1,20 @@
-// Stands in for the Velletra server's REST API for content objects: upload, import request,
-// thumbnail and LOD work, membership and deletion.
+// Stands in for the Velletra server's REST API for content objects: upload, import (converted by
+// the importer stand-in), thumbnail and LOD work, membership and deletion.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
+using Velletra.Holo.ImportProxy;
 using static Velletra.Server.ServerState;
 
 namespace Velletra.Server
@@ -50,6 +55,59 @@ namespace Velletra.Server
             return new ObjectAssetDataInfo { assetCategory = id.assetCategory, assetCategoryParameter = id.assetCategoryParameter, key = id.ToKey(), filename = filename, length = b.Length, md5Hash = hash, contentType = ct, url = st.Data.StoreFile(filename, ct, b) };
         }
 
+        private static string FileId(string url) => url.Split('/')[3];
+
+        /// <summary>The object's canonical (and full-quality) asset is that .holo; the import is done.</summary>
+        private static void Imported(ServerState st, NotifyObjectData ob, ObjectAssetDataInfo holo)
+        {
+            foreach (var id in new[] { ObjectAssetIdentifier.SimpleCanonical, new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality) })
+            {
+                ob.assets[id.ToKey()] = new ObjectAssetDataInfo
+                {
+                    assetCategory = id.assetCategory, key = id.ToKey(), url = holo.url, filename = holo.filename, length = holo.length, md5Hash = holo.md5Hash, contentType = holo.contentType,
+                };
+            }
+            ob.objectCategory = (int)ObjectCategoryEnum.Holo;
+            ob.importSource.progress = 1;
+            ob.importSource.lastProgressMessage = "Imported";
+        }
+
+        /// <summary>Converts the uploaded files (the original and its dependencies, side by side) with the importer and stores the result.</summary>
+        private static async Task Import(ServerState st, NotifyObjectData ob, List<(ObjectAssetDataInfo Asset, byte[] Bytes)> sources, ImportSettings settings)
+        {
+            var dir = Directory.CreateTempSubdirectory("velletra-server-import").FullName;
+            string failure = null;
+            byte[] holo = null;
+            try
+            {
+                foreach (var (asset, bytes) in sources)
+                    File.WriteAllBytes(Path.Combine(dir, Path.GetFileName(asset.assetCategoryParameter ?? asset.filename)), bytes);
+                var primary = Path.Combine(dir, Path.GetFileName(sources.First(x => x.Asset.assetCategory == ObjectAssetCategoryEnum.Original).Asset.filename));
+                var output = await new ImporterProxy(Path.Combine(AppContext.BaseDirectory, "Importer.dll"))
+                    .DoExecuteImport(new[] { primary }, Path.Combine(dir, Path.GetFileNameWithoutExtension(primary) + ".holo"), settings);
+                holo = File.ReadAllBytes(output);
+            }
+            catch (Exception e)
+            {
+                failure = e.Message;
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+            lock (st.Lock)
+            {
+                if (holo == null)
+                    ob.importSource.lastProgressMessage = "Import failed: " + failure;
+                else
+                {
+                    var name = Path.GetFileNameWithoutExtension(ob.filename) + ".holo";
+                    Imported(st, ob, new ObjectAssetDataInfo { filename = name, length = holo.Length, md5Hash = Convert.ToHexString(MD5.HashData(holo)).ToLowerInvariant(), contentType = "application/octet-stream", url = st.Data.StoreFile(name, "application/octet-stream", holo) });
+                }
+            }
+            st.Notify.Changed("object", ob._id);
+        }
+
         private static NotifyObjectData ObjectOf(HttpContext ctx, ServerState st, ServerUser u)
         {
             var ob = st.Data.objects.FirstOrDefault(o => o._id == R(ctx, "id"));
@@ -78,7 +136,7 @@ namespace Velletra.Server
                 var same = st.Data.objects.FirstOrDefault(o => o.creatorId == u._id && o.assets.Values.Any(a => a.md5Hash == asset.md5Hash));
                 if (same != null)
                 {
-                    st.Data.files.Remove(asset.url.Split('/')[3]);
+                    st.Data.files.Remove(FileId(asset.url));
                     return same;
                 }
                 Enum.TryParse(Q(ctx, "category"), out UploadObjectInfoCategory category);
@@ -117,17 +175,17 @@ namespace Velletra.Server
                 RequireCreator(st, u, ob, "content:addDataToLibrary");
                 var original = ob.assets.Values.FirstOrDefault(a => a.assetCategory == ObjectAssetCategoryEnum.Original) ?? throw Err(400, "NothingToImport", "The object has no uploaded original.");
                 ob.importSource = new NotifyImportSourceData { primaryFile = original.filename, primaryFileMd5Hash = original.md5Hash, progress = 0, lastProgressMessage = "Queued for import" };
-                // A file already in the product's own format is its canonical form; others wait
-                // for the importer, which the stand-in does not run.
+                // A file already in the product's own format is its canonical form; others go
+                // through the importer (the stand-in's, beside the server), as the server's workers do.
                 if (Path.GetExtension(original.filename).ToLowerInvariant() == ".holo")
+                    Imported(st, ob, original);
+                else
                 {
-                    ob.assets[ObjectAssetIdentifier.SimpleCanonical.ToKey()] = new ObjectAssetDataInfo
-                    {
-                        assetCategory = ObjectAssetCategoryEnum.Canonical, key = ObjectAssetIdentifier.SimpleCanonical.ToKey(), url = original.url,
-                        filename = original.filename, length = original.length, md5Hash = original.md5Hash, contentType = original.contentType,
-                    };
-                    ob.importSource.progress = 1;
-                    ob.importSource.lastProgressMessage = "Imported";
+                    ob.objectCategory = (int)ObjectCategoryEnum.PointCloudImport;
+                    var settings = JsonConvert.DeserializeObject<ImportSettings>(JObject.Parse(b.Length == 0 ? "{}" : Encoding.UTF8.GetString(b))["importSettings"]?.ToString() ?? "{}");
+                    var sources = ob.assets.Values.Where(a => a.assetCategory == ObjectAssetCategoryEnum.Original || a.assetCategory == ObjectAssetCategoryEnum.AssetDataSource)
+                        .Select(a => (a, Convert.FromBase64String(st.Data.files[FileId(a.url)].data))).ToList();
+                    Task.Run(() => Import(st, ob, sources, settings));
                 }
                 Changed("object", ob._id);
                 return ob;

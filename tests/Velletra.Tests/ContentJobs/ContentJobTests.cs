@@ -95,17 +95,21 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void FileDroppedOnTheWindowIsUploadedPlacedAndShown()
+        public void FilesDroppedOnTheWindowAreUploadedAndShownAndAnUnknownTypeIsRefused()
         {
             using var program = Joined();
-            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "red.png");
-            File.WriteAllBytes(file, Red);
+            var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
+            File.WriteAllBytes(Path.Combine(dir, "red.png"), Red);
+            File.WriteAllBytes(Path.Combine(dir, "two.pdf"), Convert.FromBase64String(TwoPagePdf));
+            File.WriteAllText(Path.Combine(dir, "notes.xyz"), "not content");
             HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
             Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
-            Assert.True(program.RunUntil(() => ShownImage()?.width == 3));
-            var uploaded = Assert.Single(program.Data.objects, o => o.filename == "red.png");
-            Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
+            B83.Win32.UnityDragAndDropHook.DropFiles(new[] { "red.png", "two.pdf", "notes.xyz" }.Select(f => Path.Combine(dir, f)).ToList(), new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntilShown("does not support .xyz files"), program.Screen);
+            // The image is converted (by the server's importer) into a picture standing in the room.
+            Assert.True(program.RunUntil(() => Picture()?.width == 3 && UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2, 60), program.Screen);
+            var placed = Journal(program).OfType<OpCreateObjectLive>().Select(op => (op.ObjectType as ContentTypeId)?.ContentId).ToList();
+            Assert.Equal(new[] { "red.png", "two.pdf" }, program.Data.objects.Where(o => placed.Contains(o._id)).Select(o => o.filename).OrderBy(f => f));
             program.Quit();
         }
 
@@ -176,6 +180,9 @@ namespace Velletra.Tests.ContentJobs
         private const string TwoPagePdf = "JVBERi0xLjQKMSAwIG9iago8PCAvVHlwZSAvQ2F0YWxvZyAvUGFnZXMgMiAwIFIgPj4KZW5kb2JqCjIgMCBvYmoKPDwgL1R5cGUgL1BhZ2VzIC9LaWRzIFszIDAgUiA0IDAgUl0gL0NvdW50IDIgPj4KZW5kb2JqCjMgMCBvYmoKPDwgL1R5cGUgL1BhZ2UgL1BhcmVudCAyIDAgUiAvTWVkaWFCb3ggWzAgMCAyMDAgMTAwXSA+PgplbmRvYmoKNCAwIG9iago8PCAvVHlwZSAvUGFnZSAvUGFyZW50IDIgMCBSIC9NZWRpYUJveCBbMCAwIDEwMCAzMDBdID4+CmVuZG9iagp4cmVmCjAgNQowMDAwMDAwMDAwIDY1NTM1IGYgCjAwMDAwMDAwMDkgMDAwMDAgbiAKMDAwMDAwMDA1OCAwMDAwMCBuIAowMDAwMDAwMTIxIDAwMDAwIG4gCjAwMDAwMDAxOTIgMDAwMDAgbiAKdHJhaWxlcgo8PCAvU2l6ZSA1IC9Sb290IDEgMCBSID4+CnN0YXJ0eHJlZgoyNjMKJSVFT0YK";
 
         private static readonly byte[] Red = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
+
+        /// <summary>The image on a picture (an imported image's quad) in the room.</summary>
+        private static Texture Picture() => UnityEngine.Object.FindObjectsOfType<MeshRenderer>().Select(r => r.sharedMaterial?.GetTexture("_BaseMap")).FirstOrDefault(t => t != null);
 
         private static Texture ShownImage() => UnityEngine.Object.FindObjectOfType<ImageBoardController>()?.GetComponent<Renderer>().sharedMaterial.mainTexture;
 

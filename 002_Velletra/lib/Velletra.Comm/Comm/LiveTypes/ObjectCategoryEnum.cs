@@ -44,8 +44,8 @@ namespace Velletra.Comm.Comm.LiveTypes
         SplatBoard = 10,
         Asset = 11,
 
-        /// <summary>An object whose content is still being fetched or converted.</summary>
-        Downloading = 12,
+        /// <summary>An object whose content is still being fetched or converted (in the cloud: a point cloud or model import).</summary>
+        Downloading = PointCloudImport,
 
         Artifact = 13,
         CaptionTracks = 14,

@@ -804,6 +804,10 @@ namespace Assets.Scripts.ObjectsSystem
                                 using (pf?.Progress?.Push(new ProgressStep("Load Cloud Import Results", "", new Velletra.Base.Math.Span(0.5f, 1f))))
                                 {
                                     await DoConstructAndInitContent(tid, pf, ndo, initializationProgress);
+                                    // The outer process activated the manager that waited; the one
+                                    // built for the results is activated here, as the deferred
+                                    // mobile load does.
+                                    currentTypeManager?.Activate();
                                 }
                             }
                         }, "DoConstructAndInitContent_Delayed");
