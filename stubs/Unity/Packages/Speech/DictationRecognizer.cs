@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.Windows.Speech.DictationRecognizer (Windows speech): this machine has no dictation
-// service, so Start reports that through DictationError and the status goes to Failed.
+// Stand-in for UnityEngine.Windows.Speech.DictationRecognizer (Windows speech): there is no speech service
+// here, so a running recognizer recognises the text the host hands it (UnityHost.HostSpeech.Say), reporting
+// it word by word as hypotheses and then as one result.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Windows.Speech
 {
@@ -31,11 +33,11 @@ namespace UnityEngine.Windows.Speech
         UnknownError = 7,
     }
 
-    /// <summary>Continuous speech-to-text. Without a recognizer on this machine it never runs.</summary>
+    /// <summary>Continuous speech-to-text of what the host says while it runs.</summary>
     public sealed class DictationRecognizer : IDisposable
     {
-        /// <summary>E_NOTIMPL: the HRESULT reported when there is no recognizer.</summary>
-        private const int NotSupported = unchecked((int)0x80004001);
+        /// <summary>The recognizers started and not yet stopped; the host's speech goes to each.</summary>
+        internal static readonly List<DictationRecognizer> Running = new List<DictationRecognizer>();
 
         public delegate void DictationHypothesisDelegate(string text);
 
@@ -59,25 +61,38 @@ namespace UnityEngine.Windows.Speech
 
         public SpeechSystemStatus Status { get; private set; } = SpeechSystemStatus.Stopped;
 
-        /// <summary>Tries to start dictation; there is no recognizer here, so it reports an error and fails.</summary>
         public void Start()
         {
-            Status = SpeechSystemStatus.Failed;
-            DictationError?.Invoke("Dictation is not supported: this machine has no speech recognizer", NotSupported);
+            if (Status == SpeechSystemStatus.Running)
+                return;
+            Status = SpeechSystemStatus.Running;
+            Running.Add(this);
         }
 
+        /// <summary>Ends the session; the completion is reported as a normal one.</summary>
         public void Stop()
         {
             if (Status == SpeechSystemStatus.Running)
             {
                 Status = SpeechSystemStatus.Stopped;
-                DictationComplete?.Invoke(DictationCompletionCause.Canceled);
+                Running.Remove(this);
+                DictationComplete?.Invoke(DictationCompletionCause.Complete);
             }
         }
 
         public void Dispose()
         {
             Status = SpeechSystemStatus.Stopped;
+            Running.Remove(this);
+        }
+
+        /// <summary>Hears one utterance: a hypothesis for each word heard so far, then the result.</summary>
+        internal void Hear(string text)
+        {
+            string[] words = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 1; i <= words.Length; i++)
+                DictationHypothesis?.Invoke(string.Join(" ", words, 0, i));
+            DictationResult?.Invoke(text, ConfidenceLevel.High);
         }
     }
 }
