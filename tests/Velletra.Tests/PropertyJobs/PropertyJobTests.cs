@@ -1,44 +1,71 @@
-using System;
 using System.Linq;
 using UnityEngine;
-using UnityHost;
-using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Example;
-using Velletra.Tests.PresenceJobs;
 using Velletra.Tests.Start;
 using Xunit;
 
 namespace Velletra.Tests.PropertyJobs
 {
-    /// <summary>Property editing (39) as the running program does it: the object context menu's Name entry opens the properties panel.</summary>
+    /// <summary>Property editing (39) through the object context menu, the space's options and the properties panel.</summary>
     [Collection("UnityEngine")]
     public class PropertyJobTests
     {
+        /// <summary>Edit Transform moves the board; Edit Name's row switched to an expression refuses one that does not parse and takes one that does.</summary>
         [Fact]
-        public void RenamingABoardInThePropertiesPanelPostsTheNewName()
+        public void TransformAndNameAreEditedAndABrokenExpressionIsRefused()
         {
-            using var program = Presence.Join();
-            Assert.True(ScreenReader.Click("Whiteboard"), program.Screen);
-            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
-            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
-            Player.Frame();
-            HostInput.SetMouseButton(0, true);
-            Player.Frame();
-            HostInput.SetMouseButton(0, false);
-            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.Boards.BoardTopBarBindings>(true) != null), program.Screen);
-            UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.Boards.BoardTopBarBindings>(true)
-                .OpenContextMenu(new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current));
-            Assert.True(program.RunUntilShown("[button Edit Name]", 5), program.Screen);
-            Assert.True(ScreenReader.Click("Edit Name"));
-            Assert.True(program.RunUntilShown("Properties: Whiteboard", 5), program.Screen);
-            Assert.True(program.RunUntil(() => ScreenReader.Type("Const", "Plan\n"), 5), program.Screen);
-            Assert.True(program.RunUntil(() => Journal(program).OfType<OpPropertyUpdateLive>().Any(op => op.Property.ToString().EndsWith("/name"))), program.Screen);
-            Assert.True(program.RunUntilShown("Properties: Plan", 5), program.Screen);
+            using var program = Editing.Join();
+            var board = Editing.PlaceWhiteboard(program);
+            Editing.ContextMenu(program, board);
+            Assert.True(ScreenReader.Click("Edit Transform"), program.Screen);
+            Assert.True(program.RunUntilShown("Scale"), program.Screen);
+            Assert.True(ScreenReader.Type("X", "1.5\n"));
+            Assert.True(program.RunUntil(() => Mathf.Abs(board.transform.position.x - 1.5f) < 0.01f), program.Screen);
+
+            Editing.ContextMenu(program, board);
+            Assert.True(ScreenReader.Click("Edit Name"), program.Screen);
+            Assert.True(program.RunUntilShown("[ ] Advanced"), program.Screen);
+            Assert.True(ScreenReader.Click("Advanced"));
+            Assert.True(program.RunUntilShown("[button Value]"), program.Screen);
+            Editing.Choose(program, "Value", "Expression");
+            Assert.True(program.RunUntil(() => ScreenReader.Type("Expression", "'Plan ' +\n"), 5), program.Screen);
+            Assert.True(ScreenReader.Type("Expression", "'Plan ' + 2\n"));
+            Assert.True(program.RunUntilShown("Properties: Plan 2"), program.Screen);
+            Assert.DoesNotContain(Editing.Journal(program).OfType<OpPropertyUpdateLive>(), op => op.ToOp().ToString().Contains("'Plan ' +\""));
             program.Quit();
         }
 
-        private static OpLive[] Journal(RunningProgram program) => program.Data.Room("r-demo").journal.ToArray()
-            .Select(e => OpLive.FromOp(JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op)).ToArray();
+        /// <summary>The space's options open its properties: fog is turned on and its density set, as the room's look shows.</summary>
+        [Fact]
+        public void SpacePropertiesTurnOnTheFog()
+        {
+            using var program = Editing.Join();
+            Assert.True(ScreenReader.Click("Space Options"), program.Screen);
+            Assert.True(ScreenReader.Click("Space Properties"), program.Screen);
+            Assert.True(program.RunUntilShown("Skybox Tint"), program.Screen);
+            Assert.True(ScreenReader.Click("On"));
+            Assert.True(program.RunUntil(() => RenderSettings.fogDensity > 0.09f), program.Screen);
+            // The density's slider reaches from 0 to 1: a typed 0.5 is taken, a typed 3 is held at 1.
+            Assert.True(ScreenReader.Type("Value", "0.5\n"));
+            Assert.True(program.RunUntil(() => Mathf.Abs(RenderSettings.fogDensity - 0.05f) < 0.001f), program.Screen);
+            Assert.True(ScreenReader.Type("Value", "3\n"));
+            Assert.True(program.RunUntil(() => Mathf.Abs(RenderSettings.fogDensity - 0.1f) < 0.001f), program.Screen);
+            Assert.Contains(Editing.Journal(program).OfType<OpPropertyUpdateLive>(), op => op.Property.ToString() == "/room/fog");
+            program.Quit();
+        }
+
+        /// <summary>Ctrl+N asks for a property path and opens the properties of what it names.</summary>
+        [Fact]
+        public void CtrlNOpensThePropertiesOfAPath()
+        {
+            using var program = Editing.Join();
+            Editing.Shortcut(KeyCode.N);
+            Assert.True(program.RunUntilShown("[input Property Path]"), program.Screen);
+            Assert.True(ScreenReader.Type("Property Path", "/room"));
+            Assert.True(ScreenReader.Click("Go"));
+            Assert.True(program.RunUntilShown("Properties: Environment"), program.Screen);
+            program.Quit();
+        }
     }
 }

@@ -45,8 +45,8 @@ namespace Velletra.UI.Content
         }
 
         /// <summary>
-        /// Keyed by reference, since it does not override Equals or GetHashCode. obId is null for
-        /// the root container and holds the part's id for child parts.
+        /// Properties of one container, category and part share a key, so they form one group.
+        /// obId is null for the root container and holds the part's id for child parts.
         /// </summary>
         public class PropertyGroupKey
         {
@@ -60,6 +60,10 @@ namespace Velletra.UI.Content
                 this.Category = Category;
                 this.obId = obId;
             }
+
+            public override bool Equals(object obj) => obj is PropertyGroupKey k && k.InContainer == InContainer && k.Category?.Id == Category?.Id && Equals(k.obId, obId);
+
+            public override int GetHashCode() => (InContainer?.GetHashCode() ?? 0) ^ (Category?.Id?.GetHashCode() ?? 0) ^ (obId?.GetHashCode() ?? 0);
         }
 
         /// <summary>
