@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,7 +15,8 @@ namespace Velletra.Example
     /// Plays the Unity player's part: loads the app's prefabs, creates each scene's root objects
     /// when the code loads that scene, hands the command line to the program (Unity passes it on
     /// unchanged) and runs the player loop until the program quits. Nothing is drawn: "show"
-    /// prints what the screen would show; "click", "type" and "quit" act as the user would.
+    /// prints what the screen would show, "wait" waits until it shows a text; "click", "type" and
+    /// "quit" act as the user would.
     /// </summary>
     public static class Program
     {
@@ -26,6 +28,9 @@ namespace Velletra.Example
 
         private static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
 
+        /// <summary>The first start's arguments, which a restarted player (started without any) takes over.</summary>
+        private const string RestartArguments = "VELLETRA_EXAMPLE_ARGS";
+
         /// <summary>
         /// velletra-example [link] [--show] [--profile dir]: the link (first, e.g.
         /// priravik://127.0.0.1:5080/open) sets the server host; --show prints the screen whenever it
@@ -33,6 +38,14 @@ namespace Velletra.Example
         /// </summary>
         public static int Main(string[] args)
         {
+            // The client restarts its player (XR device choice) as the executable beside its data
+            // folder, <name>_Data, with no arguments: that is this program (see Example.csproj), which
+            // then takes the arguments of the start that restarted it from its environment.
+            string saved = Environment.GetEnvironmentVariable(RestartArguments);
+            if (args.Length == 0 && saved != null)
+                args = JsonSerializer.Deserialize<string[]>(saved);
+            Environment.SetEnvironmentVariable(RestartArguments, JsonSerializer.Serialize(args));
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, typeof(Program).Assembly.GetName().Name + "_Data").Replace('\\', '/');
             bool follow = args.Contains("--show");
             int profile = Array.IndexOf(args, "--profile");
             if (profile >= 0 && profile + 1 < args.Length)
@@ -48,11 +61,23 @@ namespace Velletra.Example
             }) { IsBackground = true };
             reader.Start();
 
-            string lastScreen = null;
+            string lastScreen = null, pending = null;
+            var deadline = DateTime.MinValue;
             Player.Run(() =>
             {
-                while (commands.TryDequeue(out string command))
-                    Console.WriteLine(Execute(command));
+                // One command a frame. A click, typing or wait whose control or text is not on the
+                // screen yet waits for it (up to a minute), as a user waits for the screen to show it.
+                if (pending == null && commands.TryDequeue(out pending))
+                    deadline = DateTime.UtcNow.AddMinutes(1);
+                if (pending != null)
+                {
+                    string result = Execute(pending);
+                    if (!result.StartsWith("no ") || DateTime.UtcNow > deadline)
+                    {
+                        Console.WriteLine(result);
+                        pending = null;
+                    }
+                }
                 if (follow)
                 {
                     string screen = ScreenReader.Read();
@@ -113,8 +138,8 @@ namespace Velletra.Example
         }
 
         /// <summary>
-        /// show | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; | quit. Clicks and typing go
-        /// through the mouse and keyboard, over the following frames.
+        /// show | wait &lt;text&gt; | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; | quit. Clicks and
+        /// typing go through the mouse and keyboard, over the following frames.
         /// </summary>
         public static string Execute(string command)
         {
@@ -125,6 +150,8 @@ namespace Velletra.Example
                     return string.Empty;
                 case "show":
                     return ScreenReader.Read();
+                case "wait":
+                    return parts.Length > 1 && ScreenReader.Read().Contains(parts[1]) ? "shown " + parts[1] : "no text " + (parts.Length > 1 ? parts[1] : "");
                 case "click":
                     return parts.Length > 1 && ScreenReader.Click(parts[1]) ? "clicked " + parts[1] : "no button " + (parts.Length > 1 ? parts[1] : "");
                 case "type":
@@ -134,7 +161,7 @@ namespace Velletra.Example
                     Application.Quit();
                     return "quitting";
                 default:
-                    return "commands: show | click <label> | type <field> <text> | quit";
+                    return "commands: show | wait <text> | click <label> | type <field> <text> | quit";
             }
         }
     }

@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+using System.Linq;
 using UnityEngine;
 using UnityHost;
 using Velletra.EngineConnector;
@@ -12,9 +14,9 @@ namespace Velletra.Tests.ShellJobs
     public class ShellJobTests
     {
         /// <summary>Logs in, joins the demo space and closes the controls popup shown on first join.</summary>
-        private static RunningProgram InSpace()
+        private static RunningProgram InSpace(RunningProgram program = null)
         {
-            var program = new RunningProgram();
+            program ??= new RunningProgram();
             program.LogIn();
             program.JoinSpace();
             Assert.True(program.RunUntilShown("Controls"), program.Screen);
@@ -48,6 +50,14 @@ namespace Velletra.Tests.ShellJobs
             Assert.True(program.RunUntilShown("[button " + entry + "]"), program.Screen);
             Assert.True(ScreenReader.Click(entry));
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button " + entry + "]")), program.Screen);
+        }
+
+        /// <summary>Opens a dropdown and picks the option once its list is drawn (a frame later).</summary>
+        private static void Choose(string dropdown, string option)
+        {
+            Assert.True(ScreenReader.Click(dropdown));
+            Player.Frame();
+            Assert.True(ScreenReader.Click(option));
         }
 
         /// <summary>Holds a key until the condition holds (or five seconds pass).</summary>
@@ -107,6 +117,69 @@ namespace Velletra.Tests.ShellJobs
             program.Quit();
         }
 
+        /// <summary>
+        /// Job 43: modes the space's policies forbid are refused: the default walk falls back to the
+        /// next allowed mode on joining, and neither it nor flying is offered in the Camera menu.
+        /// </summary>
+        [Fact]
+        public void CameraModesForbiddenByPolicyAreRefused()
+        {
+            var program = new RunningProgram();
+            foreach (var mode in new[] { "groundWalkHigh", "groundWalkFly" })
+                program.Data.policies.Single(p => p.action == "scene:playerMovement:desktop:" + mode).enabled = false;
+            using (InSpace(program))
+            {
+                Assert.True(ScreenReader.Click("Camera"));
+                Assert.True(program.RunUntil(() => program.Screen.Contains("[button Top]") && !program.Screen.Contains("[button Fly]")), program.Screen);
+                Assert.DoesNotContain("[button Walk]", program.Screen);
+                Assert.Matches(@"\[button Walk - Interactive\]\s+\(on\)", program.Screen);
+                program.Quit();
+            }
+        }
+
+        /// <summary>
+        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile and controls help
+        /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
+        /// Defaults asks first and then confirms; Exit Space asks before leaving.
+        /// </summary>
+        [Fact]
+        public void RibbonMenusTooltipsAndDialogs()
+        {
+            using var program = InSpace();
+            var room = program.Data.rooms.Single(r => r.name == "Demo Space");
+            Assert.True(ScreenReader.Click("Grid"));
+            Assert.True(program.RunUntil(() => Regex.IsMatch(program.Screen, @"== Tooltips Canvas\s+Hide Grid")), program.Screen);
+            Pick(program, "Menu", "Profile");
+            Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Menu", "Tips and Shortcuts");
+            Assert.True(program.RunUntilShown("Home: back to the start"), program.Screen);
+            Assert.True(ScreenReader.Click("Mouse"));
+            Assert.True(program.RunUntilShown("Middle drag: pan"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Space Options", "Space Properties");
+            Assert.True(program.RunUntilShown("Properties: Environment"), program.Screen);
+            Pick(program, "Space Options", "Set Thumbnail");
+            Assert.True(program.RunUntil(() => room.thumbnailUrl != null), program.Screen);
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(ScreenReader.Click("Dark Mode"));
+            Assert.True(ScreenReader.Click("Restore Defaults"));
+            Assert.True(program.RunUntilShown("Restore to default?"), program.Screen);
+            Assert.True(ScreenReader.Click("Yes"));
+            Assert.True(program.RunUntilShown("Defaults restored"), program.Screen);
+            Assert.True(ScreenReader.Click("OK"));
+            Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+            Assert.True(ScreenReader.Click("Exit Space"));
+            Assert.True(program.RunUntilShown("[button No]"), program.Screen);
+            Assert.True(ScreenReader.Click("No"));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button No]")), program.Screen);
+            Assert.Contains("[button Exit Space]", program.Screen);
+            program.Quit();
+        }
+
         /// <summary>Job 45: the top ribbon's Tools button closes the tools menu (open on entry) and opens it again.</summary>
         [Fact]
         public void ToolsButtonClosesAndOpensTheToolsMenu()
@@ -121,25 +194,47 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: Settings opens the preferences popup; its Dark Mode toggle switches the theme, which is
-        /// stored in PlayerPrefs; F11 then hides the menus and shows them again.
+        /// Job 46: the Settings menu's pages: Dark Mode and grid units (Preferences) and the volume
+        /// (Notifications) are kept across a restart with the same profile; F11 hides the room's menus
+        /// and shows them again.
         /// </summary>
         [Fact]
-        public void SettingsAreStoredAndF11HidesTheMenus()
+        public void SettingsAreKeptAcrossARestartAndF11HidesTheMenus()
         {
-            using var program = InSpace();
-            Assert.True(ScreenReader.Click("Settings"));
-            Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
-            Assert.True(ScreenReader.Click("Dark Mode"));
-            Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
-            Assert.Equal("Dark", PlayerPrefs.GetString("ColorScheme" + AppInfo.PreferencesKey));
-            Assert.True(ScreenReader.Click("Close"));
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("Dark Mode")), program.Screen);
-            Press(KeyCode.F11);
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("Exit Space")), program.Screen);
-            Press(KeyCode.F11);
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            program.Quit();
+            string profile;
+            using (var program = InSpace())
+            {
+                profile = Application.persistentDataPath;
+                Assert.True(ScreenReader.Click("Settings"));
+                Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                Assert.True(ScreenReader.Click("Preferences"));
+                Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
+                Assert.True(ScreenReader.Click("Dark Mode"));
+                Choose("Units", "Feet");
+                Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
+                Assert.True(ScreenReader.Click("Notifications"));
+                Assert.True(program.RunUntilShown("[button Volume]"), program.Screen);
+                Assert.True(ScreenReader.Click("Volume"));
+                Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
+                Assert.True(ScreenReader.Click("Close"));
+                Assert.True(program.RunUntil(() => !program.Screen.Contains("Notifications")), program.Screen);
+                Press(KeyCode.F11);
+                Assert.True(program.RunUntil(() => !program.Screen.Contains("Exit Space") && !program.Screen.Contains("Explore")), program.Screen);
+                Press(KeyCode.F11);
+                Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
+                program.Quit();
+            }
+            // The same profile again: as the example's --profile does, the link handler starts on it.
+            using (var program = InSpace(new RunningProgram(port => { Application.persistentDataPath = profile; return $"priravik://127.0.0.1:{port}/open"; })))
+            {
+                Assert.True(ScreenReader.Click("Settings"));
+                Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                Assert.True(ScreenReader.Click("Preferences"));
+                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
+                Assert.Contains("[button Feet]", program.Screen);
+                Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
+                program.Quit();
+            }
         }
 
         /// <summary>Job 47: the Grid button (SpaceDropdownBindings.ToggleGrid) lays the grid material over the ground and takes it off again.</summary>
