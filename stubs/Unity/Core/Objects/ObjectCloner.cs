@@ -60,7 +60,7 @@ namespace UnityEngine
                 t.position = position;
                 t.rotation = rotation;
             }
-            else if (parent == null || worldSpace)
+            else if (worldSpace)
             {
                 t.position = source.position;
                 t.rotation = source.rotation;
@@ -271,7 +271,9 @@ namespace UnityEngine
             if (IsSerializableClass(type))
             {
                 object copy = CreateInstance(type);
+                (value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
                 CopyAllFields(value, copy, map);
+                (copy as ISerializationCallbackReceiver)?.OnAfterDeserialize();
                 return copy;
             }
             return value;
