@@ -237,9 +237,13 @@ namespace Velletra.Tests.ShellJobs
             }
         }
 
-        /// <summary>Job 47: the Grid button (SpaceDropdownBindings.ToggleGrid) lays the grid material over the ground and takes it off again.</summary>
+        /// <summary>
+        /// Job 47: the Grid button lays the grid over the ground and takes it off again; with Snap To
+        /// Grid on (Settings), a board placed on the floor and dragged with the Interact tool lands on
+        /// whole metres, and on whole feet once the grid units are feet (the drag moves it in the board's plane).
+        /// </summary>
         [Fact]
-        public void GridToggleShowsTheGridOnTheGround()
+        public void GridShowsAndObjectsSnapToItWhileMoved()
         {
             using var program = InSpace();
             var ground = Object.FindObjectOfType<DefaultGroundController>().GetComponentInChildren<Renderer>();
@@ -249,7 +253,48 @@ namespace Velletra.Tests.ShellJobs
             Assert.Contains(ground.sharedMaterials, m => m.name == grid.name);
             Assert.True(ScreenReader.Click("Grid"));
             Assert.DoesNotContain(ground.sharedMaterials, m => m.name == grid.name);
+
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(ScreenReader.Click("Snap To Grid"));
+            Assert.True(ScreenReader.Click("Close"));
+            Assert.True(ScreenReader.Click("Whiteboard"));
+            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+            MouseClick(new Vector2(Screen.width / 2f + 37, Screen.height / 3f));
+            Board board = null;
+            Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
+            var root = board.GetComponentInParent<ObjectTypeIdentifier>().transform;
+            Assert.True(ScreenReader.Click("Interact"));
+            foreach (var unit in new[] { 1f, 0.3048f })
+            {
+                if (unit < 1f)
+                {
+                    Assert.True(ScreenReader.Click("Settings"));
+                    Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                    Assert.True(ScreenReader.Click("Preferences"));
+                    Choose("Units", "Feet");
+                    Assert.True(ScreenReader.Click("Close"));
+                }
+                var before = root.position;
+                var from = (Vector2)Camera.main.WorldToScreenPoint(board.GetComponentInChildren<Collider>().bounds.center);
+                HostInput.SetMousePosition(from);
+                Player.Frame();
+                HostInput.SetMouseButton(0, true);
+                for (var i = 1; i <= 10; i++)
+                {
+                    HostInput.SetMousePosition(from + new Vector2(13.7f, 2.1f) * i);
+                    Player.Frame();
+                }
+                HostInput.SetMouseButton(0, false);
+                Player.Frame();
+                var at = root.position;
+                Assert.True(at.x > before.x + 0.2f, before + " to " + at);
+                Assert.True(OnGrid(at.x, unit) && OnGrid(at.y, unit), at.ToString("F4"));
+            }
             program.Quit();
         }
+
+        private static bool OnGrid(float v, float unit) => Mathf.Abs(v / unit - Mathf.Round(v / unit)) < 0.001f;
     }
 }
