@@ -73,7 +73,7 @@ namespace Velletra.Tests.ShellJobs
         /// <summary>
         /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
-        /// side ortho views; Reset Position returns to the start; F flies to a placed board, S walks back and Home
+        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; F flies to a placed board, S walks back and Home
         /// returns to the start.
         /// </summary>
         [Fact]
@@ -101,6 +101,16 @@ namespace Velletra.Tests.ShellJobs
             Pick(program, "Camera", "Walk");
             Pick(program, "Camera", "Reset Position");
             Assert.True(program.RunUntil(() => !Camera.main.orthographic && Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
+            Assert.True(ScreenReader.Click("Joystick"));
+            Assert.True(ScreenReader.Click("Open Pad"));
+            var pad = new Vector3[4];
+            ((RectTransform)Object.FindObjectOfType<Velletra.UI.VelletraSliderArea>().transform).GetWorldCorners(pad);
+            HostInput.SetMousePosition(Vector2.Lerp(pad[0], pad[2], 0.5f) + new Vector2(0, (pad[2].y - pad[0].y) * 0.4f));
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Assert.True(program.RunUntil(() => camera.position.z > start.z + 0.5f, 5), camera.position.ToString());
+            HostInput.SetMouseButton(0, false);
+            Assert.True(ScreenReader.Click("Hide Pad"));
             Assert.True(ScreenReader.Click("Whiteboard"));
             Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
             MouseClick(new Vector2(Screen.width / 2f, Screen.height / 3f));
