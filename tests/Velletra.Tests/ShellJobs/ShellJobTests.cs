@@ -248,6 +248,30 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
+        /// Job 46: a link asking for full screen fills the monitor (DesktopFullscreenResolutionHandler
+        /// takes its largest mode). Leaving it restores the Windows window through user32, which this
+        /// host does not have.
+        /// </summary>
+        [Fact]
+        public void FullScreenFromTheLinkFillsTheMonitor()
+        {
+            Display.main.systemWidth = 2560;
+            Display.main.systemHeight = 1440;
+            try
+            {
+                using var program = new RunningProgram(port => $"priravik://127.0.0.1:{port}/open?fullscreen=true");
+                Assert.True(program.RunUntil(() => Screen.fullScreen && Screen.width == 2560 && Screen.height == 1440), Screen.width + "x" + Screen.height);
+                program.Quit();
+            }
+            finally
+            {
+                Display.main.systemWidth = 1920;
+                Display.main.systemHeight = 1080;
+                Screen.SetResolution(1920, 1080, false);
+            }
+        }
+
+        /// <summary>
         /// Job 47: the Grid button lays the grid over the ground and takes it off again; with Snap To
         /// Grid on (Settings), a board placed on the floor and dragged with the Interact tool lands on
         /// whole metres, and on whole feet once the grid units are feet (the drag moves it in the board's plane).
