@@ -16,7 +16,7 @@ namespace Velletra.Tests.XrJobs
     public static class Headset
     {
         /// <summary>Chooses the device in a first program and returns the restarted one, at its login menu.</summary>
-        public static RunningProgram Start(string device = "Meta Quest")
+        public static RunningProgram Start(string device = "Meta Quest", bool attached = true)
         {
             HostXr.Reset();
             string profile;
@@ -27,6 +27,7 @@ namespace Velletra.Tests.XrJobs
                 Assert.True(File.Exists(restarted), "the player was not started again");
                 Assert.Empty(first.Exceptions);
             }
+            HostXr.HeadsetAttached = attached;
             return Restarted(profile);
         }
 

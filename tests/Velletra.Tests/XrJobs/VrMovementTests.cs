@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.XR;
-using UnityHost;
 using Velletra.EngineConnector;
 using Velletra.EngineConnector.CameraSystem;
 using Velletra.Example;
@@ -28,6 +26,7 @@ namespace Velletra.Tests.XrJobs
             Assert.True(ScreenReader.Point("Fly Head"));
             Assert.True(program.RunUntil(() => UserSettings.Instance.VrMovementState.Value == VrMoveState.FlyHead), ScreenReader.ReadSpatial());
 
+            // Where the user has walked to (stick and teleport movement are not driven here yet).
             var rig = Singletons.CameraRigTransform();
             rig.position = new Vector3(3, 0, 3);
             Assert.True(ScreenReader.Point("Return To Start"));

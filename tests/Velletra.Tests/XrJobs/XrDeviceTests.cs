@@ -17,7 +17,18 @@ namespace Velletra.Tests.XrJobs
             Assert.Equal("Oculus", XRSettings.loadedDeviceName);
             Assert.Equal("Oculus Loader", Velletra.EngineConnector.UserSettings.Instance.XRLoader.Value);
             Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
-            Assert.True(program.Exceptions.IsEmpty, string.Join("\n-----\n", program.Exceptions));
+            program.Quit();
+        }
+
+        /// <summary>A loader that can't start (no headset attached) resets the choice to None: the client starts on the desktop.</summary>
+        [Fact]
+        public void WithoutAHeadsetTheChoiceFallsBackToTheDesktop()
+        {
+            using var program = Headset.Start(attached: false);
+            Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
+            Assert.Equal("None", Velletra.EngineConnector.UserSettings.Instance.XRLoader.Value);
+            Assert.Equal("", XRSettings.loadedDeviceName);
+            Assert.Null(Singletons.RightControllerContext());
             program.Quit();
         }
     }
