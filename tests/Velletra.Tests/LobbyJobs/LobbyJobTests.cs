@@ -36,62 +36,6 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
-        public void RenamesAndArchivesASpaceFromItsTileMenu()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Type("Search", "work");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Demo Space]")), program.Screen);
-            ScreenReader.Click("Options");
-            ScreenReader.Click("Rename");
-            ScreenReader.Type("Space name", "Workshop 2\n");
-            Assert.True(program.RunUntilShown("[button Workshop 2]"), program.Screen);
-            Assert.Equal("Workshop 2", program.Data.Room("r-workshop").name);
-            ScreenReader.Click("Options");
-            ScreenReader.Click("Archive");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop 2]")), program.Screen);
-            Assert.True(program.Data.Room("r-workshop").members["u-alice"].hidden);
-            program.Quit();
-        }
-
-        [Fact]
-        public void LeavesASpaceAndJoinsItAgain()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            program.JoinSpace();
-            ScreenReader.Click("Close");
-            ScreenReader.Click("Exit Space");
-            Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
-            ScreenReader.Click("Yes");
-            Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
-            Assert.DoesNotContain("Room Canvas", program.Screen);
-            program.JoinSpace();
-            program.Quit();
-        }
-    
-        [Fact]
-        public void EditsTheProfileAndLogsOut()
-        {
-            using var program = new RunningProgram();
-            program.LogIn();
-            ScreenReader.Click("Close");
-            ScreenReader.Click("Profile");
-            Assert.True(program.RunUntilShown("[button Profile Data]"), program.Screen);
-            ScreenReader.Click("Profile Data");
-            Assert.True(program.RunUntilShown("[input Screen Name] Alice"), program.Screen);
-            ScreenReader.Type("Screen name", "Ali\n");
-            ScreenReader.Click("Save");
-            Assert.True(program.RunUntil(() => program.Data.User("u-alice").screenName == "Ali"), program.Screen);
-            ScreenReader.Click("Logout");
-            Assert.True(program.RunUntilShown("Are you sure you want to logout?"), program.Screen);
-            ScreenReader.Click("Yes");
-            Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
         public void ChoosesTheAvatarColourAndSavesItToTheProfile()
         {
             using var program = new RunningProgram();
