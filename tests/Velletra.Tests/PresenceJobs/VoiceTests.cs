@@ -49,7 +49,7 @@ namespace Velletra.Tests.PresenceJobs
             Assert.True(program.RunUntil(() => Equals(proxy.AudioInput, HostDevices.Microphone) && Equals(proxy.AudioOutput, HostDevices.Speaker)));
 
             Assert.True(ScreenReader.Click("Reset Voice and Video"));
-            Assert.True(program.RunUntil(() => proxy.Starts == 2));
+            Assert.True(program.RunUntil(() => proxy.Starts == 2), program.Screen);
             Assert.Equal(HostDevices.Microphone, proxy.AudioInput);
             Assert.Equal(HostDevices.Speaker, proxy.AudioOutput);
             program.Quit();
