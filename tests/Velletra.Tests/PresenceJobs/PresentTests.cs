@@ -27,7 +27,7 @@ namespace Velletra.Tests.PresenceJobs
             var board = StreamDisplayComponent.AllStreamSurfaces[0];
             Presence.ClickAt(Camera.main.WorldToScreenPoint(board.GetComponent<Renderer>().bounds.center), 1);
             Assert.True(program.RunUntilShown("[button Present Here]"), program.Screen);
-            Assert.True(ScreenReader.Click("Present Here"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Present Here"), 5), program.Screen);
             // No source is chosen yet: the presentation panel opens to pick one.
             Assert.True(program.RunUntilShown("[button Nothing]"), program.Screen);
             Assert.True(ScreenReader.Click("Stream Source"));
