@@ -23,21 +23,29 @@ namespace Velletra.Server
     {
         private static readonly Dictionary<string, ObjectCategoryEnum> categoryByExtension = new Dictionary<string, ObjectCategoryEnum>
         {
-            { ".holo", ObjectCategoryEnum.Holo }, { ".png", ObjectCategoryEnum.Image2d_2 }, { ".jpg", ObjectCategoryEnum.Image2d_2 },
-            { ".jpeg", ObjectCategoryEnum.Image2d_2 }, { ".mp4", ObjectCategoryEnum.Video }, { ".pdf", ObjectCategoryEnum.Pdf },
-            { ".js", ObjectCategoryEnum.Script }, { ".hdr", ObjectCategoryEnum.Lighting_4 },
+            { ".holo", ObjectCategoryEnum.Holo }, { ".holomat", ObjectCategoryEnum.Material }, { ".js", ObjectCategoryEnum.Script }, { ".pdf", ObjectCategoryEnum.Pdf },
+            { ".png", ObjectCategoryEnum.Image2d_2 }, { ".jpg", ObjectCategoryEnum.Image2d_2 }, { ".jpeg", ObjectCategoryEnum.Image2d_2 }, { ".bmp", ObjectCategoryEnum.Image2d_2 },
+            { ".tga", ObjectCategoryEnum.Image2d_2 }, { ".tif", ObjectCategoryEnum.Image2d_2 }, { ".tiff", ObjectCategoryEnum.Image2d_2 }, { ".webp", ObjectCategoryEnum.Image2d_2 },
+            { ".gif", ObjectCategoryEnum.Image2d_2 }, { ".hdr", ObjectCategoryEnum.Lighting_4 }, { ".exr", ObjectCategoryEnum.Lighting_4 },
+            { ".mp4", ObjectCategoryEnum.Video }, { ".mov", ObjectCategoryEnum.Video }, { ".webm", ObjectCategoryEnum.Video }, { ".m4v", ObjectCategoryEnum.Video },
         };
 
         private static string ContentTypeOf(string file)
         {
-            switch (Path.GetExtension(file ?? "").ToLowerInvariant())
+            var ext = Path.GetExtension(file ?? "").ToLowerInvariant();
+            switch (ext)
             {
-                case ".png": return "image/png";
                 case ".jpg":
                 case ".jpeg": return "image/jpeg";
+                case ".tif": return "image/tiff";
                 case ".pdf": return "application/pdf";
-                case ".mp4": return "video/mp4";
-                default: return "application/octet-stream";
+                case ".js": return "text/javascript";
+                case ".mov": return "video/quicktime";
+                case ".m4v": return "video/mp4";
+                default:
+                    if (categoryByExtension.TryGetValue(ext, out var cat) && (cat == ObjectCategoryEnum.Image2d_2 || cat == ObjectCategoryEnum.Video))
+                        return (cat == ObjectCategoryEnum.Video ? "video/" : "image/") + ext.Substring(1);
+                    return "application/octet-stream";
             }
         }
 
@@ -154,6 +162,9 @@ namespace Velletra.Server
                 var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality).ToKey();
                 if (asset.contentType.StartsWith("image/") || Path.GetExtension(asset.filename).ToLowerInvariant() == ".holo")
                     ob.assets[full] = new ObjectAssetDataInfo { assetCategory = ObjectAssetCategoryEnum.BaseQuality, key = full, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType };
+                // An image is its own thumbnail.
+                if (asset.contentType.StartsWith("image/"))
+                    ob.thumbnailUrl = asset.url;
                 st.Data.objects.Add(ob);
                 Changed("object", ob._id);
                 return ob;

@@ -114,6 +114,35 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
+        public void DroppedScriptRunsAndDroppedVideoIsReadyOnItsBoard()
+        {
+            using var program = Joined();
+            var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
+            File.WriteAllText(Path.Combine(dir, "hello.js"), "holo.set('name', 'Script ran');");
+            File.WriteAllBytes(Path.Combine(dir, "clip.mp4"), Mp4(120));
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(new[] { "hello.js", "clip.mp4" }.Select(f => Path.Combine(dir, f)).ToList(), new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => Velletra.Tests.PresenceJobs.Presence.Journal(program).Any(op => op.Contains("\"constant\": \"Script ran\"")), 60), program.Screen);
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 120), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>The header of an MP4 of that many seconds (320x240), as a video file begins; no frames.</summary>
+        public static byte[] Mp4(int seconds)
+        {
+            static byte[] Box(string type, params byte[][] content)
+            {
+                var body = content.SelectMany(c => c).ToArray();
+                return BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(body.Length + 8)).Concat(System.Text.Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
+            }
+            static byte[] Be(int v) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(v));
+            return Box("ftyp", System.Text.Encoding.ASCII.GetBytes("isom\0\0\0\0isom")).Concat(Box("moov",
+                Box("mvhd", new byte[12], Be(1000), Be(seconds * 1000), new byte[80]),
+                Box("trak", Box("tkhd", new byte[76], Be(320 << 16), Be(240 << 16))))).ToArray();
+        }
+
+        [Fact]
         public void FilesPickedWithTheFileButtonAreUploadedAndPlaced()
         {
             var dir = Directory.CreateTempSubdirectory("velletra-pick").FullName;

@@ -98,6 +98,26 @@ namespace Velletra.Comm.Comm.RestApi
         }
 
         /// <summary>
+        /// The asset an uploaded file is kept as: where the object types read it from (a script
+        /// its source, a video its default asset), the canonical form for everything else.
+        /// </summary>
+        private static ObjectAssetCategoryEnum AssetCategoryOf(string file)
+        {
+            switch (Path.GetExtension(file).ToLowerInvariant())
+            {
+                case ".js":
+                    return ObjectAssetCategoryEnum.AssetDataSource;
+                case ".mp4":
+                case ".mov":
+                case ".webm":
+                case ".m4v":
+                    return new ObjectAssetIdentifier().assetCategory;
+                default:
+                    return ObjectAssetCategoryEnum.Canonical;
+            }
+        }
+
+        /// <summary>
         /// Uploads a local file as a new content object and returns its id. When the server already
         /// holds an object of this user with the same content hash, that object's id is returned.
         /// </summary>
@@ -111,7 +131,7 @@ namespace Velletra.Comm.Comm.RestApi
                 {
                     filename = Path.GetFileName(file),
                     name = name ?? Path.GetFileNameWithoutExtension(file),
-                    assetCategory = ObjectAssetCategoryEnum.Canonical,
+                    assetCategory = AssetCategoryOf(file),
                     filelength = fs.Length,
                     category = UploadObjectInfoCategory.Asset,
                     usage = usage,
