@@ -61,6 +61,30 @@ namespace Velletra.Tests.PresenceJobs
             return program;
         }
 
+        /// <summary>Right-clicks the visible control with the label, as ScreenReader.Click left-clicks it.</summary>
+        public static bool RightClick(string label)
+        {
+            var target = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>()
+                .FirstOrDefault(s => s.isActiveAndEnabled && s.GetComponentsInChildren<TMPro.TMP_Text>().FirstOrDefault(t => !string.IsNullOrWhiteSpace(t.text))?.text.Trim() == label);
+            if (target == null)
+                return false;
+            var corners = new UnityEngine.Vector3[4];
+            ((UnityEngine.RectTransform)target.transform).GetWorldCorners(corners);
+            ClickAt((corners[0] + corners[2]) / 2f, 1);
+            return true;
+        }
+
+        /// <summary>Moves the mouse to the screen point and clicks the button (0 left, 1 right) there.</summary>
+        public static void ClickAt(UnityEngine.Vector2 point, int button = 0)
+        {
+            UnityHost.HostInput.SetMousePosition(point);
+            UnityHost.Player.Frame();
+            UnityHost.HostInput.SetMouseButton(button, true);
+            UnityHost.Player.Frame();
+            UnityHost.HostInput.SetMouseButton(button, false);
+            UnityHost.Player.Frame();
+        }
+
         /// <summary>The demo space's journal operations, each as its protobuf JSON.</summary>
         public static string[] Journal(RunningProgram program) =>
             program.Data.Room("r-demo").journal.ToArray().Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op.ToString()).ToArray();

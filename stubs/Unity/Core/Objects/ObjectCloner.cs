@@ -60,7 +60,7 @@ namespace UnityEngine
                 t.position = position;
                 t.rotation = rotation;
             }
-            else if (parent == null || worldSpace)
+            else if (worldSpace)
             {
                 t.position = source.position;
                 t.rotation = source.rotation;
@@ -69,6 +69,7 @@ namespace UnityEngine
             {
                 UnityHost.Engine.PropagateActivation(cloneRoot, true);
             }
+            if (parent != null) UnityHost.Engine.SendMessageToObject(parent.gameObject, "OnTransformChildrenChanged");
             return original is GameObject ? cloneRoot : map[original];
         }
 
