@@ -18,8 +18,7 @@ namespace Velletra.Tests.EditJobs
         {
             using var program = Join();
             var board = PlaceBoard(program, new Vector2(Screen.width / 2f, Screen.height / 3f));
-            Click(1, OnSurface(board));
-            Assert.True(program.RunUntilShown("[button Duplicate]", 5), program.Screen);
+            ContextMenu(program, OnSurface(board), "Duplicate");
             Assert.True(ScreenReader.Click("Duplicate"));
             Assert.True(program.RunUntil(() => Boards().Length == 2 && Singletons.DesktopScenePointerContext().Get<ModeController>().CurrentMode is MovementMode), program.Screen);
             var copy = Boards().Single(b => b != board);
@@ -44,16 +43,14 @@ namespace Velletra.Tests.EditJobs
             var board = PlaceBoard(program, new Vector2(Screen.width * 0.3f, Screen.height / 3f));
             var other = PlaceBoard(program, new Vector2(Screen.width * 0.7f, Screen.height / 3f));
             var id = Id(board);
-            Click(1, OnSurface(board));
-            Assert.True(program.RunUntilShown("[button Delete]", 5), program.Screen);
+            ContextMenu(program, OnSurface(board), "Delete");
             Assert.True(ScreenReader.Click("Delete"));
             Assert.True(program.RunUntilShown("Remove \"Whiteboard", 5), program.Screen);
             Assert.True(ScreenReader.Click("No"));
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Remove \"")), program.Screen);
             Assert.DoesNotContain(Journal(program), op => op.RemoveOps != null);
 
-            Click(1, OnSurface(board));
-            Assert.True(program.RunUntilShown("[button Delete]", 5), program.Screen);
+            ContextMenu(program, OnSurface(board), "Delete");
             Assert.True(ScreenReader.Click("Delete"));
             Assert.True(program.RunUntilShown("Remove \"Whiteboard", 5), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));

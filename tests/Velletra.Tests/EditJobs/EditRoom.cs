@@ -69,6 +69,15 @@ namespace Velletra.Tests.EditJobs
             Player.Frame();
         }
 
+        /// <summary>Right-clicks at the point and waits for the context menu's entry; its entries show by their flags from its next frame.</summary>
+        public static void ContextMenu(RunningProgram program, Vector2 at, string entry)
+        {
+            Click(1, at);
+            Assert.True(program.RunUntilShown($"[button {entry}]", 5), program.Screen);
+            Player.Frame();
+            Player.Frame();
+        }
+
         /// <summary>Presses the left button at the point, moves it in ten steps and releases it.</summary>
         public static void Drag(Vector2 from, Vector2 step, Action whileHeld = null)
         {
