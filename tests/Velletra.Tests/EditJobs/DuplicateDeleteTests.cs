@@ -35,7 +35,7 @@ namespace Velletra.Tests.EditJobs
             program.Quit();
         }
 
-        /// <summary>Delete asks first: No keeps the board, Yes removes its creation from the journal and the room; the other board stays.</summary>
+        /// <summary>Delete (context menu, or the Tools menu's Delete Collectible for the selection) asks first: No keeps the board, Yes removes its creation from the journal and the room; the other board stays.</summary>
         [Fact]
         public void DeleteAsksAndRemovesOnlyOnYes()
         {
@@ -50,8 +50,10 @@ namespace Velletra.Tests.EditJobs
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Remove \"")), program.Screen);
             Assert.DoesNotContain(Journal(program), op => op.RemoveOps != null);
 
-            ContextMenu(program, OnSurface(board), "Delete");
-            Assert.True(ScreenReader.Click("Delete"));
+            // The Tools menu's Delete Collectible deletes the selected board the same way.
+            Click(0, OnSurface(board));
+            Assert.True(program.RunUntilShown("[button Delete Collectible]", 5), program.Screen);
+            Assert.True(ScreenReader.Click("Delete Collectible"));
             Assert.True(program.RunUntilShown("Remove \"Whiteboard", 5), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));
             Posted(program, op => op.RemoveOps?.OpsToRemove.Count == 1);
