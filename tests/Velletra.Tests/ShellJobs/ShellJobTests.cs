@@ -14,10 +14,11 @@ namespace Velletra.Tests.ShellJobs
     public class ShellJobTests
     {
         /// <summary>Logs in, joins the demo space and closes the controls popup shown on first join.</summary>
-        private static RunningProgram InSpace(RunningProgram program = null)
+        private static RunningProgram InSpace(RunningProgram program = null, bool logIn = true)
         {
             program ??= new RunningProgram();
-            program.LogIn();
+            if (logIn)
+                program.LogIn();
             program.JoinSpace();
             Assert.True(program.RunUntilShown("Controls"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
@@ -148,7 +149,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile and controls help
+        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile, guest invitation and controls help
         /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
         /// Defaults asks first and then confirms; Exit Space asks before leaving.
         /// </summary>
@@ -162,6 +163,10 @@ namespace Velletra.Tests.ShellJobs
             Pick(program, "Menu", "Profile");
             Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Menu", "Invite Guests");
+            Assert.True(program.RunUntilShown("Invite Guests: \"Demo Space\""), program.Screen);
+            MouseClick(new Vector2(10, 10));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Invite Guests: ")), program.Screen);
             Pick(program, "Menu", "Tips and Shortcuts");
             Assert.True(program.RunUntilShown("Home: back to the start"), program.Screen);
             Assert.True(ScreenReader.Click("Mouse"));
@@ -204,22 +209,26 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: the Settings menu's pages: Dark Mode and grid units (Preferences) and the volume
-        /// (Notifications) are kept across a restart with the same profile; F11 hides the room's menus
-        /// and shows them again.
+        /// Job 46: the welcome popup's theme button turns Dark Mode on; it, the grid units (Settings,
+        /// Preferences) and the volume (Notifications) are kept across a restart with the same profile;
+        /// F11 hides the room's menus and shows them again.
         /// </summary>
         [Fact]
         public void SettingsAreKeptAcrossARestartAndF11HidesTheMenus()
         {
             string profile;
-            using (var program = InSpace())
+            using (var program = new RunningProgram())
             {
                 profile = Application.persistentDataPath;
+                program.LogIn();
+                Assert.True(program.RunUntilShown("Welcome to PriraVik!"), program.Screen);
+                Assert.True(ScreenReader.Click("Dark Mode"));
+                Assert.True(program.RunUntilShown("[button Light Mode]"), program.Screen);
+                InSpace(program, false);
                 Assert.True(ScreenReader.Click("Settings"));
                 Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
                 Assert.True(ScreenReader.Click("Preferences"));
-                Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
-                Assert.True(ScreenReader.Click("Dark Mode"));
+                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
                 Choose("Units", "Feet");
                 Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
                 Assert.True(ScreenReader.Click("Notifications"));
