@@ -74,8 +74,8 @@ namespace Velletra.Tests.ShellJobs
         /// <summary>
         /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
-        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; F flies to a placed board, S walks back and Home
-        /// returns to the start.
+        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; F
+        /// goes to a placed board (walking and flying), S back, and Home returns to the start.
         /// </summary>
         [Fact]
         public void CameraMenuSwitchesModesAndViewsAndReturnsHome()
@@ -118,11 +118,16 @@ namespace Velletra.Tests.ShellJobs
             Board board = null;
             Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
             var target = board.GetComponentInChildren<Collider>().bounds.center;
-            var far = Vector3.Distance(camera.position, target);
-            HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
-            Press(KeyCode.F);
-            Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), camera.position + " " + target);
-            Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
+            foreach (var mode in new[] { "Walk", "Fly" })
+            {
+                Pick(program, "Camera", mode);
+                var far = Vector3.Distance(camera.position, target);
+                HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
+                Press(KeyCode.F);
+                Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), mode + " " + camera.position + " " + target);
+                Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
+            }
+            Pick(program, "Camera", "Walk");
             Press(KeyCode.Home);
             Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
             program.Quit();
