@@ -34,13 +34,13 @@ namespace Velletra.Tests.ShellJobs
             Player.Frame();
         }
 
-        private static void MouseClick(Vector2 at)
+        private static void MouseClick(Vector2 at, int button = 0)
         {
             HostInput.SetMousePosition(at);
             Player.Frame();
-            HostInput.SetMouseButton(0, true);
+            HostInput.SetMouseButton(button, true);
             Player.Frame();
-            HostInput.SetMouseButton(0, false);
+            HostInput.SetMouseButton(button, false);
             Player.Frame();
         }
 
@@ -74,8 +74,8 @@ namespace Velletra.Tests.ShellJobs
         /// <summary>
         /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
-        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; F
-        /// goes to a placed board (walking and flying), S back, and Home returns to the start.
+        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; a
+        /// placed board's Go To Object (walking) and F (flying) go to it, S back, and Home returns to the start.
         /// </summary>
         [Fact]
         public void CameraMenuSwitchesModesAndViewsAndReturnsHome()
@@ -122,8 +122,17 @@ namespace Velletra.Tests.ShellJobs
             {
                 Pick(program, "Camera", mode);
                 var far = Vector3.Distance(camera.position, target);
-                HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
-                Press(KeyCode.F);
+                if (mode == "Walk")
+                {
+                    MouseClick(Camera.main.WorldToScreenPoint(target), 1);
+                    Assert.True(program.RunUntilShown("Whiteboard 1"), program.Screen);
+                    Assert.True(ScreenReader.Click("Go To Object"));
+                }
+                else
+                {
+                    HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
+                    Press(KeyCode.F);
+                }
                 Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), mode + " " + camera.position + " " + target);
                 Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
             }
@@ -154,7 +163,8 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile, guest invitation and controls help
+        /// Job 45: the room's menus: a ribbon button's tooltip; the floor's context menu, closed by a click
+        /// elsewhere; the Menu's profile, guest invitation and controls help
         /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
         /// Defaults asks first and then confirms; Exit Space asks before leaving.
         /// </summary>
@@ -165,6 +175,10 @@ namespace Velletra.Tests.ShellJobs
             var room = program.Data.rooms.Single(r => r.name == "Demo Space");
             Assert.True(ScreenReader.Click("Grid"));
             Assert.True(program.RunUntil(() => Regex.IsMatch(program.Screen, @"== Tooltips Canvas\s+Hide Grid")), program.Screen);
+            MouseClick(new Vector2(1100, 300), 1);
+            Assert.True(program.RunUntilShown("[button Tag Library]"), program.Screen);
+            MouseClick(new Vector2(600, 700));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Tag Library]")), program.Screen);
             Pick(program, "Menu", "Profile");
             Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
