@@ -11,12 +11,15 @@ public class SolidSurface : HoloComponent<SolidSurfaceData>, IContentPostLoadSet
 {
     public static readonly NotifyList<SolidSurface> TrackedTeleportSurfaces = new NotifyList<SolidSurface>();
 
+    /// <summary>Set on surfaces that are not content (the default ground plane): always teleportable.</summary>
+    [UnityEngine.SerializeField] private bool overrideTeleportable;
+
     private bool setUp;
 
     /// <summary>
     /// Whether this surface allows teleporting.
     /// </summary>
-    public bool OverrideIsTeleportable => Data.Value?.TeleportingAllowed ?? false;
+    public bool OverrideIsTeleportable => overrideTeleportable || (Data.Value?.TeleportingAllowed ?? false);
 
     public void ContentPostLoadSetup()
     {
