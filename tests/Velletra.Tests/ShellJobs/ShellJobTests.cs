@@ -73,7 +73,7 @@ namespace Velletra.Tests.ShellJobs
         /// <summary>
         /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
-        /// side ortho views; Reset Position returns to the start; F flies to a placed board, S walks back and Home
+        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; F flies to a placed board, S walks back and Home
         /// returns to the start.
         /// </summary>
         [Fact]
@@ -101,6 +101,16 @@ namespace Velletra.Tests.ShellJobs
             Pick(program, "Camera", "Walk");
             Pick(program, "Camera", "Reset Position");
             Assert.True(program.RunUntil(() => !Camera.main.orthographic && Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
+            Assert.True(ScreenReader.Click("Joystick"));
+            Assert.True(ScreenReader.Click("Open Pad"));
+            var pad = new Vector3[4];
+            ((RectTransform)Object.FindObjectOfType<Velletra.UI.VelletraSliderArea>().transform).GetWorldCorners(pad);
+            HostInput.SetMousePosition(Vector2.Lerp(pad[0], pad[2], 0.5f) + new Vector2(0, (pad[2].y - pad[0].y) * 0.4f));
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Assert.True(program.RunUntil(() => camera.position.z > start.z + 0.5f, 5), camera.position.ToString());
+            HostInput.SetMouseButton(0, false);
+            Assert.True(ScreenReader.Click("Hide Pad"));
             Assert.True(ScreenReader.Click("Whiteboard"));
             Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
             MouseClick(new Vector2(Screen.width / 2f, Screen.height / 3f));
@@ -237,9 +247,37 @@ namespace Velletra.Tests.ShellJobs
             }
         }
 
-        /// <summary>Job 47: the Grid button (SpaceDropdownBindings.ToggleGrid) lays the grid material over the ground and takes it off again.</summary>
+        /// <summary>
+        /// Job 46: a link asking for full screen fills the monitor (DesktopFullscreenResolutionHandler
+        /// takes its largest mode). Leaving it restores the Windows window through user32, which this
+        /// host does not have.
+        /// </summary>
         [Fact]
-        public void GridToggleShowsTheGridOnTheGround()
+        public void FullScreenFromTheLinkFillsTheMonitor()
+        {
+            Display.main.systemWidth = 2560;
+            Display.main.systemHeight = 1440;
+            try
+            {
+                using var program = new RunningProgram(port => $"priravik://127.0.0.1:{port}/open?fullscreen=true");
+                Assert.True(program.RunUntil(() => Screen.fullScreen && Screen.width == 2560 && Screen.height == 1440), Screen.width + "x" + Screen.height);
+                program.Quit();
+            }
+            finally
+            {
+                Display.main.systemWidth = 1920;
+                Display.main.systemHeight = 1080;
+                Screen.SetResolution(1920, 1080, false);
+            }
+        }
+
+        /// <summary>
+        /// Job 47: the Grid button lays the grid over the ground and takes it off again; with Snap To
+        /// Grid on (Settings), a board placed on the floor and dragged with the Interact tool lands on
+        /// whole metres, and on whole feet once the grid units are feet (the drag moves it in the board's plane).
+        /// </summary>
+        [Fact]
+        public void GridShowsAndObjectsSnapToItWhileMoved()
         {
             using var program = InSpace();
             var ground = Object.FindObjectOfType<DefaultGroundController>().GetComponentInChildren<Renderer>();
@@ -249,7 +287,48 @@ namespace Velletra.Tests.ShellJobs
             Assert.Contains(ground.sharedMaterials, m => m.name == grid.name);
             Assert.True(ScreenReader.Click("Grid"));
             Assert.DoesNotContain(ground.sharedMaterials, m => m.name == grid.name);
+
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(ScreenReader.Click("Snap To Grid"));
+            Assert.True(ScreenReader.Click("Close"));
+            Assert.True(ScreenReader.Click("Whiteboard"));
+            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+            MouseClick(new Vector2(Screen.width / 2f + 37, Screen.height / 3f));
+            Board board = null;
+            Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
+            var root = board.GetComponentInParent<ObjectTypeIdentifier>().transform;
+            Assert.True(ScreenReader.Click("Interact"));
+            foreach (var unit in new[] { 1f, 0.3048f })
+            {
+                if (unit < 1f)
+                {
+                    Assert.True(ScreenReader.Click("Settings"));
+                    Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                    Assert.True(ScreenReader.Click("Preferences"));
+                    Choose("Units", "Feet");
+                    Assert.True(ScreenReader.Click("Close"));
+                }
+                var before = root.position;
+                var from = (Vector2)Camera.main.WorldToScreenPoint(board.GetComponentInChildren<Collider>().bounds.center);
+                HostInput.SetMousePosition(from);
+                Player.Frame();
+                HostInput.SetMouseButton(0, true);
+                for (var i = 1; i <= 10; i++)
+                {
+                    HostInput.SetMousePosition(from + new Vector2(13.7f, 2.1f) * i);
+                    Player.Frame();
+                }
+                HostInput.SetMouseButton(0, false);
+                Player.Frame();
+                var at = root.position;
+                Assert.True(at.x > before.x + 0.2f, before + " to " + at);
+                Assert.True(OnGrid(at.x, unit) && OnGrid(at.y, unit), at.ToString("F4"));
+            }
             program.Quit();
         }
+
+        private static bool OnGrid(float v, float unit) => Mathf.Abs(v / unit - Mathf.Round(v / unit)) < 0.001f;
     }
 }
