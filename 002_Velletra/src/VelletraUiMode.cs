@@ -106,8 +106,11 @@ public class VelletraUiMode : AMode
             ev.clickCount = pressed != null && pressed == lastClicked && now - lastClickTime < MultiClickTime ? lastClickCount + 1 : 1;
             ev.clickTime = now;
 
+            // A control that takes no selection (navigation None, as the VR keyboard's keys) leaves
+            // the selected field selected.
             var selectable = ExecuteEvents.GetEventHandler<ISelectHandler>(target);
-            if (EventSystem.current != null && selectable != EventSystem.current.currentSelectedGameObject)
+            if (EventSystem.current != null && selectable != EventSystem.current.currentSelectedGameObject
+                && selectable?.GetComponent<Selectable>()?.navigation.mode != Navigation.Mode.None)
                 EventSystem.current.SetSelectedGameObject(selectable, ev);
         }
 

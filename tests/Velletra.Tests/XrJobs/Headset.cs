@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityHost;
 using Velletra.Example;
@@ -48,6 +50,44 @@ namespace Velletra.Tests.XrJobs
             Assert.True(program.RunUntilShown("[button Restart]"), program.Screen + string.Join("\n", program.Exceptions));
             Assert.True(ScreenReader.Click("Restart"));
             Assert.True(program.RunUntil(() => Player.HasQuit && File.Exists(ran)), "the player was not started again");
+        }
+
+        /// <summary>
+        /// Points the right controller at the headset's input field (by name or placeholder) and pulls
+        /// the trigger, as ScreenReader.Point does for buttons, which selects it.
+        /// </summary>
+        public static bool PointField(string field)
+        {
+            var input = UnityEngine.Object.FindObjectsOfType<TMP_InputField>()
+                .FirstOrDefault(s => s.isActiveAndEnabled && s.GetComponentInParent<Canvas>().rootCanvas.renderMode == RenderMode.WorldSpace
+                    && (s.name == field || (s.placeholder as TMP_Text)?.text == field));
+            if (input == null)
+                return false;
+            var corners = new Vector3[4];
+            ((RectTransform)input.transform).GetWorldCorners(corners);
+            var centre = (corners[0] + corners[2]) / 2f;
+            var hand = centre - input.GetComponentInParent<Canvas>().rootCanvas.transform.forward * 0.5f;
+            var rig = UnityEngine.Object.FindObjectsOfType<UnityEngine.XR.Interaction.Toolkit.XRController>()
+                .First(c => c.controllerNode == UnityEngine.XR.XRNode.RightHand).transform.parent;
+            HostXr.RightHand.Position = rig.InverseTransformPoint(hand);
+            HostXr.RightHand.Rotation = Quaternion.Inverse(rig.rotation) * Quaternion.LookRotation(centre - hand);
+            for (var i = 0; i < 6; i++)
+            {
+                HostXr.RightHand.Set(UnityEngine.XR.CommonUsages.triggerButton, i == 2 || i == 3);
+                Player.Frame();
+            }
+            return true;
+        }
+
+        /// <summary>Types the text on the headset's keyboard, a key at a time.</summary>
+        public static bool TypeOnKeyboard(string text)
+        {
+            foreach (var c in text)
+            {
+                if (!ScreenReader.Point(c.ToString()))
+                    return false;
+            }
+            return true;
         }
     }
 }
