@@ -11,6 +11,8 @@ using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Example;
+using Velletra.SystemProxy;
+using Velletra.SystemProxyStandIn;
 using Velletra.Tests.Start;
 using Xunit;
 
@@ -93,18 +95,81 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void FileDroppedOnTheWindowIsUploadedPlacedAndShown()
+        public void FilesDroppedOnTheWindowAreUploadedAndShownAndAnUnknownTypeIsRefused()
         {
             using var program = Joined();
-            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "red.png");
-            File.WriteAllBytes(file, Red);
+            var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
+            File.WriteAllBytes(Path.Combine(dir, "red.png"), Red);
+            File.WriteAllBytes(Path.Combine(dir, "two.pdf"), Convert.FromBase64String(TwoPagePdf));
+            File.WriteAllText(Path.Combine(dir, "notes.xyz"), "not content");
             HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
             Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
-            Assert.True(program.RunUntil(() => ShownImage()?.width == 3));
-            var uploaded = Assert.Single(program.Data.objects, o => o.filename == "red.png");
-            Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
+            B83.Win32.UnityDragAndDropHook.DropFiles(new[] { "red.png", "two.pdf", "notes.xyz" }.Select(f => Path.Combine(dir, f)).ToList(), new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntilShown("does not support .xyz files"), program.Screen);
+            // The image is converted (by the server's importer) into a picture standing in the room.
+            Assert.True(program.RunUntil(() => Picture()?.width == 3 && UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2, 60), program.Screen);
+            var placed = Journal(program).OfType<OpCreateObjectLive>().Select(op => (op.ObjectType as ContentTypeId)?.ContentId).ToList();
+            Assert.Equal(new[] { "red.png", "two.pdf" }, program.Data.objects.Where(o => placed.Contains(o._id)).Select(o => o.filename).OrderBy(f => f));
             program.Quit();
+        }
+
+        [Fact]
+        public void DroppedScriptRunsAndDroppedVideoIsReadyOnItsBoard()
+        {
+            using var program = Joined();
+            var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
+            File.WriteAllText(Path.Combine(dir, "hello.js"), "holo.set('name', 'Script ran');");
+            File.WriteAllBytes(Path.Combine(dir, "clip.mp4"), Mp4(120));
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(new[] { "hello.js", "clip.mp4" }.Select(f => Path.Combine(dir, f)).ToList(), new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => Velletra.Tests.PresenceJobs.Presence.Journal(program).Any(op => op.Contains("\"constant\": \"Script ran\"")), 60), program.Screen);
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 120), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>The header of an MP4 of that many seconds (320x240), as a video file begins; no frames.</summary>
+        public static byte[] Mp4(int seconds)
+        {
+            static byte[] Box(string type, params byte[][] content)
+            {
+                var body = content.SelectMany(c => c).ToArray();
+                return BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(body.Length + 8)).Concat(System.Text.Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
+            }
+            static byte[] Be(int v) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(v));
+            return Box("ftyp", System.Text.Encoding.ASCII.GetBytes("isom\0\0\0\0isom")).Concat(Box("moov",
+                Box("mvhd", new byte[12], Be(1000), Be(seconds * 1000), new byte[80]),
+                Box("trak", Box("tkhd", new byte[76], Be(320 << 16), Be(240 << 16))))).ToArray();
+        }
+
+        [Fact]
+        public void FilesPickedWithTheFileButtonAreUploadedAndPlaced()
+        {
+            var dir = Directory.CreateTempSubdirectory("velletra-pick").FullName;
+            var picks = Path.Combine(dir, "picks.txt");
+            using var proxy = new SystemProxyHost(0, new FilePicker(null, picks));
+            proxy.Start();
+            Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, proxy.Port.ToString());
+            try
+            {
+                using var program = Joined();
+                File.WriteAllBytes(Path.Combine(dir, "red.png"), Red);
+                File.WriteAllBytes(Path.Combine(dir, "two.pdf"), Convert.FromBase64String(TwoPagePdf));
+                foreach (var (file, shown) in new (string, Func<bool>)[] { ("red.png", () => ShownImage()?.width == 3), ("two.pdf", () => UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2) })
+                {
+                    File.WriteAllText(picks, Path.Combine(dir, file));
+                    Assert.True(ScreenReader.Click("File..."), program.Screen);
+                    Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+                    ClickFloor(new Vector2(Screen.width / 2f, Screen.height / 3f));
+                    Assert.True(program.RunUntil(shown), program.Screen);
+                    Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == program.Data.objects.Single(o => o.filename == file)._id);
+                }
+                program.Quit();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, null);
+            }
         }
 
         [Fact]
@@ -144,6 +209,9 @@ namespace Velletra.Tests.ContentJobs
         private const string TwoPagePdf = "JVBERi0xLjQKMSAwIG9iago8PCAvVHlwZSAvQ2F0YWxvZyAvUGFnZXMgMiAwIFIgPj4KZW5kb2JqCjIgMCBvYmoKPDwgL1R5cGUgL1BhZ2VzIC9LaWRzIFszIDAgUiA0IDAgUl0gL0NvdW50IDIgPj4KZW5kb2JqCjMgMCBvYmoKPDwgL1R5cGUgL1BhZ2UgL1BhcmVudCAyIDAgUiAvTWVkaWFCb3ggWzAgMCAyMDAgMTAwXSA+PgplbmRvYmoKNCAwIG9iago8PCAvVHlwZSAvUGFnZSAvUGFyZW50IDIgMCBSIC9NZWRpYUJveCBbMCAwIDEwMCAzMDBdID4+CmVuZG9iagp4cmVmCjAgNQowMDAwMDAwMDAwIDY1NTM1IGYgCjAwMDAwMDAwMDkgMDAwMDAgbiAKMDAwMDAwMDA1OCAwMDAwMCBuIAowMDAwMDAwMTIxIDAwMDAwIG4gCjAwMDAwMDAxOTIgMDAwMDAgbiAKdHJhaWxlcgo8PCAvU2l6ZSA1IC9Sb290IDEgMCBSID4+CnN0YXJ0eHJlZgoyNjMKJSVFT0YK";
 
         private static readonly byte[] Red = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
+
+        /// <summary>The image on a picture (an imported image's quad) in the room.</summary>
+        private static Texture Picture() => UnityEngine.Object.FindObjectsOfType<MeshRenderer>().Select(r => r.sharedMaterial?.GetTexture("_BaseMap")).FirstOrDefault(t => t != null);
 
         private static Texture ShownImage() => UnityEngine.Object.FindObjectOfType<ImageBoardController>()?.GetComponent<Renderer>().sharedMaterial.mainTexture;
 
