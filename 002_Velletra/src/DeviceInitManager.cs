@@ -34,6 +34,9 @@ public class DeviceInitManager : MonoBehaviour
         // Synchronised materials can only be rebuilt once their shader descriptions are known.
         PriravikSetup.Setup();
 
+        // From here on, exceptions, reported errors and failed tasks become the user's alerts.
+        new DebugLogManager().Setup();
+
         if (Spawner == null)
             Spawner = GetComponent<ControllerSpawner>();
 
