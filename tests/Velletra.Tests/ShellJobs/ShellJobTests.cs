@@ -14,10 +14,11 @@ namespace Velletra.Tests.ShellJobs
     public class ShellJobTests
     {
         /// <summary>Logs in, joins the demo space and closes the controls popup shown on first join.</summary>
-        private static RunningProgram InSpace(RunningProgram program = null)
+        private static RunningProgram InSpace(RunningProgram program = null, bool logIn = true)
         {
             program ??= new RunningProgram();
-            program.LogIn();
+            if (logIn)
+                program.LogIn();
             program.JoinSpace();
             Assert.True(program.RunUntilShown("Controls"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
@@ -33,13 +34,13 @@ namespace Velletra.Tests.ShellJobs
             Player.Frame();
         }
 
-        private static void MouseClick(Vector2 at)
+        private static void MouseClick(Vector2 at, int button = 0)
         {
             HostInput.SetMousePosition(at);
             Player.Frame();
-            HostInput.SetMouseButton(0, true);
+            HostInput.SetMouseButton(button, true);
             Player.Frame();
-            HostInput.SetMouseButton(0, false);
+            HostInput.SetMouseButton(button, false);
             Player.Frame();
         }
 
@@ -73,8 +74,8 @@ namespace Velletra.Tests.ShellJobs
         /// <summary>
         /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
-        /// side ortho views; Reset Position returns to the start; F flies to a placed board, S walks back and Home
-        /// returns to the start.
+        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; a
+        /// placed board's Go To Object (walking) and F (flying) go to it, S back, and Home returns to the start.
         /// </summary>
         [Fact]
         public void CameraMenuSwitchesModesAndViewsAndReturnsHome()
@@ -101,17 +102,41 @@ namespace Velletra.Tests.ShellJobs
             Pick(program, "Camera", "Walk");
             Pick(program, "Camera", "Reset Position");
             Assert.True(program.RunUntil(() => !Camera.main.orthographic && Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
+            Assert.True(ScreenReader.Click("Joystick"));
+            Assert.True(ScreenReader.Click("Open Pad"));
+            var pad = new Vector3[4];
+            ((RectTransform)Object.FindObjectOfType<Velletra.UI.VelletraSliderArea>().transform).GetWorldCorners(pad);
+            HostInput.SetMousePosition(Vector2.Lerp(pad[0], pad[2], 0.5f) + new Vector2(0, (pad[2].y - pad[0].y) * 0.4f));
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Assert.True(program.RunUntil(() => camera.position.z > start.z + 0.5f, 5), camera.position.ToString());
+            HostInput.SetMouseButton(0, false);
+            Assert.True(ScreenReader.Click("Hide Pad"));
             Assert.True(ScreenReader.Click("Whiteboard"));
             Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
             MouseClick(new Vector2(Screen.width / 2f, Screen.height / 3f));
             Board board = null;
             Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
             var target = board.GetComponentInChildren<Collider>().bounds.center;
-            var far = Vector3.Distance(camera.position, target);
-            HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
-            Press(KeyCode.F);
-            Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), camera.position + " " + target);
-            Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
+            foreach (var mode in new[] { "Walk", "Fly" })
+            {
+                Pick(program, "Camera", mode);
+                var far = Vector3.Distance(camera.position, target);
+                if (mode == "Walk")
+                {
+                    MouseClick(Camera.main.WorldToScreenPoint(target), 1);
+                    Assert.True(program.RunUntilShown("Whiteboard 1"), program.Screen);
+                    Assert.True(ScreenReader.Click("Go To Object"));
+                }
+                else
+                {
+                    HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
+                    Press(KeyCode.F);
+                }
+                Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), mode + " " + camera.position + " " + target);
+                Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
+            }
+            Pick(program, "Camera", "Walk");
             Press(KeyCode.Home);
             Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
             program.Quit();
@@ -138,7 +163,8 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile and controls help
+        /// Job 45: the room's menus: a ribbon button's tooltip; the floor's context menu, closed by a click
+        /// elsewhere; the Menu's profile, guest invitation and controls help
         /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
         /// Defaults asks first and then confirms; Exit Space asks before leaving.
         /// </summary>
@@ -149,9 +175,17 @@ namespace Velletra.Tests.ShellJobs
             var room = program.Data.rooms.Single(r => r.name == "Demo Space");
             Assert.True(ScreenReader.Click("Grid"));
             Assert.True(program.RunUntil(() => Regex.IsMatch(program.Screen, @"== Tooltips Canvas\s+Hide Grid")), program.Screen);
+            MouseClick(new Vector2(1100, 300), 1);
+            Assert.True(program.RunUntilShown("[button Tag Library]"), program.Screen);
+            MouseClick(new Vector2(600, 700));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Tag Library]")), program.Screen);
             Pick(program, "Menu", "Profile");
             Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Menu", "Invite Guests");
+            Assert.True(program.RunUntilShown("Invite Guests: \"Demo Space\""), program.Screen);
+            MouseClick(new Vector2(10, 10));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Invite Guests: ")), program.Screen);
             Pick(program, "Menu", "Tips and Shortcuts");
             Assert.True(program.RunUntilShown("Home: back to the start"), program.Screen);
             Assert.True(ScreenReader.Click("Mouse"));
@@ -194,22 +228,26 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: the Settings menu's pages: Dark Mode and grid units (Preferences) and the volume
-        /// (Notifications) are kept across a restart with the same profile; F11 hides the room's menus
-        /// and shows them again.
+        /// Job 46: the welcome popup's theme button turns Dark Mode on; it, the grid units (Settings,
+        /// Preferences) and the volume (Notifications) are kept across a restart with the same profile;
+        /// F11 hides the room's menus and shows them again.
         /// </summary>
         [Fact]
         public void SettingsAreKeptAcrossARestartAndF11HidesTheMenus()
         {
             string profile;
-            using (var program = InSpace())
+            using (var program = new RunningProgram())
             {
                 profile = Application.persistentDataPath;
+                program.LogIn();
+                Assert.True(program.RunUntilShown("Welcome to PriraVik!"), program.Screen);
+                Assert.True(ScreenReader.Click("Dark Mode"));
+                Assert.True(program.RunUntilShown("[button Light Mode]"), program.Screen);
+                InSpace(program, false);
                 Assert.True(ScreenReader.Click("Settings"));
                 Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
                 Assert.True(ScreenReader.Click("Preferences"));
-                Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
-                Assert.True(ScreenReader.Click("Dark Mode"));
+                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
                 Choose("Units", "Feet");
                 Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
                 Assert.True(ScreenReader.Click("Notifications"));
@@ -237,9 +275,37 @@ namespace Velletra.Tests.ShellJobs
             }
         }
 
-        /// <summary>Job 47: the Grid button (SpaceDropdownBindings.ToggleGrid) lays the grid material over the ground and takes it off again.</summary>
+        /// <summary>
+        /// Job 46: a link asking for full screen fills the monitor (DesktopFullscreenResolutionHandler
+        /// takes its largest mode). Leaving it restores the Windows window through user32, which this
+        /// host does not have.
+        /// </summary>
         [Fact]
-        public void GridToggleShowsTheGridOnTheGround()
+        public void FullScreenFromTheLinkFillsTheMonitor()
+        {
+            Display.main.systemWidth = 2560;
+            Display.main.systemHeight = 1440;
+            try
+            {
+                using var program = new RunningProgram(port => $"priravik://127.0.0.1:{port}/open?fullscreen=true");
+                Assert.True(program.RunUntil(() => Screen.fullScreen && Screen.width == 2560 && Screen.height == 1440), Screen.width + "x" + Screen.height);
+                program.Quit();
+            }
+            finally
+            {
+                Display.main.systemWidth = 1920;
+                Display.main.systemHeight = 1080;
+                Screen.SetResolution(1920, 1080, false);
+            }
+        }
+
+        /// <summary>
+        /// Job 47: the Grid button lays the grid over the ground and takes it off again; with Snap To
+        /// Grid on (Settings), a board placed on the floor and dragged with the Interact tool lands on
+        /// whole metres, and on whole feet once the grid units are feet (the drag moves it in the board's plane).
+        /// </summary>
+        [Fact]
+        public void GridShowsAndObjectsSnapToItWhileMoved()
         {
             using var program = InSpace();
             var ground = Object.FindObjectOfType<DefaultGroundController>().GetComponentInChildren<Renderer>();
@@ -249,7 +315,48 @@ namespace Velletra.Tests.ShellJobs
             Assert.Contains(ground.sharedMaterials, m => m.name == grid.name);
             Assert.True(ScreenReader.Click("Grid"));
             Assert.DoesNotContain(ground.sharedMaterials, m => m.name == grid.name);
+
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(ScreenReader.Click("Snap To Grid"));
+            Assert.True(ScreenReader.Click("Close"));
+            Assert.True(ScreenReader.Click("Whiteboard"));
+            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+            MouseClick(new Vector2(Screen.width / 2f + 37, Screen.height / 3f));
+            Board board = null;
+            Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
+            var root = board.GetComponentInParent<ObjectTypeIdentifier>().transform;
+            Assert.True(ScreenReader.Click("Interact"));
+            foreach (var unit in new[] { 1f, 0.3048f })
+            {
+                if (unit < 1f)
+                {
+                    Assert.True(ScreenReader.Click("Settings"));
+                    Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+                    Assert.True(ScreenReader.Click("Preferences"));
+                    Choose("Units", "Feet");
+                    Assert.True(ScreenReader.Click("Close"));
+                }
+                var before = root.position;
+                var from = (Vector2)Camera.main.WorldToScreenPoint(board.GetComponentInChildren<Collider>().bounds.center);
+                HostInput.SetMousePosition(from);
+                Player.Frame();
+                HostInput.SetMouseButton(0, true);
+                for (var i = 1; i <= 10; i++)
+                {
+                    HostInput.SetMousePosition(from + new Vector2(13.7f, 2.1f) * i);
+                    Player.Frame();
+                }
+                HostInput.SetMouseButton(0, false);
+                Player.Frame();
+                var at = root.position;
+                Assert.True(at.x > before.x + 0.2f, before + " to " + at);
+                Assert.True(OnGrid(at.x, unit) && OnGrid(at.y, unit), at.ToString("F4"));
+            }
             program.Quit();
         }
+
+        private static bool OnGrid(float v, float unit) => Mathf.Abs(v / unit - Mathf.Round(v / unit)) < 0.001f;
     }
 }
