@@ -10,11 +10,13 @@ namespace Velletra.Tests.PresenceJobs
     /// </summary>
     public sealed class Devices : IDisposable
     {
-        public readonly SystemProxyHost Host = new SystemProxyHost(0, new FilePicker(null, null));
+        public readonly SystemProxyHost Host;
         private readonly string oldPort = Environment.GetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable);
 
-        public Devices()
+        /// <param name="picks">The files its file picker answers with.</param>
+        public Devices(params string[] picks)
         {
+            Host = new SystemProxyHost(0, new FilePicker(picks, null));
             Host.Start();
             Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, Host.Port.ToString());
         }
