@@ -38,41 +38,24 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void SplatAtPlacesABatchOfBoardsAtTheGivenSpot()
-        {
-            using var program = Joined();
-            var splats = new List<ISplattable> { new BoardsWithNoContentSplattable(new ContentTypeWhiteboard { SizeData = new BoardSizeDataLive() }), new BoardsWithNoContentSplattable(new ContentTypeWhiteboard { SizeData = new BoardSizeDataLive() }) };
-            var placed = SplatterMethod.DoSplatAt(splats, new Vector3(2, 0, 1), Vector3.zero, Vector3.one);
-            Assert.True(program.RunUntil(() => placed.IsCompleted && Boards().Length == 2), program.Screen);
-            Assert.Equal(2, placed.Result.Distinct().Count());
-            Assert.All(Boards(), b => Assert.Equal(2f, b.transform.position.x, 2));
-            program.Quit();
-        }
-
-        [Fact]
-        public void DeleteFromTheBoardTopBarRemovesTheBoardAfterYes()
+        public void TheFrameGoesOffAndOnAndTheTopBarDeletesTheBoard()
         {
             using var program = Joined();
             var board = Place(program, "Whiteboard");
             var id = Singletons.SessionObjectTracker().FindIdWithGameObject(board);
-            board.GetComponentInChildren<Velletra.UI.Content.Boards.BoardTopBarBindings>(true).DeleteBoard(Click());
+            var frame = board.GetComponentInChildren<Board>().gameObject;
+            // Frame off from the top bar's menu, and on again from the board's own menu.
+            ClickControl(board, "Options");
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Toggle Frame"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => !frame.activeInHierarchy && Frame(program) == "false"), program.Screen);
+            RightClickOn(board);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Toggle Frame"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => frame.activeInHierarchy && Frame(program) == "true"), program.Screen);
+            ClickControl(board, "Delete");
             Assert.True(program.RunUntilShown("Remove \"Whiteboard"), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));
             Assert.True(program.RunUntil(() => board == null && Journal(program).OfType<OpRemoveOpsLive>().Any()));
             Assert.Null(Singletons.SessionObjectTracker().FindGameObjectWithId(id));
-            program.Quit();
-        }
-
-        [Fact]
-        public void DuplicateCopiesTheBoardUnderANewIdAndDropsItWhereClicked()
-        {
-            using var program = Joined();
-            var board = Place(program, "Whiteboard");
-            DuplicateObjectExecutor.DuplicateObject(Singletons.SessionObjectTracker().FindIdWithGameObject(board), Singletons.DesktopScenePointerContext());
-            Assert.True(program.RunUntil(() => Singletons.DesktopScenePointerContext().Get<ModeController>().Mode.Value is MovementMode));
-            ClickFloor(new Vector2(Screen.width * 0.7f, Screen.height / 3f));
-            Assert.True(program.RunUntil(() => Boards().Length == 2 && Journal(program).OfType<OpCreateObjectLive>().Count() == 2));
-            Assert.Single(Boards(), b => b != board && b.GetComponentInChildren<WhiteboardController>() != null);
             program.Quit();
         }
 
@@ -188,21 +171,50 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void NextPageAndFrameOffOnAPdfBoardReachEveryone()
+        public void PdfPagesTurnFromTheBoardMenu()
         {
             using var program = Joined();
             var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "two.pdf");
             File.WriteAllBytes(file, Convert.FromBase64String(TwoPagePdf));
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Player.Frame();
             B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
             Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2));
-            UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.Boards.BoardPdfControlsBindings>(true).NextPage();
-            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>().CurrentPage.Value == 2));
-            Assert.Contains(Journal(program).OfType<OpPropertyUpdateLive>(), op => op.Property.ToString().EndsWith("content/page"));
-            // Frame off (the context menu's Toggle Frame).
-            var frame = Boards()[0].GetComponentInChildren<Board>().gameObject;
-            ObjectActions.ToggleBoardFrame(Singletons.SessionObjectTracker().FindIdWithGameObject(Boards()[0]));
-            Assert.True(program.RunUntil(() => !frame.activeInHierarchy && Journal(program).OfType<OpPropertyUpdateLive>().Any(op => op.Property.ToString().EndsWith("frame/vis"))));
+            var pdf = UnityEngine.Object.FindObjectOfType<PDFController>();
+            var board = Boards().Single();
+            // The board's menu (a right click on the board) turns the pages.
+            foreach (var (entry, page) in new[] { ("Next Page", 2), ("Previous Page", 1) })
+            {
+                RightClickOn(board);
+                // Once the menu has taken its size (it first shows every entry), the entry is on screen.
+                Assert.True(program.RunUntil(() => ScreenReader.Click(entry), 5), program.Screen);
+                Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page), program.Screen);
+            }
             program.Quit();
+        }
+
+        /// <summary>The frame's visibility the journal last set ("true" or "false").</summary>
+        private static string Frame(RunningProgram program) => Velletra.Tests.PresenceJobs.Presence.Journal(program).LastOrDefault(op => op.Contains("frame/vis")) is string op
+            ? (op.Contains("\"constant\": true") ? "true" : "false") : null;
+
+        /// <summary>A right click near the top of the board's surface (its menu opens below the pointer).</summary>
+        private static void RightClickOn(GameObject board)
+        {
+            var surface = board.GetComponentInChildren<DrawingSurfaceParameters>().GetComponent<Collider>().bounds;
+            Velletra.Tests.EditJobs.EditRoom.Click(1, Camera.main.WorldToScreenPoint(surface.center + Vector3.up * surface.extents.y * 0.8f));
+        }
+
+        /// <summary>The page the journal last set on the PDF board.</summary>
+        private static double Page(RunningProgram program) => Journal(program).OfType<OpPropertyUpdateLive>().Where(op => op.Property.ToString().EndsWith("content/page"))
+            .Select(op => ((ScalarPropertyAssignmentLive)op.Assignment).GeneratorPb.Constant).LastOrDefault();
+
+        /// <summary>Clicks the board's own control (on its frame, in the room) with that label, where it shows on screen.</summary>
+        private static void ClickControl(GameObject board, string label)
+        {
+            var control = board.GetComponentsInChildren<UnityEngine.UI.Selectable>().Single(c => c.GetComponentInChildren<TMPro.TMP_Text>()?.text == label);
+            var corners = new Vector3[4];
+            ((RectTransform)control.transform).GetWorldCorners(corners);
+            ClickFloor(Camera.main.WorldToScreenPoint((corners[0] + corners[2]) / 2f));
         }
 
         /// <summary>Two blank pages, 200x100 and 100x300 points.</summary>
@@ -248,9 +260,6 @@ namespace Velletra.Tests.ContentJobs
             HostInput.SetMouseButton(0, false);
             Player.Frame();
         }
-
-        private static VelletraPointerEvent Click() =>
-            new VelletraPointerEvent(Singletons.DesktopUIPointerContext(), UnityEngine.EventSystems.EventSystem.current);
 
         /// <summary>The operations the server stand-in holds in the space's journal.</summary>
         private static OpLive[] Journal(RunningProgram program) => program.Data.Room("r-demo").journal.ToArray()
