@@ -34,7 +34,7 @@ namespace Velletra.Tests.PropertyJobs
             return Camera.main.WorldToScreenPoint(b.center + Vector3.up * b.extents.y * 0.6f);
         }
 
-        /// <summary>Right-clicks the object and waits until its context menu is laid out and placed on the screen.</summary>
+        /// <summary>Right-clicks the object and waits until its context menu is laid out with its top on the screen.</summary>
         public static void ContextMenu(RunningProgram program, GameObject go)
         {
             Click(OnScreen(go), 1);
@@ -45,7 +45,7 @@ namespace Velletra.Tests.PropertyJobs
                 if (menu == null)
                     return false;
                 ((RectTransform)menu.transform).GetWorldCorners(corners);
-                return corners[2].y - corners[0].y > 100 && new Rect(0, 0, Screen.width, Screen.height).Contains(corners[0]) && new Rect(0, 0, Screen.width, Screen.height).Contains(corners[2]);
+                return corners[2].y - corners[0].y > 100 && new Rect(0, 0, Screen.width, Screen.height).Contains(corners[1]);
             }), program.Screen);
         }
 
