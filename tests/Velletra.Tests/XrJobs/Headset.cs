@@ -52,6 +52,12 @@ namespace Velletra.Tests.XrJobs
             Assert.True(program.RunUntil(() => Player.HasQuit && File.Exists(ran)), "the player was not started again");
         }
 
+        /// <summary>Runs until the headset shows the text.</summary>
+        public static bool Shown(RunningProgram program, string text) => program.RunUntil(() => ScreenReader.ReadSpatial().Contains(text));
+
+        /// <summary>Waits for the headset's control (menus fade while the user moves) and points at it.</summary>
+        public static bool Point(RunningProgram program, string label) => program.RunUntil(() => ScreenReader.Point(label));
+
         /// <summary>
         /// Points the right controller at the headset's input field (by name or placeholder) and pulls
         /// the trigger, as ScreenReader.Point does for buttons, which selects it.

@@ -43,6 +43,8 @@ namespace UnityEngine.XR.Management
                 if (loader != null && loader.Initialize())
                 {
                     activeLoader = loader;
+                    // The player's XR plug-in ends with the player.
+                    Application.quitting += EndWithThePlayer;
                     break;
                 }
             }
@@ -73,6 +75,7 @@ namespace UnityEngine.XR.Management
 
         public void DeinitializeLoader()
         {
+            Application.quitting -= EndWithThePlayer;
             if (activeLoader != null)
             {
                 activeLoader.Stop();
@@ -80,6 +83,11 @@ namespace UnityEngine.XR.Management
                 activeLoader = null;
             }
             isInitializationComplete = false;
+        }
+
+        private void EndWithThePlayer()
+        {
+            DeinitializeLoader();
         }
     }
 }
