@@ -16,14 +16,17 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.LogIn();
-            program.JoinSpace();
+            program.JoinSpace("Workshop");
             ScreenReader.Click("Close");
             ScreenReader.Click("Exit Space");
             Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
             ScreenReader.Click("Yes");
             Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
             Assert.DoesNotContain("Room Canvas", program.Screen);
-            program.JoinSpace();
+            // The tiles re-sort (the space just left comes first); each still joins its own space.
+            Assert.True(program.RunUntil(() => Lobby.Before(program, "Workshop", "Demo Space")), program.Screen);
+            program.JoinSpace("Demo Space");
+            Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Demo Space"), Singletons.SessionController().SessionName.Value);
             program.Quit();
         }
 
