@@ -1,21 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using Velletra.Example;
 using Velletra.Tests.Start;
 using Xunit;
+using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 19 at the stand-in's boundary (it has no transcription or translation service): a user
-    /// without a spoken language gets the first transcription language in their metadata on the server.
+    /// Job 19, transcription and translation: the messages settings (Menu, Messages Settings) turn
+    /// the space's transcription on and pick the language to read in; a note on a board is then shown translated by the server (the stand-in marks the
+    /// text with the language). A user without a spoken language gets the first one offered.
     /// </summary>
     [Collection("UnityEngine")]
     public class TranscriptionTests
     {
         [Fact]
+        public void TranscriptionOnAndANoteReadInTheChosenLanguage()
+        {
+            using var program = Join();
+            var board = PlaceBoard(program, new Vector2(Screen.width * 0.4f, Screen.height / 3f));
+            Assert.True(ScreenReader.Click("Type"));
+            Click(0, OnSurface(board));
+            Assert.True(program.RunUntilShown("[button Done]", 5), program.Screen);
+            Assert.True(ScreenReader.Type("Note", "Hello team"));
+            Assert.True(ScreenReader.Click("Done"));
+            Assert.True(program.RunUntil(() => OnBoard("Hello team")), program.Screen);
+
+            Assert.True(ScreenReader.Click("Menu"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Messages Settings"), 5), program.Screen);
+            Assert.True(program.RunUntilShown("[ ] Transcription Enabled"), program.Screen);
+            Assert.True(ScreenReader.Click("Transcription Enabled"));
+            Assert.True(program.RunUntilShown("[x] Transcription Enabled"), program.Screen);
+            Assert.Contains(Presence.Journal(program), op => op.Contains(TranscriptionHelper.EnabledPropPath) && op.Contains("\"constant\": true"));
+
+            Assert.True(ScreenReader.Click("Translated Language"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Deutsch"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => program.Data.User("u-alice").userMetadata.TryGetValue(TranscriptionHelper.TranslatedKey, out var lang) && lang == "de-DE"));
+            Assert.True(program.RunUntil(() => OnBoard("[de-DE] Hello team")), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>Whether a note reads so on its board (its text is drawn into the board's picture).</summary>
+        private static bool OnBoard(string text) => Object.FindObjectsOfType<TMPro.TMP_Text>(true).Any(t => t.text == text && t.name != "Label");
+
+        [Fact]
         public void SpokenLanguageIsRecordedInTheUsersMetadata()
         {
             using var program = new RunningProgram();
             program.LogIn();
-            Assert.True(program.RunUntil(() => program.Data.User("u-alice").userMetadata.TryGetValue(Velletra.TranscriptionHelper.SpokenKey, out var lang) && lang == "en-US"));
+            Assert.True(program.RunUntil(() => program.Data.User("u-alice").userMetadata.TryGetValue(TranscriptionHelper.SpokenKey, out var lang) && lang == "en-US"));
             program.Quit();
         }
     }

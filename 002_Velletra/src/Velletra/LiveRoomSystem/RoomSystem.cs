@@ -36,6 +36,8 @@ namespace Velletra.LiveRoomSystem
         private readonly CopresencePropertiesWriter copresenceWriter;
         private bool rtcEntered;
         private bool shutDown;
+        private RestApiEndpoint endpoint;
+        private string roomId;
 
         public RoomSystem(IRtcContext rtcContext, RoomSystemEnvironment environment, RoomSystemOptions options,
             Func<ISessionWebsocketRaw> webSocketFactory, JournalRequestInfo journalRequest)
@@ -129,6 +131,8 @@ namespace Velletra.LiveRoomSystem
         {
             if (shutDown)
                 throw new InvalidOperationException("The room system has been shut down");
+            this.endpoint = endpoint;
+            roomId = sessionId;
             comm.Initialize(endpoint, sessionId);
         }
 
@@ -260,9 +264,14 @@ namespace Velletra.LiveRoomSystem
             return null;
         }
 
-        private Task<string> Translate(string text, string language)
+        /// <summary>Asks the room's server for the translation, with the endpoint the room connected through.</summary>
+        private async Task<string> Translate(string text, string language)
         {
-            return Task.FromException<string>(new NotSupportedException("The server offers no translation service"));
+            if (endpoint == null || roomId == null)
+                throw new InvalidOperationException("The room is not connected");
+            var translated = await new RoomTranslationCommunication(endpoint, Environment.NetworkRequestImpl)
+                .PostTranslateAsync(roomId, new RoomTranslationCommunication.TranslationRequest { text = text, language = language });
+            return translated?.text;
         }
 
         /// <summary>The room connection as the live operations use it.</summary>
