@@ -52,12 +52,17 @@ namespace Velletra.Tests.SystemProxy
 
             var inputs = new TaskCompletionSource<RtcInputSource[]>();
             rtc.FetchAudioInputOptions(o => inputs.TrySetResult(o));
-            Assert.Empty(Await(inputs));
+            Assert.Equal(new[] { HostDevices.Microphone }, Await(inputs));
 
             var refused = new TaskCompletionSource<string>();
             rtc.ChangeAudioInputDevice(new RtcInputSource { Id = "cam-9", Name = "Other" }, d => refused.TrySetResult("changed"), e => refused.TrySetResult(e));
             Assert.Contains("Other", Await(refused));
             Assert.Equal(saved, rtc.CurrentAudioInputSource.Value);
+
+            var changed = new TaskCompletionSource<bool>();
+            rtc.ChangeAudioInputDevice(HostDevices.Microphone, d => changed.TrySetResult(true), e => changed.TrySetResult(false));
+            Assert.True(Await(changed));
+            Assert.Equal(HostDevices.Microphone, rtc.CurrentAudioInputSource.Value);
 
             var toDefault = new TaskCompletionSource<bool>();
             rtc.ChangeAudioInputDevice(null, d => toDefault.TrySetResult(true), e => toDefault.TrySetResult(false));

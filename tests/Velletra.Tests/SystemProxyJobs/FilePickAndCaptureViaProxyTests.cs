@@ -22,7 +22,7 @@ namespace Velletra.Tests.SystemProxyJobs
         static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
         [Fact]
-        public void PickGivesThePathThenNullOnCancelAndCaptureHasNoOptionsHere()
+        public void PickGivesThePathThenNullOnCancelAndTheWindowIsCaptured()
         {
             var picked = Path.Combine(Path.GetTempPath(), $"pick-{Guid.NewGuid():N}.png");
             File.WriteAllBytes(picked, new byte[] { 1, 2, 3 });
@@ -47,8 +47,12 @@ namespace Velletra.Tests.SystemProxyJobs
                 browser.OpenFileBrowser2D(FileSelectionCategoryEnum.ImagesAndGif, p => second.TrySetResult(p ?? "<null>"));
                 Assert.Equal("<null>", FramesUntil(second.Task));
 
+                // The host's one window can be captured, into an image file; a screen it lacks cannot.
                 var capturer = Assert.IsAssignableFrom<IMultiCapturer>(DeviceBasedInterfaceProvider.GetCapturer());
-                Assert.Empty(FramesUntil(capturer.GetCaptureOptions()).Options);
+                var window = Assert.Single(FramesUntil(capturer.GetCaptureOptions()).Options);
+                var written = FramesUntil(capturer.Capture(window.Id));
+                Assert.Equal(320, StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(written)).Width);
+                File.Delete(written);
                 var capture = capturer.Capture("screen-1");
                 var error = Assert.ThrowsAny<Exception>(() => FramesUntil(capture));
                 Assert.Contains("screen-1", error.Message);
