@@ -47,15 +47,26 @@ public class BoardExportCamera : MonoBehaviour
         for (int i = 1; i < renderers.Length; i++)
             bounds.Encapsulate(renderers[i].bounds);
 
-        // Width and height are the world bounds measured along the surface's right and up axes
-        // (exact for an upright board facing along a world axis, a little generous when it is
-        // turned); the camera looks at its front from half a metre away.
-        var right = Vector3.Project(bounds.size, framed.right).magnitude;
-        var up = Vector3.Project(bounds.size, framed.up).magnitude;
-        var width = Mathf.Max(right, 0.01f);
-        var height = Mathf.Max(up, 0.01f);
+        // The surface's flat axis (its normal) is the one of its own axes its bounds barely reach
+        // along; of the other two, the one nearer the world's up is its height. The camera looks at
+        // its front (against the normal, on the side of the board's forward) from half a metre.
+        var axes = new[] { framed.right, framed.up, framed.forward };
+        var reach = new float[3];
+        for (int i = 0; i < 3; i++)
+            reach[i] = Vector3.Project(bounds.size, axes[i]).magnitude;
+        int normal = 0;
+        for (int i = 1; i < 3; i++)
+            if (reach[i] < reach[normal])
+                normal = i;
+        int a = (normal + 1) % 3, b = (normal + 2) % 3;
+        int upAxis = Mathf.Abs(Vector3.Dot(axes[a], Vector3.up)) >= Mathf.Abs(Vector3.Dot(axes[b], Vector3.up)) ? a : b;
+        int rightAxis = upAxis == a ? b : a;
+        var width = Mathf.Max(reach[rightAxis], 0.01f);
+        var height = Mathf.Max(reach[upAxis], 0.01f);
+        var look = Vector3.Dot(axes[normal], board.forward) >= 0 ? axes[normal] : -axes[normal];
+        var camUp = Vector3.Dot(axes[upAxis], Vector3.up) >= 0 ? axes[upAxis] : -axes[upAxis];
 
-        exportCamera.transform.SetPositionAndRotation(bounds.center - framed.forward * 0.5f, Quaternion.LookRotation(framed.forward, framed.up));
+        exportCamera.transform.SetPositionAndRotation(bounds.center - look * 0.5f, Quaternion.LookRotation(look, camUp));
         exportCamera.orthographicSize = height * 0.5f;
         exportCamera.nearClipPlane = 0.01f;
         exportCamera.farClipPlane = 1f + bounds.size.magnitude;

@@ -69,9 +69,7 @@ public static class ExportImageExecutor
                 
             // The session name is stripped of invalid characters before it becomes a folder name
             // under Exports.
-            var exportPath = Singletons.DeviceInitManager().CurrentDevice.IsMacOS()
-                ? CollabPaths.ContentPath + "/Exports/" + HelperFunctions.RemoveInvalidFileFolderNameCharacters(UserSettings.Instance.SessionName.Value)
-                : CollabPaths.ContentPath + "\\Exports\\" + HelperFunctions.RemoveInvalidFileFolderNameCharacters(UserSettings.Instance.SessionName.Value);
+            var exportPath = Path.Combine(CollabPaths.ContentPath, "Exports", HelperFunctions.RemoveInvalidFileFolderNameCharacters(UserSettings.Instance.SessionName.Value));
 
             // If the session folder cannot be created, the export falls back to the shared Exports
             // folder.
@@ -83,8 +81,7 @@ public static class ExportImageExecutor
             //If there is invalid character in the file name.
             catch (IOException)
             {
-                exportPath = Singletons.DeviceInitManager().CurrentDevice.IsMacOS() ?
-                    CollabPaths.ContentPath + "/Exports" : CollabPaths.ContentPath + "\\Exports";
+                exportPath = Path.Combine(CollabPaths.ContentPath, "Exports");
                 // This second attempt has no catch, so a failure here propagates out of Export.
                 Velletra.Base.Core.FileHelpers.EnsureDirectoryExists(exportPath);
             }

@@ -16,9 +16,7 @@ public static class SaveItemToFileExecutor
     /// </summary>
     public static string SaveHoloToFile(HoloRoot root, string objectName, bool asMaterial)
     {
-        string folder = Singletons.DeviceInitManager().CurrentDevice.IsMacOS()
-            ? CollabPaths.ContentPath + "/Exports/" + HelperFunctions.RemoveInvalidFileFolderNameCharacters(UserSettings.Instance.SessionName.Value)
-            : CollabPaths.ContentPath + "\\Exports\\" + HelperFunctions.RemoveInvalidFileFolderNameCharacters(UserSettings.Instance.SessionName.Value);
+        string folder = Path.Combine(CollabPaths.ContentPath, "Exports", HelperFunctions.RemoveInvalidFileFolderNameCharacters(UserSettings.Instance.SessionName.Value));
             
         //Ensure the directory exists
         FileHelpers.EnsureDirectoryExists(folder);
