@@ -125,8 +125,8 @@ namespace Velletra.Tests.ShellJobs
                 if (mode == "Walk")
                 {
                     MouseClick(Camera.main.WorldToScreenPoint(target), 1);
-                    Assert.True(program.RunUntilShown("Whiteboard 1"), program.Screen);
-                    Assert.True(ScreenReader.Click("Go To Object"));
+                    // The menu is placed at the pointer once laid out.
+                    Assert.True(program.RunUntil(() => ScreenReader.Click("Go To Object")), program.Screen);
                 }
                 else
                 {
