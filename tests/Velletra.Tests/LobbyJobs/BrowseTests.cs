@@ -1,3 +1,4 @@
+using UnityEngine;
 using Velletra.Example;
 using Velletra.Tests.Start;
 using Xunit;
@@ -27,7 +28,7 @@ namespace Velletra.Tests.LobbyJobs
         public void SortFlipAndArchivedReorderTheTiles()
         {
             using var program = new RunningProgram();
-            program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-atelier", name = "Atelier", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, hidden = true } } });
+            program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-atelier", name = "Atelier", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, hidden = true, inviteDate = new System.DateTime(2024, 1, 1) } } });
             program.LogIn();
             ScreenReader.Click("Close");
             Assert.True(Lobby.Before(program, "Workshop", "Demo Space"), program.Screen);
@@ -63,6 +64,28 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntilShown("[button Join]"), program.Screen);
             ScreenReader.Click("Join");
             Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Workshop"), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void ScrollingToTheEndShowsTheNextTiles()
+        {
+            using var program = new RunningProgram();
+            for (var i = 1; i <= 18; i++)
+                program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = $"r-{i:00}", name = $"Room {i:00}", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, inviteDate = new System.DateTime(2024, 1, 1) } } });
+            program.LogIn();
+            ScreenReader.Click("Close");
+            Lobby.Choose(program, "Recent", "Space Name");
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Room 14]") && !program.Screen.Contains("[button Room 15]")), program.Screen);
+            var tile = (RectTransform)GameObject.Find("Tiles").transform.GetChild(0);
+            var corners = new Vector3[4];
+            tile.GetWorldCorners(corners);
+            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2);
+            Assert.True(program.RunUntil(() =>
+            {
+                UnityHost.HostInput.Scroll(new Vector2(0, 1));
+                return program.Screen.Contains("[button Room 18]");
+            }), program.Screen);
             program.Quit();
         }
     }
