@@ -40,19 +40,11 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
-        public void InTheSpaceSetsTheThumbnailMakesATemplateAndDuplicatesIt()
+        public void InTheSpaceSetsTheThumbnailAndDuplicatesIt()
         {
-            using var program = new RunningProgram();
-            program.LogIn();
-            program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            using var program = Join();
             SpaceOption(program, "Set Thumbnail");
             Assert.True(program.RunUntil(() => program.Data.Room("r-demo").thumbnailUrl != null), program.Screen);
-            SpaceOption(program, "Make Template");
-            Assert.True(program.RunUntilShown("[button Create Template]"), program.Screen);
-            ScreenReader.Click("Create Template");
-            Assert.True(program.RunUntil(() => program.Data.rooms.Any(r => r.isTemplate && r.name == "Demo Space" && program.Data.User("u-alice").defaultRoomTemplates?.Contains(r._id) == true)), program.Screen);
             SpaceOption(program, "Duplicate Space");
             Assert.True(program.RunUntilShown("[input Name] Demo Space (Copy)"), program.Screen);
             ScreenReader.Click("Duplicate");
@@ -61,6 +53,30 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Demo Space (Copy)"), program.Screen);
             Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
             program.Quit();
+        }
+
+        [Fact]
+        public void MakesATemplateOfTheSpaceAndStartsASpaceFromIt()
+        {
+            using var program = Join();
+            SpaceOption(program, "Make Template");
+            Assert.True(program.RunUntilShown("[button Create Template and Space]"), program.Screen);
+            ScreenReader.Click("Create Template and Space");
+            Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Demo Space From Template"), program.Screen);
+            var template = program.Data.rooms.Single(r => r.isTemplate);
+            Assert.Equal(("Demo Space", "user"), (template.name, template.templateScope));
+            Assert.Contains(template._id, program.Data.User("u-alice").defaultRoomTemplates);
+            program.Quit();
+        }
+
+        private static RunningProgram Join()
+        {
+            var program = new RunningProgram();
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            return program;
         }
 
         /// <summary>Opens the room's Space Options dropdown and clicks the entry.</summary>
