@@ -103,6 +103,9 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => program.Screen.Split($"[button {tile}]").Length == 2 && program.Screen.Split("[button Options]").Length == 2), program.Screen);
             ScreenReader.Click("Options");
             Assert.True(program.RunUntilShown($"[button {entry}]"), program.Screen);
+            // The menu is placed at the pointer two frames after it opens.
+            for (var frame = 0; frame < 3; frame++)
+                UnityHost.Player.Frame();
             ScreenReader.Click(entry);
         }
 
