@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
 namespace Velletra.Server
@@ -43,12 +44,12 @@ namespace Velletra.Server
             var builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
             builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port));
-            var app = builder.Build();
-            app.UseWebSockets();
-
             var state = new ServerState(data, savePath);
             state.Notify = new NotifyHub(state);
             state.Live = new LiveRooms(state);
+            builder.Services.AddSingleton(state);
+            var app = builder.Build();
+            app.UseWebSockets();
             app.Lifetime.ApplicationStopping.Register(() =>
             {
                 state.Notify.AbortAll();

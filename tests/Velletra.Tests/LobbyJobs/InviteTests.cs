@@ -68,9 +68,6 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", screenName = "Bob", type = "member", customerId = "cust-local" });
             program.Data.customer.userRoles["u-bob"] = new[] { "member" };
-            // Member rows offer the roles of this app (ZalmeRio) a member may be given in a space.
-            foreach (var role in program.Data.roles.Where(r => r._id == "editor" || r._id == "viewer"))
-                role.applications = role.applications.Append("ZalmeRio").ToArray();
             program.LogIn();
             ScreenReader.Click("Close");
             OpenTileMenu(program, "Demo Space", "Manage Access");
@@ -103,10 +100,8 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => program.Screen.Split($"[button {tile}]").Length == 2 && program.Screen.Split("[button Options]").Length == 2), program.Screen);
             ScreenReader.Click("Options");
             Assert.True(program.RunUntilShown($"[button {entry}]"), program.Screen);
-            // The menu is placed at the pointer two frames after it opens.
-            for (var frame = 0; frame < 3; frame++)
-                UnityHost.Player.Frame();
-            ScreenReader.Click(entry);
+            // The menu is placed at the pointer a few frames after it opens: its entry is clicked once it is on the screen.
+            Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
         }
 
         private static string Hyphenated(string code) => $"{code.Substring(0, 3)}-{code.Substring(3, 3)}-{code.Substring(6)}";

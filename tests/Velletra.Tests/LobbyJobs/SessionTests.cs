@@ -1,5 +1,3 @@
-using System.Net.WebSockets;
-using System.Reflection;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.Example;
 using Velletra.Tests.Start;
@@ -39,22 +37,14 @@ namespace Velletra.Tests.LobbyJobs
             if (program.RunUntilShown("Controls", 5))
                 ScreenReader.Click("Close");
             var conn = Singletons.SessionController().conn;
-            DropLiveSocket(conn);
+            // The connection drops: the server's side of the room's socket goes.
+            program.State.Live.AbortAll();
             Assert.True(program.RunUntilShown("Attempting to reconnect in"), program.Screen);
             ScreenReader.Click("Retry");
             Assert.True(program.RunUntilShown("Reconnected."), program.Screen);
             Assert.Equal(ConnectionStatusEnum.Connected, conn.ServerConnectionStatus.Value);
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Reconnected.")), program.Screen);
             program.Quit();
-        }
-
-        /// <summary>The network drops the room's socket under the client (its link's socket is aborted).</summary>
-        private static void DropLiveSocket(SessionCommunication conn)
-        {
-            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-            var socket = typeof(SessionCommunication).GetField("socket", Private).GetValue(conn);
-            var link = typeof(SessionWebsocket).GetField("link", Private).GetValue(socket);
-            ((ClientWebSocket)link.GetType().GetField("socket", Private).GetValue(link)).Abort();
         }
     }
 }

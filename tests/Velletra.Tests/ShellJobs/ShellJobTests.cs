@@ -235,44 +235,39 @@ namespace Velletra.Tests.ShellJobs
         [Fact]
         public void SettingsAreKeptAcrossARestartAndF11HidesTheMenus()
         {
-            string profile;
-            using (var program = new RunningProgram())
-            {
-                profile = Application.persistentDataPath;
-                program.LogIn();
-                Assert.True(program.RunUntilShown("Welcome to PriraVik!"), program.Screen);
-                Assert.True(ScreenReader.Click("Dark Mode"));
-                Assert.True(program.RunUntilShown("[button Light Mode]"), program.Screen);
-                InSpace(program, false);
-                Assert.True(ScreenReader.Click("Settings"));
-                Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
-                Assert.True(ScreenReader.Click("Preferences"));
-                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
-                Choose("Units", "Feet");
-                Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
-                Assert.True(ScreenReader.Click("Notifications"));
-                Assert.True(program.RunUntilShown("[button Volume]"), program.Screen);
-                Assert.True(ScreenReader.Click("Volume"));
-                Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
-                Assert.True(ScreenReader.Click("Close"));
-                Assert.True(program.RunUntil(() => !program.Screen.Contains("Notifications")), program.Screen);
-                Press(KeyCode.F11);
-                Assert.True(program.RunUntil(() => !program.Screen.Contains("Exit Space") && !program.Screen.Contains("Explore")), program.Screen);
-                Press(KeyCode.F11);
-                Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-                program.Quit();
-            }
-            // The same profile again: as the example's --profile does, the link handler starts on it.
-            using (var program = InSpace(new RunningProgram(port => { Application.persistentDataPath = profile; return $"priravik://127.0.0.1:{port}/open"; })))
-            {
-                Assert.True(ScreenReader.Click("Settings"));
-                Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
-                Assert.True(ScreenReader.Click("Preferences"));
-                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
-                Assert.Contains("[button Feet]", program.Screen);
-                Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
-                program.Quit();
-            }
+            using var program = new RunningProgram();
+            program.LogIn();
+            Assert.True(program.RunUntilShown("Welcome to PriraVik!"), program.Screen);
+            Assert.True(ScreenReader.Click("Dark Mode"));
+            Assert.True(program.RunUntilShown("[button Light Mode]"), program.Screen);
+            InSpace(program, false);
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
+            Choose("Units", "Feet");
+            Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
+            Assert.True(ScreenReader.Click("Notifications"));
+            Assert.True(program.RunUntilShown("[button Volume]"), program.Screen);
+            Assert.True(ScreenReader.Click("Volume"));
+            Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
+            Assert.True(ScreenReader.Click("Close"));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Notifications")), program.Screen);
+            Press(KeyCode.F11);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Exit Space") && !program.Screen.Contains("Explore")), program.Screen);
+            Press(KeyCode.F11);
+            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
+            program.Quit();
+            // Started again on the same profile: the settings are read back from it.
+            program.Restart();
+            InSpace(program, false);
+            Assert.True(ScreenReader.Click("Settings"));
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"));
+            Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
+            Assert.Contains("[button Feet]", program.Screen);
+            Assert.Equal(0.5f, UserSettings.Instance.Volume.Value, 2);
+            program.Quit();
         }
 
         /// <summary>

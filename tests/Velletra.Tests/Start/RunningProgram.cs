@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using UnityEngine;
 using UnityHost;
 using Velletra.Example;
@@ -30,6 +31,8 @@ namespace Velletra.Tests.Start
 
         /// <summary>What the server stand-in holds; tests read it to see what reached the server.</summary>
         public readonly ServerData Data;
+        /// <summary>The server stand-in itself (its sockets), for what happens on the server's side.</summary>
+        public ServerState State => server.Services.GetRequiredService<ServerState>();
         public readonly int Port;
         public readonly ConcurrentQueue<string> Exceptions = new ConcurrentQueue<string>();
         private readonly WebApplication server;
