@@ -29,8 +29,8 @@ namespace Velletra.Tests.PresenceJobs
             bob.Do(() => bob.Conn.LocalCommUser.Value.UpdateLocalUserCopresence(pose));
             Assert.True(program.RunUntilShown("[button Bob]"), program.Screen);
             Assert.True(Presence.RightClick("Bob"));
-            Assert.True(program.RunUntilShown("[button Follow User]"), program.Screen);
-            Assert.True(ScreenReader.Click("Follow User"));
+            // The menu opens at the pointer once it is placed there.
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Follow User"), 5), program.Screen);
             var bobId = bob.Conn.LocalCommUser.Value.ConnectionId;
             Assert.True(program.RunUntil(() => bob.Program.LatestCoPresence.Value?.FollowingConnectionId == bobId));
             var camera = Singletons.DeviceInitManager().Device.Spectator.CameraManager;
