@@ -275,21 +275,60 @@ public class VelletraUiMode : AMode
         return ev;
     }
 
+    /// <summary>
+    /// Where the pointer is on the screen: the cursor of a screen pointer; for a pointer with a
+    /// camera (whose cursor is kept normalised), the point it aims at, as that camera sees it.
+    /// </summary>
     private static Vector2 ScreenPositionOf(PointingState state)
     {
-        if (state?.InputState?.CursorScreenSpacePosition is { } cursor)
-            return cursor;
         var cam = state?.InputCamera;
-        if (cam == null || state == null)
-            return Vector2.zero;
-        var screen = cam.WorldToScreenPoint(state.HitPos);
+        if (cam == null || state.InputState == null || state.InputState.IsScreenSpace)
+            return state?.InputState?.CursorScreenSpacePosition ?? Vector2.zero;
+        var screen = cam.WorldToScreenPoint(state.InputState.PointerRay.GetPoint(state.HitDistance > 0 ? state.HitDistance : 1f));
         return new Vector2(screen.x, screen.y);
     }
 
-    private static RaycastResult RaycastOf(PointingState state)
+    /// <summary>
+    /// The raycaster of events on canvases in the room: the pointer itself, whose camera (the
+    /// pointing state's) sliders and drags need to map the pointer onto them (screen canvases
+    /// need none). Kept on an inactive object, so the event system never asks it for hits of its own.
+    /// </summary>
+    private class PointerRaycaster : BaseRaycaster
+    {
+        public PointingState State;
+
+        public override Camera eventCamera => State?.InputCamera;
+
+        /// <summary>The canvas element the pointer hits.</summary>
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            if (UiTargetOf(State) != null)
+                resultAppendList.Add(Result(State, this));
+        }
+    }
+
+    private PointerRaycaster pointer;
+
+    private RaycastResult RaycastOf(PointingState state)
+    {
+        var target = UiTargetOf(state);
+        if (target == null || IsScreenUi(target))
+            return Result(state, null);
+        if (pointer == null)
+        {
+            var holder = new GameObject("Velletra UI Pointer");
+            holder.SetActive(false);
+            pointer = holder.AddComponent<PointerRaycaster>();
+        }
+        pointer.State = state;
+        return Result(state, pointer);
+    }
+
+    private static RaycastResult Result(PointingState state, BaseRaycaster module)
     {
         return new RaycastResult
         {
+            module = module,
             gameObject = state?.ObjectRaycastedTo,
             distance = state?.HitDistance ?? 0f,
             worldPosition = state?.HitPos ?? Vector3.zero,

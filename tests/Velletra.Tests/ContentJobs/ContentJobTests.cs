@@ -97,17 +97,15 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void DroppedScriptRunsAndDroppedVideoIsReadyOnItsBoard()
+        public void DroppedScriptRuns()
         {
             using var program = Joined();
             var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
             File.WriteAllText(Path.Combine(dir, "hello.js"), "holo.set('name', 'Script ran');");
-            File.WriteAllBytes(Path.Combine(dir, "clip.mp4"), Mp4(120));
             HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
             Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new[] { "hello.js", "clip.mp4" }.Select(f => Path.Combine(dir, f)).ToList(), new B83.Win32.POINT(0, 0));
+            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { Path.Combine(dir, "hello.js") }, new B83.Win32.POINT(0, 0));
             Assert.True(program.RunUntil(() => Velletra.Tests.PresenceJobs.Presence.Journal(program).Any(op => op.Contains("\"constant\": \"Script ran\"")), 60), program.Screen);
-            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 120), program.Screen);
             program.Quit();
         }
 
@@ -123,6 +121,33 @@ namespace Velletra.Tests.ContentJobs
             return Box("ftyp", System.Text.Encoding.ASCII.GetBytes("isom\0\0\0\0isom")).Concat(Box("moov",
                 Box("mvhd", new byte[12], Be(1000), Be(seconds * 1000), new byte[80]),
                 Box("trak", Box("tkhd", new byte[76], Be(320 << 16), Be(240 << 16))))).ToArray();
+        }
+
+        [Fact]
+        public void VideoPlaysAndIsScrubbedFromItsBoardControls()
+        {
+            using var program = Joined();
+            // Dropped where the pointer is on a whiteboard, so the video board's controls stand above the floor.
+            var wall = Place(program, "Whiteboard");
+            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "clip.mp4");
+            File.WriteAllBytes(file, Mp4(120));
+            var surface = wall.GetComponentInChildren<DrawingSurfaceParameters>().GetComponent<Collider>().bounds;
+            HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(surface.center + Vector3.up * surface.extents.y * 0.5f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 120 && Boards().Length == 2), program.Screen);
+            var video = Boards().Single(b => b != wall);
+            ClickControl(video, "Play");
+            Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"playing\": true") == true), program.Screen);
+            // Scrubbed: the seek bar dragged from a quarter to three quarters of its length (of 120 s).
+            var seek = video.GetComponentsInChildren<Velletra.UI.VelletraSlider>().Single(x => x.name == "Seek");
+            var corners = new Vector3[4];
+            ((RectTransform)seek.transform).GetWorldCorners(corners);
+            Vector2 start = Camera.main.WorldToScreenPoint((corners[0] + corners[1]) / 2f), end = Camera.main.WorldToScreenPoint((corners[2] + corners[3]) / 2f);
+            Velletra.Tests.EditJobs.EditRoom.Drag(Vector2.Lerp(start, end, 0.25f), (end - start) * 0.05f);
+            Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"time\": 90.0") == true), Playback(program));
+            Assert.StartsWith("00:01:3", video.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "Time").text);
+            program.Quit();
         }
 
         [Fact]
@@ -192,6 +217,9 @@ namespace Velletra.Tests.ContentJobs
             }
             program.Quit();
         }
+
+        /// <summary>The playback clock the journal last set on a video (its operation as protobuf JSON).</summary>
+        private static string Playback(RunningProgram program) => Velletra.Tests.PresenceJobs.Presence.Journal(program).LastOrDefault(op => op.Contains("playbackTime"));
 
         /// <summary>The frame's visibility the journal last set ("true" or "false").</summary>
         private static string Frame(RunningProgram program) => Velletra.Tests.PresenceJobs.Presence.Journal(program).LastOrDefault(op => op.Contains("frame/vis")) is string op

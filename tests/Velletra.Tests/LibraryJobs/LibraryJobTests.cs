@@ -39,6 +39,7 @@ namespace Velletra.Tests.LibraryJobs
             Player.Frame();
             HostInput.SetMouseButton(0, false);
             Assert.True(program.RunUntil(() => Created(program, id) == 1), program.Screen);
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<ImageBoardController>()?.GetComponent<Renderer>().sharedMaterial.mainTexture?.width == 3), program.Screen);
             program.Quit();
         }
 

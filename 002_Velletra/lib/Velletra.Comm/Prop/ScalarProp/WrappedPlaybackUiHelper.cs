@@ -41,6 +41,12 @@ namespace Velletra.Comm.Prop.ScalarProp
             IsPlaying.ChangedEvent += (n, o) => UserChanged();
             PlayTime.ChangedEvent += (n, o) => UserChanged();
             SpeedWhilePlaying.ChangedEvent += (n, o) => UserChanged();
+            // The end of a scrub hands on the clock where it stopped, as a final change.
+            InTransientState.ChangedEvent += (n, o) =>
+            {
+                if (!n)
+                    UserChanged();
+            };
         }
 
         public ISetting<bool> IsPlaying { get; } = new Setting<bool>();
