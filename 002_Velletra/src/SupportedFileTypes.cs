@@ -9,8 +9,9 @@ using Velletra.Comm.Comm.RestApi;
 public static class SupportedFileTypes
 {
     /// <summary>
-    /// What a file is, by its extension. Several names stand for the same category (Model, Models
-    /// and Model3d; Images and Image; VideoV1 and Video; Velletra3dModel and Artifact).
+    /// What a file is, by its extension. Several names stand for the same category (Model, Models,
+    /// Model3d and Importable: what the importer converts; Images and Image; VideoV1 and Video;
+    /// Velletra3dModel and Artifact).
     /// </summary>
     public enum FileTypeCategoryEnum
     {
@@ -19,7 +20,6 @@ public static class SupportedFileTypes
         AnimatedImage,
         Textures,
         Model3d,
-        Importable,
         Oem,
         Artifact,
         HoloAvatar,
@@ -36,6 +36,7 @@ public static class SupportedFileTypes
         Images = Image,
         Model = Model3d,
         Models = Model3d,
+        Importable = Model3d,
         VideoV1 = Video,
         Velletra3dModel = Artifact,
     }
@@ -113,7 +114,7 @@ public static class SupportedFileTypes
         if (AllHoloTypes.Contains(ext)) return FileTypeCategoryEnum.Artifact;
         if (MaterialObjects.Contains(ext)) return FileTypeCategoryEnum.Material;
         if (ModelObjects.Contains(ext)) return FileTypeCategoryEnum.Model3d;
-        if (ImportableCadObjects.Contains(ext)) return FileTypeCategoryEnum.Importable;
+        if (ImportableCadObjects.Contains(ext)) return FileTypeCategoryEnum.Model3d;
         if (OemObjects.Contains(ext)) return FileTypeCategoryEnum.Oem;
         if (ProcessedVideoContent.Contains(ext)) return FileTypeCategoryEnum.Video;
         if (PageContent.Contains(ext)) return FileTypeCategoryEnum.Pdf;
