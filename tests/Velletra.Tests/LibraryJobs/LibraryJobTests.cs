@@ -65,6 +65,52 @@ namespace Velletra.Tests.LibraryJobs
             program.Quit();
         }
 
+        [Fact]
+        public void SearchNarrowsTheListAndCopyMetadataCopiesTheEntry()
+        {
+            using var program = new RunningProgram();
+            var id = JoinWithUpload(program, "blue");
+            OpenLibrary(program);
+            Assert.True(program.RunUntilShown("[button blue]"), program.Screen);
+            Assert.True(ScreenReader.Type("Search", "RE"));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button blue]") && program.Screen.Contains("[button red]")), program.Screen);
+            Assert.True(ScreenReader.Type("Search", "x"));
+            Assert.True(program.RunUntilShown("No content to show"), program.Screen);
+            HostInput.TypeText("\b");
+            Player.Frame();
+            Assert.True(program.RunUntilShown("[button red]"), program.Screen);
+            RightClick("red");
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Copy Metadata"), 5), program.Screen);
+            Assert.Contains("\"_id\":\"" + id + "\"", GUIUtility.systemCopyBuffer);
+            program.Quit();
+        }
+
+        [Fact]
+        public void TwoEntriesInsertedTogetherArePlacedOneAfterTheOther()
+        {
+            using var program = new RunningProgram();
+            var red = JoinWithUpload(program, "blue");
+            OpenLibrary(program);
+            Assert.True(ScreenReader.Click("red"));
+            HostInput.SetKey(KeyCode.LeftControl, true);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("blue"), 5), program.Screen);
+            HostInput.SetKey(KeyCode.LeftControl, false);
+            Assert.True(program.RunUntilShown("2 items"), program.Screen);
+            Assert.True(ScreenReader.Click("Insert"));
+            foreach (var (x, placed) in new[] { (0.3f, "1 of 2"), (0.7f, "2 of 2") })
+            {
+                Assert.True(program.RunUntilShown(placed), program.Screen);
+                HostInput.SetMousePosition(new Vector2(Screen.width * x, Screen.height / 3f));
+                Player.Frame();
+                HostInput.SetMouseButton(0, true);
+                Player.Frame();
+                HostInput.SetMouseButton(0, false);
+            }
+            var blue = program.Data.objects.Single(o => o.name == "blue")._id;
+            Assert.True(program.RunUntil(() => Created(program, red) == 1 && Created(program, blue) == 1), program.Screen);
+            program.Quit();
+        }
+
         /// <summary>A right click on the library tile.</summary>
         private static void RightClick(string tile)
         {
@@ -80,8 +126,8 @@ namespace Velletra.Tests.LibraryJobs
         }
 
 
-        /// <summary>Logs in and joins with a 3x2 PNG "red" (with its full-quality asset) in Alice's library, as an upload leaves it; its object id.</summary>
-        private static string JoinWithUpload(RunningProgram program)
+        /// <summary>Logs in and joins with a 3x2 PNG "red" (with its full-quality asset, and any other names as copies of it) in Alice's library, as an upload leaves it; red's object id.</summary>
+        private static string JoinWithUpload(RunningProgram program, params string[] others)
         {
             var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
             var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality);
@@ -89,6 +135,8 @@ namespace Velletra.Tests.LibraryJobs
                 members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } };
             image.assets[full.ToKey()] = new ObjectAssetDataInfo { assetCategory = full.assetCategory, key = full.ToKey(), filename = "red.png", length = png.Length, contentType = "image/png", url = program.Data.StoreFile("red.png", "image/png", png) };
             program.Data.objects.Add(image);
+            foreach (var name in others)
+                program.Data.objects.Add(new NotifyObjectData { _id = "img-" + name, name = name, filename = name + ".png", creatorId = image.creatorId, objectCategory = image.objectCategory, members = image.members, assets = image.assets });
             program.LogIn();
             program.JoinSpace();
             if (program.RunUntilShown("Controls", 5))
