@@ -73,9 +73,10 @@ namespace Velletra.Tests.EditJobs
         public static void ContextMenu(RunningProgram program, Vector2 at, string entry)
         {
             Click(1, at);
-            Assert.True(program.RunUntilShown($"[button {entry}]", 5), program.Screen);
+            Assert.True(program.RunUntilShown($"[button {entry}]", 5), program.Screen.Substring(program.Screen.IndexOf("== Dialogs")));
             Player.Frame();
             Player.Frame();
+            Assert.True(program.Screen.Contains($"[button {entry}]"), program.Screen);
         }
 
         /// <summary>Presses the left button at the point, moves it in ten steps and releases it.</summary>

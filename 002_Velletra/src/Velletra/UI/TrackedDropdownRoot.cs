@@ -16,10 +16,11 @@ namespace Velletra.UI
 		{
 			RectTransform container = transform.parent.GetComponent<RectTransform>();
 			//we need to wait to ensure that the rect sizing is up-to-date
-			Singletons.Scheduler().ExecInMainThread(() => {
+			System.Action place = () => {
 				// The menu may be destroyed before the deferred call runs.
 				if (HelperFunctions.NullOrDestroyed(this))
 					return;
+				UnityEngine.UI.LayoutRebuilder.ForceRebuildLayoutImmediate(RectTransform);
 
 				DropdownAlignmentData data = new DropdownAlignmentData(DropdownAlignmentData.HorizontalAlignment.Left, DropdownAlignmentData.VerticalAlignment.Top, false, false);
 				data.SetAnchorAndPivot(RectTransform);
@@ -33,7 +34,10 @@ namespace Velletra.UI
 				float xRenderDistance = (anchoredPos.x + rect.width) - container.rect.width;
 				float yRenderDistance = (-anchoredPos.y + rect.height) - container.rect.height;
 				RectTransform.anchoredPosition = new Vector2(anchoredPos.x - System.Math.Max(0, xRenderDistance), anchoredPos.y + System.Math.Max(0, yRenderDistance));
-			}, "PlaceAtPosition");
+			};
+			Singletons.Scheduler().ExecInMainThread(place, "PlaceAtPosition");
+			// Again once its entries have taken their shown or hidden state (from their next frame).
+			Singletons.Scheduler().ExecInMainThreadAfterFrames(1, place, "PlaceAtPosition");
 			// IsOpen is set at once, before the deferred placement runs.
 			IsOpen.Value = true;
 		}

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityHost;
+using Velletra.Example;
+using Xunit;
+using static Velletra.Tests.EditJobs.EditRoom;
+
+namespace Velletra.Tests.EditJobs
+{
+    /// <summary>Jobs 29, 31 and 32 on a dropped two-part model: parts hidden and shown, a moved part reset, the import fixed with the buttons.</summary>
+    [Collection("UnityEngine")]
+    public class ModelTests
+    {
+        /// <summary>
+        /// With Select Parts a right click on a part opens that part's menu: Hide Part hides it, the
+        /// model's Unhide All shows it again; a part dragged away goes back with Reset Parts.
+        /// </summary>
+        [Fact]
+        public void PartsHideShowAndReset()
+        {
+            using var program = Join();
+            var (left, right) = DropModel(program);
+            OpenTool(program, "Explore", "Select Parts");
+            Assert.True(ScreenReader.Click("Select Parts"));
+            ContextMenu(program, OnScreen(left), "Hide Part");
+            Assert.True(program.Screen.Contains("Part: Left"), program.Screen);
+            Assert.True(ScreenReader.Click("Hide Part"));
+            Assert.True(program.RunUntil(() => !left.activeInHierarchy), program.Screen);
+            Assert.True(Journal(program).Last(op => op.PropertyUpdate?.Property == Id(left).Push("vis").ToString()).PropertyUpdate != null);
+
+            Assert.True(ScreenReader.Click("Select Objects"));
+            ContextMenu(program, OnScreen(right), "Unhide All");
+            Assert.True(ScreenReader.Click("Unhide All"));
+            Assert.True(program.RunUntil(() => left.activeInHierarchy), program.Screen);
+
+            var (start, rightStart) = (left.transform.position, right.transform.position);
+            Assert.True(ScreenReader.Click("Select Parts"));
+            Assert.True(ScreenReader.Click("Interact"));
+            Drag(OnScreen(left), new Vector2(-10, 0));
+            Assert.True(program.RunUntil(() => Vector3.Distance(left.transform.position, start) > 0.2f), program.Screen);
+            Assert.Equal(rightStart, right.transform.position);
+            // The pointer passes through the selection (the part just moved): Clear Selection first.
+            Assert.True(ScreenReader.Click("Clear Selection"));
+            ContextMenu(program, OnScreen(left), "Reset Parts");
+            Assert.True(ScreenReader.Click("Reset Parts"));
+            Posted(program, op => op.RemoveOps != null);
+            Assert.True(program.RunUntil(() => Vector3.Distance(left.transform.position, start) < 0.001f), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>Fix Import's Centimeters scales the model's import to 1/100, Rotate X turns it a quarter about X.</summary>
+        [Fact]
+        public void FixImportScalesAndRotatesTheModel()
+        {
+            using var program = Join();
+            var (left, _) = DropModel(program);
+            var import = Singletons.SessionObjectTracker().FindGameObjectWithId(Velletra.EngineConnector.HelperFunctions.ImportTransform(Velletra.EngineConnector.HelperFunctions.ToRootId(Id(left)))).transform;
+            ContextMenu(program, OnScreen(left), "Fix Import");
+            Assert.True(ScreenReader.Click("Fix Import"));
+            Assert.True(program.RunUntilShown("[button Rotate X]", 5), program.Screen);
+            Player.Frame();
+            Player.Frame();
+            Assert.True(ScreenReader.Click("Rotate X"));
+            Assert.True(program.RunUntil(() => Mathf.Abs(Mathf.Abs(Mathf.DeltaAngle(import.localEulerAngles.x, 0)) - 90) < 0.1f), import.localEulerAngles.ToString());
+            // The model now lies flat: its menu opens again from the selection panel's Options.
+            Assert.True(program.RunUntilShown("[button Options]", 5), program.Screen);
+            Assert.True(ScreenReader.Click("Options"));
+            Assert.True(program.RunUntilShown("[button Fix Import]", 5), program.Screen);
+            Player.Frame();
+            Player.Frame();
+            Assert.True(ScreenReader.Click("Fix Import"));
+            Assert.True(program.RunUntilShown("[button Centimeters]", 5), program.Screen);
+            Player.Frame();
+            Player.Frame();
+            Assert.True(ScreenReader.Click("Centimeters"));
+            Assert.True(program.RunUntil(() => Mathf.Abs(import.localScale.x - 0.01f) < 1e-5f), import.localScale.ToString());
+            Assert.Equal(90, Mathf.Abs(Mathf.DeltaAngle(0, import.localEulerAngles.x)), 1);
+            program.Quit();
+        }
+
+        /// <summary>Where the middle of the part's triangle is on screen.</summary>
+        private static Vector2 OnScreen(GameObject part)
+        {
+            var v = part.GetComponent<MeshFilter>().sharedMesh.vertices;
+            return Camera.main.WorldToScreenPoint(part.transform.TransformPoint((v[0] + v[1] + v[2]) / 3));
+        }
+
+        /// <summary>Drops a model of two triangles, Left and Right, onto the floor in front and waits for its parts.</summary>
+        private static (GameObject Left, GameObject Right) DropModel(Start.RunningProgram program)
+        {
+            Velletra.EngineConnector.UserSettings.Instance.UseCloudImporter.Value = false;
+            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-glb").FullName, "pair.glb");
+            File.WriteAllBytes(file, PairGlb());
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+            GameObject Part(string name) => Object.FindObjectsOfType<MeshFilter>().FirstOrDefault(m => m.sharedMesh?.vertexCount == 3 && m.name == name && Id(m.gameObject) != null)?.gameObject;
+            Assert.True(program.RunUntil(() => Part("Left") != null && Part("Right") != null, 60), program.Screen);
+            program.RunUntil(() => false, 1);
+            return (Part("Left"), Part("Right"));
+        }
+
+        /// <summary>A glTF binary with one triangle (both faces) used by two nodes a little apart.</summary>
+        private static byte[] PairGlb()
+        {
+            var bin = new byte[48];
+            System.Buffer.BlockCopy(new float[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, 0, bin, 0, 36);
+            System.Buffer.BlockCopy(new ushort[] { 0, 1, 2, 0, 2, 1 }, 0, bin, 36, 12);
+            var json = "{\"asset\":{\"version\":\"2.0\"},\"scene\":0,\"scenes\":[{\"nodes\":[0,1]}]," +
+                "\"nodes\":[{\"name\":\"Left\",\"mesh\":0,\"translation\":[-1.2,0,0]},{\"name\":\"Right\",\"mesh\":0,\"translation\":[0.2,0,0]}]," +
+                "\"meshes\":[{\"primitives\":[{\"attributes\":{\"POSITION\":0},\"indices\":1}]}],\"buffers\":[{\"byteLength\":48}]," +
+                "\"bufferViews\":[{\"buffer\":0,\"byteLength\":36},{\"buffer\":0,\"byteOffset\":36,\"byteLength\":12}]," +
+                "\"accessors\":[{\"bufferView\":0,\"componentType\":5126,\"count\":3,\"type\":\"VEC3\",\"min\":[0,0,0],\"max\":[1,1,0]}," +
+                "{\"bufferView\":1,\"componentType\":5123,\"count\":6,\"type\":\"SCALAR\"}]}";
+            var text = Encoding.UTF8.GetBytes(json.PadRight((json.Length + 3) / 4 * 4));
+            var glb = new MemoryStream();
+            var w = new BinaryWriter(glb);
+            w.Write(0x46546C67u); w.Write(2u); w.Write((uint)(12 + 8 + text.Length + 8 + bin.Length));
+            w.Write((uint)text.Length); w.Write(0x4E4F534Au); w.Write(text);
+            w.Write((uint)bin.Length); w.Write(0x004E4942u); w.Write(bin);
+            return glb.ToArray();
+        }
+    }
+}
