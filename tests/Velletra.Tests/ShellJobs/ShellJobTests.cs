@@ -14,10 +14,11 @@ namespace Velletra.Tests.ShellJobs
     public class ShellJobTests
     {
         /// <summary>Logs in, joins the demo space and closes the controls popup shown on first join.</summary>
-        private static RunningProgram InSpace(RunningProgram program = null)
+        private static RunningProgram InSpace(RunningProgram program = null, bool logIn = true)
         {
             program ??= new RunningProgram();
-            program.LogIn();
+            if (logIn)
+                program.LogIn();
             program.JoinSpace();
             Assert.True(program.RunUntilShown("Controls"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
@@ -33,13 +34,13 @@ namespace Velletra.Tests.ShellJobs
             Player.Frame();
         }
 
-        private static void MouseClick(Vector2 at)
+        private static void MouseClick(Vector2 at, int button = 0)
         {
             HostInput.SetMousePosition(at);
             Player.Frame();
-            HostInput.SetMouseButton(0, true);
+            HostInput.SetMouseButton(button, true);
             Player.Frame();
-            HostInput.SetMouseButton(0, false);
+            HostInput.SetMouseButton(button, false);
             Player.Frame();
         }
 
@@ -73,8 +74,8 @@ namespace Velletra.Tests.ShellJobs
         /// <summary>
         /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
-        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; F flies to a placed board, S walks back and Home
-        /// returns to the start.
+        /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; a
+        /// placed board's Go To Object (walking) and F (flying) go to it, S back, and Home returns to the start.
         /// </summary>
         [Fact]
         public void CameraMenuSwitchesModesAndViewsAndReturnsHome()
@@ -117,11 +118,25 @@ namespace Velletra.Tests.ShellJobs
             Board board = null;
             Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
             var target = board.GetComponentInChildren<Collider>().bounds.center;
-            var far = Vector3.Distance(camera.position, target);
-            HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
-            Press(KeyCode.F);
-            Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), camera.position + " " + target);
-            Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
+            foreach (var mode in new[] { "Walk", "Fly" })
+            {
+                Pick(program, "Camera", mode);
+                var far = Vector3.Distance(camera.position, target);
+                if (mode == "Walk")
+                {
+                    MouseClick(Camera.main.WorldToScreenPoint(target), 1);
+                    // The menu is placed at the pointer once laid out.
+                    Assert.True(program.RunUntil(() => ScreenReader.Click("Go To Object")), program.Screen);
+                }
+                else
+                {
+                    HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(target));
+                    Press(KeyCode.F);
+                }
+                Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, target) < far - 1f, 5), mode + " " + camera.position + " " + target);
+                Assert.True(Hold(program, KeyCode.S, () => Vector3.Distance(camera.position, target) > far), camera.position.ToString());
+            }
+            Pick(program, "Camera", "Walk");
             Press(KeyCode.Home);
             Assert.True(program.RunUntil(() => Vector3.Distance(camera.position, start) < 0.01f, 5), camera.position + " vs " + start);
             program.Quit();
@@ -148,7 +163,8 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 45: the room's menus: a ribbon button's tooltip; the Menu's profile and controls help
+        /// Job 45: the room's menus: a ribbon button's tooltip; the floor's context menu, closed by a click
+        /// elsewhere; the Menu's profile, guest invitation and controls help
         /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
         /// Defaults asks first and then confirms; Exit Space asks before leaving.
         /// </summary>
@@ -159,9 +175,17 @@ namespace Velletra.Tests.ShellJobs
             var room = program.Data.rooms.Single(r => r.name == "Demo Space");
             Assert.True(ScreenReader.Click("Grid"));
             Assert.True(program.RunUntil(() => Regex.IsMatch(program.Screen, @"== Tooltips Canvas\s+Hide Grid")), program.Screen);
+            MouseClick(new Vector2(1100, 300), 1);
+            Assert.True(program.RunUntilShown("[button Tag Library]"), program.Screen);
+            MouseClick(new Vector2(600, 700));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Tag Library]")), program.Screen);
             Pick(program, "Menu", "Profile");
             Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
+            Pick(program, "Menu", "Invite Guests");
+            Assert.True(program.RunUntilShown("Invite Guests: \"Demo Space\""), program.Screen);
+            MouseClick(new Vector2(10, 10));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Invite Guests: ")), program.Screen);
             Pick(program, "Menu", "Tips and Shortcuts");
             Assert.True(program.RunUntilShown("Home: back to the start"), program.Screen);
             Assert.True(ScreenReader.Click("Mouse"));
@@ -204,22 +228,26 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: the Settings menu's pages: Dark Mode and grid units (Preferences) and the volume
-        /// (Notifications) are kept across a restart with the same profile; F11 hides the room's menus
-        /// and shows them again.
+        /// Job 46: the welcome popup's theme button turns Dark Mode on; it, the grid units (Settings,
+        /// Preferences) and the volume (Notifications) are kept across a restart with the same profile;
+        /// F11 hides the room's menus and shows them again.
         /// </summary>
         [Fact]
         public void SettingsAreKeptAcrossARestartAndF11HidesTheMenus()
         {
             string profile;
-            using (var program = InSpace())
+            using (var program = new RunningProgram())
             {
                 profile = Application.persistentDataPath;
+                program.LogIn();
+                Assert.True(program.RunUntilShown("Welcome to PriraVik!"), program.Screen);
+                Assert.True(ScreenReader.Click("Dark Mode"));
+                Assert.True(program.RunUntilShown("[button Light Mode]"), program.Screen);
+                InSpace(program, false);
                 Assert.True(ScreenReader.Click("Settings"));
                 Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
                 Assert.True(ScreenReader.Click("Preferences"));
-                Assert.True(program.RunUntilShown("[ ] Dark Mode"), program.Screen);
-                Assert.True(ScreenReader.Click("Dark Mode"));
+                Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
                 Choose("Units", "Feet");
                 Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
                 Assert.True(ScreenReader.Click("Notifications"));

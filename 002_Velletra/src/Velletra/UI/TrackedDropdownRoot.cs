@@ -15,12 +15,11 @@ namespace Velletra.UI
 		public void PlaceAtPosition(Vector3 target)
 		{
 			RectTransform container = transform.parent.GetComponent<RectTransform>();
-			//we need to wait to ensure that the rect sizing is up-to-date
-			System.Action place = () => {
+			//we need to wait to ensure that the rect sizing is up-to-date (entries hide on their first frame, the layout follows at its end)
+			Singletons.Scheduler().ExecInMainThreadAfterFrames(2, () => {
 				// The menu may be destroyed before the deferred call runs.
 				if (HelperFunctions.NullOrDestroyed(this))
 					return;
-				UnityEngine.UI.LayoutRebuilder.ForceRebuildLayoutImmediate(RectTransform);
 
 				DropdownAlignmentData data = new DropdownAlignmentData(DropdownAlignmentData.HorizontalAlignment.Left, DropdownAlignmentData.VerticalAlignment.Top, false, false);
 				data.SetAnchorAndPivot(RectTransform);
@@ -34,10 +33,7 @@ namespace Velletra.UI
 				float xRenderDistance = (anchoredPos.x + rect.width) - container.rect.width;
 				float yRenderDistance = (-anchoredPos.y + rect.height) - container.rect.height;
 				RectTransform.anchoredPosition = new Vector2(anchoredPos.x - System.Math.Max(0, xRenderDistance), anchoredPos.y + System.Math.Max(0, yRenderDistance));
-			};
-			Singletons.Scheduler().ExecInMainThread(place, "PlaceAtPosition");
-			// Again once its entries have taken their shown or hidden state (from their next frame).
-			Singletons.Scheduler().ExecInMainThreadAfterFrames(1, place, "PlaceAtPosition");
+			}, "PlaceAtPosition");
 			// IsOpen is set at once, before the deferred placement runs.
 			IsOpen.Value = true;
 		}
