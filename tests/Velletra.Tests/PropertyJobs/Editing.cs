@@ -27,11 +27,18 @@ namespace Velletra.Tests.PropertyJobs
             return board;
         }
 
-        /// <summary>Where the object's collider shows on screen, a little above its centre (menus opened there fit on the screen).</summary>
+        /// <summary>A point on the screen where the pointer reaches the object: the upper middle of its largest collider, or else the first point of a grid over it that reaches it.</summary>
         public static Vector2 OnScreen(GameObject go)
         {
-            var b = go.GetComponentInChildren<Collider>().bounds;
-            return Camera.main.WorldToScreenPoint(b.center + Vector3.up * b.extents.y * 0.6f);
+            var b = go.GetComponentsInChildren<Collider>().Select(c => c.bounds).OrderByDescending(c => c.size.sqrMagnitude).First();
+            Vector2 first = Camera.main.WorldToScreenPoint(b.center + Vector3.up * b.extents.y * 0.6f);
+            for (var i = 0; i <= 16; i++)
+            {
+                var p = i == 0 ? first : (Vector2)Camera.main.WorldToScreenPoint(b.center + Vector3.Scale(b.extents, new Vector3((i % 4) / 1.5f - 1, 0.8f - (i / 4) / 2.5f, 0)) * 0.9f);
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(p), out var hit) && hit.collider.transform.IsChildOf(go.transform))
+                    return p;
+            }
+            return first;
         }
 
         /// <summary>Right-clicks the object and waits until its context menu is laid out with its top on the screen.</summary>

@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Example;
+using Velletra.Tests.PropertyJobs;
+using Xunit;
+
+namespace Velletra.Tests.MaterialJobs
+{
+    /// <summary>Materials (38) on a dropped model's part: clone and export from its Material row, paint with the Paint tool, reset from its menu.</summary>
+    [Collection("UnityEngine")]
+    public class MaterialJobTests
+    {
+        [Fact]
+        public void MaterialIsClonedExportedPaintedAndReset()
+        {
+            using var program = Editing.Join();
+            var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
+            Assert.True(ScreenReader.Click("Explore"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Select Parts")), program.Screen);
+            Editing.ContextMenu(program, cube);
+            Assert.True(ScreenReader.Click("Edit Properties"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Clone]"), program.Screen);
+
+            // Clone does nothing until the model's material has loaded; the user clicks it again.
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Clone") && Editing.Journal(program).OfType<OpCreateObjectLive>().Any(op => op.ObjectType is ContentTypeBlankMaterial)), program.Screen);
+            var copy = Editing.Journal(program).OfType<OpCreateObjectLive>().Single(op => op.ObjectType is ContentTypeBlankMaterial).ObjectContextPath;
+            Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString().EndsWith("/material") && op.ToOp().ToString().Contains(copy.ToString())), program.Screen);
+            Assert.True(program.RunUntilShown("Material (Copy)"), program.Screen);
+
+            // Export writes the material to a file and puts it in the library.
+            Assert.True(ScreenReader.Click("Export"));
+            Assert.True(program.RunUntilShown("Material (Copy).holomat uploaded to Library."), program.Screen);
+            var exported = program.Data.objects.Single(o => o.filename.EndsWith(".holomat")).filename;
+            Assert.StartsWith("Material (Copy)", exported);
+            Assert.True(File.Exists(Path.Combine(CollabPaths.ContentPath, "Exports", "Demo Space", exported)));
+
+            // Paint: the copy, chosen in the Paint tool's fill list, painted on the cube.
+            var links = Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material"));
+            Assert.True(ScreenReader.Click("Paint"));
+            Assert.True(ScreenReader.Click("Paint"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Assets")), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Material (Copy)")), program.Screen);
+            // With the part still selected the pointer passes through it; the user clears the selection and paints.
+            ScreenReader.Click("Clear Selection");
+            Assert.True(program.RunUntil(() =>
+            {
+                Editing.Click(Editing.OnScreen(cube));
+                return Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material")) > links;
+            }, 10), program.Screen);
+
+            // Reset Materials (on the whole model) takes the part's material links back to the model's own.
+            Assert.True(ScreenReader.Click("Explore"));
+            Assert.True(ScreenReader.Click("Select Objects") || ScreenReader.Click("Explore") && ScreenReader.Click("Select Objects"), program.Screen);
+            Editing.ContextMenu(program, cube);
+            Assert.True(ScreenReader.Click("Reset Materials"), program.Screen);
+            Assert.True(Editing.Posted<OpRemoveOpsLive>(program, op => op.RemovalType == OpRemoveOpsLive.RemovalTypes.PropertyUpdate && op.OpsToRemove.Count > 0), program.Screen);
+            program.Quit();
+        }
+    }
+}
