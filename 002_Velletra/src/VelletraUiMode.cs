@@ -33,6 +33,7 @@ public class VelletraUiMode : AMode
     private GameObject lastClicked;
     private float lastClickTime;
     private int lastClickCount;
+    private readonly Dictionary<ButtonIdentifier, int> handedOn = new Dictionary<ButtonIdentifier, int>();
 
     /// <summary>
     /// Pointing stops here while a canvas element is under the pointer.
@@ -75,8 +76,13 @@ public class VelletraUiMode : AMode
                || ExecuteEvents.GetEventHandler<IScrollHandler>(target) != null;
     }
 
+    /// <summary>
+    /// A press the mode controller hands on to a new mode (cancelled and pressed again in one frame)
+    /// is the new mode's: the UI does not take it back (a VR button, which clicks on press, would
+    /// click again and set its mode again).
+    /// </summary>
     public override bool ReceiveInteractionAllowed(IContextAccessor c, ButtonState button, PointingState state) =>
-        CheckInteractionAllowed(c, button, state);
+        !(handedOn.TryGetValue(button.Button, out var frame) && frame == Time.frameCount) && CheckInteractionAllowed(c, button, state);
 
     public override void ReceiveInteractionBegin(IContextAccessor c, ButtonState button, PointingState state)
     {
@@ -169,6 +175,8 @@ public class VelletraUiMode : AMode
 
     public override void ReceiveInteractionEnd(IContextAccessor c, ButtonState button, PointingState state)
     {
+        if (button.State == ButtonState.CurrButtonState.Canceled)
+            handedOn[button.Button] = Time.frameCount;
         if (!presses.TryGetValue(button.Button, out var press))
             return;
         presses.Remove(button.Button);
