@@ -85,12 +85,12 @@ namespace Velletra.Tests.XrJobs
             return true;
         }
 
-        /// <summary>Types the text on the headset's keyboard, a key at a time.</summary>
+        /// <summary>Types the text on the headset's keyboard, a key (labelled with its character) at a time.</summary>
         public static bool TypeOnKeyboard(string text)
         {
             foreach (var c in text)
             {
-                if (!ScreenReader.Point(c.ToString()))
+                if (!ScreenReader.Point(c == ' ' ? "Space" : c.ToString()))
                     return false;
             }
             return true;
