@@ -1,3 +1,4 @@
+using UnityEngine;
 using Velletra.Example;
 using Velletra.Tests.Start;
 using Xunit;
@@ -9,10 +10,25 @@ namespace Velletra.Tests.LobbyJobs
     public class BrowseTests
     {
         [Fact]
+        public void SearchAndFilterNarrowTheSpaceTiles()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            ScreenReader.Click("Close");
+            ScreenReader.Type("Search", "work");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Demo Space]")), program.Screen);
+            Assert.Contains("[button Workshop]", program.Screen);
+            ScreenReader.Click("Active");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop]")), program.Screen);
+            Assert.Contains("There are currently no active spaces.", program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
         public void SortFlipAndArchivedReorderTheTiles()
         {
             using var program = new RunningProgram();
-            program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-atelier", name = "Atelier", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, hidden = true } } });
+            program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-atelier", name = "Atelier", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, hidden = true, inviteDate = new System.DateTime(2024, 1, 1) } } });
             program.LogIn();
             ScreenReader.Click("Close");
             Assert.True(Lobby.Before(program, "Workshop", "Demo Space"), program.Screen);
@@ -25,6 +41,51 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Atelier]") && !program.Screen.Contains("[button Workshop]")), program.Screen);
             ScreenReader.Click("Hide Archived");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Atelier]") && Lobby.Before(program, "Workshop", "Demo Space")), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void ViewsAllSpacesFromTheSpaceAndJoinsOneFromItsPanel()
+        {
+            using var program = new RunningProgram();
+            program.Data.Room("r-workshop").members["u-alice"].hidden = true;
+            program.LogIn();
+            program.JoinSpace();
+            if (program.RunUntilShown("Controls", 5))
+                ScreenReader.Click("Close");
+            ScreenReader.Click("Menu");
+            Assert.True(program.RunUntilShown("[button View All Spaces]"), program.Screen);
+            ScreenReader.Click("View All Spaces");
+            Assert.True(program.RunUntilShown("All (1)"), program.Screen);
+            Assert.DoesNotContain("[button Workshop]", program.Screen);
+            ScreenReader.Click("View Archived");
+            Assert.True(program.RunUntil(() => program.Screen.Contains("View Archived Spaces") && program.Screen.Contains("[button Workshop]")), program.Screen);
+            ScreenReader.Click("Workshop");
+            Assert.True(program.RunUntilShown("[button Join]"), program.Screen);
+            ScreenReader.Click("Join");
+            Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Workshop"), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void ScrollingToTheEndShowsTheNextTiles()
+        {
+            using var program = new RunningProgram();
+            for (var i = 1; i <= 18; i++)
+                program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = $"r-{i:00}", name = $"Room {i:00}", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, inviteDate = new System.DateTime(2024, 1, 1) } } });
+            program.LogIn();
+            ScreenReader.Click("Close");
+            Lobby.Choose(program, "Recent", "Space Name");
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Room 14]") && !program.Screen.Contains("[button Room 15]")), program.Screen);
+            var tile = (RectTransform)GameObject.Find("Tiles").transform.GetChild(0);
+            var corners = new Vector3[4];
+            tile.GetWorldCorners(corners);
+            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2);
+            Assert.True(program.RunUntil(() =>
+            {
+                UnityHost.HostInput.Scroll(new Vector2(0, 1));
+                return program.Screen.Contains("[button Room 18]");
+            }), program.Screen);
             program.Quit();
         }
     }
