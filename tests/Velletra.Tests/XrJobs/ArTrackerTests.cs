@@ -35,8 +35,7 @@ namespace Velletra.Tests.XrJobs
             var floor = new Vector2(Screen.width * 0.6f, Screen.height * 0.35f);
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Controls")), program.Screen);
             Presence.ClickAt(floor, 1);
-            Assert.True(program.RunUntilShown("[button AR Tracker]"), program.Screen);
-            Assert.True(ScreenReader.Click("AR Tracker"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("AR Tracker")), program.Screen);
             Assert.True(program.RunUntilShown("AR Trackers Library"), program.Screen);
             Assert.True(program.RunUntil(() => ScreenReader.Click("marker")), program.Screen);
             Assert.True(program.RunUntil(() => ScreenReader.Click("Select Tracker")), program.Screen);
