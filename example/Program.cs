@@ -45,12 +45,14 @@ namespace Velletra.Example
             if (args.Length == 0 && saved != null)
                 args = JsonSerializer.Deserialize<string[]>(saved);
             Environment.SetEnvironmentVariable(RestartArguments, JsonSerializer.Serialize(args));
-            Application.dataPath = Path.Combine(AppContext.BaseDirectory, typeof(Program).Assembly.GetName().Name + "_Data").Replace('\\', '/');
             bool follow = args.Contains("--show");
             int profile = Array.IndexOf(args, "--profile");
             if (profile >= 0 && profile + 1 < args.Length)
                 Application.persistentDataPath = Path.GetFullPath(args[profile + 1]);
             Boot(FindPrefabFolder());
+            // The player's own data folder (Boot's is the prefabs' folder), with the StreamingAssets
+            // copied into it (see Example.csproj).
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, typeof(Program).Assembly.GetName().Name + "_Data").Replace('\\', '/');
 
             var reader = new Thread(() =>
             {

@@ -23,21 +23,34 @@ namespace Velletra.Tests.XrJobs
             Assert.Empty(program.Exceptions);
             HostXr.HeadsetAttached = attached;
             program.Restart();
+            UsePlayer();
             return program;
         }
 
         /// <summary>
-        /// Logs in, opens Settings in the demo space and picks the XR device; the Restart dialog quits the
-        /// program and starts the player again (here a script beside its data folder noting that it ran).
+        /// The player the client restarts, its executable beside its data folder (each start's Boot points
+        /// the data folder at the prefabs' folder): here a script noting that it ran, in a folder whose
+        /// data folder links the StreamingAssets. Returns the file the script makes.
         /// </summary>
-        public static void ChooseDevice(RunningProgram program, string device)
+        private static string UsePlayer()
         {
             var folder = Directory.CreateTempSubdirectory("velletra-player").FullName;
             var ran = Path.Combine(folder, "ran");
             File.WriteAllText(Path.Combine(folder, "Player.exe"), "#!/bin/sh\ntouch '" + ran + "'\n");
             File.SetUnixFileMode(Path.Combine(folder, "Player.exe"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            Directory.CreateDirectory(Path.Combine(folder, "Player_Data"));
+            Directory.CreateSymbolicLink(Path.Combine(folder, "Player_Data", "StreamingAssets"), Application.streamingAssetsPath);
             Application.dataPath = Path.Combine(folder, "Player_Data");
+            return ran;
+        }
 
+        /// <summary>
+        /// Logs in, opens Settings in the demo space and picks the XR device; the Restart dialog quits the
+        /// program and starts the player again.
+        /// </summary>
+        public static void ChooseDevice(RunningProgram program, string device)
+        {
+            var ran = UsePlayer();
             program.LogIn();
             program.JoinSpace();
             if (program.RunUntilShown("Controls", 5))
