@@ -42,7 +42,8 @@ namespace Velletra.Example
             // folder, <name>_Data, with no arguments: that is this program (see Example.csproj), which
             // then takes the arguments of the start that restarted it from its environment.
             string saved = Environment.GetEnvironmentVariable(RestartArguments);
-            if (args.Length == 0 && saved != null)
+            bool restarted = args.Length == 0 && saved != null;
+            if (restarted)
                 args = JsonSerializer.Deserialize<string[]>(saved);
             Environment.SetEnvironmentVariable(RestartArguments, JsonSerializer.Serialize(args));
             bool follow = args.Contains("--show");
@@ -53,6 +54,10 @@ namespace Velletra.Example
             // The player's own data folder (Boot's is the prefabs' folder), with the StreamingAssets
             // copied into it (see Example.csproj).
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, typeof(Program).Assembly.GetName().Name + "_Data").Replace('\\', '/');
+            // The client reads its link from the process's command line, which the restart left
+            // empty: the first start's link is handed to it before the first frame, as that would be.
+            if (restarted)
+                CommandLineArgHandler.HandleCommandLineArguments(new[] { Environment.GetCommandLineArgs()[0] }.Concat(args).ToArray());
 
             var reader = new Thread(() =>
             {
