@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using TMPro;
 using UnityEngine;
 using UnityHost;
@@ -62,7 +64,9 @@ namespace Velletra.Tests.XrJobs
             Assert.True(program.RunUntil(() => ScreenReader.Click(device)), program.Screen);
             Assert.True(program.RunUntilShown("[button Restart]"), program.Screen + string.Join("\n", program.Exceptions));
             Assert.True(ScreenReader.Click("Restart"));
-            Assert.True(program.RunUntil(() => Player.HasQuit && File.Exists(ran)), "the player was not started again");
+            Assert.True(program.RunUntil(() => Player.HasQuit), program.Screen);
+            // The player started again is a process of its own, which may run after this one has quit.
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(ran), TimeSpan.FromSeconds(30)), "the player was not started again");
         }
 
         /// <summary>Runs until the headset shows the text.</summary>

@@ -27,7 +27,8 @@ namespace Velletra.Tests.XrJobs
 
             // Snap turn: the stick pushed right turns the rig by 45 degrees, once.
             Stick(program, new Vector2(1, 0), () => Mathf.Abs(Mathf.DeltaAngle(rig.eulerAngles.y, 45)) < 0.5f);
-            program.RunUntil(() => false, 1);
+            for (var frame = 0; frame < 30; frame++)
+                Player.Frame();
             Assert.True(Mathf.Abs(Mathf.DeltaAngle(rig.eulerAngles.y, 45)) < 0.5f, rig.eulerAngles.ToString());
 
             // Fly Head: looking up, the stick flies the rig up along the gaze.
