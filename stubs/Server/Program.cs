@@ -1,5 +1,5 @@
 // Stands in for the Velletra server (a server that is not rebuilt): REST, the live room socket and
-// the notify socket, serving on 127.0.0.1 only. Run: --port 5080 --seed seed.json [--save out.json]
+// the notify socket, serving on 127.0.0.1 only. Run: --port 5080 --seed seed.json
 using System;
 using System.Net;
 using System.Threading.Tasks;
@@ -16,35 +16,33 @@ namespace Velletra.Server
         public static int Main(string[] args)
         {
             int port = 5080;
-            string seed = null, save = null;
+            string seed = null;
             for (int i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--port")
                     port = int.Parse(args[++i]);
                 else if (args[i] == "--seed")
                     seed = args[++i];
-                else if (args[i] == "--save")
-                    save = args[++i];
             }
             if (seed == null)
             {
-                Console.Error.WriteLine("Usage: --port <port> --seed <seed.json> [--save <out.json>]");
+                Console.Error.WriteLine("Usage: --port <port> --seed <seed.json>");
                 return 2;
             }
 
-            var app = Build(ServerData.Load(seed), port, save ?? seed);
+            var app = Build(ServerData.Load(seed), port);
             Console.WriteLine($"Velletra server stand-in on http://127.0.0.1:{port}/");
             app.Run();
             return 0;
         }
 
         /// <summary>The server over <paramref name="data"/>, listening on 127.0.0.1:<paramref name="port"/> (0 picks a free port); not started.</summary>
-        public static WebApplication Build(ServerData data, int port, string savePath = null)
+        public static WebApplication Build(ServerData data, int port)
         {
             var builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
             builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port));
-            var state = new ServerState(data, savePath);
+            var state = new ServerState(data);
             state.Notify = new NotifyHub(state);
             state.Live = new LiveRooms(state);
             builder.Services.AddSingleton(state);

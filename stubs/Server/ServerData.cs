@@ -68,8 +68,6 @@ namespace Velletra.Server
 
         public static ServerData Load(string path) => JsonConvert.DeserializeObject<ServerData>(File.ReadAllText(path));
 
-        public void Save(string path) => File.WriteAllText(path, JsonConvert.SerializeObject(this, Formatting.Indented, RestCommunicationBase.JsonSettings));
-
         public ServerUser User(string id) => users.FirstOrDefault(u => u._id == id);
 
         public ServerRoom Room(string id) => rooms.FirstOrDefault(r => r._id == id);

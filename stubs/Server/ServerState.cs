@@ -13,15 +13,13 @@ namespace Velletra.Server
     {
         public readonly object Lock = new object();
         public readonly ServerData Data;
-        public readonly string SavePath;
         private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
         public NotifyHub Notify;
         public LiveRooms Live;
 
-        public ServerState(ServerData data, string savePath)
+        public ServerState(ServerData data)
         {
             Data = data;
-            SavePath = savePath;
         }
 
         public string IssueToken(string userId)

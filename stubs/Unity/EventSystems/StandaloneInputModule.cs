@@ -24,43 +24,6 @@ namespace UnityEngine.EventSystems
         [SerializeField] private float m_RepeatDelay = 0.5f;
         [SerializeField] private bool m_ForceModuleActive;
 
-
-        public bool forceModuleActive
-        {
-            get { return m_ForceModuleActive; }
-            set { m_ForceModuleActive = value; }
-        }
-
-        public float inputActionsPerSecond
-        {
-            get { return m_InputActionsPerSecond; }
-            set { m_InputActionsPerSecond = value; }
-        }
-
-        public float repeatDelay
-        {
-            get { return m_RepeatDelay; }
-            set { m_RepeatDelay = value; }
-        }
-
-        public string horizontalAxis
-        {
-            get { return m_HorizontalAxis; }
-            set { m_HorizontalAxis = value; }
-        }
-
-        public string verticalAxis
-        {
-            get { return m_VerticalAxis; }
-            set { m_VerticalAxis = value; }
-        }
-
-        public string submitButton
-        {
-            get { return m_SubmitButton; }
-            set { m_SubmitButton = value; }
-        }
-
         public string cancelButton
         {
             get { return m_CancelButton; }

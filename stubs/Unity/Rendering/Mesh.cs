@@ -174,7 +174,7 @@ namespace UnityEngine
 
         private readonly List<string> blendShapeNames = new List<string>();
 
-        /// <summary>Number of blend shapes (named vertex offsets; the offsets themselves are not kept).</summary>
+        /// <summary>Number of blend shapes (named vertex offsets; the imported models here carry none).</summary>
         public int blendShapeCount
         {
             get { return blendShapeNames.Count; }
@@ -187,25 +187,6 @@ namespace UnityEngine
                 throw new ArgumentOutOfRangeException(nameof(shapeIndex));
             }
             return blendShapeNames[shapeIndex];
-        }
-
-        public int GetBlendShapeIndex(string blendShapeName)
-        {
-            return blendShapeNames.IndexOf(blendShapeName);
-        }
-
-        /// <summary>Adds a frame to the named blend shape, creating the shape on its first frame.</summary>
-        public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
-        {
-            if (!blendShapeNames.Contains(shapeName))
-            {
-                blendShapeNames.Add(shapeName);
-            }
-        }
-
-        public void ClearBlendShapes()
-        {
-            blendShapeNames.Clear();
         }
 
         /// <summary>Local bounds of the vertices, as of the last RecalculateBounds (also done when indices are set).</summary>

@@ -70,42 +70,7 @@ namespace UnityEngine.UI
 
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-
-        public ScrollbarVisibility horizontalScrollbarVisibility
-        {
-            get { return m_HorizontalScrollbarVisibility; }
-            set { m_HorizontalScrollbarVisibility = value; }
-        }
-
-        public ScrollbarVisibility verticalScrollbarVisibility
-        {
-            get { return m_VerticalScrollbarVisibility; }
-            set { m_VerticalScrollbarVisibility = value; }
-        }
-
-        public Scrollbar horizontalScrollbar
-        {
-            get { return m_HorizontalScrollbar; }
-            set
-            {
-                if (m_HorizontalScrollbar)
-                    m_HorizontalScrollbar.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition);
-                m_HorizontalScrollbar = value;
-                if (m_Horizontal && m_HorizontalScrollbar)
-                    m_HorizontalScrollbar.onValueChanged.AddListener(SetHorizontalNormalizedPosition);
-            }
-        }
 
         public Scrollbar verticalScrollbar
         {

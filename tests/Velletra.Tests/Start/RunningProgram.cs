@@ -124,7 +124,7 @@ namespace Velletra.Tests.Start
         {
             Application.Quit();
             Assert.True(RunUntil(() => Player.HasQuit));
-            Assert.Empty(Exceptions);
+            Assert.True(Exceptions.IsEmpty, string.Join("\n", Exceptions));
         }
 
         public void Dispose()

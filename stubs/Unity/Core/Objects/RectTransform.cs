@@ -6,14 +6,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3,
-        }
-
         public enum Axis
         {
             Horizontal = 0,
@@ -93,16 +85,6 @@ namespace UnityEngine
             set { m_AnchoredPosition = value; }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set
-            {
-                m_AnchoredPosition = new Vector2(value.x, value.y);
-                m_LocalPosition.z = value.z;
-            }
-        }
-
         public Vector2 sizeDelta
         {
             get { return m_SizeDelta; }
@@ -152,25 +134,6 @@ namespace UnityEngine
                 Vector2 sd = m_SizeDelta;
                 sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
                 m_SizeDelta = sd;
-            });
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchorValue = end ? 1f : 0f;
-            Vector2 amin = m_AnchorMin, amax = m_AnchorMax, sd = m_SizeDelta, ap = m_AnchoredPosition;
-            amin[axis] = anchorValue;
-            amax[axis] = anchorValue;
-            sd[axis] = size;
-            ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            Change(() =>
-            {
-                m_AnchorMin = amin;
-                m_AnchorMax = amax;
-                m_SizeDelta = sd;
-                m_AnchoredPosition = ap;
             });
         }
 

@@ -37,16 +37,6 @@ namespace UnityEngine.SceneManagement
         static SceneInfo s_Active;
         static SceneInfo s_Loading;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static event Action<Scene> sceneUnloaded;
-
-        public static event Action<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount { get { return s_Scenes.Count; } }
-
-        public static int sceneCountInBuildSettings { get { return Player.BuildScenes.Length; } }
-
         internal static SceneInfo Info(int handle) { return s_Scenes.Find(s => s.Handle == handle); }
 
         static SceneInfo ActiveInfo
@@ -61,26 +51,6 @@ namespace UnityEngine.SceneManagement
                 }
                 return s_Active;
             }
-        }
-
-        public static Scene GetActiveScene() { return new Scene(ActiveInfo.Handle); }
-
-        public static Scene GetSceneAt(int index) { return new Scene(s_Scenes[index].Handle); }
-
-        public static Scene GetSceneByName(string name)
-        {
-            SceneInfo info = s_Scenes.Find(s => s.Name == name);
-            return new Scene(info != null ? info.Handle : 0);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneInfo info = Info(scene.m_Handle);
-            if (info == null || !info.Loaded) return false;
-            Scene previous = GetActiveScene();
-            s_Active = info;
-            activeSceneChanged?.Invoke(previous, scene);
-            return true;
         }
 
         /// <summary>The scene a root object belongs to: its own, or the active one.</summary>
@@ -135,13 +105,10 @@ namespace UnityEngine.SceneManagement
                     {
                         old.Loaded = false;
                         s_Scenes.Remove(old);
-                        sceneUnloaded?.Invoke(new Scene(old.Handle));
                     }
                 }
                 SceneInfo info = new SceneInfo { Handle = s_NextHandle++, Name = load.Name, BuildIndex = load.BuildIndex, Loaded = true };
                 s_Scenes.Add(info);
-                Scene previous = s_Active != null ? new Scene(s_Active.Handle) : default(Scene);
-                SceneInfo previousActive = s_Active;
                 if (load.Mode == LoadSceneMode.Single) s_Active = info;
                 s_Loading = info;
                 try
@@ -157,8 +124,6 @@ namespace UnityEngine.SceneManagement
                     s_Loading = null;
                 }
                 Time.MarkLevelLoaded();
-                if (s_Active != previousActive) activeSceneChanged?.Invoke(previous, new Scene(info.Handle));
-                sceneLoaded?.Invoke(new Scene(info.Handle), load.Mode);
                 load.Operation.Done();
             }
         }
