@@ -142,8 +142,8 @@ namespace Velletra.Tests.Start
         /// </summary>
         private static void ReloadScripts()
         {
-            // Handlers the earlier program hooked into the engine's static events go with it.
-            foreach (var f in typeof(Application).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            // Handlers the earlier program hooked into the engine's and the drop hook's static events go with it.
+            foreach (var f in new[] { typeof(Application).Assembly, typeof(B83.Win32.UnityDragAndDropHook).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
             {
                 if (!f.IsInitOnly && typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(null) is Delegate handlers)
                     f.SetValue(null, Delegate.Combine(handlers.GetInvocationList()
