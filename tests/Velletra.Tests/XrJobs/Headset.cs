@@ -58,6 +58,7 @@ namespace Velletra.Tests.XrJobs
             if (program.RunUntilShown("Controls", 5))
                 ScreenReader.Click("Close");
             Assert.True(ScreenReader.Click("Settings"), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("VR")), program.Screen);
             Assert.True(program.RunUntilShown("XR Device"), program.Screen);
             Assert.True(ScreenReader.Click("XR Device"), program.Screen);
             Assert.True(program.RunUntilShown(device), program.Screen);

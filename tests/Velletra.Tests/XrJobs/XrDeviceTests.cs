@@ -20,9 +20,10 @@ namespace Velletra.Tests.XrJobs
             Assert.Equal("Oculus Loader", UserSettings.Instance.XRLoader.Value);
 
             // In the headset, logged in (the launcher is built again on each login state): the
-            // launcher's Settings, XR Device, Off, and the restart dialog.
+            // launcher's Settings, VR, XR Device, Off, and the restart dialog.
             Assert.True(Headset.Shown(program, "[button Profile]"), ScreenReader.ReadSpatial());
             Assert.True(Headset.Point(program, "Settings"), ScreenReader.ReadSpatial());
+            Assert.True(Headset.Point(program, "VR"), ScreenReader.ReadSpatial());
             Assert.True(Headset.Point(program, "XR Device"), ScreenReader.ReadSpatial());
             Assert.True(Headset.Point(program, "Off"), ScreenReader.ReadSpatial());
             Assert.True(Headset.Point(program, "Restart"), ScreenReader.ReadSpatial());
