@@ -28,9 +28,9 @@ namespace Velletra.UI.Content
 
 			var flipValue = new Setting<bool>(false);
 			bools["Flip"] = flipValue;
-			// Only windows in the Ready state are capturable; minimized and obscured ones get
+			// Only windows in the Capturing state are capturable; minimized and obscured ones get
 			// an explanatory message, any other state leaves the message empty.
-			bools["CanCapture"] = new Setting<bool>(option.Availability == Velletra.RtcCommon.ECaptureAvailability.Ready);
+			bools["CanCapture"] = new Setting<bool>(option.Availability == Velletra.RtcCommon.ECaptureAvailability.Capturing);
 
 			var disabledMsg = new Setting<string>("");
 			if (option.Availability == Velletra.RtcCommon.ECaptureAvailability.Minimized)
