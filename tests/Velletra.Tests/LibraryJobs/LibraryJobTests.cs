@@ -50,15 +50,13 @@ namespace Velletra.Tests.LibraryJobs
             var id = JoinWithUpload(program);
             var menu = OpenLibrary(program);
             RightClick("red");
-            Assert.True(program.RunUntilShown("[button Promote]"), program.Screen);
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Un-Promote]")), program.Screen);
-            Assert.True(ScreenReader.Click("Promote"));
+            // The menu is placed at the pointer once its entries have hidden (Un-Promote here): clicked once on the screen.
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Un-Promote]") && ScreenReader.Click("Promote")), program.Screen);
             Assert.True(program.RunUntil(() => program.Data.objects.Single(o => o._id == id).members.Any(m => m.entityType == "Project" && m.userSet == "")), program.Screen);
             Assert.True(program.RunUntil(() => ((IPromotableLibraryEntry)menu.SelectedLibraryEntries[0]).IsPromoted.Value));
             RightClick("red");
             // The entry now shows as shared: its menu offers Un-Promote.
-            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Un-Promote]") && !program.Screen.Contains("[button Promote]")), program.Screen);
-            Assert.True(ScreenReader.Click("Delete"));
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Un-Promote]") && !program.Screen.Contains("[button Promote]") && ScreenReader.Click("Delete")), program.Screen);
             Assert.True(program.RunUntilShown("[button Delete Items]"), program.Screen);
             Assert.True(ScreenReader.Click("Delete Items"));
             Assert.True(program.RunUntil(() => !program.Data.objects.Any(o => o._id == id) && !program.Screen.Contains("[button red")), program.Screen);
@@ -80,7 +78,7 @@ namespace Velletra.Tests.LibraryJobs
             Player.Frame();
             Assert.True(program.RunUntilShown("[button red]"), program.Screen);
             RightClick("red");
-            Assert.True(program.RunUntil(() => ScreenReader.Click("Copy Metadata"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Copy Metadata")), program.Screen);
             Assert.Contains("\"_id\":\"" + id + "\"", GUIUtility.systemCopyBuffer);
             program.Quit();
         }
@@ -93,7 +91,7 @@ namespace Velletra.Tests.LibraryJobs
             OpenLibrary(program);
             Assert.True(ScreenReader.Click("red"));
             HostInput.SetKey(KeyCode.LeftControl, true);
-            Assert.True(program.RunUntil(() => ScreenReader.Click("blue"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("blue")), program.Screen);
             HostInput.SetKey(KeyCode.LeftControl, false);
             Assert.True(program.RunUntilShown("2 items"), program.Screen);
             Assert.True(ScreenReader.Click("Insert"));
