@@ -50,8 +50,8 @@ namespace Velletra.RtcCommon
     {
         /// <summary>Can be captured.</summary>
         Ready,
-        /// <summary>Is being captured (or streamed) at the moment.</summary>
-        Capturing,
+        /// <summary>Can be captured (a capturer reports a window it can capture as Ready or as Capturing).</summary>
+        Capturing = Ready,
         /// <summary>A minimised window: nothing to capture until it is restored.</summary>
         Minimized,
         /// <summary>Covered by other windows, so a capture would show them.</summary>

@@ -151,7 +151,7 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void FilesPickedWithTheFileButtonAreUploadedAndPlaced()
+        public void FilesPickedWithTheFileButtonAndAWindowCaptureAreUploadedAndPlaced()
         {
             var dir = Directory.CreateTempSubdirectory("velletra-pick").FullName;
             var picks = Path.Combine(dir, "picks.txt");
@@ -172,6 +172,12 @@ namespace Velletra.Tests.ContentJobs
                     Assert.True(program.RunUntil(shown), program.Screen);
                     Assert.Contains(Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == program.Data.objects.Single(o => o.filename == file)._id);
                 }
+                // A capture: the Capture Menu lists the host's window, whose tile captures it into an image placed as a picked file is.
+                Assert.True(ScreenReader.Click("Window Screenshot"), program.Screen);
+                Assert.True(program.RunUntil(() => ScreenReader.Click(HostDevices.WindowCaptureId)), program.Screen);
+                Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+                ClickFloor(new Vector2(Screen.width / 4f, Screen.height / 3f));
+                Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ImageBoardController>().Any(b => b.GetComponent<Renderer>().sharedMaterial.mainTexture?.width == 320)), program.Screen);
                 program.Quit();
             }
             finally
