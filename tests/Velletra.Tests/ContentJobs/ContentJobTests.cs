@@ -218,7 +218,7 @@ namespace Velletra.Tests.ContentJobs
             {
                 RightClickOn(board);
                 // Once the menu has taken its size (it first shows every entry), the entry is on screen.
-                Assert.True(program.RunUntil(() => ScreenReader.Click(entry), 5), program.Screen);
+                Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
                 Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page), program.Screen);
             }
             program.Quit();
