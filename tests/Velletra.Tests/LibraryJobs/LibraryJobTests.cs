@@ -32,7 +32,7 @@ namespace Velletra.Tests.LibraryJobs
             Assert.True(ScreenReader.Click("red"), program.Screen);
             Assert.True(program.RunUntilShown("[button Insert]"), program.Screen);
             Assert.True(ScreenReader.Click("Insert"));
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("== Library Menu")), program.Screen);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("== Library Menu") && program.Screen.Contains("anywhere on the floor to insert")), program.Screen);
             HostInput.SetMousePosition(new Vector2(Screen.width * 0.7f, Screen.height / 3f));
             Player.Frame();
             HostInput.SetMouseButton(0, true);
