@@ -232,6 +232,7 @@ public static class PriravikSetup
         ShaderDescriptions.Instance.AddShaderDescription(PriorityAdditiveShaderDescription.ShaderGraph_Name,new PriorityAdditiveShaderDescription());
         ShaderDescriptions.Instance.AddShaderDescription(PBR_AlbedoA8ShaderDescription.ShaderGraph_Name,new PBR_AlbedoA8ShaderDescription());
         ShaderDescriptions.Instance.AddShaderDescription(GlassNoRefractionShaderDescription.ShaderGraph_Name,new GlassNoRefractionShaderDescription());
+        ShaderDescriptions.Instance.AddShaderDescription(VelletraLitShaderDescription.ShaderGraph_Name,new VelletraLitShaderDescription());
         // The final registration. Any shader graph used by a synchronised material but not listed
         // in this method has no description from this setup.
         ShaderDescriptions.Instance.AddShaderDescription(ToonLightBaseShaderDescription.ShaderGraph_Name,new ToonLightBaseShaderDescription());
