@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +9,7 @@ using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>Materials (38) on a dropped model's part: clone and export from its Material row, paint with the Paint tool, reset from its menu.</summary>
+    /// <summary>Materials (38) on a dropped model's part: clone and export from its Material row, paint with the Paint tool, edit the copy's colour (picker and eyedropper), reset from its menu.</summary>
     [Collection("UnityEngine")]
     public class MaterialJobTests
     {
@@ -49,6 +50,19 @@ namespace Velletra.Tests.MaterialJobs
                 Editing.Click(Editing.OnScreen(cube));
                 return Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material")) > links;
             }, 10), program.Screen);
+
+            // Colour: the copy's Color row, typed in the colour picker; then picked with the eyedropper from the screen at the cube.
+            Assert.True(ScreenReader.Click("Material Properties"), program.Screen);
+            // The row's controls take a moment to lay out; a click before that is lost, so the user clicks again.
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Done]") || ScreenReader.Click("Pick Color") && false), program.Screen);
+            ScreenReader.Type("Hex", "ff0000\n");
+            Assert.True(ScreenReader.Click("Done"), program.Screen);
+            bool ColorSet(Func<string, bool> constant) => Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString() == copy.Push("Color").ToString() && constant(op.ToOp().ToString()));
+            Assert.True(ColorSet(op => op.Contains("\"constant\": { \"r\": 1, \"a\": 1 }")), program.Screen);
+            // The eyedropper takes the colour on screen at the cube (this renderer stand-in draws the camera's background only).
+            Assert.True(ScreenReader.Click("Pick"), program.Screen);
+            Editing.Click(Editing.OnScreen(cube));
+            Assert.True(ColorSet(op => op.Contains("\"constant\": { \"r\": 0.19215687, \"g\": 0.3019608, \"b\": 0.4745098 }")), program.Screen);
 
             // Reset Materials (on the whole model) takes the part's material links back to the model's own.
             Assert.True(ScreenReader.Click("Explore"));
