@@ -20,8 +20,14 @@ namespace Velletra.Tests.EditJobs
     {
         public static RunningProgram Join() => Presence.Join();
 
-        public static List<Operation> Journal(RunningProgram program) =>
-            program.Data.Room("r-demo").journal.ToArray().Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op).ToList();
+        /// <summary>The journal's operations, read under the server's lock (its connections add to it meanwhile).</summary>
+        public static List<Operation> Journal(RunningProgram program)
+        {
+            string[] entries;
+            lock (program.State.Lock)
+                entries = program.Data.Room("r-demo").journal.ToArray();
+            return entries.Select(e => JournalEntry.Parser.ParseFrom(Convert.FromBase64String(e)).Op).ToList();
+        }
 
         /// <summary>Waits until an operation the test looks for reaches the journal.</summary>
         public static Operation Posted(RunningProgram program, Func<Operation, bool> op)
@@ -45,10 +51,15 @@ namespace Velletra.Tests.EditJobs
             Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
             Click(0, floor);
             Assert.True(program.RunUntil(() => Boards().Except(before).Any(b => b.GetComponentInChildren<DrawingSurfaceParameters>() != null), 10), program.Screen);
+            var board = Boards().Except(before).Single();
             // The surface's collider comes back a frame after the board is sized.
-            program.RunUntil(() => false, 1);
-            return Boards().Except(before).Single();
+            Assert.True(program.RunUntil(() => Hits(OnSurface(board), board.GetComponentInChildren<DrawingSurfaceParameters>().gameObject), 10), program.Screen);
+            return board;
         }
+
+        /// <summary>Whether the mouse at the screen point points at the object (its own collider is the first hit).</summary>
+        public static bool Hits(Vector2 at, GameObject target) =>
+            Physics.Raycast(Camera.main.ScreenPointToRay(at), out var hit, 1000) && hit.collider.gameObject == target;
 
         public static GameObject[] Boards() =>
             UnityEngine.Object.FindObjectsOfType<RootObjectIdentifier>().Select(r => r.gameObject).ToArray();
@@ -69,15 +80,30 @@ namespace Velletra.Tests.EditJobs
             Player.Frame();
         }
 
-        /// <summary>Right-clicks at the point and waits for the context menu's entry; its entries show by their flags from its next frame.</summary>
+        /// <summary>Right-clicks at the point and waits until the context menu shows the entry and is placed on the screen.</summary>
         public static void ContextMenu(RunningProgram program, Vector2 at, string entry)
         {
             Click(1, at);
-            Assert.True(program.RunUntilShown($"[button {entry}]", 5), program.Screen.Substring(program.Screen.IndexOf("== Dialogs")));
-            Player.Frame();
-            Player.Frame();
-            Assert.True(program.Screen.Contains($"[button {entry}]"), program.Screen);
+            MenuShown(program, entry);
         }
+
+        /// <summary>Waits until the open context menu shows the entry and is placed on the screen.</summary>
+        public static void MenuShown(RunningProgram program, string entry)
+        {
+            var corners = new Vector3[4];
+            Assert.True(program.RunUntil(() =>
+            {
+                var menu = UnityEngine.Object.FindObjectOfType<Velletra.UI.TrackedDropdownRoot>();
+                if (menu == null || !program.Screen.Contains($"[button {entry}]"))
+                    return false;
+                ((RectTransform)menu.transform).GetWorldCorners(corners);
+                return new Rect(0, 0, Screen.width, Screen.height).Contains(corners[0]) && new Rect(0, 0, Screen.width, Screen.height).Contains(corners[2]);
+            }, 5), program.Screen.Substring(program.Screen.IndexOf("== Dialogs")));
+        }
+
+        /// <summary>Clicks the control once it is shown on the screen.</summary>
+        public static void ClickShown(RunningProgram program, string label) =>
+            Assert.True(program.RunUntil(() => ScreenReader.Click(label), 5), program.Screen);
 
         /// <summary>Presses the left button at the point, moves it in ten steps and releases it.</summary>
         public static void Drag(Vector2 from, Vector2 step, Action whileHeld = null)
@@ -100,7 +126,9 @@ namespace Velletra.Tests.EditJobs
         public static void OpenTool(RunningProgram program, string tool, string option)
         {
             Assert.True(ScreenReader.Click(tool), program.Screen);
-            if (!program.RunUntilShown(option, 1))
+            // The panel follows the press at once (its visibility is bound), so a frame tells.
+            Player.Frame();
+            if (!program.Screen.Contains(option))
                 Assert.True(ScreenReader.Click(tool), program.Screen);
             Assert.True(program.RunUntilShown(option, 5), program.Screen);
         }

@@ -60,22 +60,14 @@ namespace Velletra.Tests.EditJobs
             var import = Singletons.SessionObjectTracker().FindGameObjectWithId(Velletra.EngineConnector.HelperFunctions.ImportTransform(Velletra.EngineConnector.HelperFunctions.ToRootId(Id(left)))).transform;
             ContextMenu(program, OnScreen(left), "Fix Import");
             Assert.True(ScreenReader.Click("Fix Import"));
-            Assert.True(program.RunUntilShown("[button Rotate X]", 5), program.Screen);
-            Player.Frame();
-            Player.Frame();
-            Assert.True(ScreenReader.Click("Rotate X"));
+            ClickShown(program, "Rotate X");
             Assert.True(program.RunUntil(() => Mathf.Abs(Mathf.Abs(Mathf.DeltaAngle(import.localEulerAngles.x, 0)) - 90) < 0.1f), import.localEulerAngles.ToString());
             // The model now lies flat: its menu opens again from the selection panel's Options.
             Assert.True(program.RunUntilShown("[button Options]", 5), program.Screen);
             Assert.True(ScreenReader.Click("Options"));
-            Assert.True(program.RunUntilShown("[button Fix Import]", 5), program.Screen);
-            Player.Frame();
-            Player.Frame();
+            MenuShown(program, "Fix Import");
             Assert.True(ScreenReader.Click("Fix Import"));
-            Assert.True(program.RunUntilShown("[button Centimeters]", 5), program.Screen);
-            Player.Frame();
-            Player.Frame();
-            Assert.True(ScreenReader.Click("Centimeters"));
+            ClickShown(program, "Centimeters");
             Assert.True(program.RunUntil(() => Mathf.Abs(import.localScale.x - 0.01f) < 1e-5f), import.localScale.ToString());
             Assert.Equal(90, Mathf.Abs(Mathf.DeltaAngle(0, import.localEulerAngles.x)), 1);
             program.Quit();
@@ -99,7 +91,8 @@ namespace Velletra.Tests.EditJobs
             B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
             GameObject Part(string name) => Object.FindObjectsOfType<MeshFilter>().FirstOrDefault(m => m.sharedMesh?.vertexCount == 3 && m.name == name && Id(m.gameObject) != null)?.gameObject;
             Assert.True(program.RunUntil(() => Part("Left") != null && Part("Right") != null, 60), program.Screen);
-            program.RunUntil(() => false, 1);
+            // Their colliders follow the meshes.
+            Assert.True(program.RunUntil(() => Hits(OnScreen(Part("Left")), Part("Left")) && Hits(OnScreen(Part("Right")), Part("Right")), 10), program.Screen);
             return (Part("Left"), Part("Right"));
         }
 

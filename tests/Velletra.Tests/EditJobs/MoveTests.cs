@@ -21,7 +21,7 @@ namespace Velletra.Tests.EditJobs
             Assert.True(ScreenReader.Click("Interact"));
             var claims = Singletons.SessionController().UsersController.LocalUser.Value.User.ClaimedObjects;
             var claimed = false;
-            Drag(OnSurface(board), new Vector2(-20, 0), () => claimed = claims.Contains(Id(board)));
+            Drag(OnSurface(board), new Vector2(-20, 0), () => claimed = program.RunUntil(() => claims.Contains(Id(board)), 5));
             Assert.True(claimed);
             Assert.True(program.RunUntil(() => Vector3.Distance(JournalPosition(program, Id(board)), board.transform.position) < 0.001f), program.Screen);
             Assert.True(board.transform.position.x < start.x - 0.5f, board.transform.position.ToString());

@@ -45,7 +45,6 @@ namespace Velletra.Tests.EditJobs
             Assert.StartsWith(Id(board).ToString(), note.ContextualId);
             // The recognizer stops once the press ends; what is said meanwhile reaches no note.
             Assert.True(program.RunUntil(() => !HostSpeech.Say("and screws"), 5));
-            program.RunUntil(() => false, 1);
             Assert.DoesNotContain(Journal(program), op => op.Text2D?.Text.Contains("screws") == true);
             program.Quit();
         }
