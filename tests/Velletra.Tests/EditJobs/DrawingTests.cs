@@ -3,12 +3,13 @@ using UnityEngine;
 using UnityHost;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Example;
+using Velletra.Tests.XrJobs;
 using Xunit;
 using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Job 33: the 2D tools on a board, and clearing it.</summary>
+    /// <summary>Jobs 33 and 34: the 2D tools on a board, and clearing it; a 3D stroke in the air.</summary>
     [Collection("UnityEngine")]
     public class DrawingTests
     {
@@ -58,6 +59,39 @@ namespace Velletra.Tests.EditJobs
             ContextMenu(program, OnSurface(board, new Vector2(100, -60)), "Clear Drawings");
             Assert.True(ScreenReader.Click("Clear Drawings"));
             Assert.Equal(5, Posted(program, op => op.RemoveOps != null).RemoveOps.OpsToRemove.Count);
+            program.Quit();
+        }
+
+        /// <summary>
+        /// On the headset (Draw 3D draws from the controller; a desktop press draws nothing in it), a
+        /// stroke drawn in the air with the trigger held is posted as one 3D line along the hand's path
+        /// and built in the room.
+        /// </summary>
+        [Fact]
+        public void AStrokeInTheAirFollowsTheHand()
+        {
+            using var program = Headset.Start();
+            Assert.True(Headset.Point(program, "Demo Space"), ScreenReader.ReadSpatial());
+            Assert.True(Headset.Point(program, "Tools"), ScreenReader.ReadSpatial());
+            Assert.True(Headset.Point(program, "Tools Menu"), ScreenReader.ReadSpatial());
+            Assert.True(Headset.Point(program, "Draw 3D"), ScreenReader.ReadSpatial());
+            Assert.True(Headset.Point(program, "Close"), ScreenReader.ReadSpatial());
+            HostXr.RightHand.Position = new Vector3(0.2f, 1.2f, 0.4f);
+            HostXr.RightHand.Rotation = Quaternion.LookRotation(Vector3.up);
+            Player.Frame();
+            HostXr.RightHand.Set(UnityEngine.XR.CommonUsages.triggerButton, true);
+            for (var i = 0; i < 10; i++)
+            {
+                HostXr.RightHand.Position += new Vector3(0.03f, 0.01f, 0);
+                Player.Frame();
+            }
+            HostXr.RightHand.Set(UnityEngine.XR.CommonUsages.triggerButton, false);
+            // The trigger pulls on the menu leave a one-point line first; the stroke is the longer one.
+            var line = Posted(program, op => op.Line3D?.Points.Count > 1).Line3D;
+            Assert.True(line.Points.Count >= 8, line.ToString());
+            Assert.Equal(0.03f * (line.Points.Count - 1), line.Points.Last().X - line.Points.First().X, 2);
+            Assert.Equal(0, line.Points.Last().Z - line.Points.First().Z, 3);
+            Assert.True(program.RunUntil(() => Singletons.SessionController().Draw3DLineController.built3dAnnos.ContainsKey(new Velletra.Comm.Prop.PropertyId(line.ObjectContextPath))), program.Screen);
             program.Quit();
         }
     }
