@@ -40,20 +40,20 @@ namespace Velletra.Tests.EditJobs
             var start = board.transform.position;
             Assert.True(ScreenReader.Click("Move"));
             Click(0, OnSurface(board, new Vector2(0, 60)));
-            Drag(Handle("Axis Mover", Vector3.right), new Vector2(15, 0));
+            Drag(Handle(program, "Axis Mover", Vector3.right), new Vector2(15, 0));
             Assert.True(program.RunUntil(() => JournalPosition(program, Id(board)).x > start.x + 0.3f), program.Screen);
             Assert.Equal(start.y, board.transform.position.y, 3);
             Assert.Equal(start.z, board.transform.position.z, 3);
 
             OpenTool(program, "Move", "Rotation");
             Assert.True(ScreenReader.Click("Rotation"));
-            Drag(Handle("Half Rotator", Vector3.up), new Vector2(0, -15));
+            Drag(Handle(program, "Half Rotator", Vector3.up), new Vector2(0, -15));
             Assert.True(program.RunUntil(() => Mathf.Abs(Mathf.DeltaAngle(Srt(program, board).RotationEuler.Constant.Y, 180)) > 5), program.Screen);
             Assert.Equal(board.transform.eulerAngles.y, Srt(program, board).RotationEuler.Constant.Y, 1);
 
             // Scaling works along the board's own axes: the handle is dragged away from the gizmo's centre.
             Assert.True(ScreenReader.Click("Scale"));
-            var scaler = Handle("Axis Global Mover", board.transform.right);
+            var scaler = Handle(program, "Axis Global Mover", board.transform.right);
             Drag(scaler, (scaler - (Vector2)Camera.main.WorldToScreenPoint(Object.FindObjectOfType<GizmoHandler>().transform.position)).normalized * 10);
             Assert.True(program.RunUntil(() => Srt(program, board).Scale.Constant.X > 1.05f), program.Screen);
             Assert.Equal(board.transform.localScale.x, Srt(program, board).Scale.Constant.X, 3);
@@ -77,9 +77,12 @@ namespace Velletra.Tests.EditJobs
         }
 
         /// <summary>Where the visible gizmo handle of that kind along the axis is on screen.</summary>
-        private static Vector2 Handle(string kind, Vector3 axis)
+        private static Vector2 Handle(Start.RunningProgram program, string kind, Vector3 axis)
         {
-            var handle = Object.FindObjectsOfType<GizmoComponentGrabber>().Single(g => g.name.StartsWith(kind) && Mathf.Abs(Vector3.Dot(g.transform.forward, axis)) > 0.99f);
+            GizmoComponentGrabber[] handles = null;
+            // The gizmo shows its handles once the selection (or the tool's option) reaches it.
+            Assert.True(program.RunUntil(() => (handles = Object.FindObjectsOfType<GizmoComponentGrabber>().Where(g => g.name.StartsWith(kind) && Mathf.Abs(Vector3.Dot(g.transform.forward, axis)) > 0.99f).ToArray()).Length == 1, 5), program.Screen);
+            var handle = handles[0];
             var collider = handle.GetComponent<Collider>();
             if (collider is MeshCollider ring)
             {
