@@ -93,7 +93,7 @@ namespace Velletra.Tests.EditJobs
             var corners = new Vector3[4];
             Assert.True(program.RunUntil(() =>
             {
-                var menu = UnityEngine.Object.FindObjectOfType<Velletra.UI.TrackedDropdownRoot>();
+                var menu = Velletra.UI.Content.ScreenUi_ContextMenus.ContextMenus?.CurrentOpenRoot;
                 if (menu == null || !program.Screen.Contains($"[button {entry}]"))
                     return false;
                 ((RectTransform)menu.transform).GetWorldCorners(corners);
