@@ -137,8 +137,7 @@ namespace Velletra.Tests.LibraryJobs
                 program.Data.objects.Add(new NotifyObjectData { _id = "img-" + name, name = name, filename = name + ".png", creatorId = image.creatorId, objectCategory = image.objectCategory, members = image.members, assets = image.assets });
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             return image._id;
         }
 

@@ -51,8 +51,7 @@ namespace Velletra.Tests.LobbyJobs
             program.Data.Room("r-workshop").members["u-alice"].hidden = true;
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             ScreenReader.Click("Menu");
             Assert.True(program.RunUntilShown("[button View All Spaces]"), program.Screen);
             ScreenReader.Click("View All Spaces");

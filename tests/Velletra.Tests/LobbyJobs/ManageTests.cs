@@ -74,8 +74,7 @@ namespace Velletra.Tests.LobbyJobs
             var program = new RunningProgram();
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             return program;
         }
 

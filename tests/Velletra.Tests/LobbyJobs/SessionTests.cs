@@ -34,8 +34,7 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             var conn = Singletons.SessionController().conn;
             // The connection drops: the server's side of the room's socket goes.
             program.State.Live.AbortAll();

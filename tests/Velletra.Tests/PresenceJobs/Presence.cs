@@ -55,9 +55,7 @@ namespace Velletra.Tests.PresenceJobs
             var program = new RunningProgram();
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                Velletra.Example.ScreenReader.Click("Close");
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("Controls")), program.Screen);
+            program.CloseControls();
             return program;
         }
 

@@ -72,6 +72,9 @@ namespace Velletra.Tests.Start
         {
             Player.Reset();
             ReloadScripts();
+            // A player process starts with its scheduler object made on the main thread, before a socket
+            // an earlier program here left open reports its end from another thread and asks for it.
+            Singletons.Scheduler();
             // As the link on the example's command line does: the server host comes from it.
             CommandLineArgHandler.HandleCommandLineArguments(commandLine);
             Velletra.Example.Program.Boot(Velletra.Example.Program.FindPrefabFolder());
@@ -101,6 +104,16 @@ namespace Velletra.Tests.Start
                     break;
             }
             Assert.True(RunUntilShown("[button Exit Space]", 1), Screen);
+        }
+
+        /// <summary>Closes the Controls popup that the first join opens while the user's setting asks for it.</summary>
+        public void CloseControls()
+        {
+            if (!Velletra.EngineConnector.UserSettings.Instance.AlwaysOpenControlsScreen.Value)
+                return;
+            Assert.True(RunUntilShown("Controls"), Screen);
+            Assert.True(ScreenReader.Click("Close"), Screen);
+            Assert.True(RunUntil(() => !Screen.Contains("Controls")), Screen);
         }
 
         public bool RunUntilShown(string text, int seconds = 30) => RunUntil(() => Screen.Contains(text), seconds);

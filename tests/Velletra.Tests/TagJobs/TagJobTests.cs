@@ -25,8 +25,7 @@ namespace Velletra.Tests.TagJobs
             AddImageTag(program, "img-tag", "Note");
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
 
             // Right click on empty space: the tag library lists the image tag.

@@ -28,8 +28,7 @@ namespace Velletra.Tests.XrJobs
             program.Data.objects.Add(marker);
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
 
             // A right click on the floor opens Context Main; AR Tracker opens the tracker library.
             var floor = new Vector2(Screen.width * 0.6f, Screen.height * 0.35f);

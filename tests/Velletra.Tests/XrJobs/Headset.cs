@@ -55,8 +55,7 @@ namespace Velletra.Tests.XrJobs
             var ran = UsePlayer();
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("Controls", 5))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             Assert.True(ScreenReader.Click("Settings"), program.Screen);
             Assert.True(program.RunUntil(() => ScreenReader.Click("VR")), program.Screen);
             Assert.True(program.RunUntilShown("XR Device"), program.Screen);
