@@ -152,6 +152,9 @@ namespace UnityHost
             SceneManager.ResetState();
             UnityEngine.Time.ResetState();
             HostInput.Reset();
+            // A new player process: what the earlier one posted to its main thread is not carried over.
+            s_Context = new MainThreadContext { MainThreadId = Thread.CurrentThread.ManagedThreadId };
+            SynchronizationContext.SetSynchronizationContext(s_Context);
             s_QuitRequested = false;
             HasQuit = false;
             s_LastFrameSeconds = -1;

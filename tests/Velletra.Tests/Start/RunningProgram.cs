@@ -104,6 +104,8 @@ namespace Velletra.Tests.Start
                     break;
             }
             Assert.True(RunUntilShown("[button Exit Space]", 1), Screen);
+            // The room is ready once its live connection is up: what is placed before that is not sent.
+            Assert.True(RunUntil(() => Singletons.SessionController().conn?.ServerConnectionStatus.Value == Velletra.Comm.Comm.LiveApi.ConnectionStatusEnum.Connected), Screen);
         }
 
         /// <summary>Closes the Controls popup that the first join opens while the user's setting asks for it.</summary>
@@ -155,8 +157,9 @@ namespace Velletra.Tests.Start
         /// </summary>
         private static void ReloadScripts()
         {
-            // Handlers the earlier program hooked into the engine's and the drop hook's static events go with it.
-            foreach (var f in new[] { typeof(Application).Assembly, typeof(B83.Win32.UnityDragAndDropHook).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            // Handlers the earlier program hooked into the static events of the engine, the drop hook and
+            // the base library go with it.
+            foreach (var f in new[] { typeof(Application).Assembly, typeof(B83.Win32.UnityDragAndDropHook).Assembly, typeof(Velletra.Base.Core.DebugOutput).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
             {
                 if (!f.IsInitOnly && typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(null) is Delegate handlers)
                     f.SetValue(null, Delegate.Combine(handlers.GetInvocationList()
