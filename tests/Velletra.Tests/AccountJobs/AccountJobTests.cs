@@ -45,6 +45,7 @@ namespace Velletra.Tests.AccountJobs
             finally
             {
                 Task.Run(() => other.StopAsync()).Wait(TimeSpan.FromSeconds(10));
+                Task.Run(() => other.DisposeAsync().AsTask()).Wait(TimeSpan.FromSeconds(10));
             }
         }
 

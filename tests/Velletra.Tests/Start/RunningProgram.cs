@@ -146,6 +146,8 @@ namespace Velletra.Tests.Start
         {
             Application.logMessageReceivedThreaded -= onLog;
             Task.Run(() => server.StopAsync()).Wait(TimeSpan.FromSeconds(10));
+            // Its configuration's file watchers go with it (the system allows a user only so many).
+            Task.Run(() => server.DisposeAsync().AsTask()).Wait(TimeSpan.FromSeconds(10));
         }
 
         /// <summary>The app's static fields as they were before the first program here ran (with their collections' items).</summary>
