@@ -21,8 +21,8 @@ namespace Velletra.Tests.ContentJobs
     /// <summary>
     /// Content jobs (section 2, table C) as the running program does them: boards from the room
     /// canvas's Insert menu placed on the floor (27) or in a batch (25), deleted (31), duplicated (30);
-    /// content in the journal shown (26), a dropped file uploaded and placed (23), PDF paging and frame
-    /// off (28), the F10 screenshot (42).
+    /// content in the journal shown (26), a dropped file uploaded and placed (23), PDF paging, video play
+    /// and scrub and frame off (28), each as a user joining later sees it, the F10 screenshot (42).
     /// </summary>
     [Collection("UnityEngine")]
     public class ContentJobTests
@@ -56,7 +56,13 @@ namespace Velletra.Tests.ContentJobs
             Assert.True(ScreenReader.Click("Yes"));
             Assert.True(program.RunUntil(() => board == null && Journal(program).OfType<OpRemoveOpsLive>().Any()));
             Assert.Null(Singletons.SessionObjectTracker().FindGameObjectWithId(id));
-            program.Quit();
+            // Off on a new board: a user joining later sees it without its frame.
+            ClickControl(Place(program, "Whiteboard"), "Options");
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Toggle Frame"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => Frame(program) == "false"), program.Screen);
+            using var second = SecondUser(program);
+            Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Board>(true).SingleOrDefault()?.gameObject.activeSelf == false), second.Screen);
+            second.Quit();
         }
 
         [Fact]
@@ -130,24 +136,27 @@ namespace Velletra.Tests.ContentJobs
             // Dropped where the pointer is on a whiteboard, so the video board's controls stand above the floor.
             var wall = Place(program, "Whiteboard");
             var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "clip.mp4");
-            File.WriteAllBytes(file, Mp4(120));
+            File.WriteAllBytes(file, Mp4(600));
             var surface = wall.GetComponentInChildren<DrawingSurfaceParameters>().GetComponent<Collider>().bounds;
             HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(surface.center + Vector3.up * surface.extents.y * 0.5f));
             Player.Frame();
             B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
-            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 120 && Boards().Length == 2), program.Screen);
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 600 && Boards().Length == 2), program.Screen);
             var video = Boards().Single(b => b != wall);
             ClickControl(video, "Play");
             Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"playing\": true") == true), program.Screen);
-            // Scrubbed: the seek bar dragged from a quarter to three quarters of its length (of 120 s).
+            // Scrubbed: the seek bar dragged from a quarter to three quarters of its length (of 600 s).
             var seek = video.GetComponentsInChildren<Velletra.UI.VelletraSlider>().Single(x => x.name == "Seek");
             var corners = new Vector3[4];
             ((RectTransform)seek.transform).GetWorldCorners(corners);
             Vector2 start = Camera.main.WorldToScreenPoint((corners[0] + corners[1]) / 2f), end = Camera.main.WorldToScreenPoint((corners[2] + corners[3]) / 2f);
             Velletra.Tests.EditJobs.EditRoom.Drag(Vector2.Lerp(start, end, 0.25f), (end - start) * 0.05f);
-            Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"time\": 90.0") == true), Playback(program));
-            Assert.StartsWith("00:01:3", video.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "Time").text);
-            program.Quit();
+            Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"time\": 450") == true), Playback(program));
+            Assert.StartsWith("00:07:3", video.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "Time").text);
+            // A user joining later sees it playing, past the place it was scrubbed to.
+            using var second = SecondUser(program);
+            Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>() is var p && p?.isPlaying == true && p.time >= 450), second.Screen);
+            second.Quit();
         }
 
         [Fact]
@@ -214,14 +223,17 @@ namespace Velletra.Tests.ContentJobs
             var pdf = UnityEngine.Object.FindObjectOfType<PDFController>();
             var board = Boards().Single();
             // The board's menu (a right click on the board) turns the pages.
-            foreach (var (entry, page) in new[] { ("Next Page", 2), ("Previous Page", 1) })
+            foreach (var (entry, page) in new[] { ("Next Page", 2), ("Previous Page", 1), ("Next Page", 2) })
             {
                 RightClickOn(board);
                 // Once the menu has taken its size (it first shows every entry), the entry is on screen.
                 Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
                 Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page), program.Screen);
             }
-            program.Quit();
+            // A user joining later sees the page it was turned to.
+            using var second = SecondUser(program);
+            Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.CurrentPage.Value == 2), second.Screen);
+            second.Quit();
         }
 
         /// <summary>The playback clock the journal last set on a video (its operation as protobuf JSON).</summary>
@@ -270,6 +282,25 @@ namespace Velletra.Tests.ContentJobs
             if (program.RunUntilShown("[button Close]", 2))
                 ScreenReader.Click("Close");
             return program;
+        }
+
+        /// <summary>
+        /// The first user quits; Bob, another member of the space, joins it later with what the first
+        /// user's server holds.
+        /// </summary>
+        private static RunningProgram SecondUser(RunningProgram first)
+        {
+            first.Quit();
+            var second = new RunningProgram();
+            second.Data.objects.AddRange(first.Data.objects);
+            foreach (var f in first.Data.files)
+                second.Data.files[f.Key] = f.Value;
+            second.Data.Room("r-demo").journal.AddRange(first.Data.Room("r-demo").journal);
+            second.Data.users.Add(new Velletra.Server.ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
+            second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
+            second.LogIn("bob@example.com", "bob-pass");
+            second.JoinSpace();
+            return second;
         }
 
         /// <summary>Clicks the Insert entry, then the floor, and waits for the board the journal builds.</summary>
