@@ -1,10 +1,7 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 using UnityEngine;
-using UnityHost;
 using Velletra.Example;
+using Velletra.Tests.ImportJobs;
 using Xunit;
 using static Velletra.Tests.EditJobs.EditRoom;
 
@@ -84,11 +81,7 @@ namespace Velletra.Tests.EditJobs
         private static (GameObject Left, GameObject Right) DropModel(Start.RunningProgram program)
         {
             Velletra.EngineConnector.UserSettings.Instance.UseCloudImporter.Value = false;
-            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-glb").FullName, "pair.glb");
-            File.WriteAllBytes(file, PairGlb());
-            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
-            Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+            Glb.Drop("pair.glb", PairGlb(), new Vector2(Screen.width / 2f, Screen.height / 3f));
             GameObject Part(string name) => Object.FindObjectsOfType<MeshFilter>().FirstOrDefault(m => m.sharedMesh?.vertexCount == 3 && m.name == name && Id(m.gameObject) != null)?.gameObject;
             Assert.True(program.RunUntil(() => Part("Left") != null && Part("Right") != null, 60), program.Screen);
             // Their colliders follow the meshes.
@@ -99,22 +92,13 @@ namespace Velletra.Tests.EditJobs
         /// <summary>A glTF binary with one triangle (both faces) used by two nodes a little apart.</summary>
         private static byte[] PairGlb()
         {
-            var bin = new byte[48];
-            System.Buffer.BlockCopy(new float[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, 0, bin, 0, 36);
-            System.Buffer.BlockCopy(new ushort[] { 0, 1, 2, 0, 2, 1 }, 0, bin, 36, 12);
             var json = "{\"asset\":{\"version\":\"2.0\"},\"scene\":0,\"scenes\":[{\"nodes\":[0,1]}]," +
                 "\"nodes\":[{\"name\":\"Left\",\"mesh\":0,\"translation\":[-1.2,0,0]},{\"name\":\"Right\",\"mesh\":0,\"translation\":[0.2,0,0]}]," +
                 "\"meshes\":[{\"primitives\":[{\"attributes\":{\"POSITION\":0},\"indices\":1}]}],\"buffers\":[{\"byteLength\":48}]," +
                 "\"bufferViews\":[{\"buffer\":0,\"byteLength\":36},{\"buffer\":0,\"byteOffset\":36,\"byteLength\":12}]," +
                 "\"accessors\":[{\"bufferView\":0,\"componentType\":5126,\"count\":3,\"type\":\"VEC3\",\"min\":[0,0,0],\"max\":[1,1,0]}," +
                 "{\"bufferView\":1,\"componentType\":5123,\"count\":6,\"type\":\"SCALAR\"}]}";
-            var text = Encoding.UTF8.GetBytes(json.PadRight((json.Length + 3) / 4 * 4));
-            var glb = new MemoryStream();
-            var w = new BinaryWriter(glb);
-            w.Write(0x46546C67u); w.Write(2u); w.Write((uint)(12 + 8 + text.Length + 8 + bin.Length));
-            w.Write((uint)text.Length); w.Write(0x4E4F534Au); w.Write(text);
-            w.Write((uint)bin.Length); w.Write(0x004E4942u); w.Write(bin);
-            return glb.ToArray();
+            return Glb.Pack(json, new float[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, new ushort[] { 0, 1, 2, 0, 2, 1 });
         }
     }
 }

@@ -1,10 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 using UnityEngine;
-using UnityHost;
+using Velletra.Tests.ImportJobs;
 using Velletra.Tests.Start;
 using Xunit;
 
@@ -17,11 +13,7 @@ namespace Velletra.Tests.MaterialJobs
         public static GameObject DropCube(RunningProgram program, Vector2 at)
         {
             Velletra.EngineConnector.UserSettings.Instance.UseCloudImporter.Value = false;
-            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-cube").FullName, "cube.glb");
-            File.WriteAllBytes(file, CubeGlb());
-            HostInput.SetMousePosition(at);
-            Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+            Glb.Drop("cube.glb", CubeGlb(), at);
             GameObject root = null;
             Assert.True(program.RunUntil(() => (root = Singletons.SessionObjectTracker().AllSessionObjects().Values
                 .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentsInChildren<MeshFilter>().Any(m => m.sharedMesh?.vertexCount == 8 && m.GetComponent<Collider>() != null))
@@ -34,22 +26,13 @@ namespace Velletra.Tests.MaterialJobs
         {
             var positions = new float[] { -.5f, -.5f, -.5f, .5f, -.5f, -.5f, .5f, .5f, -.5f, -.5f, .5f, -.5f, -.5f, -.5f, .5f, .5f, -.5f, .5f, .5f, .5f, .5f, -.5f, .5f, .5f };
             var indices = new ushort[] { 0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 1, 5, 0, 5, 4, 3, 6, 2, 3, 7, 6, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5 };
-            var bin = new byte[96 + 72];
-            Buffer.BlockCopy(positions, 0, bin, 0, 96);
-            Buffer.BlockCopy(indices, 0, bin, 96, 72);
             var json = "{\"asset\":{\"version\":\"2.0\"},\"scene\":0,\"scenes\":[{\"nodes\":[0]}],\"nodes\":[{\"name\":\"Cube\",\"mesh\":0}]," +
                 "\"materials\":[{\"name\":\"Red\",\"pbrMetallicRoughness\":{\"baseColorFactor\":[1,0,0,1]}}]," +
                 "\"meshes\":[{\"primitives\":[{\"attributes\":{\"POSITION\":0},\"indices\":1,\"material\":0}]}],\"buffers\":[{\"byteLength\":168}]," +
                 "\"bufferViews\":[{\"buffer\":0,\"byteLength\":96},{\"buffer\":0,\"byteOffset\":96,\"byteLength\":72}]," +
                 "\"accessors\":[{\"bufferView\":0,\"componentType\":5126,\"count\":8,\"type\":\"VEC3\",\"min\":[-0.5,-0.5,-0.5],\"max\":[0.5,0.5,0.5]}," +
                 "{\"bufferView\":1,\"componentType\":5123,\"count\":36,\"type\":\"SCALAR\"}]}";
-            var text = Encoding.UTF8.GetBytes(json.PadRight((json.Length + 3) / 4 * 4));
-            var glb = new MemoryStream();
-            var w = new BinaryWriter(glb);
-            w.Write(0x46546C67u); w.Write(2u); w.Write((uint)(12 + 8 + text.Length + 8 + bin.Length));
-            w.Write((uint)text.Length); w.Write(0x4E4F534Au); w.Write(text);
-            w.Write((uint)bin.Length); w.Write(0x004E4942u); w.Write(bin);
-            return glb.ToArray();
+            return Glb.Pack(json, positions, indices);
         }
     }
 }
