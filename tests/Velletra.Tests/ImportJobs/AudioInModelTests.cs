@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityHost;
+using Velletra.Base.Math;
+using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Holo;
+using Velletra.Holo.HoloComponents;
+using Velletra.Server;
+using Velletra.Tests.PresenceJobs;
+using Velletra.Tests.PropertyJobs;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.ImportJobs
+{
+    /// <summary>Audio inside a model (26): a dropped .holo whose "Speaker" part carries a sound, built for its user and for a second user.</summary>
+    [Collection("UnityEngine")]
+    public class AudioInModelTests
+    {
+        [Fact]
+        public void DroppedModelPlaysItsSoundFromItsOwnPartForItsUserAndAnother()
+        {
+            ServerData data;
+            using (var program = Presence.Join())
+            {
+                var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-holo").FullName, "radio.holo");
+                HoloIO.SaveHolo(Radio(), file);
+                HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+                Player.Frame();
+                B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+                AssertSoundOnSpeaker(program);
+                var uploaded = Assert.Single(program.Data.objects, o => o.filename == "radio.holo");
+                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
+                program.Quit();
+                data = program.Data;
+            }
+            // Bob, another member of the space, joins later.
+            using var second = new RunningProgram();
+            second.Data.objects.AddRange(data.objects);
+            foreach (var f in data.files)
+                second.Data.files[f.Key] = f.Value;
+            second.Data.Room("r-demo").journal.AddRange(data.Room("r-demo").journal);
+            second.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
+            second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
+            second.LogIn("bob@example.com", "bob-pass");
+            second.JoinSpace();
+            AssertSoundOnSpeaker(second);
+            second.Quit();
+        }
+
+        /// <summary>A model of two cubes, "Body" and "Speaker" a metre above it; the speaker's node carries a 0.1 s looping WAV "Chime".</summary>
+        private static HoloRoot Radio()
+        {
+            var holo = new HoloRoot();
+            var meta = holo.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
+            meta.ObjectName = "Radio";
+            meta.LeftHanded = true;
+            meta.OverallBounds = new AxisAlignedBoundingBox(new Float3(-.5f, -.5f, -.5f), new Float3(.5f, 1.5f, .5f));
+            var geo = holo.CreateNewRootComponent<GeometryAssetHoloStreamComponent>();
+            geo.Positions = new float[] { -.5f, -.5f, -.5f, .5f, -.5f, -.5f, .5f, .5f, -.5f, -.5f, .5f, -.5f, -.5f, -.5f, .5f, .5f, -.5f, .5f, .5f, .5f, .5f, -.5f, .5f, .5f };
+            geo.SubMeshes.Add(new[] { 0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 1, 5, 0, 5, 4, 3, 6, 2, 3, 7, 6, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5 });
+            var body = holo.CreateNewRootComponent<ObjectHoloStreamComponent>();
+            body.Name = "Body";
+            body.Geometry = geo.ComponentId;
+            var speaker = holo.CreateNewRootComponent<ObjectHoloStreamComponent>();
+            speaker.Name = "Speaker";
+            speaker.Geometry = geo.ComponentId;
+            speaker.OffsetTransform = Matrix34.Translation(new Float3(0, 1, 0));
+            var audio = holo.CreateNewComponent<AudioAssetHoloStreamComponent>(holo.Find(speaker.ComponentId));
+            audio.Name = "Chime";
+            audio.Extension = ".wav";
+            audio.Loop = true;
+            // RIFF/WAVE, 16-bit mono PCM at 8 kHz: 800 samples of a rising ramp.
+            var wav = new MemoryStream();
+            var w = new BinaryWriter(wav);
+            w.Write("RIFF".ToCharArray()); w.Write(36 + 1600); w.Write("WAVEfmt ".ToCharArray());
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+            w.Write("data".ToCharArray()); w.Write(1600);
+            for (short i = 0; i < 800; i++)
+                w.Write((short)(i * 40));
+            audio.AudioData = wav.ToArray();
+            return holo;
+        }
+
+        /// <summary>Waits until the room holds the model and checks its sound: on the Speaker part (a metre above the Body), decoded, looping.</summary>
+        private static void AssertSoundOnSpeaker(RunningProgram program)
+        {
+            AudioSource source = null;
+            Assert.True(program.RunUntil(() => (source = Singletons.SessionObjectTracker().AllSessionObjects().Values
+                .Where(o => o.isObjectRoot && o.obj != null).SelectMany(o => o.obj.GetComponentsInChildren<AudioSource>(true)).FirstOrDefault()) != null, 60), program.Screen);
+            Assert.Equal("Speaker", source.gameObject.name);
+            var body = source.transform.parent.Find("Body");
+            Assert.Null(body.GetComponent<AudioSource>());
+            Assert.Equal(new Vector3(0, 1, 0), source.transform.localPosition - body.localPosition);
+            Assert.Equal(800, source.clip.samples);
+            Assert.Equal(8000, source.clip.frequency);
+            var samples = new float[800];
+            source.clip.GetData(samples, 0);
+            Assert.Equal(400 * 40 / 32768f, samples[400], 4);
+            Assert.True(source.loop);
+            Assert.NotNull(source.GetComponent<AudioPlaybackProperties>());
+        }
+    }
+}
