@@ -9,6 +9,7 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
+using Velletra.PropertyImplementations;
 using Velletra.Server;
 using Velletra.Tests.PresenceJobs;
 using Velletra.Tests.PropertyJobs;
@@ -92,10 +93,13 @@ namespace Velletra.Tests.ImportJobs
             AudioSource source = null;
             Assert.True(program.RunUntil(() => (source = Singletons.SessionObjectTracker().AllSessionObjects().Values
                 .Where(o => o.isObjectRoot && o.obj != null).SelectMany(o => o.obj.GetComponentsInChildren<AudioSource>(true)).FirstOrDefault()) != null, 60), program.Screen);
-            Assert.Equal("Speaker", source.gameObject.name);
-            var body = source.transform.parent.Find("Body");
-            Assert.Null(body.GetComponent<AudioSource>());
-            Assert.Equal(new Vector3(0, 1, 0), source.transform.localPosition - body.localPosition);
+            // The sound has an object of its own on the Speaker, which stays a part of the model.
+            var speaker = source.transform.parent;
+            Assert.Equal("Speaker", speaker.name);
+            Assert.NotNull(speaker.GetComponent<HoloPartProperties>());
+            var body = speaker.parent.Find("Body");
+            Assert.Null(body.GetComponentInChildren<AudioSource>());
+            Assert.Equal(new Vector3(0, 1, 0), speaker.localPosition - body.localPosition);
             Assert.Equal(800, source.clip.samples);
             Assert.Equal(8000, source.clip.frequency);
             var samples = new float[800];

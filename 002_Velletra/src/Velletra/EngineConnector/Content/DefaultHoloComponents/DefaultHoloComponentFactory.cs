@@ -13,7 +13,8 @@ namespace Velletra.EngineConnector.Content.DefaultHoloComponents
     {
         /// <summary>
         /// Decodes the component's sound (WAV: 8/16/24/32-bit PCM or 32-bit float) on a worker
-        /// thread and adds an AudioSource playing it to <paramref name="o"/>.
+        /// thread and adds an AudioSource playing it on an object of its own under <paramref name="o"/>
+        /// (the node that carries it stays a part of the model).
         /// </summary>
         public static async Task<AudioSource> DoLoadAudioComponent(GameObject o, AudioAssetHoloStreamComponent component, IUnityScheduler sched)
         {
@@ -22,7 +23,9 @@ namespace Velletra.EngineConnector.Content.DefaultHoloComponents
             {
                 var clip = AudioClip.Create(component.Name ?? "Audio" + component.ComponentId, wav.Samples.Length / wav.Channels, wav.Channels, wav.Frequency, false);
                 clip.SetData(wav.Samples, 0);
-                var source = o.AddComponent<AudioSource>();
+                var holder = new GameObject(clip.name);
+                holder.transform.SetParent(o.transform, false);
+                var source = holder.AddComponent<AudioSource>();
                 source.clip = clip;
                 source.loop = component.Loop;
                 source.volume = component.Volume;
