@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,6 +6,7 @@ using UnityHost;
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Example;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
 using Velletra.PropertyImplementations;
@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Velletra.Tests.ImportJobs
 {
-    /// <summary>Audio inside a model (26): a dropped .holo whose "Speaker" part carries a sound, built for its user and for a second user.</summary>
+    /// <summary>Audio inside a model (26): a dropped .holo whose "Speaker" part carries a sound, built there for its user and for a second user; played from the model's Edit Playback.</summary>
     [Collection("UnityEngine")]
     public class AudioInModelTests
     {
@@ -33,7 +33,17 @@ namespace Velletra.Tests.ImportJobs
                 HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
                 Player.Frame();
                 B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
-                AssertSoundOnSpeaker(program);
+                var source = AssertSoundOnSpeaker(program);
+                Assert.False(source.isPlaying);
+                var root = source.transform.parent.parent.gameObject;
+                Velletra.Tests.EditJobs.EditRoom.ContextMenu(program, Editing.OnScreen(root), "Edit Playback");
+                // Edit Playback on the model lists its sound's playback; Play starts it for everyone.
+                Assert.True(ScreenReader.Click("Edit Playback"));
+                Assert.True(program.RunUntilShown("audio – Chime"), program.Screen);
+                // The row's controls take a moment to lay out; a click before that is lost, so the user clicks again.
+                Assert.True(program.RunUntil(() => program.Screen.Contains("[x] Play") || ScreenReader.Click("Play") && false, 10), program.Screen);
+                Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString().EndsWith("/playbackTime")), program.Screen);
+                Assert.True(program.RunUntil(() => source.isPlaying), program.Screen);
                 var uploaded = Assert.Single(program.Data.objects, o => o.filename == "radio.holo");
                 Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
                 program.Quit();
@@ -49,7 +59,7 @@ namespace Velletra.Tests.ImportJobs
             second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
             second.LogIn("bob@example.com", "bob-pass");
             second.JoinSpace();
-            AssertSoundOnSpeaker(second);
+            Assert.True(second.RunUntil(() => AssertSoundOnSpeaker(second).isPlaying), second.Screen);
             second.Quit();
         }
 
@@ -88,7 +98,7 @@ namespace Velletra.Tests.ImportJobs
         }
 
         /// <summary>Waits until the room holds the model and checks its sound: on the Speaker part (a metre above the Body), decoded, looping.</summary>
-        private static void AssertSoundOnSpeaker(RunningProgram program)
+        private static AudioSource AssertSoundOnSpeaker(RunningProgram program)
         {
             AudioSource source = null;
             Assert.True(program.RunUntil(() => (source = Singletons.SessionObjectTracker().AllSessionObjects().Values
@@ -107,6 +117,7 @@ namespace Velletra.Tests.ImportJobs
             Assert.Equal(400 * 40 / 32768f, samples[400], 4);
             Assert.True(source.loop);
             Assert.NotNull(source.GetComponent<AudioPlaybackProperties>());
+            return source;
         }
     }
 }

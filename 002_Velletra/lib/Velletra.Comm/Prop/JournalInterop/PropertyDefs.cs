@@ -86,6 +86,7 @@ namespace Velletra.Comm.Prop.JournalInterop
             {
                 Name = "Playback",
                 Category = category,
+                ShowOnRoot = true,
                 Edit = new ScalarEditingMetadata { UiRangeMin = 0, PlaybackLengthRef = "playbackLength" },
             };
         }
