@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityHost;
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
@@ -28,11 +26,9 @@ namespace Velletra.Tests.ImportJobs
             ServerData data;
             using (var program = Presence.Join())
             {
-                var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-holo").FullName, "radio.holo");
-                HoloIO.SaveHolo(Radio(), file);
-                HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
-                Player.Frame();
-                B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+                var holo = new MemoryStream();
+                HoloIO.SaveHolo(Radio(), holo);
+                Glb.Drop("radio.holo", holo.ToArray(), new Vector2(Screen.width / 2f, Screen.height / 3f));
                 var source = AssertSoundOnSpeaker(program);
                 Assert.False(source.isPlaying);
                 var root = source.transform.parent.parent.gameObject;
