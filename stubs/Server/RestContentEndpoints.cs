@@ -158,9 +158,9 @@ namespace Velletra.Server
                     members = new List<NotifyObjectMemberData> { new NotifyObjectMemberData { entityId = u._id, entityType = ObjectMemberEntityType.User.ToString(), access = "Owner" } },
                 };
                 ob.assets[aid.ToKey()] = asset;
-                // An image or a .holo is its own full-quality rendition (what clients load to show it).
+                // An image or a .holo (a material's .holomat too) is its own full-quality rendition (what clients load to show it).
                 var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality).ToKey();
-                if (asset.contentType.StartsWith("image/") || Path.GetExtension(asset.filename).ToLowerInvariant() == ".holo")
+                if (asset.contentType.StartsWith("image/") || Path.GetExtension(asset.filename).ToLowerInvariant() is ".holo" or ".holomat")
                     ob.assets[full] = new ObjectAssetDataInfo { assetCategory = ObjectAssetCategoryEnum.BaseQuality, key = full, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType };
                 // An image is its own thumbnail.
                 if (asset.contentType.StartsWith("image/"))

@@ -814,6 +814,7 @@ namespace Assets.Scripts.ObjectsSystem
                     }
                     break;
                 case ObjectCategoryEnum.Holo:
+                case ObjectCategoryEnum.Material:
                 case ObjectCategoryEnum.SplatBoard:
                     {
                         if (currentTypeManager is not HoloObjectManager hom)
