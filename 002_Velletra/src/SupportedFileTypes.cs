@@ -52,9 +52,10 @@ public static class SupportedFileTypes
     public static readonly string[] MaterialObjects = { ".holomat" };
 
     /// <summary>
-    /// Objects that need no conversion before they are placed.
+    /// Objects that need no conversion before they are placed (materials are their own group:
+    /// ProgressLibraryEntry tells them apart after these).
     /// </summary>
-    public static readonly string[] ProcessedObjects = AllHoloTypes.Concat(MaterialObjects).ToArray();
+    public static readonly string[] ProcessedObjects = AllHoloTypes;
 
     /// <summary>
     /// Still images shown on image boards.

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,9 +7,12 @@ using UnityHost;
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Example;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
 using Velletra.Server;
+using Velletra.SystemProxy;
+using Velletra.SystemProxyStandIn;
 using Velletra.Tests.PresenceJobs;
 using Velletra.Tests.PropertyJobs;
 using Velletra.Tests.Start;
@@ -16,26 +20,46 @@ using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>A material file (.holomat, as Export writes one) dropped on the room: its preview sphere with the material, for its user and for another who joins later.</summary>
+    /// <summary>A material file (.holomat, as Export writes one) picked in the Paint tool and dropped on the room: loaded for its user and for another who joins later.</summary>
     [Collection("UnityEngine")]
     public class HoloMatDropTests
     {
         [Fact]
-        public void DroppedMaterialLoadsForItsUserAndAnother()
+        public void MaterialFilePickedAndDroppedLoadsForItsUserAndAnother()
         {
+            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-mat").FullName, "Green.holomat");
+            WriteMaterial(file);
+            using var proxy = new SystemProxyHost(0, new FilePicker(new[] { file }, null));
+            proxy.Start();
+            Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, proxy.Port.ToString());
             ServerData data;
-            using (var program = Presence.Join())
+            try
             {
-                var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-mat").FullName, "Green.holomat");
-                WriteMaterial(file);
-                HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+                using var program = Presence.Join();
+                var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
+                // Picked with Add in the Paint tool's fill list: uploaded, loaded as the space's material and painted on the cube.
+                Assert.True(ScreenReader.Click("Paint"));
+                Assert.True(ScreenReader.Click("Paint"));
+                Assert.True(program.RunUntil(() => ScreenReader.Click("Add")), program.Screen);
+                Assert.True(program.RunUntil(() =>
+                {
+                    Editing.Click(Editing.OnScreen(cube));
+                    return Green(8) != null;
+                }, 20), program.Screen);
+                var uploaded = Assert.Single(program.Data.objects, o => o.filename == "Green.holomat")._id;
+                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeAsset)?.ContentId == uploaded);
+                // Dropped on the window: placed as its preview sphere, with the material.
+                HostInput.SetMousePosition(new Vector2(Screen.width / 3f, Screen.height / 3f));
                 Player.Frame();
                 B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
-                AssertSphereBuilt(program);
-                var uploaded = Assert.Single(program.Data.objects, o => o.filename == "Green.holomat");
-                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded._id);
+                AssertLoaded(program);
+                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded);
                 program.Quit();
                 data = program.Data;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, null);
             }
             // Bob, another member of the space, joins later.
             using var second = new RunningProgram();
@@ -47,7 +71,7 @@ namespace Velletra.Tests.MaterialJobs
             second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
             second.LogIn("bob@example.com", "bob-pass");
             second.JoinSpace();
-            AssertSphereBuilt(second);
+            AssertLoaded(second);
             second.Quit();
         }
 
@@ -75,14 +99,16 @@ namespace Velletra.Tests.MaterialJobs
             HoloIO.SaveHolo(holo, path);
         }
 
-        /// <summary>The sphere stands in the room with the green material.</summary>
-        private static void AssertSphereBuilt(RunningProgram program)
+        /// <summary>The cube painted with the material and the sphere with it stand in the room.</summary>
+        private static void AssertLoaded(RunningProgram program)
         {
-            MeshRenderer sphere = null;
-            Assert.True(program.RunUntil(() => (sphere = Singletons.SessionObjectTracker().AllSessionObjects().Values.Where(o => o.isObjectRoot && o.obj != null)
-                .SelectMany(o => o.obj.GetComponentsInChildren<MeshRenderer>()).FirstOrDefault(r => r.sharedMaterial?.name == "Green")) != null, 60), program.Screen);
-            Assert.True(sphere.GetComponent<MeshFilter>().sharedMesh.vertexCount > 0);
-            Assert.Equal(Color.green, sphere.sharedMaterial.GetColor("_Color"));
+            Assert.True(program.RunUntil(() => Green(8) != null && Green(-8) != null, 60), program.Screen);
+            Assert.Equal(Color.green, Green(-8).sharedMaterial.GetColor("_Color"));
         }
+
+        /// <summary>A part in the room with the green material: with that many corners, or (negative) with more.</summary>
+        private static MeshRenderer Green(int corners) => Singletons.SessionObjectTracker().AllSessionObjects().Values.Where(o => o.isObjectRoot && o.obj != null)
+            .SelectMany(o => o.obj.GetComponentsInChildren<MeshRenderer>())
+            .FirstOrDefault(r => r.sharedMaterial?.name == "Green" && r.GetComponent<MeshFilter>()?.sharedMesh is Mesh m && (corners > 0 ? m.vertexCount == corners : m.vertexCount > -corners));
     }
 }

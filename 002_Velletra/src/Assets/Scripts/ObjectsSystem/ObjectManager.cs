@@ -617,8 +617,8 @@ namespace Assets.Scripts.ObjectsSystem
             // Only Assets
             if (tid is ContentTypeAsset cta)
             {
-                // For asset-type content only image, PNG, holo and splat-board categories create a
-                // manager; any other category returns with none.
+                // For asset-type content only image, PNG, holo, material and splat-board categories
+                // create a manager; any other category returns with none.
                 if(ndo.Category.Value == ObjectCategoryEnum.Image ||
                    ndo.Category.Value == ObjectCategoryEnum.Png)
                 {
@@ -645,6 +645,7 @@ namespace Assets.Scripts.ObjectsSystem
                     }
                 }
                 else if (ndo.Category.Value == ObjectCategoryEnum.Holo ||
+                         ndo.Category.Value == ObjectCategoryEnum.Material ||
                          ndo.Category.Value == ObjectCategoryEnum.SplatBoard)
                 {
                     if (currentTypeManager is not MaterialAssetObjectManager tom)
