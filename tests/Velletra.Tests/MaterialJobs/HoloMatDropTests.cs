@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityHost;
+using Velletra.Base.Math;
+using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Comm.Comm.NotifyApi;
+using Velletra.Example;
+using Velletra.Holo;
+using Velletra.Holo.HoloComponents;
+using Velletra.Server;
+using Velletra.SystemProxy;
+using Velletra.SystemProxyStandIn;
+using Velletra.Tests.PresenceJobs;
+using Velletra.Tests.PropertyJobs;
+using Velletra.Tests.Start;
+using Xunit;
+
+namespace Velletra.Tests.MaterialJobs
+{
+    /// <summary>A material file (.holomat, as Export writes one) picked in the Paint tool and dropped on the room: loaded for its user and for another who joins later.</summary>
+    [Collection("UnityEngine")]
+    public class HoloMatDropTests
+    {
+        [Fact]
+        public void MaterialFilePickedAndDroppedLoadsForItsUserAndAnother()
+        {
+            var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-mat").FullName, "Green.holomat");
+            WriteMaterial(file);
+            using var proxy = new SystemProxyHost(0, new FilePicker(new[] { file }, null));
+            proxy.Start();
+            Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, proxy.Port.ToString());
+            ServerData data;
+            try
+            {
+                using var program = Presence.Join();
+                var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
+                // Picked with Add in the Paint tool's fill list: uploaded, loaded as the space's material and painted on the cube.
+                Assert.True(ScreenReader.Click("Paint"));
+                Assert.True(ScreenReader.Click("Paint"));
+                Assert.True(program.RunUntil(() => ScreenReader.Click("Add")), program.Screen);
+                Assert.True(program.RunUntil(() =>
+                {
+                    Editing.Click(Editing.OnScreen(cube));
+                    return Green(8) != null;
+                }, 20), program.Screen);
+                var uploaded = Assert.Single(program.Data.objects, o => o.filename == "Green.holomat")._id;
+                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeAsset)?.ContentId == uploaded);
+                // Dropped on the window: placed as its preview sphere, with the material.
+                HostInput.SetMousePosition(new Vector2(Screen.width / 3f, Screen.height / 3f));
+                Player.Frame();
+                B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
+                AssertLoaded(program);
+                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded);
+                program.Quit();
+                data = program.Data;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, null);
+            }
+            // Bob, another member of the space, joins later.
+            using var second = new RunningProgram();
+            second.Data.objects.AddRange(data.objects);
+            foreach (var f in data.files)
+                second.Data.files[f.Key] = f.Value;
+            second.Data.Room("r-demo").journal.AddRange(data.Room("r-demo").journal);
+            second.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
+            second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
+            second.LogIn("bob@example.com", "bob-pass");
+            second.JoinSpace();
+            AssertLoaded(second);
+            second.Quit();
+        }
+
+        /// <summary>A green material on its preview sphere, written as ExportMaterialExecutor writes one.</summary>
+        private static void WriteMaterial(string path)
+        {
+            var holo = new HoloRoot();
+            var root = holo.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
+            root.ObjectName = "Green";
+            root.LeftHanded = true;
+            root.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.IsMaterial, "true"));
+            root.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.MaterialShader, "Velletra/Lit"));
+            var mesh = holo.CreateNewRootComponent<ProceduralGeometryAssetHoloStreamComponent>();
+            mesh.MeshType = ProceduralGeometryAssetHoloStreamComponent.ProceduralMeshType.Sphere;
+            mesh.Mesh = new ProceduralMeshSphere { Radius = 0.25f };
+            var mat = holo.CreateNewComponent<GenericMaterialAssetHoloStreamComponent>(holo.Roots[0]);
+            mat.Name = "Green";
+            mat.ShaderName = "Velletra/Lit";
+            mat.Colors["_Color"] = new Color4F(0, 1, 0, 1);
+            var ob = holo.CreateNewRootComponent<ObjectHoloStreamComponent>();
+            ob.Geometry = mesh.ComponentId;
+            ob.Materials = new() { mat.ComponentId };
+            ob.DefaultActive = true;
+            ob.Name = "Green";
+            HoloIO.SaveHolo(holo, path);
+        }
+
+        /// <summary>The cube painted with the material and the sphere with it stand in the room.</summary>
+        private static void AssertLoaded(RunningProgram program)
+        {
+            Assert.True(program.RunUntil(() => Green(8) != null && Green(-8) != null, 60), program.Screen);
+            Assert.Equal(Color.green, Green(-8).sharedMaterial.GetColor("_Color"));
+        }
+
+        /// <summary>A part in the room with the green material: with that many corners, or (negative) with more.</summary>
+        private static MeshRenderer Green(int corners) => Singletons.SessionObjectTracker().AllSessionObjects().Values.Where(o => o.isObjectRoot && o.obj != null)
+            .SelectMany(o => o.obj.GetComponentsInChildren<MeshRenderer>())
+            .FirstOrDefault(r => r.sharedMaterial?.name == "Green" && r.GetComponent<MeshFilter>()?.sharedMesh is Mesh m && (corners > 0 ? m.vertexCount == corners : m.vertexCount > -corners));
+    }
+}
