@@ -291,16 +291,7 @@ namespace Velletra.Tests.ContentJobs
         private static RunningProgram SecondUser(RunningProgram first)
         {
             first.Quit();
-            var second = new RunningProgram();
-            second.Data.objects.AddRange(first.Data.objects);
-            foreach (var f in first.Data.files)
-                second.Data.files[f.Key] = f.Value;
-            second.Data.Room("r-demo").journal.AddRange(first.Data.Room("r-demo").journal);
-            second.Data.users.Add(new Velletra.Server.ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
-            second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
-            second.LogIn("bob@example.com", "bob-pass");
-            second.JoinSpace();
-            return second;
+            return RunningProgram.JoinedLater(first.Data);
         }
 
         /// <summary>Clicks the Insert entry, then the floor, and waits for the board the journal builds.</summary>

@@ -62,15 +62,7 @@ namespace Velletra.Tests.MaterialJobs
                 Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, null);
             }
             // Bob, another member of the space, joins later.
-            using var second = new RunningProgram();
-            second.Data.objects.AddRange(data.objects);
-            foreach (var f in data.files)
-                second.Data.files[f.Key] = f.Value;
-            second.Data.Room("r-demo").journal.AddRange(data.Room("r-demo").journal);
-            second.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
-            second.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
-            second.LogIn("bob@example.com", "bob-pass");
-            second.JoinSpace();
+            using var second = RunningProgram.JoinedLater(data);
             AssertLoaded(second);
             second.Quit();
         }

@@ -92,6 +92,24 @@ namespace Velletra.Tests.Start
             Assert.True(RunUntilShown("Demo Space"), Screen);
         }
 
+        /// <summary>
+        /// Bob, another member of the space, starts the program later, with what an earlier user's
+        /// server held (objects, files, the space's journal), signs in and joins the space.
+        /// </summary>
+        public static RunningProgram JoinedLater(ServerData earlier)
+        {
+            var later = new RunningProgram();
+            later.Data.objects.AddRange(earlier.objects);
+            foreach (var f in earlier.files)
+                later.Data.files[f.Key] = f.Value;
+            later.Data.Room("r-demo").journal.AddRange(earlier.Room("r-demo").journal);
+            later.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
+            later.Data.Room("r-demo").members["u-bob"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
+            later.LogIn("bob@example.com", "bob-pass");
+            later.JoinSpace();
+            return later;
+        }
+
         /// <summary>Clicks the space's tile on the home menu (closing the first-run welcome popup) until the room canvas shows.</summary>
         public void JoinSpace(string name = "Demo Space")
         {
