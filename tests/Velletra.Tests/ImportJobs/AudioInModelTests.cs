@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Example;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;

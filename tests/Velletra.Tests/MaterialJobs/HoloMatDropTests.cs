@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityHost;
 using Velletra.Base.Math;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Example;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
