@@ -151,11 +151,12 @@ namespace Velletra.Tests.ContentJobs
             ((RectTransform)seek.transform).GetWorldCorners(corners);
             Vector2 start = Camera.main.WorldToScreenPoint((corners[0] + corners[1]) / 2f), end = Camera.main.WorldToScreenPoint((corners[2] + corners[3]) / 2f);
             Velletra.Tests.EditJobs.EditRoom.Drag(Vector2.Lerp(start, end, 0.25f), (end - start) * 0.05f);
-            Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"time\": 450") == true), Playback(program));
-            Assert.StartsWith("00:07:3", video.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "Time").text);
+            // The pointer lands on the bar through a ray, so the time is three quarters within a fraction of a second.
+            Assert.True(program.RunUntil(() => Math.Abs(PlaybackTime(program) - 450) < 1), Playback(program));
+            Assert.StartsWith("00:07:", video.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "Time").text);
             // A user joining later sees it playing, past the place it was scrubbed to.
             using var second = SecondUser(program);
-            Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>() is var p && p?.isPlaying == true && p.time >= 450), second.Screen);
+            Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>() is var p && p?.isPlaying == true && p.time >= 449), second.Screen);
             second.Quit();
         }
 
@@ -238,6 +239,7 @@ namespace Velletra.Tests.ContentJobs
 
         /// <summary>The playback clock the journal last set on a video (its operation as protobuf JSON).</summary>
         private static string Playback(RunningProgram program) => Velletra.Tests.PresenceJobs.Presence.Journal(program).LastOrDefault(op => op.Contains("playbackTime"));
+        private static double PlaybackTime(RunningProgram program) => System.Text.RegularExpressions.Regex.Match(Playback(program) ?? "", "\"time\": ([0-9.E+-]+)") is { Success: true } m ? double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) : double.NaN;
 
         /// <summary>The frame's visibility the journal last set ("true" or "false").</summary>
         private static string Frame(RunningProgram program) => Velletra.Tests.PresenceJobs.Presence.Journal(program).LastOrDefault(op => op.Contains("frame/vis")) is string op

@@ -26,7 +26,6 @@ namespace Velletra.Tests.Holo
 
         public ImporterTests()
         {
-            Player.Reset();
             Directory.CreateDirectory(dir);
             Assert.True(File.Exists(ImporterPath), "The importer stand-in must be built next to the tests (ProjectReference to stubs/Importer).");
         }
@@ -71,6 +70,7 @@ namespace Velletra.Tests.Holo
         [Fact]
         public void ImportedModelBuildsIntoGameObjects()
         {
+            Player.Reset();
             var proxy = new ImporterProxy(ImporterPath);
             proxy.SetLogPath(Path.Combine(dir, "import.log"));
             var holoPath = Drive(proxy.DoExecuteImport(new[] { WriteTriangleGltf() }, Path.Combine(dir, "tri.holo"),
@@ -103,6 +103,7 @@ namespace Velletra.Tests.Holo
         [Fact]
         public void UnsupportedFileFailsTheImport()
         {
+            Player.Reset();
             var path = Path.Combine(dir, "model.xyz");
             File.WriteAllText(path, "not a model");
 

@@ -17,14 +17,10 @@ namespace Velletra.Tests.Holo
     [Collection("UnityEngine")]
     public class LiveObjectTests
     {
-        public LiveObjectTests()
-        {
-            Player.Reset();
-        }
-
         [Fact]
         public void MaterialPropertiesDriveTheModelsMaterial()
         {
+            Player.Reset();
             var holo = new HoloRoot();
             var meta = holo.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
             meta.LeftHanded = true;

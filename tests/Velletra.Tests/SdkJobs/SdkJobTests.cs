@@ -17,11 +17,6 @@ namespace Velletra.Tests.SdkJobs
     [Collection("UnityEngine")]
     public class SdkJobTests
     {
-        public SdkJobTests()
-        {
-            Player.Reset();
-        }
-
         /// <summary>Runs frames (the main-thread context is pumped in each) until the condition holds, at most 10 s.</summary>
         static void FramesUntil(Func<bool> condition)
         {
@@ -65,6 +60,7 @@ namespace Velletra.Tests.SdkJobs
         [Fact]
         public void PdfControllerRendersThePageIntoATextureSizedByThePageAspect()
         {
+            Player.Reset();
             var board = new GameObject("board");
             var surface = board.AddComponent<AnnotationSurfaceController>();
             var pageObject = new GameObject("pdf");
@@ -94,6 +90,7 @@ namespace Velletra.Tests.SdkJobs
         [Fact]
         public void AsyncTextureConverterDecodesAPngOnTheMainThread()
         {
+            Player.Reset();
             var scheduler = new GameObject("scheduler").AddComponent<UnityScheduler>();
             var source = new Texture2D(4, 4, TextureFormat.RGBA32, false);
             source.SetPixels32(new Color32[16]);
