@@ -96,7 +96,7 @@ namespace Velletra.Tests.ImportJobs
             Assert.NotNull(speaker.GetComponent<HoloPartProperties>());
             var body = speaker.parent.Find("Body");
             Assert.Null(body.GetComponentInChildren<AudioSource>());
-            Assert.Equal(new Vector3(0, 1, 0), speaker.localPosition - body.localPosition);
+            Assert.True(speaker.localPosition - body.localPosition == new Vector3(0, 1, 0), (speaker.localPosition - body.localPosition).ToString());
             Assert.Equal(800, source.clip.samples);
             Assert.Equal(8000, source.clip.frequency);
             var samples = new float[800];
