@@ -163,6 +163,9 @@ namespace Velletra.Tests.Start
         public void Dispose()
         {
             Application.logMessageReceivedThreaded -= onLog;
+            // As the process ending: tests after this one (a process task failing, say) no longer reach
+            // the program's handlers.
+            DropTheAppsHandlers();
             Task.Run(() => server.StopAsync()).Wait(TimeSpan.FromSeconds(10));
             // Its configuration's file watchers go with it (the system allows a user only so many).
             Task.Run(() => server.DisposeAsync().AsTask()).Wait(TimeSpan.FromSeconds(10));
@@ -177,14 +180,7 @@ namespace Velletra.Tests.Start
         /// </summary>
         private static void ReloadScripts()
         {
-            // Handlers the earlier program hooked into the static events of the engine, the drop hook and
-            // the base library go with it.
-            foreach (var f in new[] { typeof(Application).Assembly, typeof(B83.Win32.UnityDragAndDropHook).Assembly, typeof(Velletra.Base.Core.DebugOutput).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
-            {
-                if (!f.IsInitOnly && typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(null) is Delegate handlers)
-                    f.SetValue(null, Delegate.Combine(handlers.GetInvocationList()
-                        .Where(h => h.Method.Module.Assembly == f.DeclaringType.Assembly || h.Method.Module.Assembly == typeof(RunningProgram).Assembly).ToArray()));
-            }
+            DropTheAppsHandlers();
             if (firstStatics == null)
             {
                 firstStatics = new List<(FieldInfo, object, object[])>();
@@ -218,6 +214,20 @@ namespace Velletra.Tests.Start
                     else
                         value.GetType().GetMethod("Add", new[] { item.GetType() })?.Invoke(value, new[] { item });
                 }
+            }
+        }
+
+        /// <summary>
+        /// Handlers the program hooked into the static events of the engine, the drop hook and the base
+        /// library go with it.
+        /// </summary>
+        private static void DropTheAppsHandlers()
+        {
+            foreach (var f in new[] { typeof(Application).Assembly, typeof(B83.Win32.UnityDragAndDropHook).Assembly, typeof(Velletra.Base.Core.DebugOutput).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            {
+                if (!f.IsInitOnly && typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(null) is Delegate handlers)
+                    f.SetValue(null, Delegate.Combine(handlers.GetInvocationList()
+                        .Where(h => h.Method.Module.Assembly == f.DeclaringType.Assembly || h.Method.Module.Assembly == typeof(RunningProgram).Assembly).ToArray()));
             }
         }
 
