@@ -2,50 +2,19 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityHost;
-using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Example;
-using Velletra.SystemProxy;
-using Velletra.SystemProxyStandIn;
 using Velletra.Tests.MaterialJobs;
 using Velletra.Tests.PropertyJobs;
 using Xunit;
 
 namespace Velletra.Tests.CaptureJobs
 {
-    /// <summary>Capture and export (42): a window captured through the Capture Menu; a model exported as a .holo, a board as an image, the view as a screenshot (F10).</summary>
+    /// <summary>Capture and export (42): a model exported as a .holo, a board as an image (a window's capture and the F10 screenshot: ContentJobTests).</summary>
     [Collection("UnityEngine")]
     public class CaptureJobTests
     {
         [Fact]
-        public void WindowPickedInTheCaptureMenuIsUploadedAndPlaced()
-        {
-            var oldPort = Environment.GetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable);
-            using var proxy = new SystemProxyHost(0, new FilePicker(new string[0], null));
-            proxy.Start();
-            Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, proxy.Port.ToString());
-            try
-            {
-                using var program = Editing.Join();
-                var before = program.Data.objects.Count;
-                Assert.True(ScreenReader.Click("Window Screenshot"), program.Screen);
-                Assert.True(program.RunUntil(() => ScreenReader.Click("Stand-in Window")), program.Screen);
-                Assert.True(program.RunUntil(() => !program.Screen.Contains("Choose a window to capture")), program.Screen);
-                Editing.Click(new Vector2(Screen.width * 0.6f, Screen.height * 0.3f));
-                Assert.True(program.RunUntil(() => program.Data.objects.Count > before), program.Screen);
-                var image = program.Data.objects.Last();
-                Assert.StartsWith("capture-", image.filename);
-                Assert.True(Editing.Posted<OpCreateObjectLive>(program, op => (op.ObjectType as ContentTypeId)?.ContentId == image._id), program.Screen);
-                program.Quit();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable(SystemProxyClientCommon.PortEnvironmentVariable, oldPort);
-            }
-        }
-
-        [Fact]
-        public void BoardImageModelFileAndScreenshotAreWritten()
+        public void AModelIsExportedAsAHoloAndABoardAsAnImage()
         {
             using var program = Editing.Join();
             var started = DateTime.Now.AddSeconds(-1);
@@ -69,11 +38,6 @@ namespace Velletra.Tests.CaptureJobs
             // The 16:9 board fills the image.
             Assert.Equal((2048, 1152), (image.width, image.height));
             Assert.True(ScreenReader.Click("Done"));
-
-            HostInput.SetKey(KeyCode.F10, true);
-            Player.Frame();
-            HostInput.SetKey(KeyCode.F10, false);
-            Assert.True(program.RunUntil(() => Directory.Exists(CollabPaths.ScreenshotsPath) && Directory.GetFiles(CollabPaths.ScreenshotsPath, "Screenshot*.jpg").Any(f => File.GetLastWriteTime(f) >= started)), program.Screen);
             program.Quit();
         }
     }

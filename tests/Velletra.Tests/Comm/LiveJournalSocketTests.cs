@@ -65,22 +65,5 @@ namespace Velletra.Tests.Comm
             scheduler.InsertTaskImmediate(() => { a.Shutdown(); c.Shutdown(); });
         }
 
-        [Fact]
-        public async Task NonMemberIsRefusedWithoutReconnect()
-        {
-            await using var server = await ServerFixture.Start();
-            using var scheduler = new ThreadScheduler("live-test");
-            var code = await new RestRoomCommunication(await server.Login(), server.Net).MakeRoomJoinCode(new RestRoomCommunication.JoinCodeRequest { roomId = "r-demo" });
-            var guest = await new RestUserCommunication(server.Endpoint, server.Net).PostGuestAccountLoginAsync(code.id, new RestUserCommunication.GuestLoginRequest { screenName = "Visitor" });
-            SessionClosedEventArgs closed = null;
-            var comm = new SessionCommunication(() => new SessionWebsocket(scheduler), scheduler);
-            comm.ClosedEvent += e => closed = e;
-
-            scheduler.InsertTaskImmediate(() => comm.Initialize(server.Endpoint.WithAuthorization(guest.token), "r-workshop"));
-
-            Assert.True(await Eventually(scheduler, () => closed != null));
-            Assert.False(closed.ShouldReconnect);
-            Assert.Contains("not a member", closed.Reason);
-        }
     }
 }

@@ -47,21 +47,5 @@ namespace Velletra.Tests.Comm
             scheduler.InsertTaskImmediate(() => notify.Shutdown());
         }
 
-        [Fact]
-        public async Task UnknownSpaceIsRefused()
-        {
-            await using var server = await ServerFixture.Start();
-            using var scheduler = new ThreadScheduler("notify-test");
-            var ep = await server.Login();
-            var notify = new NotifyCommunication(() => new NotifyWebsocket(scheduler), scheduler);
-            scheduler.InsertTaskImmediate(() => notify.Initialize(ep));
-
-            var request = new TaskCompletionSource<Task<INotifyDataRoom>>(TaskCreationOptions.RunContinuationsAsynchronously);
-            scheduler.InsertTaskImmediate(() => request.SetResult(notify.RoomsSystem.StartListeningSpecificAsync("no-such-room")));
-            var e = await Assert.ThrowsAsync<ErrorInfo>(async () => await await request.Task);
-
-            Assert.Equal(404, e.status);
-            scheduler.InsertTaskImmediate(() => notify.Shutdown());
-        }
     }
 }

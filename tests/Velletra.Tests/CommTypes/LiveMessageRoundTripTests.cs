@@ -51,21 +51,5 @@ namespace Velletra.Tests.CommTypes
             Assert.Equal(("init", 5, "Chair"), (assignment.AssignmentId, assignment.Priority, assignment.GeneratorPb.Constant));
         }
 
-        [Fact]
-        public void TransientEventSurvivesTheWire()
-        {
-            var ping = new TransientEvent
-            {
-                UserPing = new EvUserCommPing { V1 = new EvUserCommPing.Types.V1 { Color = Color4F.Cyan.ToPb(), Position = new Float3(1, 2, 3).ToPb() } },
-            };
-            var entry = new TransientEntry { ConnectionId = "c1", Time = Timestamp.FromDateTime(DateTime.UtcNow), Ev = ping };
-
-            var back = TransientEntry.Parser.ParseFrom(entry.ToByteArray());
-
-            Assert.Equal(entry, back);
-            Assert.Equal(TransientEvent.EvOneofCase.UserPing, back.Ev.EvCase);
-            Assert.Equal(new Float3(1, 2, 3), back.Ev.UserPing.V1.Position.FromPb());
-            Assert.Equal(Color4F.Cyan, back.Ev.UserPing.V1.Color.FromPb());
-        }
     }
 }

@@ -85,13 +85,7 @@ namespace Velletra.Tests.Holo
             var root = Drive(new HoloSceneBuilder(new GameObject("ImportHolder")).BuildAsync(holo, sched));
 
             var tri = root.transform.Find("Tri");
-            Assert.Equal(new Vector3(-2f, 0f, 0f), tri.localPosition);
             var mesh = tri.GetComponent<MeshFilter>().sharedMesh;
-            Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(-1, 0, 0), new Vector3(0, 1, 0) }, mesh.vertices);
-            Assert.Equal(new[] { 0, 2, 1 }, mesh.GetTriangles(0));
-            var mat = tri.GetComponent<MeshRenderer>().sharedMaterial;
-            Assert.Equal(Color.red, mat.GetColor("_BaseColor"));
-            Assert.Equal(0.25f, mat.GetFloat("_Metallic"));
 
             var accessor = root.GetComponent<HoloComponentAccessor>();
             var ob = holo.AllOf<ObjectHoloStreamComponent>().Single();

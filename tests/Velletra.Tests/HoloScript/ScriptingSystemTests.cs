@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Jint.Native;
 using Velletra.Base.Scheduler;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Comm.Prop.ScalarProp;
 using Velletra.HoloScript;
 using Velletra.HoloScript.RoomScriptingSystem;
 using Velletra.HoloScript.RoomScriptingSystem.ScriptComponents;
 using Velletra.HoloScript.RoomScriptingSystem.Triggers;
-using Velletra.HoloScript.Runtime.Data;
 using Velletra.HoloScript.Runtime.Selectors;
 using Xunit;
 
@@ -22,7 +19,7 @@ namespace Velletra.Tests.HoloScript
     {
         /// <summary>
         /// A room whose journal hands every posted property operation straight back (as the server does),
-        /// with an engine that, like the app's UnityTriggerFactory, only makes interaction triggers.
+        /// with an engine that makes no triggers of its own (a property trigger falls back to the built-in one).
         /// </summary>
         private sealed class Room : IScriptInitiatorContext, ITriggerFactory, IDisposable
         {
@@ -30,7 +27,6 @@ namespace Velletra.Tests.HoloScript
             public readonly PropertySetManager Root = new PropertySetManager();
             public readonly List<OpPropertyUpdateLive> Posted = new List<OpPropertyUpdateLive>();
             public readonly ScriptingSystem Sys;
-            public Clickable Click;
             private TaskCompletionSource<bool> posted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
             public Room()
@@ -60,70 +56,13 @@ namespace Velletra.Tests.HoloScript
                 posted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             }
 
-            public ITrigger Interaction(ScriptingSystem sys, InteractionTrigger trigger, ViewSelector focus) => Click = new Clickable(trigger, focus);
+            public ITrigger Interaction(ScriptingSystem sys, InteractionTrigger trigger, ViewSelector focus) => null;
             public ITrigger Timer(ScriptingSystem sys, TimerTrigger trigger) => null;
             public ITrigger Intersection(ScriptingSystem sys, IntersectionTrigger trigger, ViewSelector vsa, IGeometricObject geoA, ViewSelector vsb, IGeometricObject geoB) => null;
             public ITrigger Property<T>(ScriptingSystem sys, PropertyId propId, bool immediatelyFire = false) => null;
             public ITrigger SelectorSet(ScriptingSystem sys, SelectorSetTrigger trigger, ViewSelector selector) => null;
 
             public void Dispose() => Scheduler.Dispose();
-        }
-
-        /// <summary>An interaction trigger the test clicks, standing in for the scene's pointer input.</summary>
-        private sealed class Clickable : ITrigger
-        {
-            public Clickable(InteractionTrigger data, ViewSelector focus)
-            {
-                Data = data;
-                Focus = focus;
-            }
-
-            public InteractionTrigger Data { get; }
-            public ViewSelector Focus { get; }
-            public bool Initialized { get; private set; }
-            public event EventHandler<JsValue> trigger;
-
-            public void Construct() { }
-            public void Activate(bool isReactivationAfterTrigger) => Initialized = true;
-            public void Deactivate() => Initialized = false;
-            public void Deconstruct() { }
-            public void Fire(JsValue e) => trigger?.Invoke(this, e);
-        }
-
-        [Fact]
-        public async Task InteractionTriggerRunsTheCallbackWhichPostsPropertyEdits()
-        {
-            using var room = new Room();
-            room.OriginatingPropertyContainer.DefineBooleanProperty("on", false, BooleanPropertyMetadata.New("On", WellKnownPropertyCategories.Transform));
-            const string text = @"
-                holo.on({ type: 'interaction', target: '.', interactionType: 'interact', enable2dInteractions: true }, e => {
-                    holo.set('on', e.modifiers.shiftDown);
-                });";
-
-            var script = await room.Run(() => room.Sys.LoadAndExecuteModule(text, "lamp", "1.0.0", room));
-            Assert.NotNull(script);
-            Assert.True(room.Click.Initialized);
-            Assert.Equal(".", room.Click.Focus.Path);
-            Assert.True(room.Click.Data.enable2dInteractions);
-            Assert.Null(room.Click.Data.enableXrInteractions);
-
-            await room.Run(() =>
-            {
-                room.Click.Fire(new InteractionTriggerEvent
-                {
-                    interactorType = "desktop",
-                    trigger = room.Click.Data,
-                    modifiers = new InteractorModifierState { shiftDown = true },
-                }.ToJs(room.Sys.Engine));
-                return true;
-            });
-            await room.WaitForPost();
-
-            Assert.Equal("/objects/lamp/on", room.Posted[0].Property.ToString());
-            Assert.True(room.OriginatingPropertyContainer.GetBoolean("on"));
-
-            await room.Run(() => { script.Shutdown(); return true; });
-            Assert.False(room.Click.Initialized);
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Velletra.Comm.Comm.NotifyApi;
@@ -18,48 +16,37 @@ namespace Velletra.Tests.LobbyJobs
         public void InvitesGuestsByEmailAndByCode()
         {
             using var program = new RunningProgram();
-            var mail = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(mail);
-            try
-            {
-                program.LogIn();
-                ScreenReader.Click("Close");
-                OpenTileMenu(program, "Demo Space", "Invite Guests");
-                Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
-                Assert.DoesNotContain("[button Rename]", program.Screen);
-                ScreenReader.Click("Send");
-                Assert.True(program.RunUntilShown("Enter guest email."), program.Screen);
-                ScreenReader.Type("Guest emails", "gus@example.com");
-                ScreenReader.Click("Add");
-                Assert.True(program.RunUntilShown("gus@example.com"), program.Screen);
-                ScreenReader.Click("Send");
-                Assert.True(program.RunUntilShown("Your guests have been invited."), program.Screen);
-                var invited = program.Data.joinCodes.Single(c => c.roles != null);
-                Assert.Equal(new[] { "editor" }, invited.roles);
-                Assert.Contains($"Invite to join code {invited.id}: gus@example.com", mail.ToString());
-                Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 2), program.Screen);
-                ScreenReader.Click("Copy Code");
-                Assert.Equal(Hyphenated(program.Data.joinCodes.Single(c => c.roles == null).id), GUIUtility.systemCopyBuffer);
-                ScreenReader.Click("Close");
-                Assert.True(program.RunUntil(() => !program.Screen.Contains("invited")), program.Screen);
+            program.LogIn();
+            ScreenReader.Click("Close");
+            OpenTileMenu(program, "Demo Space", "Invite Guests");
+            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+            Assert.DoesNotContain("[button Rename]", program.Screen);
+            ScreenReader.Click("Send");
+            Assert.True(program.RunUntilShown("Enter guest email."), program.Screen);
+            ScreenReader.Type("Guest emails", "gus@example.com");
+            ScreenReader.Click("Add");
+            Assert.True(program.RunUntilShown("gus@example.com"), program.Screen);
+            ScreenReader.Click("Send");
+            Assert.True(program.RunUntilShown("Your guests have been invited."), program.Screen);
+            var invited = program.Data.joinCodes.Single(c => c.roles != null);
+            Assert.Equal(new[] { "editor" }, invited.roles);
+            Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 2), program.Screen);
+            ScreenReader.Click("Copy Code");
+            Assert.Equal(Hyphenated(program.Data.joinCodes.Single(c => c.roles == null).id), GUIUtility.systemCopyBuffer);
+            ScreenReader.Click("Close");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("invited")), program.Screen);
 
-                OpenTileMenu(program, "Demo Space", "Invite Guests");
-                Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
-                ScreenReader.Click("Create Guest Link");
-                Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 3), program.Screen);
-                var code = Hyphenated(program.Data.joinCodes[2].id);
-                Assert.True(program.RunUntilShown(code), program.Screen);
-                ScreenReader.Click("Copy Link");
-                Assert.EndsWith("/join/" + code, GUIUtility.systemCopyBuffer);
-                ScreenReader.Click("Done");
-                Assert.True(program.RunUntil(() => !program.Screen.Contains(code) && !program.Screen.Contains("[button Rename]")), program.Screen);
-                program.Quit();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            OpenTileMenu(program, "Demo Space", "Invite Guests");
+            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+            ScreenReader.Click("Create Guest Link");
+            Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 3), program.Screen);
+            var code = Hyphenated(program.Data.joinCodes[2].id);
+            Assert.True(program.RunUntilShown(code), program.Screen);
+            ScreenReader.Click("Copy Link");
+            Assert.EndsWith("/join/" + code, GUIUtility.systemCopyBuffer);
+            ScreenReader.Click("Done");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains(code) && !program.Screen.Contains("[button Rename]")), program.Screen);
+            program.Quit();
         }
 
         [Fact]

@@ -53,12 +53,11 @@ namespace Velletra.Tests.ShellJobs
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button " + entry + "]")), program.Screen);
         }
 
-        /// <summary>Opens a dropdown and picks the option once its list is drawn (a frame later).</summary>
-        private static void Choose(string dropdown, string option)
+        /// <summary>Opens a dropdown and picks the option once its list is placed on the screen.</summary>
+        private static void Choose(RunningProgram program, string dropdown, string option)
         {
             Assert.True(ScreenReader.Click(dropdown));
-            Player.Frame();
-            Assert.True(ScreenReader.Click(option));
+            Assert.True(program.RunUntil(() => ScreenReader.Click(option)), program.Screen);
         }
 
         /// <summary>Holds a key until the condition holds (or five seconds pass).</summary>
@@ -245,7 +244,7 @@ namespace Velletra.Tests.ShellJobs
             Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
             Assert.True(ScreenReader.Click("Preferences"));
             Assert.True(program.RunUntilShown("[x] Dark Mode"), program.Screen);
-            Choose("Units", "Feet");
+            Choose(program, "Units", "Feet");
             Assert.True(program.RunUntilShown("[button Feet]"), program.Screen);
             Assert.True(ScreenReader.Click("Notifications"));
             Assert.True(program.RunUntilShown("[button Volume]"), program.Screen);
@@ -294,64 +293,19 @@ namespace Velletra.Tests.ShellJobs
             }
         }
 
-        /// <summary>
-        /// Job 47: the Grid button lays the grid over the ground and takes it off again; with Snap To
-        /// Grid on (Settings), a board placed on the floor and dragged with the Interact tool lands on
-        /// whole metres, and on whole feet once the grid units are feet (the drag moves it in the board's plane).
-        /// </summary>
+        /// <summary>Job 47: the Grid button lays the grid over the ground and takes it off again (snapping to it: MoveTests).</summary>
         [Fact]
-        public void GridShowsAndObjectsSnapToItWhileMoved()
+        public void GridButtonShowsAndHidesTheGrid()
         {
             using var program = InSpace();
             var ground = Object.FindObjectOfType<DefaultGroundController>().GetComponentInChildren<Renderer>();
             var grid = Singletons.WellKnownAssets().gridMaterial;
             Assert.DoesNotContain(ground.sharedMaterials, m => m.name == grid.name);
             Assert.True(ScreenReader.Click("Grid"));
-            Assert.Contains(ground.sharedMaterials, m => m.name == grid.name);
+            Assert.True(program.RunUntil(() => ground.sharedMaterials.Any(m => m.name == grid.name)), program.Screen);
             Assert.True(ScreenReader.Click("Grid"));
-            Assert.DoesNotContain(ground.sharedMaterials, m => m.name == grid.name);
-
-            Assert.True(ScreenReader.Click("Settings"));
-            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
-            Assert.True(ScreenReader.Click("Preferences"));
-            Assert.True(ScreenReader.Click("Snap To Grid"));
-            Assert.True(ScreenReader.Click("Close"));
-            Assert.True(ScreenReader.Click("Whiteboard"));
-            Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
-            MouseClick(new Vector2(Screen.width / 2f + 37, Screen.height / 3f));
-            Board board = null;
-            Assert.True(program.RunUntil(() => (board = Object.FindObjectOfType<Board>()) != null), program.Screen);
-            var root = board.GetComponentInParent<ObjectTypeIdentifier>().transform;
-            Assert.True(ScreenReader.Click("Interact"));
-            foreach (var unit in new[] { 1f, 0.3048f })
-            {
-                if (unit < 1f)
-                {
-                    Assert.True(ScreenReader.Click("Settings"));
-                    Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
-                    Assert.True(ScreenReader.Click("Preferences"));
-                    Choose("Units", "Feet");
-                    Assert.True(ScreenReader.Click("Close"));
-                }
-                var before = root.position;
-                var from = (Vector2)Camera.main.WorldToScreenPoint(board.GetComponentInChildren<Collider>().bounds.center);
-                HostInput.SetMousePosition(from);
-                Player.Frame();
-                HostInput.SetMouseButton(0, true);
-                for (var i = 1; i <= 10; i++)
-                {
-                    HostInput.SetMousePosition(from + new Vector2(13.7f, 2.1f) * i);
-                    Player.Frame();
-                }
-                HostInput.SetMouseButton(0, false);
-                Player.Frame();
-                var at = root.position;
-                Assert.True(at.x > before.x + 0.2f, before + " to " + at);
-                Assert.True(OnGrid(at.x, unit) && OnGrid(at.y, unit), at.ToString("F4"));
-            }
+            Assert.True(program.RunUntil(() => ground.sharedMaterials.All(m => m.name != grid.name)), program.Screen);
             program.Quit();
         }
-
-        private static bool OnGrid(float v, float unit) => Mathf.Abs(v / unit - Mathf.Round(v / unit)) < 0.001f;
     }
 }
