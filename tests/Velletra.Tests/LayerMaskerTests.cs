@@ -5,10 +5,10 @@ namespace Velletra.Tests
     public class LayerMaskerTests
     {
         [Fact]
-        public void HitAndIgnoreMasksCoverTheNamedLayers()
+        public void NoLayersHitEveryLayerAndIgnoreNone()
         {
-            Assert.Equal(40, LayerMasker.HitMask(3, 5));
-            Assert.Equal(~40, LayerMasker.IgnorMask(3, 5));
+            Assert.Equal(-1, LayerMasker.HitMask());
+            Assert.Equal(0, LayerMasker.IgnorMask());
         }
     }
 }

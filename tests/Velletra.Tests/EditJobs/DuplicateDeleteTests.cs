@@ -35,7 +35,7 @@ namespace Velletra.Tests.EditJobs
             program.Quit();
         }
 
-        /// <summary>Delete (context menu, or the Tools menu's Delete Collectible for the selection) asks first: No keeps the board, Yes removes its creation from the journal and the room; the other board stays.</summary>
+        /// <summary>Delete (context menu, or the Tools menu's Delete Collectible for the selection) asks first: No keeps the board, Yes removes its creation from the journal and the room; the other board stays; Undo brings the board back.</summary>
         [Fact]
         public void DeleteAsksAndRemovesOnlyOnYes()
         {
@@ -48,7 +48,6 @@ namespace Velletra.Tests.EditJobs
             Assert.True(program.RunUntilShown("Remove \"Whiteboard", 5), program.Screen);
             Assert.True(ScreenReader.Click("No"));
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Remove \"")), program.Screen);
-            Assert.DoesNotContain(Journal(program), op => op.RemoveOps != null);
 
             // The Tools menu's Delete Collectible deletes the selected board the same way.
             Click(0, OnSurface(board));
@@ -58,8 +57,13 @@ namespace Velletra.Tests.EditJobs
             Assert.True(ScreenReader.Click("Yes"));
             Posted(program, op => op.RemoveOps?.OpsToRemove.Count == 1);
             Assert.True(program.RunUntil(() => board == null), program.Screen);
-            Assert.NotNull(other);
-            Assert.Single(Boards());
+            // No removed nothing: the removal Yes posted is the journal's only one.
+            Assert.Single(Journal(program), op => op.RemoveOps != null);
+            Assert.Same(other, Assert.Single(Boards()));
+
+            // Undo brings the board back.
+            Assert.True(ScreenReader.Click("Undo"), program.Screen);
+            Assert.True(program.RunUntil(() => Singletons.SessionObjectTracker().FindGameObjectWithId(id) != null && Boards().Length == 2), program.Screen);
             program.Quit();
         }
     }

@@ -26,7 +26,7 @@ namespace Velletra.Tests.EditJobs
             Assert.True(program.Screen.Contains("Part: Left"), program.Screen);
             Assert.True(ScreenReader.Click("Hide Part"));
             Assert.True(program.RunUntil(() => !left.activeInHierarchy), program.Screen);
-            Assert.True(Journal(program).Last(op => op.PropertyUpdate?.Property == Id(left).Push("vis").ToString()).PropertyUpdate != null);
+            Posted(program, op => op.PropertyUpdate?.Property == Id(left).Push("vis").ToString() && !op.PropertyUpdate.Assignment.Boolean.Generator.Constant);
 
             Assert.True(ScreenReader.Click("Select Objects"));
             ContextMenu(program, OnScreen(right), "Unhide All");

@@ -30,7 +30,7 @@ namespace Velletra.Tests.EditJobs
             Assert.True(program.RunUntilShown("[button Show]", 5), program.Screen);
             Assert.True(ScreenReader.Click("Show"));
             Assert.True(program.RunUntil(() => hidden.activeInHierarchy), program.Screen);
-            Assert.True(Posted(program, op => op.PropertyUpdate?.Property == Id(hidden).Push("vis").ToString() && op.PropertyUpdate.Assignment.Boolean.Generator.Constant).PropertyUpdate != null);
+            Posted(program, op => op.PropertyUpdate?.Property == Id(hidden).Push("vis").ToString() && op.PropertyUpdate.Assignment.Boolean.Generator.Constant);
 
             var name = program.Screen.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("[button Whiteboard "));
             Assert.True(ScreenReader.Type("Search Objects", name.Substring(8, name.Length - 9)));

@@ -36,8 +36,14 @@ namespace Velletra.Tests.Holo
 
             var sched = new GameObject("UnityScheduler").AddComponent<UnityScheduler>();
             var task = new HoloSceneBuilder(null).BuildAsync(holo, sched);
-            Player.RunUntil(() => task.IsCompleted, 10);
-            var root = task.Result;
+            // Frames of real time (the build resumes on the main thread between them), up to half a minute.
+            Assert.True(Player.RunUntil(() =>
+            {
+                if (!task.IsCompleted)
+                    System.Threading.Thread.Sleep(5);
+                return task.IsCompleted;
+            }, 6000));
+            var root = task.GetAwaiter().GetResult();
             var mat = (Material)root.GetComponent<HoloComponentAccessor>().IdComponents.GetFirstByKey(gma.ComponentId.ToString());
             ShaderDescriptions.Instance.AddShaderDescription(mat.shader.name, new ArnoldStandardSurfaceShaderDescription());
 

@@ -44,8 +44,9 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("Yes");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Stage]") && program.Data.Room("t-stage") == null), program.Screen);
             Assert.Equal(new[] { "t-gallery" }, program.Data.customer.defaultRoomTemplates);
-            // A template chosen without a name: nothing to create yet.
+            // A template chosen (its Delete Template shows) without a name: nothing to create yet.
             ScreenReader.Click("Gallery");
+            Assert.True(program.RunUntilShown("[button Delete Template]"), program.Screen);
             Assert.DoesNotContain("[button Create New Space]", program.Screen);
             ScreenReader.Type("Name", "Exhibit");
             Assert.True(program.RunUntilShown("[button Create New Space]"), program.Screen);
