@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityHost;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.NotifyApi;
-using Velletra.Comm.Comm.RestApi;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Example;
 using Velletra.Tests.Start;
@@ -26,13 +24,14 @@ namespace Velletra.Tests.LibraryJobs
         [Fact]
         public void UploadedFileIsListedAndInsertedFromTheLibrary()
         {
+            using var uploads = new Uploads();
             using var program = new RunningProgram();
-            var id = JoinWithUpload(program);
+            var id = JoinWithUpload(program, uploads);
             OpenLibrary(program);
             Assert.True(ScreenReader.Click("red"), program.Screen);
             Assert.True(program.RunUntilShown("[button Insert]"), program.Screen);
             Assert.True(ScreenReader.Click("Insert"));
-            Assert.True(program.RunUntil(() => !program.Screen.Contains("== Library Menu") && program.Screen.Contains("anywhere on the floor to insert")), program.Screen);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Add File]") && program.Screen.Contains("anywhere on the floor to insert")), program.Screen);
             HostInput.SetMousePosition(new Vector2(Screen.width * 0.7f, Screen.height / 3f));
             Player.Frame();
             HostInput.SetMouseButton(0, true);
@@ -46,8 +45,9 @@ namespace Velletra.Tests.LibraryJobs
         [Fact]
         public void PromoteAndDeleteFromTheEntryContextMenuReachTheServer()
         {
+            using var uploads = new Uploads();
             using var program = new RunningProgram();
-            var id = JoinWithUpload(program);
+            var id = JoinWithUpload(program, uploads);
             var menu = OpenLibrary(program);
             RightClick("red");
             // The menu is placed at the pointer once its entries have hidden (Un-Promote here): clicked once on the screen.
@@ -66,8 +66,9 @@ namespace Velletra.Tests.LibraryJobs
         [Fact]
         public void SearchNarrowsTheListAndCopyMetadataCopiesTheEntry()
         {
+            using var uploads = new Uploads();
             using var program = new RunningProgram();
-            var id = JoinWithUpload(program, "blue");
+            var id = JoinWithUpload(program, uploads, "blue");
             OpenLibrary(program);
             Assert.True(program.RunUntilShown("[button blue]"), program.Screen);
             Assert.True(ScreenReader.Type("Search", "RE"));
@@ -86,8 +87,9 @@ namespace Velletra.Tests.LibraryJobs
         [Fact]
         public void TwoEntriesInsertedTogetherArePlacedOneAfterTheOther()
         {
+            using var uploads = new Uploads();
             using var program = new RunningProgram();
-            var red = JoinWithUpload(program, "blue");
+            var red = JoinWithUpload(program, uploads, "blue");
             OpenLibrary(program);
             Assert.True(ScreenReader.Click("red"));
             HostInput.SetKey(KeyCode.LeftControl, true);
@@ -124,22 +126,34 @@ namespace Velletra.Tests.LibraryJobs
         }
 
 
-        /// <summary>Logs in and joins with a 3x2 PNG "red" (with its full-quality asset, and any other names as copies of it) in Alice's library, as an upload leaves it; red's object id.</summary>
-        private static string JoinWithUpload(RunningProgram program, params string[] others)
+        /// <summary>
+        /// Logs in, joins and uploads a 3x2 PNG "red" (and others, each of another colour) with the
+        /// library's Add File, as the user does, then closes the library; red's object id.
+        /// </summary>
+        private static string JoinWithUpload(RunningProgram program, Uploads uploads, params string[] others)
         {
-            var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
-            var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality);
-            var image = new NotifyObjectData { _id = "img-red", name = "red", filename = "red.png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image,
-                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } };
-            image.assets[full.ToKey()] = new ObjectAssetDataInfo { assetCategory = full.assetCategory, key = full.ToKey(), filename = "red.png", length = png.Length, contentType = "image/png", url = program.Data.StoreFile("red.png", "image/png", png) };
-            program.Data.objects.Add(image);
-            foreach (var name in others)
-                program.Data.objects.Add(new NotifyObjectData { _id = "img-" + name, name = name, filename = name + ".png", creatorId = image.creatorId, objectCategory = image.objectCategory, members = image.members, assets = image.assets });
             program.LogIn();
             program.JoinSpace();
             program.CloseControls();
-            return image._id;
+            Assert.True(ScreenReader.Click("Library"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Add File]"), program.Screen);
+            uploads.AddFile(program, "red.png", Red);
+            foreach (var name in others)
+                uploads.AddFile(program, name + ".png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAIAAAASFvFNAAAAD0lEQVR4nGNgYPgPQzAWADXeBfvilmCeAAAAAElFTkSuQmCC"));
+            var red = program.Data.objects.Single(o => o.filename == "red.png");
+            Assert.Equal("u-alice", red.creatorId);
+            // A click beside the library closes it.
+            HostInput.SetMousePosition(new Vector2(10, 10));
+            Player.Frame();
+            HostInput.SetMouseButton(0, true);
+            Player.Frame();
+            HostInput.SetMouseButton(0, false);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Add File]")), program.Screen);
+            return red._id;
         }
+
+        /// <summary>A 3x2 red PNG.</summary>
+        public static readonly byte[] Red = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
 
         /// <summary>How many create operations for the object the space's journal holds.</summary>
         private static int Created(RunningProgram program, string id) => program.Data.Room("r-demo").journal.ToArray()

@@ -1,11 +1,10 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Example;
+using Velletra.Tests.LibraryJobs;
 using Velletra.Tests.MaterialJobs;
 using Velletra.Tests.PropertyJobs;
 using Velletra.Tests.Start;
@@ -21,24 +20,28 @@ namespace Velletra.Tests.TagJobs
         [Fact]
         public void ImageTagFromTheLibraryAndTypedTextTagOnAModel()
         {
+            using var uploads = new Uploads();
             using var program = new RunningProgram();
-            AddImageTag(program, "img-tag", "Note");
             program.LogIn();
             program.JoinSpace();
             program.CloseControls();
             var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
 
-            // Right click on empty space: the tag library lists the image tag.
+            // Right click on empty space: the tag library's Add File uploads a 3x2 PNG as an image tag.
             Editing.Click(new Vector2(Screen.width * 0.3f, Screen.height * 0.2f), 1);
             Assert.True(program.RunUntil(() => ScreenReader.Click("Tag Library")), program.Screen);
+            Assert.True(program.RunUntilShown("[button Add File]"), program.Screen);
+            uploads.AddFile(program, "Note.png", LibraryJobTests.Red);
+            var tag = program.Data.objects.Single(o => o.filename == "Note.png");
+            Assert.Equal(ObjectUsageEnumRest.ImageMaterial, tag.usage);
             Assert.True(program.RunUntil(() => ScreenReader.Click("Note")), program.Screen);
             Assert.True(program.RunUntil(() => ScreenReader.Click("Insert")), program.Screen);
             Assert.True(program.RunUntilShown("Click anywhere on an object to insert"), program.Screen);
-            // The floor is no object: the click places nothing and the insert waits on.
+            // The floor is no object: the click places nothing and the insert waits on for the cube.
             Editing.Click(new Vector2(Screen.width * 0.3f, Screen.height * 0.2f));
-            Assert.Contains("Click anywhere on an object to insert", program.Screen);
             Editing.Click(Editing.OnScreen(cube));
-            Assert.True(Editing.Posted<OpImage3dLive>(program, op => (op.Image as ContentTypeId)?.ContentId == "img-tag"), program.Screen);
+            Assert.True(Editing.Posted<OpImage3dLive>(program, op => (op.Image as ContentTypeId)?.ContentId == tag._id), program.Screen);
+            Assert.Single(Editing.Journal(program).OfType<OpImage3dLive>());
             // The tag shows the image (3x2 pixels, so 150 wide at its height of 100).
             Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ObjectTagImageBindings>().Any(t => t.vectors["TexSize"].Value.x == 150)), program.Screen);
 
@@ -50,17 +53,6 @@ namespace Velletra.Tests.TagJobs
             Assert.True(Editing.Posted<OpText3dLive>(program, op => op.Text == "Hinge"), program.Screen);
             Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ObjectTagTextBindings>().Any(t => t.strings["Text"].Value == "Hinge")), program.Screen);
             program.Quit();
-        }
-
-        /// <summary>A 3x2 PNG in Alice's library, marked as an image tag (image material), with its converted (canonical) file.</summary>
-        private static void AddImageTag(RunningProgram program, string id, string name)
-        {
-            var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
-            var canonical = ObjectAssetIdentifier.SimpleCanonical;
-            var image = new NotifyObjectData { _id = id, name = name, filename = name + ".png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image, usage = ObjectUsageEnumRest.ImageMaterial,
-                members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } };
-            image.assets[canonical.ToKey()] = new ObjectAssetDataInfo { assetCategory = canonical.assetCategory, key = canonical.ToKey(), filename = name + ".png", length = png.Length, contentType = "image/png", url = program.Data.StoreFile(name + ".png", "image/png", png) };
-            program.Data.objects.Add(image);
         }
     }
 }
