@@ -36,6 +36,20 @@ namespace Velletra.Tests.BaseSettings
         }
 
         [Fact]
+        public void TwoSourceSettingChangesWhenTheSourceItIgnoresChanges()
+        {
+            var sort = new Setting<int>(1);
+            var flip = new Setting<bool>(false);
+            var setting = new MultiTranslatingSetting<int, bool, int>(sort, flip, (s, f) => s);
+            var count = 0;
+            setting.ChangedEvent += (n, o) => count++;
+
+            flip.Value = true;
+
+            Assert.Equal(1, count);
+        }
+
+        [Fact]
         public void DisposedDerivedSettingStopsFollowing()
         {
             var a = new Setting<bool>(true);

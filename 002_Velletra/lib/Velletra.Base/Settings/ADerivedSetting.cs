@@ -8,7 +8,8 @@ namespace Velletra.Base.Settings
     /// <see cref="ChangedEvent"/>, the value is computed on each read and the sources are not hooked;
     /// the first listener hooks the sources and caches the value, and the last one to leave unhooks
     /// them again (eager settings stay hooked until disposed). A source change raises
-    /// <see cref="ChangedEvent"/> only when the computed value really changes.
+    /// <see cref="ChangedEvent"/> only when the computed value really changes, unless
+    /// <see cref="RaisesEveryChange"/> says otherwise.
     /// </summary>
     public abstract class ADerivedSetting<T> : IReadonlySetting<T>, IDisposable
     {
@@ -55,6 +56,9 @@ namespace Velletra.Base.Settings
             }
         }
 
+        /// <summary>True when every source change raises <see cref="ChangedEvent"/>, even with an equal value.</summary>
+        protected virtual bool RaisesEveryChange => false;
+
         /// <summary>Computes the value from the sources.</summary>
         protected abstract T Compute();
 
@@ -87,7 +91,7 @@ namespace Velletra.Base.Settings
                     return;
                 newValue = Compute();
                 oldValue = cached;
-                if (EqualityComparer<T>.Default.Equals(newValue, oldValue))
+                if (!RaisesEveryChange && EqualityComparer<T>.Default.Equals(newValue, oldValue))
                     return;
                 cached = newValue;
                 handlers = changed;

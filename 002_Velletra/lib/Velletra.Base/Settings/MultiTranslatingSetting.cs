@@ -4,7 +4,8 @@ namespace Velletra.Base.Settings
 {
     /// <summary>
     /// A read-only setting whose value is <c>translate(a.Value, b.Value)</c>; it follows both
-    /// sources. A null source reads as its type's default.
+    /// sources and changes whenever either does, even when the translation ignores it (its
+    /// listeners then read that source afresh). A null source reads as its type's default.
     /// </summary>
     public class MultiTranslatingSetting<TA, TB, TOut> : ADerivedSetting<TOut>
     {
@@ -22,6 +23,8 @@ namespace Velletra.Base.Settings
             onA = SourceChanged;
             onB = SourceChanged;
         }
+
+        protected override bool RaisesEveryChange => true;
 
         protected override TOut Compute()
         {

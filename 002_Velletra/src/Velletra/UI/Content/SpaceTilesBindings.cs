@@ -210,14 +210,14 @@ namespace Velletra.UI.Content
             mapper = new NotifyDictionaryListMapper<string, INotifyDataRoom, ListableRoomData>(filteredRooms.Result, (s, ile) => new ListableRoomData(false, false, ile), (a, b) => a.NoData.Value.CompareTo(b.NoData.Value));
 
             bools["FlipSort"] = flipSort;
-            // The setting carries the flip too, so it changes when the flip toggles and the sorter
-            // re-runs.
-            var sortSetting = new MultiTranslatingSetting<TileSortTypeEnum, bool, (TileSortTypeEnum, bool)>(
+            // The translation ignores flipSort but makes the setting change when the flip toggles,
+            // so the sorter re-runs and reads flipSort.Value afresh.
+            var sortSetting = new MultiTranslatingSetting<TileSortTypeEnum, bool, TileSortTypeEnum>(
                 tileSortType, 
                 flipSort,
-                (t, f) => (t, f));
+                (t, f) => t);
             
-            var sortedRooms = new NotifyListSorterWrapper<ListableRoomData, (TileSortTypeEnum, bool)>(mapper.Result, sortSetting, ts => SortOrderFunc(ts.Item1, ts.Item2));
+            var sortedRooms = new NotifyListSorterWrapper<ListableRoomData, TileSortTypeEnum>(mapper.Result, sortSetting, ts => SortOrderFunc(ts, flipSort.Value));
             searchString.Bind(SearchStringChanged).DisposeOnDestroy(this);
 
             // Only the first 15 sorted tiles are built at start; scrolling extends the range.
