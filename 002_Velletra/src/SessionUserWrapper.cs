@@ -46,7 +46,7 @@ public class SessionUserWrapper
     public void Initialize()
     {
         VideoTextureProvider = new UserVideoTextureProvider(User.ConnectionId);
-        var streaming = User.ActiveVideoSource.Translating(source => source != null);
+        var streaming = User.ActiveVideoSource.Translating(source => source.Id != "black");
         var notifyUser = Singletons.NotifyController().Notify.UsersSystem.LookupUser(User.User.Id);
         var pictureUrl = notifyUser.SubSettingReadonly(u => u?.PictureUrl);
         UserProfileTextureProvider = new UserProfileTextureProvider(VideoTextureProvider, streaming, pictureUrl);

@@ -137,9 +137,9 @@ public class StreamBoardUiController : MonoBehaviour, IContentPostLoadSetup, IBo
 		var sdc = GetComponent<StreamDisplayComponent>();
 		var bu = sdc.BroadcastingUser;  
 		StreamOverlayText.transform.localPosition = new(0, 0, 1);
-		// Shows the overlay when there is no broadcaster, the source is "black" (no video, also
-		// while none is chosen), or the presentation is off.
-		StreamOverlayText.gameObject.SetActive( bu.Value == null || (bu.Value.User.ActiveVideoSource.Value?.Id ?? "black") == "black" || !bu.Value.User.PresentationStreamActive.Value);
+		// Shows the overlay when there is no broadcaster, the source is "black", or the
+		// presentation is off.
+		StreamOverlayText.gameObject.SetActive( bu.Value == null || bu.Value.User.ActiveVideoSource.Value.Id == "black" || !bu.Value.User.PresentationStreamActive.Value);
 
 		if (bu.Value != null)
 		{
@@ -149,7 +149,7 @@ public class StreamBoardUiController : MonoBehaviour, IContentPostLoadSetup, IBo
 				StreamOverlayText.text = "No Presentation Active.";
 				PresenterStatus.As<Setting<string>>().Value = "Presenter: None";
 			}
-			else if ((comm.ActiveVideoSource.Value?.Id ?? "black") != "black")
+			else if (comm.ActiveVideoSource.Value.Id != "black")
 			{
 				StreamOverlayText.text = "";
 				PresenterStatus.As<Setting<string>>().Value = "Presenter: " + comm.User.UserData.Value.GetVisibleName();

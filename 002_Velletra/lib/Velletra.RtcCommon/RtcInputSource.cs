@@ -13,6 +13,9 @@ namespace Velletra.RtcCommon
         public string Id;
         public string Name;
 
+        /// <summary>The video of a user who sends no picture: their video source until they choose one.</summary>
+        public static RtcInputSource Black => new RtcInputSource { Id = "black", Name = "Black" };
+
         /// <summary>Reads a source saved with <see cref="ToJson"/>; null or empty text gives null.</summary>
         public static RtcInputSource FromJson(string json)
         {

@@ -22,7 +22,7 @@ namespace Velletra.Comm.Comm.LiveApi
         public IReadonlySetting<bool> Muted => Rtc.Muted;
         public IReadonlySetting<CoPresenceLive> LatestCoPresence => latestCoPresence;
         public IReadonlySetting<bool> PresentationStreamActive { get; } = new Setting<bool>(false);
-        public IReadonlySetting<RtcInputSource> ActiveVideoSource { get; } = new Setting<RtcInputSource>();
+        public IReadonlySetting<RtcInputSource> ActiveVideoSource { get; } = new Setting<RtcInputSource>(RtcInputSource.Black);
         public NotifyList<PropertyId> ClaimedObjects { get; } = new NotifyList<PropertyId>();
 
         public void UpdateCopresence(CoPresenceLive copresence)

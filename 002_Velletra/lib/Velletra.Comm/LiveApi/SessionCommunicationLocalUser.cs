@@ -18,7 +18,7 @@ namespace Velletra.Comm.Comm.LiveApi
         private readonly Setting<CoPresenceLive> latestCoPresence = new Setting<CoPresenceLive>();
         private readonly Setting<bool> presenting = new Setting<bool>();
         private readonly Setting<bool> camera = new Setting<bool>();
-        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>();
+        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>(RtcInputSource.Black);
         private IReadonlySetting<RtcInputSource> boardStream;
         private IReadonlySetting<RtcInputSource> cameraStream;
 
@@ -115,7 +115,7 @@ namespace Velletra.Comm.Comm.LiveApi
         /// <summary>A presented board stream goes out before the camera.</summary>
         private void RefreshVideo()
         {
-            var video = presenting.Value && boardStream?.Value != null ? boardStream.Value : camera.Value ? cameraStream?.Value : null;
+            var video = presenting.Value && boardStream?.Value != null ? boardStream.Value : camera.Value && cameraStream?.Value != null ? cameraStream.Value : RtcInputSource.Black;
             if (!Equals(video, activeVideo.Value))
                 activeVideo.Value = video;
             SendRtc();

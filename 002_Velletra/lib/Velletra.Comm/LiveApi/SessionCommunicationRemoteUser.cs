@@ -12,7 +12,7 @@ namespace Velletra.Comm.Comm.LiveApi
     {
         internal readonly Setting<CoPresenceLive> latestCoPresence = new Setting<CoPresenceLive>();
         private readonly Setting<bool> presenting = new Setting<bool>();
-        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>();
+        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>(RtcInputSource.Black);
         private readonly NotifyList<PropertyId> claimed = new NotifyList<PropertyId>();
 
         public SessionCommunicationRemoteUser(LiveApiUser u)
@@ -32,9 +32,9 @@ namespace Velletra.Comm.Comm.LiveApi
         public IReadonlySetting<RtcInputSource> ActiveVideoSource => activeVideo;
         public NotifyList<PropertyId> ClaimedObjects => claimed;
 
-        /// <summary>The video a user sends, as others know it: their screen or their camera.</summary>
+        /// <summary>The video a user sends, as others know it: their screen, their camera, or black.</summary>
         internal static RtcInputSource VideoOf(bool presenting, bool camera) =>
-            presenting ? new RtcInputSource { Id = "screen", Name = "Screen" } : camera ? new RtcInputSource { Id = "camera", Name = "Camera" } : null;
+            presenting ? new RtcInputSource { Id = "screen", Name = "Screen" } : camera ? new RtcInputSource { Id = "camera", Name = "Camera" } : RtcInputSource.Black;
 
         internal void Update(LiveApiUser u)
         {
