@@ -366,7 +366,7 @@ public class SessionSelectionController : MonoBehaviour
 				// display spaces always get it.
 				if (!context.IsDesktop() || Singletons.ActiveCameraTracker().DesktopViewActive.Value)
 				{
-					context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Controls Menu"), onCreate: (go) =>
+					context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Controls Menu"), makerModeOnly: true, spawnInFrontOfUser: true, (go) =>
 					{
 						go.GetComponent<ControlsMenuBindings>().Setup(context);
 					});
