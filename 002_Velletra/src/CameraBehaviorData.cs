@@ -51,7 +51,7 @@ public class CameraBehaviorData
     {
         // Changes are skipped while the spectator camera's current type is None.
         // ReestablishCurrentCurrentType bypasses this check.
-        if (Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.None)
+        if (Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == CameraType.None)
             return;
 
         DoEstablishCurrentCameraType(newValue);

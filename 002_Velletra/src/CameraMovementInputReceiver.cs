@@ -14,15 +14,15 @@ public class CameraMovementInputReceiver : IInputReceiver
     /// Any camera type that is not Perspective or one of the two third-person types counts as
     /// ortho.
     /// </summary>
-    bool isOrtho => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value != global::CameraType.Perspective &&
-                    Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value != global::CameraType.ThirdPersonRPG &&
-                    Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value != global::CameraType.ThirdPersonShooter;
+    bool isOrtho => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value != CameraType.Perspective &&
+                    Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value != CameraType.ThirdPersonRPG &&
+                    Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value != CameraType.ThirdPersonShooter;
 
-    bool isFps => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value == global::CameraType.Perspective;
+    bool isFps => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value == CameraType.Perspective;
     bool isEditorView => UserSettings.Instance.DesktopMovementState.Value == DesktopMoveState.Fly || UserSettings.Instance.DesktopMovementState.Value == DesktopMoveState.FlatMovement;
 
-    bool isThirdPerson => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value == global::CameraType.ThirdPersonRPG ||
-                          Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value == global::CameraType.ThirdPersonShooter;
+    bool isThirdPerson => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value == CameraType.ThirdPersonRPG ||
+                          Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value == CameraType.ThirdPersonShooter;
 
     ISetting<bool> leftShiftDown = new Setting<bool>(false);
     ISetting<bool> rightShiftDown = new Setting<bool>(false);
@@ -50,7 +50,7 @@ public class CameraMovementInputReceiver : IInputReceiver
         shiftDown = leftShiftDown.OrSetting(rightShiftDown);
     }
 
-    global::CameraType camType => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value;
+    CameraType camType => Singletons.GlobalDataContainer().Get<CameraBehaviorData>().CurrentCameraType.Value;
 
     public void ReceivePointing(IContextAccessor c, PointingState state)
     {
@@ -252,8 +252,8 @@ public class CameraMovementInputReceiver : IInputReceiver
                 // so the camera keeps its heading and closes in.
                 var dir = Float3.FromTo(cameraDm.Current.EyePosition, state.HitPos.ToFloat3()).Normalize();
 
-                if (camType == global::CameraType.Perspective || camType == global::CameraType.ThirdPersonRPG ||
-                    camType == global::CameraType.ThirdPersonShooter)
+                if (camType == CameraType.Perspective || camType == CameraType.ThirdPersonRPG ||
+                    camType == CameraType.ThirdPersonShooter)
                 {
                     objFocusLerp = new SmoothedLookAtNewFocusPointAroundEyeLinearlyCameraMovement()
                     {

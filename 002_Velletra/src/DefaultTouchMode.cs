@@ -231,7 +231,7 @@ public class DefaultTouchMode : AMode
                 delta = axis.Change * 10;
             }
 
-            if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
+            if (current.CamType == CameraType.Orthographic)
             {
                 ICameraMovementStrategy targetStrategy = CameraMovementHelpers.GetOrthoCameraPanByViewStrategy(button.StateData, current);
                 Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(targetStrategy);
@@ -307,7 +307,7 @@ public class DefaultTouchMode : AMode
 
         if (button.Button.IsKey(ButtonPressIdentifier.PressableButtons.OneFingerTouch))
         {
-            if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
+            if (current.CamType == CameraType.Orthographic)
             {
                 ICameraMovementStrategy targetStrategy = CameraMovementHelpers.GetOrthoCameraPanByViewStrategy(button.StateData, current);
                 Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(targetStrategy);
@@ -345,7 +345,7 @@ public class DefaultTouchMode : AMode
                 {
                     // The zoom grows exponentially with camera distance or ortho height, capped at
                     // 100, so far cameras zoom faster. A distance of 2 gives e^2, about 7.4.
-                    float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .1f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
+                    float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .1f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
 
                     DollyByDistanceCameraMovement dolly = new DollyByDistanceCameraMovement()
                     {
@@ -366,7 +366,7 @@ public class DefaultTouchMode : AMode
                     // not the frame-to-frame movement.
                     Vector3 diffPos = camera.ScreenToViewportPoint(new Vector3(Mathf.Abs(state2.PositionA.x - state2.PositionB.x), Mathf.Abs(state2.PositionA.y - state2.PositionB.y), 0));
 
-                    if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
+                    if (current.CamType == CameraType.Orthographic)
                     {
                         PanByViewCameraMovementNoTimestep move = new PanByViewCameraMovementNoTimestep()
                         {
@@ -400,7 +400,7 @@ public class DefaultTouchMode : AMode
     {
         // This uses 0.2 on ortho height, where the object-mode dolly uses 0.1, so ortho zoom here
         // speeds up faster with height.
-        float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .2f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
+        float scalefactors = Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.CamType == CameraType.Orthographic ? Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.OrthoHeight * .2f), 100) : Mathf.Min(Mathf.Exp(Singletons.DeviceInitManager().Device.Spectator.CameraManager.Current.Distance), 100);
 
         TwoTouchStateData state2 = data as TwoTouchStateData;
 
@@ -417,12 +417,12 @@ public class DefaultTouchMode : AMode
         // comes from raydir.
         float change = Mathf.Abs(distanceBetweenTouches - lastDistBetweenTouches);
 
-        if (cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
+        if (cam.CamType == CameraType.Orthographic)
         {
             Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(GetOrthoZoomMode(data));
         }
 
-        if (cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Perspective)
+        if (cam.CamType == CameraType.Perspective)
         {
             PanByViewGivenDirectionCameraMovement pan = new PanByViewGivenDirectionCameraMovement()
             {
@@ -432,7 +432,7 @@ public class DefaultTouchMode : AMode
             Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(pan);
         }
 
-        if (cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.ThirdPerson || cam.CamType == Velletra.EngineConnector.CameraSystem.CameraType.ThirdPersonSelf)
+        if (cam.CamType == CameraType.ThirdPerson || cam.CamType == CameraType.ThirdPersonSelf)
         {
             // When lastDistBetweenTouches is at most 1 pixel, the ratio could blow up, so no
             // third-person dolly is applied.
@@ -455,12 +455,12 @@ public class DefaultTouchMode : AMode
         // 1. A hit at 10 units gives 0.4.
         float tgt = Mathf.Clamp(hitDistDown / 25f, .1f, 1f);
 
-        if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Orthographic)
+        if (current.CamType == CameraType.Orthographic)
         {
             ICameraMovementStrategy targetStrategy = CameraMovementHelpers.GetOrthoCameraPanByViewStrategy(stateData, current);
             Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(targetStrategy);
         }
-        else if (current.CamType == Velletra.EngineConnector.CameraSystem.CameraType.Perspective)
+        else if (current.CamType == CameraType.Perspective)
         {
             PanByViewCameraMovement move = new PanByViewCameraMovement()
             {

@@ -24,6 +24,7 @@ using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.ContainerContext;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.EngineConnector;
+using Velletra.EngineConnector.CameraSystem;
 using Velletra.RtcCommon;
 using Velletra.UI;
 using Velletra.UI.Content;

@@ -88,12 +88,12 @@ public class SessionActions {
 			// All three ortho camera types map to the front ortho view; any unlisted type falls
 			// back to perspective.
 			CameraSystem.CameraType ct = camType switch {
-				global::CameraType.Perspective => CameraSystem.CameraType.Perspective,
-				global::CameraType.ThirdPersonShooter => CameraSystem.CameraType.ThirdPersonShooter,
-				global::CameraType.ThirdPersonRPG => CameraSystem.CameraType.ThirdPersonRPG,
-				global::CameraType.OrthoFrontToBack => CameraSystem.CameraType.OrthoFront,
-				global::CameraType.OrthoTopDown => CameraSystem.CameraType.OrthoFront,
-				global::CameraType.OrthoLeftToRight => CameraSystem.CameraType.OrthoFront,
+				CameraSystem.CameraType.Perspective => CameraSystem.CameraType.Perspective,
+				CameraSystem.CameraType.ThirdPersonShooter => CameraSystem.CameraType.ThirdPersonShooter,
+				CameraSystem.CameraType.ThirdPersonRPG => CameraSystem.CameraType.ThirdPersonRPG,
+				CameraSystem.CameraType.OrthoFrontToBack => CameraSystem.CameraType.OrthoFront,
+				CameraSystem.CameraType.OrthoTopDown => CameraSystem.CameraType.OrthoFront,
+				CameraSystem.CameraType.OrthoLeftToRight => CameraSystem.CameraType.OrthoFront,
 				_ => CameraSystem.CameraType.Perspective
 			};
 

@@ -2,6 +2,7 @@ using System;
 using Velletra.Base.Settings;
 using Velletra.Comm.Prop;
 using Velletra.EngineConnector;
+using Velletra.EngineConnector.CameraSystem;
 using UnityEngine;
 
 namespace Assets.Scripts.CoPresenceScripts
