@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Velletra.Base.ProcessSys;
 
@@ -8,12 +7,12 @@ namespace Velletra.Comm.Comm.RestApi
 {
     /// <summary>
     /// Fetches content objects' files from the server and keeps them in a local cache keyed by
-    /// object, asset and MD5 content hash; decrypts encrypted assets; uploads new content unless
-    /// the same file was uploaded before.
+    /// object, asset and MD5 content hash; uploads new content unless the same file was uploaded
+    /// before.
     /// </summary>
     public class ServerContentCacheManager
     {
-        /// <summary>Processes one fetched file: the object, its (decrypted) data, the data's length.</summary>
+        /// <summary>Processes one fetched file: the object, its data, the data's length.</summary>
         public delegate Task<T> ContentProcessorDelegate<T>(UploadObjectInfo uoi, Stream data, long length, IProcessFeedback pf);
 
         private readonly INetworkRequestImplementation network;
@@ -63,28 +62,13 @@ namespace Velletra.Comm.Comm.RestApi
             return path;
         }
 
-        private static Stream Decrypt(Stream data, ObjectAssetDataInfo asset)
-        {
-            if (string.IsNullOrEmpty(asset?.encryptionKey))
-                return data;
-            var aes = Aes.Create();
-            aes.Key = Convert.FromBase64String(asset.encryptionKey);
-            aes.IV = Convert.FromBase64String(asset.encryptionIv);
-            var ms = new MemoryStream();
-            using (var cs = new CryptoStream(data, aes.CreateDecryptor(), CryptoStreamMode.Read))
-                cs.CopyTo(ms);
-            ms.Position = 0;
-            return ms;
-        }
-
-        /// <summary>Fetches (or reads from the cache) one asset, decrypts it and hands it to <paramref name="process"/>.</summary>
+        /// <summary>Fetches (or reads from the cache) one asset and hands it to <paramref name="process"/>.</summary>
         public async Task<T> GetAndDecryptObject<T>(UploadObjectInfo uoi, ObjectAssetDataInfo asset, ContentProcessorDelegate<T> process, IProcessFeedback pf = null)
         {
             var path = await Fetch(uoi, asset.key ?? "asset", asset.url, asset.md5Hash, pf);
             pf?.CancelToken.ThrowIfCancellationRequested();
             using (var fs = File.OpenRead(path))
-            using (var data = Decrypt(fs, asset))
-                return await process(uoi, data, data.Length, pf);
+                return await process(uoi, fs, fs.Length, pf);
         }
 
         /// <summary>Fetches the object's thumbnail image; default when it has none.</summary>
