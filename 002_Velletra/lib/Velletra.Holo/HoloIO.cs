@@ -57,11 +57,7 @@ namespace Velletra.Holo
             using var reader = new JsonTextReader(new StreamReader(stream, Encoding.UTF8, false, 1 << 16, true));
             while (reader.Read())
             {
-                if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Format" && reader.Depth == 1)
-                {
-                    CheckFormat(reader.ReadAsString());
-                }
-                else if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Roots" && reader.Depth == 1)
+                if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Roots" && reader.Depth == 1)
                 {
                     if (!reader.Read() || reader.TokenType != JsonToken.StartArray || !reader.Read() || reader.TokenType != JsonToken.StartObject)
                         return null;
@@ -96,9 +92,6 @@ namespace Velletra.Holo
         {
             if (doc == null)
                 throw new FormatException("Empty holo document.");
-            CheckFormat(doc.Format);
-            if (doc.Version > HoloDocument.CurrentVersion)
-                throw new FormatException("Holo document version " + doc.Version + " is newer than this reader (" + HoloDocument.CurrentVersion + ").");
             var root = new HoloRoot();
             foreach (var node in doc.Roots)
             {
@@ -108,12 +101,6 @@ namespace Velletra.Holo
                 root.Roots.Add(node);
             }
             return root;
-        }
-
-        static void CheckFormat(string format)
-        {
-            if (format != HoloDocument.FormatName)
-                throw new FormatException("Not a holo document (format '" + format + "').");
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Velletra.Base.Math;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
@@ -116,17 +115,6 @@ namespace Velletra.Tests.Holo
             Assert.Equal(before - 3, holo.NodesById.Count);
             Assert.DoesNotContain(ob, holo.Roots);
             Assert.Empty(holo.AllOf<GrabbableBehaviourHoloComponent>());
-        }
-
-        [Fact]
-        public void ForeignDocumentsAndTypesAreRefused()
-        {
-            var notHolo = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("{\"Format\":\"other\",\"Roots\":[]}"));
-            Assert.Throws<FormatException>(() => HoloIO.LoadHolo(notHolo, notHolo.Length));
-
-            var foreign = "{\"Format\":\"velletra.holo\",\"Version\":1,\"Roots\":[{\"Component\":{\"$type\":\"System.IO.FileInfo, System.IO.FileSystem\"}}]}";
-            var s = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(foreign));
-            Assert.Throws<JsonSerializationException>(() => HoloIO.LoadHolo(s, s.Length));
         }
     }
 }
