@@ -13,8 +13,8 @@ namespace Velletra.Holo.ImportProxy
     /// <summary>
     /// Finds the importer program for a file: one downloaded for the server's current release
     /// (under <see cref="InstallRoot"/>/PRODUCT/VERSION), else the one shipped in the app's
-    /// streaming assets (StreamingAssets/Importer), else one next to the program's own assemblies,
-    /// else none until <see cref="AcquireAndUnpackImporter"/> has fetched the release.
+    /// streaming assets (StreamingAssets/Importer), else none until
+    /// <see cref="AcquireAndUnpackImporter"/> has fetched the release.
     /// </summary>
     public static class ImporterHelper
     {
@@ -51,9 +51,7 @@ namespace Velletra.Holo.ImportProxy
                     return downloaded;
             }
             var folder = product?.ProductId == "importer-secondary" ? "ImporterSecondary" : "Importer";
-            var shipped = streamingAssetsPath == null ? null : FindExecutable(Path.Combine(streamingAssetsPath, folder));
-            // An importer built along with the program sits next to its assemblies.
-            return shipped ?? (folder == "Importer" ? FindExecutable(AppContext.BaseDirectory) : null);
+            return streamingAssetsPath == null ? null : FindExecutable(Path.Combine(streamingAssetsPath, folder));
         }
 
         /// <summary>
