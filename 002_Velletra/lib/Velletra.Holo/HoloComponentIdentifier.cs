@@ -24,10 +24,6 @@ namespace Velletra.Holo
 
         public override int GetHashCode() => ComponentId;
 
-        public static bool operator ==(HoloComponentIdentifier a, HoloComponentIdentifier b) => a.ComponentId == b.ComponentId;
-
-        public static bool operator !=(HoloComponentIdentifier a, HoloComponentIdentifier b) => a.ComponentId != b.ComponentId;
-
         public override string ToString() => ComponentId.ToString();
     }
 }

@@ -36,12 +36,6 @@ namespace Velletra.Holo
             return FromDocument(doc);
         }
 
-        public static HoloRoot LoadHolo(string path)
-        {
-            using var fs = File.OpenRead(path);
-            return LoadHolo(fs, fs.Length);
-        }
-
         /// <summary>
         /// The document's root metadata, read without the rest of the file; null when it has none.
         /// </summary>

@@ -50,9 +50,6 @@ namespace Velletra.Holo
         /// <summary>The node of a component, or null.</summary>
         public HoloNode Find(HoloComponentIdentifier id) => NodesById.TryGetValue(id, out var n) ? n : null;
 
-        /// <summary>The component with the identifier when it is of type T, else null.</summary>
-        public T Get<T>(HoloComponentIdentifier id) where T : class, IHoloStreamComponent => Find(id)?.Component as T;
-
         /// <summary>Every component of type T, depth first.</summary>
         public IEnumerable<T> AllOf<T>() where T : class, IHoloStreamComponent
         {

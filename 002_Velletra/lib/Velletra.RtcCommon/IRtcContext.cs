@@ -19,10 +19,6 @@ namespace Velletra.RtcCommon
         /// <summary>The devices in use; null for the system default.</summary>
         IReadonlySetting<RtcInputSource> CurrentAudioInputSource { get; }
         IReadonlySetting<RtcOutputSink> CurrentAudioOutputSink { get; }
-        IReadonlySetting<RtcInputSource> CurrentVideoInputSource { get; }
-
-        /// <summary>The engine object (a render texture) that overrides the local video; null for none.</summary>
-        IReadonlySetting<object> DirectLocalVideoSource { get; }
 
         void Initialize(RtcInputSource audioInput, RtcOutputSink audioOutput, RtcInputSource videoInput, RtcModeEnum sendMode, RtcModeEnum recvMode);
         void Shutdown();

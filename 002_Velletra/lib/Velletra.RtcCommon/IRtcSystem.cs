@@ -1,5 +1,4 @@
 using Velletra.Base.Graphics;
-using Velletra.Base.Settings;
 
 namespace Velletra.RtcCommon
 {
@@ -13,25 +12,15 @@ namespace Velletra.RtcCommon
         /// <summary>A fresh id to pass with a request.</summary>
         int NextUniqueRequestId();
 
-        /// <summary>Names the engine behind this system.</summary>
-        string GetDeviceId();
-
         /// <summary>Starts the engine with the given devices (null for the default one).</summary>
         void Initialize(IRtcSystemCallback callback, RtcModeEnum sendMode, RtcModeEnum recvMode, RtcInputSource initialAudioInput, RtcOutputSink initialAudioOutput, RtcInputSource initialVideoInput, string fmLicenseKey);
         void Shutdown();
 
         /// <summary>Joins the room's media channel as the local user.</summary>
         void LocalUserEnter(string localConnectionId, string localUserId, string clientId, RtcAccessInfo accessInfo, RtcModeEnum sendPermitted, RtcModeEnum recvPermitted);
-        void UpdatePermittedModes(RtcModeEnum sendPermitted, RtcModeEnum recvPermitted);
         void LocalUserExit();
 
         void SetSelfMuting(bool muteSelf);
-        void SetInputGain(float gain);
-        void ChangeAudioSourceEnabled(bool setEnabled, int requestId);
-        /// <summary>The playback gain of one remote user (0 silences them).</summary>
-        void SetOutputGain(string remoteConnectionId, float gain);
-        /// <summary>The highest video quality level wanted from one remote user (0 for no video).</summary>
-        void SetReceiveQuality(string remoteConnectionId, int maxQualityLevel);
 
         void ChangeAudioInput(RtcInputSource input, int requestId);
         void ChangeAudioOutput(RtcOutputSink output, int requestId);
@@ -47,9 +36,5 @@ namespace Velletra.RtcCommon
 
         /// <summary>Sends an app-made image as the next frame of the local video.</summary>
         void ProvideImageToImageVideoSource(IImage2D image);
-
-        /// <summary>True when remote video is handed over as engine objects rather than frames.</summary>
-        bool DirectVideoSupport { get; }
-        IReadonlySetting<object> GetDirectVideo(string connectionId);
     }
 }

@@ -53,8 +53,6 @@ namespace Velletra.RtcCommon
         public RtcSystemCallbackEvents Events => events;
         public IReadonlySetting<RtcInputSource> CurrentAudioInputSource => audioInput;
         public IReadonlySetting<RtcOutputSink> CurrentAudioOutputSink => audioOutput;
-        public IReadonlySetting<RtcInputSource> CurrentVideoInputSource => videoInput;
-        public IReadonlySetting<object> DirectLocalVideoSource => directLocalVideo;
 
         public void Initialize(RtcInputSource audioInput, RtcOutputSink audioOutput, RtcInputSource videoInput, RtcModeEnum sendMode, RtcModeEnum recvMode)
         {

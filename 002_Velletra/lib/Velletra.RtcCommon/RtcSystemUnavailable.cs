@@ -1,5 +1,4 @@
 using Velletra.Base.Graphics;
-using Velletra.Base.Settings;
 
 namespace Velletra.RtcCommon
 {
@@ -17,8 +16,6 @@ namespace Velletra.RtcCommon
 
         public int NextUniqueRequestId() => System.Threading.Interlocked.Increment(ref uniqueRequestId) - 1;
 
-        public string GetDeviceId() => "Unavailable";
-
         public void Initialize(IRtcSystemCallback callback, RtcModeEnum sendMode, RtcModeEnum recvMode, RtcInputSource initialAudioInput, RtcOutputSink initialAudioOutput, RtcInputSource initialVideoInput, string fmLicenseKey)
         {
             cb = callback;
@@ -29,16 +26,10 @@ namespace Velletra.RtcCommon
 
         // Nothing to join or configure without an engine.
         public void LocalUserEnter(string localConnectionId, string localUserId, string clientId, RtcAccessInfo accessInfo, RtcModeEnum sendPermitted, RtcModeEnum recvPermitted) { }
-        public void UpdatePermittedModes(RtcModeEnum sendPermitted, RtcModeEnum recvPermitted) { }
         public void LocalUserExit() { }
         public void SetSelfMuting(bool muteSelf) { }
-        public void SetInputGain(float gain) { }
-        public void SetOutputGain(string remoteConnectionId, float gain) { }
-        public void SetReceiveQuality(string remoteConnectionId, int maxQualityLevel) { }
         public void NotifyVideoStreamImageProcessed(string connectionId, int frame) { }
         public void ProvideImageToImageVideoSource(IImage2D image) { }
-
-        public void ChangeAudioSourceEnabled(bool setEnabled, int requestId) => cb?.ResponseAudioSourceEnabled(false, requestId, false, Reason);
         public void ChangeAudioInput(RtcInputSource input, int requestId) => cb?.ResponseChangeAudioInputDevice(false, requestId, null, Reason);
         public void ChangeAudioOutput(RtcOutputSink output, int requestId) => cb?.ResponseChangeAudioOutputDevice(false, requestId, null, Reason);
         public void ChangeVideoInput(RtcInputSource input, int requestId) => cb?.ResponseChangeVideoInputDevice(false, requestId, null, Reason);
@@ -46,9 +37,5 @@ namespace Velletra.RtcCommon
         public void RequestAudioOutputs() => cb?.ResponseAvailableAudioOutputs(new RtcOutputSink[0]);
         public void RequestVideoInputs() => cb?.ResponseAvailableVideoInputs(new RtcInputSource[0]);
         public void RequestPollStatus() => cb?.ReportLocalStatus(new LocalUserReportInfo());
-
-        public bool DirectVideoSupport => false;
-
-        public IReadonlySetting<object> GetDirectVideo(string connectionId) => null;
     }
 }

@@ -100,7 +100,7 @@ namespace Velletra.Tests.Holo
 
             Assert.Equal("Chair", meta.ObjectName);
             Assert.Equal(new Float3(1, 2, 1), meta.OverallBounds.max);
-            Assert.Equal("false", meta.Lookup(HoloMeta.IsMaterial));
+            Assert.Contains(meta.Metadata, m => m.Key == HoloMeta.IsMaterial && m.Value == "false");
         }
 
         [Fact]

@@ -20,13 +20,6 @@ namespace Velletra.Base.Collections
         public static TValue LookupC<TKey, TValue>(this Dictionary<TKey, TValue> dict, TKey key) =>
             LookupC((IDictionary<TKey, TValue>)dict, key);
 
-        public static TValue LookupC<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dict, TKey key)
-        {
-            if (dict == null || key == null)
-                return default;
-            return dict.TryGetValue(key, out var v) ? v : default;
-        }
-
         /// <summary>The values in a random order (Fisher-Yates on a copy).</summary>
         public static List<T> Shuffle<T>(this IEnumerable<T> source)
         {

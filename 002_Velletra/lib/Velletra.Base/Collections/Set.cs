@@ -15,13 +15,6 @@ namespace Velletra.Base.Collections
             items = new HashSet<T>();
         }
 
-        public Set(IEnumerable<T> values)
-        {
-            items = new HashSet<T>(values);
-        }
-
-        public int Count => items.Count;
-
         /// <summary>Adds the value; false when it was already there.</summary>
         public bool Insert(T value) => items.Add(value);
 
@@ -29,8 +22,6 @@ namespace Velletra.Base.Collections
 
         /// <summary>Removes the value; false when it was not there.</summary>
         public bool Remove(T value) => items.Remove(value);
-
-        public void Clear() => items.Clear();
 
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

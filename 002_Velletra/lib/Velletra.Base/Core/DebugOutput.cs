@@ -40,8 +40,6 @@ namespace Velletra.Base.Core
 
         public static void Error(string message) => Out("error", message);
 
-        public static void Error(Exception exception) => Out("error", exception?.ToString());
-
         public static void Warning(string message) => Out("warning", message);
 
         public static void Info(string message) => Out("info", message);

@@ -27,10 +27,6 @@ namespace Velletra.Base.Core
             return negative ? "-" + text : text;
         }
 
-        public static string ToPrettySize(this int bytes) => ToPrettySize((long)bytes);
-
-        public static string ToPrettySize(this ulong bytes) => ToPrettySize((long)System.Math.Min(bytes, long.MaxValue));
-
         /// <summary>The day relative to today (in the time's own zone): "Today", "Yesterday", the weekday within the last week, else the date.</summary>
         public static string ToPrettyDay(this DateTime time) => ToPrettyDay(time, time.Kind == DateTimeKind.Utc ? DateTime.UtcNow : DateTime.Now);
 

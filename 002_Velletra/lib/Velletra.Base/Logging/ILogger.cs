@@ -5,6 +5,5 @@ namespace Velletra.Base.Logging
     /// </summary>
     public interface ILogger
     {
-        void Log(string category, string message);
     }
 }

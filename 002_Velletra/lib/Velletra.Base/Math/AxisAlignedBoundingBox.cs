@@ -30,8 +30,6 @@ namespace Velletra.Base.Math
 
         public Float3 GetCenter() => (min + max) * 0.5f;
 
-        public Float3 GetSize() => max - min;
-
         /// <summary>Half the diagonal: the distance from the centre to each corner.</summary>
         public float GetCenterToCornerDistance() => (max - min).Magnitude() * 0.5f;
 
@@ -47,21 +45,6 @@ namespace Velletra.Base.Math
 
         /// <summary>True when min exceeds max on any axis (the box is empty or unset).</summary>
         public bool IsInverted() => min.x > max.x || min.y > max.y || min.z > max.z;
-
-        public bool Contains(Float3 p) =>
-            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-
-        /// <summary>This box grown to hold <paramref name="p"/>.</summary>
-        public AxisAlignedBoundingBox Encapsulate(Float3 p) =>
-            new AxisAlignedBoundingBox(Float3.Min(min, p), Float3.Max(max, p));
-
-        /// <summary>This box grown to hold <paramref name="other"/>; inverted boxes add nothing.</summary>
-        public AxisAlignedBoundingBox Encapsulate(AxisAlignedBoundingBox other)
-        {
-            if (other.IsInverted())
-                return this;
-            return new AxisAlignedBoundingBox(Float3.Min(min, other.min), Float3.Max(max, other.max));
-        }
 
         /// <summary>The point of the box nearest <paramref name="p"/> (p itself when inside).</summary>
         public Float3 CalculateClosestPointTo(Float3 p) =>

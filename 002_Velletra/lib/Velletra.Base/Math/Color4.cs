@@ -22,11 +22,6 @@ namespace Velletra.Base.Math
             this.a = a;
         }
 
-        public byte R { get => r; set => r = value; }
-        public byte G { get => g; set => g = value; }
-        public byte B { get => b; set => b = value; }
-        public byte A { get => a; set => a = value; }
-
         public Color4F ToColor4F() => new Color4F(r / 255f, g / 255f, b / 255f, a / 255f);
 
         /// <summary>"#rrggbb", or "#rrggbbaa" when <paramref name="withAlpha"/> is set.</summary>

@@ -42,11 +42,6 @@ namespace Velletra.Base.Math
         public string ToWebColor(bool withAlpha = false) => ToColor4().ToWebColor(withAlpha);
 
         static byte ToByte(float v) => (byte)MathF.Round(Interp.Clamp(v, 0f, 1f) * 255f);
-
-        public static Color4F operator +(Color4F x, Color4F y) => new Color4F(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-        public static Color4F operator -(Color4F x, Color4F y) => new Color4F(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-        public static Color4F operator *(Color4F x, Color4F y) => new Color4F(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-        public static Color4F operator *(Color4F x, float s) => new Color4F(x.r * s, x.g * s, x.b * s, x.a * s);
         public static bool operator ==(Color4F x, Color4F y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color4F x, Color4F y) => !(x == y);
 

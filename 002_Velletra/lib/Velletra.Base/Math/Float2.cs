@@ -37,8 +37,6 @@ namespace Velletra.Base.Math
 
         public float Magnitude() => MathF.Sqrt(x * x + y * y);
 
-        public float SqrMagnitude() => x * x + y * y;
-
         /// <summary>This vector scaled to length one; the zero vector stays zero.</summary>
         public Float2 Normalize()
         {
@@ -64,12 +62,9 @@ namespace Velletra.Base.Math
 
         public static Float2 operator +(Float2 a, Float2 b) => new Float2(a.x + b.x, a.y + b.y);
         public static Float2 operator -(Float2 a, Float2 b) => new Float2(a.x - b.x, a.y - b.y);
-        public static Float2 operator -(Float2 a) => new Float2(-a.x, -a.y);
         public static Float2 operator *(Float2 a, Float2 b) => new Float2(a.x * b.x, a.y * b.y);
         public static Float2 operator *(Float2 a, float s) => new Float2(a.x * s, a.y * s);
-        public static Float2 operator *(float s, Float2 a) => new Float2(a.x * s, a.y * s);
         public static Float2 operator /(Float2 a, float s) => new Float2(a.x / s, a.y / s);
-        public static Float2 operator /(Float2 a, Float2 b) => new Float2(a.x / b.x, a.y / b.y);
         public static bool operator ==(Float2 a, Float2 b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Float2 a, Float2 b) => !(a == b);
 

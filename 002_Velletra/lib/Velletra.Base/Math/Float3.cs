@@ -50,9 +50,6 @@ namespace Velletra.Base.Math
 
         public static float Distance(Float3 a, Float3 b) => (b - a).Magnitude();
 
-        public static Float3 Min(Float3 a, Float3 b) => new Float3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
-        public static Float3 Max(Float3 a, Float3 b) => new Float3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
-
         /// <summary>
         /// The azimuth of <paramref name="v"/> in the horizontal (x, z) plane, in radians from the
         /// x axis towards the z axis; the y component is ignored.
@@ -92,11 +89,9 @@ namespace Velletra.Base.Math
         public static Float3 operator +(Float3 a, Float3 b) => new Float3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Float3 operator -(Float3 a, Float3 b) => new Float3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Float3 operator -(Float3 a) => new Float3(-a.x, -a.y, -a.z);
-        public static Float3 operator *(Float3 a, Float3 b) => new Float3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Float3 operator *(Float3 a, float s) => new Float3(a.x * s, a.y * s, a.z * s);
         public static Float3 operator *(float s, Float3 a) => new Float3(a.x * s, a.y * s, a.z * s);
         public static Float3 operator /(Float3 a, float s) => new Float3(a.x / s, a.y / s, a.z / s);
-        public static Float3 operator /(Float3 a, Float3 b) => new Float3(a.x / b.x, a.y / b.y, a.z / b.z);
         public static bool operator ==(Float3 a, Float3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Float3 a, Float3 b) => !(a == b);
 

@@ -34,23 +34,12 @@ namespace Velletra.Base.Math
 
         /// <summary>The first three components.</summary>
         public Float3 XYZ => new Float3(x, y, z);
-
-        public static Float4 Origin => new Float4(0, 0, 0, 0);
         public static Float4 Ones => new Float4(1, 1, 1, 1);
 
         /// <summary>The identity UV rectangle: tiling (1, 1), offset (0, 0).</summary>
         public static Float4 BasicRect => new Float4(1, 1, 0, 0);
 
-        public static float Dot(Float4 a, Float4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
-        public float Magnitude() => MathF.Sqrt(Dot(this, this));
-
         public static Float4 operator +(Float4 a, Float4 b) => new Float4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-        public static Float4 operator -(Float4 a, Float4 b) => new Float4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-        public static Float4 operator -(Float4 a) => new Float4(-a.x, -a.y, -a.z, -a.w);
-        public static Float4 operator *(Float4 a, float s) => new Float4(a.x * s, a.y * s, a.z * s, a.w * s);
-        public static Float4 operator *(float s, Float4 a) => a * s;
-        public static Float4 operator /(Float4 a, float s) => new Float4(a.x / s, a.y / s, a.z / s, a.w / s);
         public static bool operator ==(Float4 a, Float4 b) => a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w;
         public static bool operator !=(Float4 a, Float4 b) => !(a == b);
 

@@ -12,8 +12,6 @@ namespace Velletra.Base.Math
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-
         /// <summary>True when a and b differ by no more than <paramref name="epsilon"/>.</summary>
         public static bool EqualsEpsilon(float a, float b, float epsilon) => MathF.Abs(a - b) <= epsilon;
 

@@ -19,10 +19,6 @@ namespace Velletra.Base.Math
 
         public int X { get => x; set => x = value; }
         public int Y { get => y; set => y = value; }
-
-        public static Int2 operator +(Int2 a, Int2 b) => new Int2(a.x + b.x, a.y + b.y);
-        public static Int2 operator -(Int2 a, Int2 b) => new Int2(a.x - b.x, a.y - b.y);
-        public static Int2 operator *(Int2 a, int s) => new Int2(a.x * s, a.y * s);
         public static Int2 operator /(Int2 a, int s) => new Int2(a.x / s, a.y / s);
         public static bool operator ==(Int2 a, Int2 b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Int2 a, Int2 b) => !(a == b);

@@ -10,11 +10,7 @@ namespace Velletra.Base.Math
         /// <summary>a at t = 0, b at t = 1; t is not clamped.</summary>
         public static float Lerp(float a, float b, float t) => a + (b - a) * t;
 
-        public static Float2 Lerp(Float2 a, Float2 b, float t) => a + (b - a) * t;
-
         public static Float3 Lerp(Float3 a, Float3 b, float t) => a + (b - a) * t;
-
-        public static Float4 Lerp(Float4 a, Float4 b, float t) => a + (b - a) * t;
 
         public static Color4F Lerp(Color4F a, Color4F b, float t) =>
             new Color4F(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t));
@@ -38,13 +34,6 @@ namespace Velletra.Base.Math
         /// Cubic Hermite interpolation from p0 (t = 0) to p1 (t = 1) with tangents m0 and m1.
         /// </summary>
         public static Float2 HermiteLerp(Float2 p0, Float2 p1, Float2 m0, Float2 m1, float t)
-        {
-            var t2 = t * t;
-            var t3 = t2 * t;
-            return p0 * (2 * t3 - 3 * t2 + 1) + m0 * (t3 - 2 * t2 + t) + p1 * (-2 * t3 + 3 * t2) + m1 * (t3 - t2);
-        }
-
-        public static Float3 HermiteLerp(Float3 p0, Float3 p1, Float3 m0, Float3 m1, float t)
         {
             var t2 = t * t;
             var t3 = t2 * t;

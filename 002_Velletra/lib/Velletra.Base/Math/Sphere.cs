@@ -17,8 +17,6 @@ namespace Velletra.Base.Math
             Radius = radius;
         }
 
-        public bool Contains(Float3 p) => Float3.Distance(Center, p) <= Radius;
-
         /// <summary>True when the two spheres overlap or touch.</summary>
         public bool CalcSphereIntersects(Sphere other) =>
             other != null && Float3.Distance(Center, other.Center) <= Radius + other.Radius;

@@ -1,5 +1,3 @@
-using Velletra.Base.Settings;
-
 namespace Velletra.Base.ProcessSys
 {
     /// <summary>
@@ -7,11 +5,5 @@ namespace Velletra.Base.ProcessSys
     /// </summary>
     public interface IProcessPipeline<T>
     {
-        string Name { get; }
-
-        /// <summary>Tasks enqueued and not yet ended (waiting or running).</summary>
-        IReadonlySetting<int> IncompleteTasks { get; }
-
-        void Enqueue(ProcessTask<T> task, IReadonlySetting<int> priority = null);
     }
 }

@@ -11,10 +11,6 @@ namespace Velletra.Base.ProcessSys
 
         ProcessMessages Messages { get; }
 
-        ProgressTracker Progress { get; }
-
         IReadonlySetting<ProcessTaskState> ProcessState { get; }
-
-        void Cancel();
     }
 }

@@ -40,15 +40,8 @@ namespace Velletra.Base.ProcessSys
             return report;
         }
 
-        public void Fatal(string message, Exception exception = null,
-            [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => Add("fatal", message, exception, file, line);
-
         public void Error(string message, Exception exception = null,
             [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => Add("error", message, exception, file, line);
-
-        /// <summary>An error the user caused and can fix (bad input, missing permission).</summary>
-        public void UserError(string message, Exception exception = null,
-            [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => Add("userError", message, exception, file, line);
 
         public void Warning(string message, Exception exception = null,
             [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => Add("warning", message, exception, file, line);

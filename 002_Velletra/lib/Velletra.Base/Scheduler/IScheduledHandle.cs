@@ -5,8 +5,6 @@ namespace Velletra.Base.Scheduler
     /// </summary>
     public interface IScheduledHandle
     {
-        string Name { get; }
-
         /// <summary>True once the task has run or was cancelled.</summary>
         bool IsCompleted { get; }
 

@@ -1,11 +1,10 @@
 namespace Velletra.Base.Settings
 {
     /// <summary>
-    /// Shared settings that never change, for bindings that are always on or always off.
+    /// Shared settings that never change, for bindings that are always on.
     /// </summary>
     public static class ConstantSettings
     {
         public static readonly IReadonlySetting<bool> True = new ConstantSetting<bool>(true);
-        public static readonly IReadonlySetting<bool> False = new ConstantSetting<bool>(false);
     }
 }

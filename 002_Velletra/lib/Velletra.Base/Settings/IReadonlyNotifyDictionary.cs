@@ -10,8 +10,5 @@ namespace Velletra.Base.Settings
         event DictionaryItemAddedDelegate<TKey, TValue> ItemAddedEvent;
         event DictionaryItemChangedDelegate<TKey, TValue> ItemChangedEvent;
         event DictionaryItemRemovedDelegate<TKey, TValue> ItemRemovedEvent;
-
-        /// <summary>The number of entries, as a setting.</summary>
-        IReadonlySetting<int> CountSetting { get; }
     }
 }

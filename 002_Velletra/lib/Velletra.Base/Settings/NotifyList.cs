@@ -255,15 +255,6 @@ namespace Velletra.Base.Settings
             }
         }
 
-        /// <summary>The index of the first item that matches, or -1.</summary>
-        public int IndexOf(Func<T, bool> match)
-        {
-            lock (sync)
-            {
-                return items.FindIndex(x => match(x));
-            }
-        }
-
         /// <summary>Calls <paramref name="action"/> on each item of a snapshot of the list.</summary>
         public void ForEach(Action<T> action)
         {

@@ -31,10 +31,7 @@ namespace Velletra.Comm.Comm
 
         public Uri Uri { get; set; }
         public int RetryCountAllowed { get; }
-        /// <summary>Seconds.</summary>
-        public int Timeout { set => timeout = value; }
         public string Accept { get; set; }
-        public bool AllowAutoRedirect { set => allowAutoRedirect = value; }
         public string UserAgent { get; set; }
 
         public void AddHeader(string key, string value)

@@ -46,17 +46,11 @@ namespace Velletra.Comm.Comm
         }
 
         public INetworkRequest Get(Uri uri) => Make(HttpMethod.Get, uri, null, 4);
-        public INetworkRequest Post(Uri uri) => Make(HttpMethod.Post, uri, Text("", "application/x-www-form-urlencoded"));
         public INetworkRequest Post(Uri uri, string body, string contentType) => Make(HttpMethod.Post, uri, Text(body, contentType));
         public INetworkRequest Post(Uri uri, Stream binaryBody) => Make(HttpMethod.Post, uri, Binary(binaryBody));
-        public INetworkRequest Put(Uri uri) => Make(HttpMethod.Put, uri, null);
         public INetworkRequest Put(Uri uri, string body, string contentType) => Make(HttpMethod.Put, uri, Text(body, contentType));
-        public INetworkRequest Put(Uri uri, Stream binaryBody) => Make(HttpMethod.Put, uri, Binary(binaryBody));
-        public INetworkRequest Patch(Uri uri) => Make(HttpMethod.Patch, uri, null);
         public INetworkRequest Patch(Uri uri, string body, string contentType) => Make(HttpMethod.Patch, uri, Text(body, contentType));
-        public INetworkRequest Patch(Uri uri, Stream binaryBody) => Make(HttpMethod.Patch, uri, Binary(binaryBody));
         public INetworkRequest Delete(Uri uri) => Make(HttpMethod.Delete, uri, null);
         public INetworkRequest Delete(Uri uri, string body, string contentType) => Make(HttpMethod.Delete, uri, Text(body, contentType));
-        public INetworkRequest Delete(Uri uri, Stream binaryBody) => Make(HttpMethod.Delete, uri, Binary(binaryBody));
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 using Velletra.Base.ProcessSys;
 
@@ -10,12 +9,7 @@ namespace Velletra.Comm.Comm
     /// </summary>
     public interface INetworkRequest
     {
-        Uri Uri { get; set; }
-        int RetryCountAllowed { get; }
-        int Timeout { set; }
         string Accept { get; set; }
-        bool AllowAutoRedirect { set; }
-        string UserAgent { get; set; }
 
         void AddHeader(string key, string value);
 

@@ -10,17 +10,11 @@ namespace Velletra.Comm.Comm
     public interface INetworkRequestImplementation
     {
         INetworkRequest Get(Uri uri);
-        INetworkRequest Post(Uri uri);
         INetworkRequest Post(Uri uri, string body, string contentType);
         INetworkRequest Post(Uri uri, Stream binaryBody);
-        INetworkRequest Put(Uri uri);
         INetworkRequest Put(Uri uri, string body, string contentType);
-        INetworkRequest Put(Uri uri, Stream binaryBody);
-        INetworkRequest Patch(Uri uri);
         INetworkRequest Patch(Uri uri, string body, string contentType);
-        INetworkRequest Patch(Uri uri, Stream binaryBody);
         INetworkRequest Delete(Uri uri);
         INetworkRequest Delete(Uri uri, string body, string contentType);
-        INetworkRequest Delete(Uri uri, Stream binaryBody);
     }
 }

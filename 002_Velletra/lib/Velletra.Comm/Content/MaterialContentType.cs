@@ -17,11 +17,6 @@ namespace Velletra.Comm.Content
         {
         }
 
-        public MaterialContentType(MaterialType usage)
-        {
-            Usage = usage;
-        }
-
         public override string ToString() => $"Material({Usage})";
     }
 }

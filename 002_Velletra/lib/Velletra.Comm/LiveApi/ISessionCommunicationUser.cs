@@ -32,14 +32,8 @@ namespace Velletra.Comm.Comm.LiveApi
         LocalUserRtc Rtc { get; }
         IReadonlySetting<bool> CameraStreamActive { get; }
 
-        /// <summary>Shows others where this user's avatar is.</summary>
-        void UpdateCopresence(CoPresenceLive copresence);
-
         /// <summary>As <see cref="UpdateCopresence"/>: the pose this client's own avatar shows others.</summary>
         void UpdateLocalUserCopresence(CoPresenceLive copresence);
-
-        /// <summary>Changes the profile others see in this room.</summary>
-        void SetUserProfileInfo(UserProfileInfoLive profile);
 
         /// <summary>Starts or stops presenting the board stream (screen) to the room.</summary>
         void UpdateLocalUserPresentationState(bool presenting);

@@ -64,8 +64,6 @@ namespace Velletra.Comm.Comm.LiveApi
         /// <summary>Transients the server kept for the room, as handed over on connecting.</summary>
         public IReadOnlyList<TransientEntry> StoredTransients { get; private set; } = new List<TransientEntry>();
 
-        public DateTime EstimateCurrServerTimestamp() => DateTime.UtcNow + ServerTimeOffset;
-
         public void Initialize(RestApiEndpoint ep, string sessionId)
         {
             Shutdown();

@@ -70,13 +70,6 @@ namespace Velletra.Comm.Comm.LiveApi
 
         public void UpdateLocalUserCopresence(CoPresenceLive copresence) => UpdateCopresence(copresence);
 
-        public void SetUserProfileInfo(UserProfileInfoLive profile)
-        {
-            User.SetUserProfileInfo(profile);
-            if (profile != null)
-                send?.Invoke(new LiveApiClientMessage { Profile = profile.ToPb() });
-        }
-
         public void UpdateLocalUserPresentationState(bool active)
         {
             if (presenting.Value == active)
@@ -119,13 +112,6 @@ namespace Velletra.Comm.Comm.LiveApi
             if (!Equals(video, activeVideo.Value))
                 activeVideo.Value = video;
             SendRtc();
-        }
-
-        /// <summary>The presented stream ended without this user stopping it.</summary>
-        public void StreamStoppedExternally()
-        {
-            UpdateLocalUserPresentationState(false);
-            StreamStoppedExternallyEvent?.Invoke();
         }
     }
 }

@@ -1,12 +1,10 @@
 using Velletra.Base.Settings;
-using Velletra.Comm.Comm.LocalTypes;
 
 namespace Velletra.Comm.LiveJournal
 {
     /// <summary>What every live op handler offers, whatever its operation type (see <see cref="LiveOpHandler"/>).</summary>
     public interface ILiveOpHandler
     {
-        OpLive UntypedOpData { get; }
         string UniqueTransientId { get; }
         IReadonlySetting<LiveOpHandler.OperationState> State { get; }
         bool IsFinishedOrCancelled();

@@ -46,9 +46,6 @@ namespace Velletra.Comm.LiveJournal
         /// <summary>True once the whole journal has been loaded.</summary>
         public IReadonlySetting<bool> Loaded => loaded;
 
-        /// <summary>The committed entries in journal order.</summary>
-        public IReadOnlyList<LiveJournalEntry> Entries => entries;
-
         /// <summary>Raised for each committed entry taken in after loading, with the id of the preview it replaces.</summary>
         public event Action<LiveJournalEntry, string> EntryReceived;
 
@@ -169,12 +166,6 @@ namespace Velletra.Comm.LiveJournal
             var root = LiveJournalKeys.Normalize(rootId);
             GetMyJournalObject(root);
             return objects.Values.Where(o => PropertyId.IsChildOfOrEqual(o.Id, root)).ToList();
-        }
-
-        /// <summary>The committed entry with this id, or null.</summary>
-        public LiveJournalEntry FindEntry(string id)
-        {
-            return id != null && byId.TryGetValue(id, out var e) ? e : null;
         }
 
         /// <summary>The server's clock now, estimated from the times of the entries received.</summary>

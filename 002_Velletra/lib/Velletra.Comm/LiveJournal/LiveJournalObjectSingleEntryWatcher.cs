@@ -19,11 +19,6 @@ namespace Velletra.Comm.LiveJournal
 
         public IReadonlySetting<OpInfo<TOp>> VisibleOperation => visibleOperation;
 
-        public void Shutdown()
-        {
-            journalObject.EntriesChanged -= OnEntriesChanged;
-        }
-
         private void OnEntriesChanged(IReadOnlyList<LiveJournalEntry> affected)
         {
             OpInfo<TOp> winner = null;

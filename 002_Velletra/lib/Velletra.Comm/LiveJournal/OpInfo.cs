@@ -29,8 +29,6 @@ namespace Velletra.Comm.LiveJournal
         /// <summary>The connection that posted the operation.</summary>
         public string ConnId => Entry.ConnId;
 
-        public string UserId => Entry.UserId;
-
         /// <summary>False while the operation is undone or removed.</summary>
         public IReadonlySetting<bool> Visible => Entry.Visible;
 

@@ -34,8 +34,6 @@ namespace Velletra.Comm
 
         public int UndoCount => undo.Count;
 
-        public int RedoCount => redo.Count;
-
         /// <summary>Takes the latest step to undo (it becomes the next to redo); null when there is none.</summary>
         public UndoRedoCommand PopNextUndo()
         {

@@ -18,8 +18,6 @@ namespace Velletra.Comm
         public Comm.NotifyApi.NotifyRolesSystem Source { get; }
 
         public bool Contains(string roleId) => RolesHash.ContainsKey(roleId);
-
-        public bool Any() => RolesHash.Count > 0;
     }
 
     /// <summary>The name of something a user may or may not do ("space.edit", "content.delete"...).</summary>

@@ -24,8 +24,5 @@ namespace Velletra.Holo.HoloComponents
         }
 
         public List<MetadataEntry> Metadata = new List<MetadataEntry>();
-
-        /// <summary>The value of the first entry with the key, or null.</summary>
-        public string Lookup(string key) => Metadata.Find(m => m.Key == key)?.Value;
     }
 }

@@ -28,7 +28,6 @@ namespace Velletra.HoloScript.RoomScriptingSystem
         public string ModuleName { get; }
         public string ModuleVersion { get; }
         public IScriptInitiatorContext ScriptInitiatorContext { get; }
-        public IReadOnlyList<ScriptError> Errors => errors;
         public bool IsRunning { get; private set; }
 
         /// <summary>The script's triggers and subscriptions.</summary>

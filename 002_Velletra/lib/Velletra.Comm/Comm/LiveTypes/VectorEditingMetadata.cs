@@ -8,11 +8,6 @@ namespace Velletra.Comm.Comm.LiveTypes
     /// </summary>
     public sealed partial class VectorEditingMetadata
     {
-        public VectorEditingMetadata(Types.VectorInterpretationEnum usage) : this()
-        {
-            Usage = usage;
-        }
-
         public Types.VectorInterpretationEnum Usage
         {
             get => (Types.VectorInterpretationEnum)UsageValue;

@@ -19,8 +19,6 @@ namespace Velletra.Comm.Comm.LocalTypes
         /// <summary>UTC.</summary>
         public DateTime ToDateTime() => new DateTime(ticks, DateTimeKind.Utc);
 
-        public Timestamp ToPb() => Timestamp.FromDateTime(ToDateTime());
-
         public static LiveTime FromPb(Timestamp ts) => ts == null ? null : new LiveTime(ts.ToDateTime());
 
         public int CompareTo(LiveTime other) => other == null ? 1 : ticks.CompareTo(other.ticks);

@@ -8,9 +8,6 @@ namespace Velletra.Comm.Comm.LocalTypes
     /// </summary>
     public class UserCustomerInfoLive
     {
-        public string Id { get; set; }
-
-        public string Name { get; set; }
 
         public List<string> AllowedFeatures { get; set; } = new List<string>();
     }

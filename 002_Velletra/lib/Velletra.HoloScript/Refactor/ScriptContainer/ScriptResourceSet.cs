@@ -15,8 +15,6 @@ namespace Velletra.HoloScript.Refactor.ScriptContainer
         private readonly List<IDisposable> disposables = new List<IDisposable>();
         private int nextHandle = 1;
 
-        public int TriggerCount => triggers.Count;
-
         /// <summary>Hooks <paramref name="handler"/> to <paramref name="trigger"/>, constructs and activates it; returns its handle.</summary>
         public int AddTrigger(ITrigger trigger, EventHandler<JsValue> handler)
         {

@@ -8,7 +8,5 @@ namespace Velletra.HoloScript.RoomScriptingSystem.ScriptComponents
     public interface IScriptInitiatorContext
     {
         PropertySetManager OriginatingPropertyContainer { get; }
-
-        string UniqueScriptId { get; }
     }
 }

@@ -12,9 +12,6 @@ namespace Velletra.HoloScript.RoomScriptingSystem.Triggers
     {
         void Construct();
 
-        /// <summary>True while active.</summary>
-        bool Initialized { get; }
-
         void Activate(bool isReactivationAfterTrigger);
 
         void Deactivate();
