@@ -16,11 +16,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke(T0 arg0, T1 arg1)
         {
             foreach (var call in PrepareInvoke())

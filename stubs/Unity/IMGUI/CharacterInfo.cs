@@ -13,19 +13,5 @@ namespace UnityEngine
         public int glyphWidth { get; set; }
 
         public int glyphHeight { get; set; }
-
-        public int minX { get; set; }
-
-        public int maxX
-        {
-            get { return minX + glyphWidth; }
-        }
-
-        public int minY { get; set; }
-
-        public int maxY
-        {
-            get { return minY + glyphHeight; }
-        }
     }
 }

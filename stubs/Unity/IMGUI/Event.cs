@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public KeyCode keyCode { get; set; }
 
-        public string commandName { get; set; }
-
         public bool shift
         {
             get { return (modifiers & EventModifiers.Shift) != 0; }
@@ -61,12 +59,6 @@ namespace UnityEngine
         private void SetModifier(EventModifiers modifier, bool on)
         {
             modifiers = on ? modifiers | modifier : modifiers & ~modifier;
-        }
-
-        /// <summary>Marks the event handled.</summary>
-        public void Use()
-        {
-            type = EventType.Used;
         }
 
         public override string ToString()

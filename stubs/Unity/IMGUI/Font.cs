@@ -8,11 +8,6 @@ namespace UnityEngine
         {
         }
 
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
         /// <summary>Size the font was imported at; 0 means dynamic sizing.</summary>
         public int fontSize { get; set; }
 

@@ -35,11 +35,6 @@ namespace UnityEngine
             s_Labels.Clear();
         }
 
-        public static void Label(Rect position, string text)
-        {
-            Label(position, text, new GUIStyle());
-        }
-
         public static void Label(Rect position, string text, GUIStyle style)
         {
             ResetIfNewFrame();

@@ -5,9 +5,5 @@ namespace UnityEngine
     {
         /// <summary>The clipboard text. The player has no OS clipboard here, so it is held in the process.</summary>
         public static string systemCopyBuffer { get; set; } = string.Empty;
-
-        public static int hotControl { get; set; }
-
-        public static int keyboardControl { get; set; }
     }
 }

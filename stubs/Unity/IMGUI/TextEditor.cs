@@ -41,11 +41,6 @@ namespace UnityEngine
             cursorIndex = m_Text.Length;
         }
 
-        public void SelectNone()
-        {
-            selectIndex = cursorIndex;
-        }
-
         /// <summary>Copies the selection to the clipboard (nothing when there is no selection).</summary>
         public void Copy()
         {

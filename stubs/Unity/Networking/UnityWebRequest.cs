@@ -47,14 +47,6 @@ namespace UnityEngine.Networking
         {
         }
 
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET)
-        {
-        }
-
-        public UnityWebRequest(Uri uri) : this(uri, kHttpVerbGET)
-        {
-        }
-
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
@@ -72,12 +64,6 @@ namespace UnityEngine.Networking
         }
 
         public string url { get; set; }
-
-        public Uri uri
-        {
-            get { return new Uri(url); }
-            set { url = value.AbsoluteUri; }
-        }
 
         public string method { get; set; } = kHttpVerbGET;
 
@@ -199,12 +185,6 @@ namespace UnityEngine.Networking
                 throw new ArgumentException("Cannot set a request header with a null or empty name");
             }
             requestHeaders[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            string value;
-            return requestHeaders.TryGetValue(name, out value) ? value : null;
         }
 
         /// <summary>A response header (case-insensitive), or null.</summary>

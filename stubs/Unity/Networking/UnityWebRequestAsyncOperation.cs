@@ -15,10 +15,5 @@ namespace UnityEngine.Networking
         {
             get { return webRequest.isDone; }
         }
-
-        public override float progress
-        {
-            get { return webRequest.downloadProgress; }
-        }
     }
 }

@@ -48,11 +48,6 @@ namespace UnityEngine.Rendering
             get { return state == null ? 0 : state.Height; }
         }
 
-        public int layerCount
-        {
-            get { return 1; }
-        }
-
         /// <summary>The read pixels, bottom row first, RGBA 8 bits each.</summary>
         public NativeArray<T> GetData<T>(int layer = 0) where T : struct
         {
@@ -61,10 +56,6 @@ namespace UnityEngine.Rendering
                 throw new InvalidOperationException("Cannot access the data as it is not available");
             }
             return state.View<T>();
-        }
-
-        public void WaitForCompletion()
-        {
         }
 
         internal static AsyncGPUReadbackRequest Start(Texture src, int mipIndex, NativeArray<byte>? into)

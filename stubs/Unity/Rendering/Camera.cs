@@ -63,11 +63,6 @@ namespace UnityEngine
             set { customAspect = value; }
         }
 
-        public void ResetAspect()
-        {
-            customAspect = null;
-        }
-
         /// <summary>What the camera renders into: its target texture, else the screen's back buffer.</summary>
         public RenderTexture activeTexture
         {
@@ -99,11 +94,6 @@ namespace UnityEngine
                 Array.Sort(cameras, (a, b) => a.depth.CompareTo(b.depth));
                 return cameras;
             }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return FindObjectsOfType<Camera>().Length; }
         }
 
         // ---- conversions ----------------------------------------------------------------------
@@ -141,19 +131,9 @@ namespace UnityEngine
             return new Vector3(local.x / (halfHeight * aspect) * 0.5f + 0.5f, local.y / halfHeight * 0.5f + 0.5f, local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return transform.position + transform.rotation * ViewportToCameraSpace(position);
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)

@@ -17,7 +17,5 @@ namespace UnityEngine
     public sealed class LightmapData
     {
         public Texture2D lightmapColor { get; set; }
-
-        public Texture2D lightmapDir { get; set; }
     }
 }

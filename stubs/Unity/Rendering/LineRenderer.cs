@@ -22,16 +22,6 @@ namespace UnityEngine
             set { System.Array.Resize(ref points, System.Math.Max(0, value)); }
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            points[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return points[index];
-        }
-
         /// <summary>Replaces the points with <paramref name="positions"/> and sets positionCount to match.</summary>
         public void SetPositions(Vector3[] positions)
         {

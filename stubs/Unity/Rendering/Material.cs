@@ -173,40 +173,9 @@ namespace UnityEngine
             SetFloat(name, value);
         }
 
-        public void SetInt(int nameID, int value)
-        {
-            SetFloat(nameID, value);
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
-        public int GetInt(int nameID)
-        {
-            return (int)GetFloat(nameID);
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            values[Shader.PropertyToID(name)] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            object value;
-            return values.TryGetValue(Shader.PropertyToID(name), out value) && value is int i ? i : 0;
-        }
-
         public void SetColor(string name, Color value)
         {
             values[Shader.PropertyToID(name)] = value;
-        }
-
-        public void SetColor(int nameID, Color value)
-        {
-            values[nameID] = value;
         }
 
         /// <summary>The colour value; a vector stored on the property reads back as a colour, as in Unity.</summary>
@@ -235,11 +204,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value)
         {
             values[Shader.PropertyToID(name)] = value;
-        }
-
-        public void SetVector(int nameID, Vector4 value)
-        {
-            values[nameID] = value;
         }
 
         public Vector4 GetVector(string name)

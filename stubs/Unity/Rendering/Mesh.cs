@@ -264,19 +264,9 @@ namespace UnityEngine
             }
         }
 
-        public int[] GetIndices(int submesh)
-        {
-            return (int[])GetSubMesh(submesh).Indices.Clone();
-        }
-
         public uint GetIndexCount(int submesh)
         {
             return (uint)GetSubMesh(submesh).Indices.Length;
-        }
-
-        public MeshTopology GetTopology(int submesh)
-        {
-            return GetSubMesh(submesh).Topology;
         }
 
         public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true)
@@ -303,11 +293,6 @@ namespace UnityEngine
         public void SetUVs(int channel, List<Vector2> uvs)
         {
             uvChannels[channel] = Stream(uvs.ToArray());
-        }
-
-        public void SetColors(List<Color> inColors)
-        {
-            colors = inColors.ToArray();
         }
 
         /// <summary>Removes all vertex data and indices.</summary>

@@ -13,9 +13,6 @@ namespace UnityEngine
             set { mesh = value; }
         }
 
-        /// <summary>Kept as set; rays are still tested against the triangles themselves.</summary>
-        public bool convex { get; set; }
-
         public override Bounds bounds
         {
             get

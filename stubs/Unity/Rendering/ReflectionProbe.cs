@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public int resolution { get; set; } = 128;
 
-        public float importance { get; set; } = 1f;
-
         public ReflectionProbeTimeSlicingMode timeSlicingMode { get; set; } = ReflectionProbeTimeSlicingMode.AllFacesAtOnce;
 
         /// <summary>Requests a render and returns its id; with nothing to draw, the render is done at once.</summary>

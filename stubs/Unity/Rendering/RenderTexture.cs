@@ -74,8 +74,6 @@ namespace UnityEngine
 
         public bool autoGenerateMips { get; set; } = true;
 
-        public bool useMipMap { get; set; }
-
         private void CheckNotCreated()
         {
             if (created)
@@ -92,11 +90,6 @@ namespace UnityEngine
                 created = true;
             }
             return true;
-        }
-
-        public bool IsCreated()
-        {
-            return created;
         }
 
         public void Release()

@@ -21,12 +21,6 @@ namespace UnityEngine
             set { rendererEnabled = value; }
         }
 
-        /// <summary>True while enabled on an active object (nothing is culled here).</summary>
-        public bool isVisible
-        {
-            get { return rendererEnabled && gameObject.activeInHierarchy; }
-        }
-
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 
         public bool receiveShadows { get; set; } = true;

@@ -10,10 +10,6 @@ namespace UnityEngine
 
         public Mesh sharedMesh { get; set; }
 
-        public Transform[] bones { get; set; } = new Transform[0];
-
-        public Transform rootBone { get; set; }
-
         public float GetBlendShapeWeight(int index)
         {
             float weight;

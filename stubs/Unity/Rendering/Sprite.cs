@@ -13,26 +13,10 @@ namespace UnityEngine
         /// <summary>The region of the texture, in pixels.</summary>
         public Rect rect { get; private set; }
 
-        public Rect textureRect
-        {
-            get { return rect; }
-        }
-
         /// <summary>The pivot in pixels, relative to the rect's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
 
         public float pixelsPerUnit { get; private set; }
-
-        /// <summary>Local bounds in world units, centred according to the pivot.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-                Vector3 center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
-                return new Bounds(center, size);
-            }
-        }
 
         /// <summary>Creates a sprite; <paramref name="pivot"/> is normalised (0..1) over <paramref name="rect"/>.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)

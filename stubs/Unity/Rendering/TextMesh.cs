@@ -16,7 +16,5 @@ namespace UnityEngine
 
         /// <summary>World size of one character unit.</summary>
         public float characterSize { get; set; } = 1f;
-
-        public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
     }
 }

@@ -30,12 +30,6 @@ namespace UnityEngine
             get { return mipCount; }
         }
 
-        /// <summary>Whether the pixel data can be read on the CPU.</summary>
-        public virtual bool isReadable
-        {
-            get { return true; }
-        }
-
         internal void SetMipChain(bool mipChain)
         {
             mipCount = 1;

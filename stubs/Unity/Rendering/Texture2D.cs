@@ -9,8 +9,6 @@ namespace UnityEngine
     /// <summary>A CPU-side 2D texture. Rows run from the bottom up, as in Unity.</summary>
     public sealed class Texture2D : Texture
     {
-        private static Texture2D white;
-        private static Texture2D black;
         private static Texture2D gray;
 
         private TextureFormat textureFormat;
@@ -49,21 +47,6 @@ namespace UnityEngine
         {
             get { return base.height; }
             set { throw new NotSupportedException("Texture2D height cannot be set; use Reinitialize"); }
-        }
-
-        public override bool isReadable
-        {
-            get { return readable; }
-        }
-
-        public static Texture2D whiteTexture
-        {
-            get { return white ?? (white = SolidTexture("UnityWhite", new Color(1f, 1f, 1f, 1f))); }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get { return black ?? (black = SolidTexture("UnityBlack", new Color(0f, 0f, 0f, 1f))); }
         }
 
         public static Texture2D grayTexture
@@ -254,15 +237,6 @@ namespace UnityEngine
             return result;
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            CheckReadable();
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                WriteAt(y * width + x, color);
-            }
-        }
-
         public void SetPixels(Color[] colors)
         {
             SetPixels(0, 0, width, height, colors);
@@ -372,11 +346,6 @@ namespace UnityEngine
                 throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
             }
             System.Runtime.InteropServices.Marshal.Copy(data, raw, 0, raw.Length);
-        }
-
-        public bool Reinitialize(int width, int height)
-        {
-            return Reinitialize(width, height, textureFormat, mipmapCount > 1);
         }
 
         public bool Reinitialize(int width, int height, TextureFormat format, bool hasMipMap)

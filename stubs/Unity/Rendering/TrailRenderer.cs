@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public Color startColor { get; set; } = new Color(1f, 1f, 1f, 1f);
 
-        public Color endColor { get; set; } = new Color(1f, 1f, 1f, 1f);
-
         /// <summary>Removes the trail's points; with nothing drawn there are none to keep, so this only marks the restart.</summary>
         public void Clear()
         {

@@ -3,28 +3,13 @@ using UnityHost;
 
 namespace UnityEngine.XR
 {
-    /// <summary>Global XR state: enabled, with the loaded device's name, while a loader runs.</summary>
+    /// <summary>Global XR state: the loaded device's name while a loader runs.</summary>
     public static class XRSettings
     {
-        public static bool enabled
-        {
-            get { return HostXr.LoadedDevice != null; }
-        }
-
-        public static bool isDeviceActive
-        {
-            get { return HostXr.LoadedDevice != null && HostXr.Head.Connected; }
-        }
-
         /// <summary>The loaded device's name; empty when none is loaded.</summary>
         public static string loadedDeviceName
         {
             get { return HostXr.LoadedDevice ?? string.Empty; }
-        }
-
-        public static string[] supportedDevices
-        {
-            get { return new string[0]; }
         }
     }
 }

@@ -26,20 +26,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest(Load(path, type));
-            return request;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
         /// <summary>Registered assets stay (they are the program's resources); the collector runs for the rest.</summary>
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -59,7 +45,5 @@ namespace UnityEngine
             m_Asset = asset;
             Complete();
         }
-
-        public Object asset { get { return m_Asset; } }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -27,11 +26,6 @@ namespace UnityEngine
         public SpaceAttribute()
         {
             height = 8f;
-        }
-
-        public SpaceAttribute(float height)
-        {
-            this.height = height;
         }
     }
 
@@ -81,11 +75,6 @@ namespace UnityEngine
         public readonly string menuItem;
 
         public ContextMenu(string itemName)
-        {
-            menuItem = itemName;
-        }
-
-        public ContextMenu(string itemName, bool isValidateFunction)
         {
             menuItem = itemName;
         }

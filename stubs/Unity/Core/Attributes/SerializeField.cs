@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SerializeField and SerializeReference (Unity engine): marks a field that
+// Stand-in for UnityEngine.SerializeField (Unity engine): marks a field that
 // Unity serializes (Instantiate copies it).
 using System;
 
@@ -6,11 +6,6 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeReference : Attribute
     {
     }
 }

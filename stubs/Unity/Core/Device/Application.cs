@@ -4,7 +4,5 @@ namespace UnityEngine.Device
     public static class Application
     {
         public static bool isMobilePlatform { get { return UnityEngine.Application.isMobilePlatform; } }
-
-        public static RuntimePlatform platform { get { return UnityEngine.Application.platform; } }
     }
 }

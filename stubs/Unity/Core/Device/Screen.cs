@@ -8,7 +8,5 @@ namespace UnityEngine.Device
         public static int height { get { return UnityEngine.Screen.height; } }
 
         public static Rect safeArea { get { return UnityEngine.Screen.safeArea; } }
-
-        public static float dpi { get { return UnityEngine.Screen.dpi; } }
     }
 }

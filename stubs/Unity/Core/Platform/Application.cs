@@ -30,27 +30,17 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
 
-        public static bool isEditor { get { return false; } }
-
         public static bool isFocused { get; internal set; } = true;
-
-        public static bool isBatchMode { get { return false; } }
 
         public static string productName { get; set; } = "PriraVik";
 
         public static string companyName { get; set; } = "Velletra";
-
-        public static string identifier { get; set; } = "com.velletra.priravik";
 
         public static string version { get; set; } = "1.0.0";
 
         public static string unityVersion { get { return "6000.0.0f1"; } }
 
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; } = true;
-
-        public static string absoluteURL { get { return string.Empty; } }
 
         public static RuntimePlatform platform
         {
@@ -116,19 +106,7 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; }
         }
 
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string path = Path.Combine(Path.GetTempPath(), companyName, productName).Replace('\\', '/');
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
-
         public static void Quit() { UnityHost.Player.RequestQuit(); }
-
-        public static void Quit(int exitCode) { Quit(); }
 
         /// <summary>No browser here: the address is logged.</summary>
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }

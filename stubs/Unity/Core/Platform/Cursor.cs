@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Cursor, CursorMode and CursorLockMode (Unity engine): cursor state, not shown.
+// Stand-in for UnityEngine.Cursor and CursorMode (Unity engine): cursor state, not shown.
 namespace UnityEngine
 {
     public enum CursorMode
@@ -7,19 +7,8 @@ namespace UnityEngine
         ForceSoftware = 1,
     }
 
-    public enum CursorLockMode
-    {
-        None = 0,
-        Locked = 1,
-        Confined = 2,
-    }
-
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
-
-        public static CursorLockMode lockState { get; set; }
-
         internal static Texture2D current { get; private set; }
 
         internal static Vector2 hotspot { get; private set; }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Debug (Unity engine): logging to the console; every message also goes
-// to Application.logMessageReceived(Threaded). Drawing helpers draw nothing.
+// to Application.logMessageReceived(Threaded).
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -25,10 +25,6 @@ namespace UnityEngine
         static readonly object s_Lock = new object();
         static readonly ILogger s_Logger = new Logger(new ConsoleLogHandler());
 
-        public static ILogger unityLogger { get { return s_Logger; } }
-
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(LogType type, string message, string stackTrace)
         {
             if (Application.GetStackTraceLogType(type) == StackTraceLogType.None) stackTrace = string.Empty;
@@ -42,58 +38,10 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { s_Logger.Log(LogType.Log, message); }
-        public static void Log(object message, Object context) { s_Logger.Log(LogType.Log, message, context); }
-        public static void LogFormat(string format, params object[] args) { s_Logger.LogFormat(LogType.Log, format, args); }
         public static void LogWarning(object message) { s_Logger.Log(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { s_Logger.Log(LogType.Warning, message, context); }
-        public static void LogWarningFormat(string format, params object[] args) { s_Logger.LogFormat(LogType.Warning, format, args); }
         public static void LogError(object message) { s_Logger.Log(LogType.Error, message); }
         public static void LogError(object message, Object context) { s_Logger.Log(LogType.Error, message, context); }
-        public static void LogErrorFormat(string format, params object[] args) { s_Logger.LogFormat(LogType.Error, format, args); }
         public static void LogException(Exception exception) { s_Logger.LogException(exception, null); }
         public static void LogException(Exception exception, Object context) { s_Logger.LogException(exception, context); }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition) s_Logger.Log(LogType.Assert, "Assertion failed");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) s_Logger.Log(LogType.Assert, message);
-        }
-
-        public static void Assert(bool condition, object message, Object context)
-        {
-            if (!condition) s_Logger.Log(LogType.Assert, message, context);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
-        public static void Break()
-        {
-        }
     }
 }

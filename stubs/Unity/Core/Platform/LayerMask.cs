@@ -19,12 +19,6 @@ namespace UnityEngine
 
         int m_Mask;
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
         public static implicit operator LayerMask(int intVal)
@@ -32,11 +26,6 @@ namespace UnityEngine
             LayerMask mask;
             mask.m_Mask = intVal;
             return mask;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_LayerNames.Length ? s_LayerNames[layer] : string.Empty;
         }
 
         /// <summary>The layer index of a name, -1 when no layer has that name.</summary>

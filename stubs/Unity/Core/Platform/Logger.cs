@@ -44,29 +44,9 @@ namespace UnityEngine
             if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}", GetString(message));
         }
 
-        public void Log(LogType logType, string tag, object message)
-        {
-            if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}: {1}", tag, GetString(message));
-        }
-
-        public void Log(object message) { Log(LogType.Log, message); }
-        public void Log(string tag, object message) { Log(LogType.Log, tag, message); }
-        public void LogWarning(string tag, object message) { Log(LogType.Warning, tag, message); }
-        public void LogError(string tag, object message) { Log(LogType.Error, tag, message); }
-
-        public void LogFormat(LogType logType, string format, params object[] args)
-        {
-            if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, format, args);
-        }
-
         public void LogFormat(LogType logType, Object context, string format, params object[] args)
         {
             if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args);
-        }
-
-        public void LogException(Exception exception)
-        {
-            if (logEnabled) logHandler.LogException(exception, null);
         }
 
         public void LogException(Exception exception, Object context)

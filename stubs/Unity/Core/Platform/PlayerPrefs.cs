@@ -96,22 +96,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock)
-            {
-                Entries.Remove(key);
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Entries.Clear();
-            }
-        }
-
         public static void Save()
         {
             lock (s_Lock)

@@ -45,25 +45,11 @@ namespace UnityEngine
         public static float dpi { get; set; } = 96f;
         public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static int sleepTimeout { get; set; }
 
         public static bool fullScreen
         {
             get { return s_Mode != FullScreenMode.Windowed; }
             set { s_Mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-        }
-
-        public static FullScreenMode fullScreenMode
-        {
-            get { return s_Mode; }
-            set { s_Mode = value; }
-        }
-
-        public static Resolution currentResolution
-        {
-            get { return new Resolution { width = Display.main.systemWidth, height = Display.main.systemHeight, refreshRateRatio = 60 }; }
         }
 
         /// <summary>The modes of the (virtual) monitor, smallest first.</summary>

@@ -17,13 +17,5 @@ namespace UnityEngine.Profiling
 
         /// <summary>Graphics driver memory: nothing is rendered, so no driver memory is held.</summary>
         public static long GetAllocatedMemoryForGraphicsDriver() { return 0; }
-
-        public static void BeginSample(string name)
-        {
-        }
-
-        public static void EndSample()
-        {
-        }
     }
 }

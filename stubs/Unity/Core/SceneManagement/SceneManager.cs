@@ -37,8 +37,6 @@ namespace UnityEngine.SceneManagement
         static SceneInfo s_Active;
         static SceneInfo s_Loading;
 
-        internal static SceneInfo Info(int handle) { return s_Scenes.Find(s => s.Handle == handle); }
-
         static SceneInfo ActiveInfo
         {
             get
@@ -60,15 +58,9 @@ namespace UnityEngine.SceneManagement
             if (root.m_DontDestroyOnLoad) return new Scene(DontDestroyOnLoadHandle);
             return new Scene(root.m_SceneHandle != 0 ? root.m_SceneHandle : ActiveInfo.Handle);
         }
-
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(NameOf(sceneBuildIndex), mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Queue(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(NameOf(sceneBuildIndex), mode); }
 
         static string NameOf(int buildIndex)
         {

@@ -47,11 +47,6 @@ namespace Unity.Collections
             this.allocator = allocator;
         }
 
-        public NativeArray(T[] array, Allocator allocator) : this(array.Length, allocator, NativeArrayOptions.UninitializedMemory)
-        {
-            CopyFrom(array);
-        }
-
         internal NativeArray(void* buffer, int length, Allocator allocator)
         {
             this.buffer = buffer;
@@ -62,11 +57,6 @@ namespace Unity.Collections
         public int Length
         {
             get { return length; }
-        }
-
-        public bool IsCreated
-        {
-            get { return buffer != null; }
         }
 
         public T this[int index]
@@ -93,28 +83,6 @@ namespace Unity.Collections
             {
                 throw new IndexOutOfRangeException("Index " + index + " is out of range of '" + length + "' Length.");
             }
-        }
-
-        public void CopyFrom(T[] array)
-        {
-            if (array.Length != length)
-            {
-                throw new ArgumentException("source and destination length must be the same");
-            }
-            for (int i = 0; i < length; i++)
-            {
-                this[i] = array[i];
-            }
-        }
-
-        public T[] ToArray()
-        {
-            T[] result = new T[length];
-            for (int i = 0; i < length; i++)
-            {
-                result[i] = this[i];
-            }
-            return result;
         }
 
         /// <summary>Frees an owned array; a view (Allocator.None) is only forgotten.</summary>

@@ -25,11 +25,6 @@ namespace UnityEngine.AI
             }
         }
 
-        public float remainingDistance
-        {
-            get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; }
-        }
-
         private void Update()
         {
             if (!hasPath || isStopped)

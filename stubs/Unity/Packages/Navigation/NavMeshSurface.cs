@@ -32,10 +32,5 @@ namespace Unity.AI.Navigation
             }
             BakedBounds = area;
         }
-
-        public void RemoveData()
-        {
-            BakedBounds = null;
-        }
     }
 }

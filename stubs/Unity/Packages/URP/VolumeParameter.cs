@@ -28,20 +28,6 @@ namespace UnityEngine.Rendering
             get { return m_Value; }
             set { m_Value = value; }
         }
-
-        public void Override(T x)
-        {
-            overrideState = true;
-            value = x;
-        }
-    }
-
-    [Serializable]
-    public class BoolParameter : VolumeParameter<bool>
-    {
-        public BoolParameter(bool value, bool overrideState = false) : base(value, overrideState)
-        {
-        }
     }
 
     [Serializable]
@@ -120,10 +106,6 @@ namespace UnityEngine.Rendering
         {
             this.hdr = hdr;
             this.showAlpha = showAlpha;
-        }
-
-        public ColorParameter(Color value, bool overrideState = false) : base(value, overrideState)
-        {
         }
     }
 }

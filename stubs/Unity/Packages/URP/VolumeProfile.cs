@@ -40,10 +40,5 @@ namespace UnityEngine.Rendering
             component = null;
             return false;
         }
-
-        public void Remove<T>() where T : VolumeComponent
-        {
-            components.RemoveAll(c => c is T);
-        }
     }
 }

@@ -11,8 +11,6 @@ namespace Unity.VectorGraphics
         [SerializeField]
         private Sprite m_Sprite;
 
-        public bool preserveAspect { get; set; }
-
         public Sprite sprite
         {
             get { return m_Sprite; }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.XR.Management.XRManagerSettings: tries its loaders in order and keeps the first that
 // initializes. No XR plug-in ships with this player, so the list starts empty and nothing becomes active.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine.XR.Management
@@ -49,12 +48,6 @@ namespace UnityEngine.XR.Management
                 }
             }
             isInitializationComplete = true;
-        }
-
-        public IEnumerator InitializeLoader()
-        {
-            InitializeLoaderSync();
-            yield break;
         }
 
         public void StartSubsystems()
