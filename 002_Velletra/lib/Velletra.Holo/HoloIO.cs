@@ -36,12 +36,6 @@ namespace Velletra.Holo
             return FromDocument(doc);
         }
 
-        public static HoloRoot LoadHolo(string path)
-        {
-            using var fs = File.OpenRead(path);
-            return LoadHolo(fs, fs.Length);
-        }
-
         /// <summary>
         /// The document's root metadata, read without the rest of the file; null when it has none.
         /// </summary>
@@ -57,11 +51,7 @@ namespace Velletra.Holo
             using var reader = new JsonTextReader(new StreamReader(stream, Encoding.UTF8, false, 1 << 16, true));
             while (reader.Read())
             {
-                if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Format" && reader.Depth == 1)
-                {
-                    CheckFormat(reader.ReadAsString());
-                }
-                else if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Roots" && reader.Depth == 1)
+                if (reader.TokenType == JsonToken.PropertyName && (string)reader.Value == "Roots" && reader.Depth == 1)
                 {
                     if (!reader.Read() || reader.TokenType != JsonToken.StartArray || !reader.Read() || reader.TokenType != JsonToken.StartObject)
                         return null;
@@ -96,9 +86,6 @@ namespace Velletra.Holo
         {
             if (doc == null)
                 throw new FormatException("Empty holo document.");
-            CheckFormat(doc.Format);
-            if (doc.Version > HoloDocument.CurrentVersion)
-                throw new FormatException("Holo document version " + doc.Version + " is newer than this reader (" + HoloDocument.CurrentVersion + ").");
             var root = new HoloRoot();
             foreach (var node in doc.Roots)
             {
@@ -108,12 +95,6 @@ namespace Velletra.Holo
                 root.Roots.Add(node);
             }
             return root;
-        }
-
-        static void CheckFormat(string format)
-        {
-            if (format != HoloDocument.FormatName)
-                throw new FormatException("Not a holo document (format '" + format + "').");
         }
     }
 }

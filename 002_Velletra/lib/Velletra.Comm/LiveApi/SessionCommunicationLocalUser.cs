@@ -18,7 +18,7 @@ namespace Velletra.Comm.Comm.LiveApi
         private readonly Setting<CoPresenceLive> latestCoPresence = new Setting<CoPresenceLive>();
         private readonly Setting<bool> presenting = new Setting<bool>();
         private readonly Setting<bool> camera = new Setting<bool>();
-        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>();
+        private readonly Setting<RtcInputSource> activeVideo = new Setting<RtcInputSource>(RtcInputSource.Black);
         private IReadonlySetting<RtcInputSource> boardStream;
         private IReadonlySetting<RtcInputSource> cameraStream;
 
@@ -70,13 +70,6 @@ namespace Velletra.Comm.Comm.LiveApi
 
         public void UpdateLocalUserCopresence(CoPresenceLive copresence) => UpdateCopresence(copresence);
 
-        public void SetUserProfileInfo(UserProfileInfoLive profile)
-        {
-            User.SetUserProfileInfo(profile);
-            if (profile != null)
-                send?.Invoke(new LiveApiClientMessage { Profile = profile.ToPb() });
-        }
-
         public void UpdateLocalUserPresentationState(bool active)
         {
             if (presenting.Value == active)
@@ -115,17 +108,10 @@ namespace Velletra.Comm.Comm.LiveApi
         /// <summary>A presented board stream goes out before the camera.</summary>
         private void RefreshVideo()
         {
-            var video = presenting.Value && boardStream?.Value != null ? boardStream.Value : camera.Value ? cameraStream?.Value : null;
+            var video = presenting.Value && boardStream?.Value != null ? boardStream.Value : camera.Value && cameraStream?.Value != null ? cameraStream.Value : RtcInputSource.Black;
             if (!Equals(video, activeVideo.Value))
                 activeVideo.Value = video;
             SendRtc();
-        }
-
-        /// <summary>The presented stream ended without this user stopping it.</summary>
-        public void StreamStoppedExternally()
-        {
-            UpdateLocalUserPresentationState(false);
-            StreamStoppedExternallyEvent?.Invoke();
         }
     }
 }
