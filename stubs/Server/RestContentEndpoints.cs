@@ -245,7 +245,6 @@ namespace Velletra.Server
                 Changed("object", ob._id);
                 return new CommIdResult { _id = ob._id };
             });
-            Map(app, s, "GET", "/api/objects/{id}", (ctx, st, b) => ObjectOf(ctx, st, Caller(ctx, st)));
         }
     }
 }

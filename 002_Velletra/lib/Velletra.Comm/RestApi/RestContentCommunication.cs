@@ -106,7 +106,5 @@ namespace Velletra.Comm.Comm.RestApi
             PostJson<UploadObjectInfo>($"api/objects/{E(objectId)}/members/{entityType}/{E(entityId)}", req);
 
         public Task<CommIdResult> DeleteObjectAsync(string objectId) => DeleteJson<CommIdResult>($"api/objects/{E(objectId)}");
-
-        public Task<UploadObjectInfo> GetObjectAsync(string objectId) => GetJson<UploadObjectInfo>($"api/objects/{E(objectId)}");
     }
 }
