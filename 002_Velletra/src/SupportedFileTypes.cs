@@ -101,9 +101,13 @@ public static class SupportedFileTypes
 
     public static readonly string[] ProcessedVideoContent = { ".mp4", ".mov", ".webm", ".m4v" };
 
+    public static readonly string[] AudioContent = { ".mp3", ".wav", ".ogg" };
+
+    public static readonly string[] TextContent = { ".txt" };
+
     /// <summary>
     /// The category of a file name, path or bare extension (".png" or "png"); Unknown when the
-    /// extension is in no group (no object type builds such a file, e.g. sound or plain text files).
+    /// extension is in no group.
     /// </summary>
     public static FileTypeCategoryEnum GetFileCategory(string file)
     {
@@ -118,8 +122,10 @@ public static class SupportedFileTypes
         if (ImportableCadObjects.Contains(ext)) return FileTypeCategoryEnum.Model3d;
         if (OemObjects.Contains(ext)) return FileTypeCategoryEnum.Oem;
         if (ProcessedVideoContent.Contains(ext)) return FileTypeCategoryEnum.Video;
+        if (AudioContent.Contains(ext)) return FileTypeCategoryEnum.Audio;
         if (PageContent.Contains(ext)) return FileTypeCategoryEnum.Pdf;
         if (ScriptTypes.Contains(ext)) return FileTypeCategoryEnum.Script;
+        if (TextContent.Contains(ext)) return FileTypeCategoryEnum.Text;
         return FileTypeCategoryEnum.Unknown;
     }
 

@@ -68,7 +68,11 @@ namespace Importer
                 return new GltfToHolo(settings, log).Convert(files[0]);
             if (ImagesToHolo.IsImage(ext))
                 return ImagesToHolo.Convert(files);
-            throw new NotSupportedException($"'{ext}' files are not supported by this importer (glTF, GLB and images are).");
+            if (AudioToHolo.IsAudio(ext))
+                return AudioToHolo.Convert(files[0]);
+            if (TextToHolo.IsText(ext))
+                return TextToHolo.Convert(files[0]);
+            throw new NotSupportedException($"'{ext}' files are not supported by this importer (glTF, GLB, images, sounds and text are).");
         }
     }
 }

@@ -30,6 +30,9 @@ namespace Velletra.Server
             { ".mp4", ObjectCategoryEnum.Video }, { ".mov", ObjectCategoryEnum.Video }, { ".webm", ObjectCategoryEnum.Video }, { ".m4v", ObjectCategoryEnum.Video },
         };
 
+        /// <summary>Uploads the server converts with the importer (no object type shows them as they are).</summary>
+        private static readonly string[] importedOnUpload = { ".mp3", ".wav", ".ogg", ".txt" };
+
         private static string ContentTypeOf(string file)
         {
             var ext = Path.GetExtension(file ?? "").ToLowerInvariant();
@@ -90,7 +93,7 @@ namespace Velletra.Server
             {
                 foreach (var (asset, bytes) in sources)
                     File.WriteAllBytes(Path.Combine(dir, Path.GetFileName(asset.assetCategoryParameter ?? asset.filename)), bytes);
-                var primary = Path.Combine(dir, Path.GetFileName(sources.First(x => x.Asset.assetCategory == ObjectAssetCategoryEnum.Original).Asset.filename));
+                var primary = Path.Combine(dir, Path.GetFileName((sources.FirstOrDefault(x => x.Asset.assetCategory == ObjectAssetCategoryEnum.Original).Asset ?? sources[0].Asset).filename));
                 var output = await new ImporterProxy(Path.Combine(AppContext.BaseDirectory, "Importer.dll"))
                     .DoExecuteImport(new[] { primary }, Path.Combine(dir, Path.GetFileNameWithoutExtension(primary) + ".holo"), settings);
                 holo = File.ReadAllBytes(output);
@@ -165,6 +168,13 @@ namespace Velletra.Server
                 // An image is its own thumbnail.
                 if (asset.contentType.StartsWith("image/"))
                     ob.thumbnailUrl = asset.url;
+                // A sound or a text is shown as the .holo the importer makes of it, as an import is.
+                if (importedOnUpload.Contains(Path.GetExtension(asset.filename).ToLowerInvariant()))
+                {
+                    ob.importSource = new NotifyImportSourceData { primaryFile = asset.filename, primaryFileMd5Hash = asset.md5Hash, progress = 0, lastProgressMessage = "Queued for import" };
+                    ob.objectCategory = (int)ObjectCategoryEnum.PointCloudImport;
+                    Task.Run(() => Import(st, ob, new List<(ObjectAssetDataInfo, byte[])> { (asset, b) }, new ImportSettings()));
+                }
                 st.Data.objects.Add(ob);
                 Changed("object", ob._id);
                 return ob;
