@@ -10,6 +10,11 @@ namespace Velletra.Comm.Comm.LocalTypes
     {
         public abstract ContentTypePb ToPb();
 
+        /// <summary>Two content types are equal when they hold the same content (their messages are equal).</summary>
+        public override bool Equals(object obj) => obj is ContentTypeLive other && Equals(ToPb(), other.ToPb());
+
+        public override int GetHashCode() => ToPb().GetHashCode();
+
         public static ContentTypeLive FromPb(ContentTypePb pb)
         {
             switch (pb?.KindCase)
