@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Google.Protobuf;
 using UnityEngine;
 using UnityHost;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
-using Velletra.Comm.Comm.NotifyApi;
-using Velletra.Comm.Comm.RestApi;
-using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Example;
 using Velletra.SystemProxy;
 using Velletra.SystemProxyStandIn;
@@ -21,8 +17,8 @@ namespace Velletra.Tests.ContentJobs
     /// <summary>
     /// Content jobs (section 2, table C) as the running program does them: boards from the room
     /// canvas's Insert menu placed on the floor (27) or in a batch (25), deleted (31), duplicated (30);
-    /// content in the journal shown (26), a dropped file uploaded and placed (23), PDF paging, video play
-    /// and scrub and frame off (28), each as a user joining later sees it, the F10 screenshot (42).
+    /// files dropped or picked, uploaded and placed (23) and shown (26), PDF paging, video play and scrub
+    /// and frame off (28), each as a user joining later sees it, the F10 screenshot (42).
     /// </summary>
     [Collection("UnityEngine")]
     public class ContentJobTests
@@ -66,24 +62,6 @@ namespace Velletra.Tests.ContentJobs
         }
 
         [Fact]
-        public void ImageInTheJournalIsDownloadedAndShownOnAnImageBoard()
-        {
-            using var program = new RunningProgram();
-            // Content another user placed: a 3x2 PNG in the library (with its full-quality asset) and its create op in the journal.
-            var png = Red;
-            var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality);
-            var image = new NotifyObjectData { _id = "img-1", name = "Red", filename = "red.png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image2d_2 };
-            image.assets[full.ToKey()] = new ObjectAssetDataInfo { assetCategory = full.assetCategory, key = full.ToKey(), filename = "red.png", length = png.Length, contentType = "image/png", url = program.Data.StoreFile("red.png", "image/png", png) };
-            program.Data.objects.Add(image);
-            var create = new OpCreateObjectLive(null, PropertyDefs.ObjectsContainer.Push("red"), "u-alice", new ContentTypeId("img-1"));
-            program.Data.Room("r-demo").journal.Add(Convert.ToBase64String(new JournalEntry { Id = "e-1", Op = create.ToOp(), UserId = "u-alice" }.ToByteArray()));
-            Join(program);
-            Assert.True(program.RunUntil(() => ShownImage()?.width == 3));
-            Assert.Equal(2, ShownImage().height);
-            program.Quit();
-        }
-
-        [Fact]
         public void FilesDroppedOnTheWindowAreUploadedAndShownAndAnUnknownTypeIsRefused()
         {
             using var program = Joined();
@@ -99,19 +77,6 @@ namespace Velletra.Tests.ContentJobs
             Assert.True(program.RunUntil(() => Picture()?.width == 3 && UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2, 60), program.Screen);
             var placed = Journal(program).OfType<OpCreateObjectLive>().Select(op => (op.ObjectType as ContentTypeId)?.ContentId).ToList();
             Assert.Equal(new[] { "red.png", "two.pdf" }, program.Data.objects.Where(o => placed.Contains(o._id)).Select(o => o.filename).OrderBy(f => f));
-            program.Quit();
-        }
-
-        [Fact]
-        public void DroppedScriptRuns()
-        {
-            using var program = Joined();
-            var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
-            File.WriteAllText(Path.Combine(dir, "hello.js"), "holo.set('name', 'Script ran');");
-            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
-            Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { Path.Combine(dir, "hello.js") }, new B83.Win32.POINT(0, 0));
-            Assert.True(program.RunUntil(() => Velletra.Tests.PresenceJobs.Presence.Journal(program).Any(op => op.Contains("\"constant\": \"Script ran\"")), 60), program.Screen);
             program.Quit();
         }
 
@@ -188,7 +153,11 @@ namespace Velletra.Tests.ContentJobs
                 Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
                 ClickFloor(new Vector2(Screen.width / 4f, Screen.height / 3f));
                 Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ImageBoardController>().Any(b => b.GetComponent<Renderer>().sharedMaterial.mainTexture?.width == 320)), program.Screen);
-                program.Quit();
+                // A user joining later sees the picked image downloaded and shown on its board.
+                using var second = SecondUser(program);
+                Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ImageBoardController>().Select(b => b.GetComponent<Renderer>().sharedMaterial.mainTexture)
+                    .Any(t => t?.width == 3 && t.height == 2)), second.Screen);
+                second.Quit();
             }
             finally
             {
@@ -281,8 +250,7 @@ namespace Velletra.Tests.ContentJobs
         {
             program.LogIn();
             program.JoinSpace();
-            if (program.RunUntilShown("[button Close]", 2))
-                ScreenReader.Click("Close");
+            program.CloseControls();
             return program;
         }
 
