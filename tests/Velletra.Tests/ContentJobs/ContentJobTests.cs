@@ -98,16 +98,14 @@ namespace Velletra.Tests.ContentJobs
         public void VideoPlaysAndIsScrubbedFromItsBoardControls()
         {
             using var program = Joined();
-            // Dropped where the pointer is on a whiteboard, so the video board's controls stand above the floor.
-            var wall = Place(program, "Whiteboard");
+            // Dropped on the floor, where the pointer is.
             var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-drop").FullName, "clip.mp4");
             File.WriteAllBytes(file, Mp4(600));
-            var surface = wall.GetComponentInChildren<DrawingSurfaceParameters>().GetComponent<Collider>().bounds;
-            HostInput.SetMousePosition(Camera.main.WorldToScreenPoint(surface.center + Vector3.up * surface.extents.y * 0.5f));
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
             Player.Frame();
             B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
-            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 600 && Boards().Length == 2), program.Screen);
-            var video = Boards().Single(b => b != wall);
+            Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<UnityEngine.Video.VideoPlayer>()?.length == 600 && Boards().Length == 1), program.Screen);
+            var video = Boards().Single();
             ClickControl(video, "Play");
             Assert.True(program.RunUntil(() => Playback(program)?.Contains("\"playing\": true") == true), program.Screen);
             // Scrubbed: the seek bar dragged from a quarter to three quarters of its length (of 600 s).
@@ -193,13 +191,16 @@ namespace Velletra.Tests.ContentJobs
             var pdf = UnityEngine.Object.FindObjectOfType<PDFController>();
             var board = Boards().Single();
             // The board's menu (a right click on the board) turns the pages.
-            foreach (var (entry, page) in new[] { ("Next Page", 2), ("Previous Page", 1), ("Next Page", 2) })
+            foreach (var (entry, page) in new[] { ("Next Page", 2), ("Previous Page", 1) })
             {
                 RightClickOn(board);
                 // Once the menu has taken its size (it first shows every entry), the entry is on screen.
                 Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
                 Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page), program.Screen);
             }
+            // Its own Next control, above the floor, turns it too.
+            ClickControl(board, "Next");
+            Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == 2 && Page(program) == 2), program.Screen);
             // A user joining later sees the page it was turned to.
             using var second = SecondUser(program);
             Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.CurrentPage.Value == 2), second.Screen);
