@@ -15,8 +15,9 @@ namespace Velletra.Example
     /// Plays the Unity player's part: loads the app's prefabs, creates each scene's root objects
     /// when the code loads that scene, hands the command line to the program (Unity passes it on
     /// unchanged) and runs the player loop until the program quits. Nothing is drawn: "show"
-    /// prints what the screen would show, "wait" waits until it shows a text; "click", "type" and
-    /// "quit" act as the user would.
+    /// prints what the screen would show, "wait" waits until it shows a text, "highlighted" until
+    /// something in the room is drawn highlighted; "click", "type", "key" and "quit" act as the user
+    /// would.
     /// </summary>
     public static class Program
     {
@@ -25,6 +26,9 @@ namespace Velletra.Example
 
         /// <summary>The version this build of the client carries (its window title names it too).</summary>
         public const string BuildVersion = "2025.1.22";
+
+        /// <summary>The shader the app draws an object's highlight with (a ping over it).</summary>
+        private const string HighlightShader = "Velletra/Highlight";
 
         private static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
 
@@ -147,8 +151,9 @@ namespace Velletra.Example
         }
 
         /// <summary>
-        /// show | wait &lt;text&gt; | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; | quit. Clicks and
-        /// typing go through the mouse and keyboard, over the following frames.
+        /// show | wait &lt;text&gt; | highlighted | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; |
+        /// key &lt;key&gt; down|up | quit. Clicks and typing go through the mouse and keyboard, over the
+        /// following frames; a key stays held from its "down" to its "up" (W walks, G pings).
         /// </summary>
         public static string Execute(string command)
         {
@@ -166,11 +171,24 @@ namespace Velletra.Example
                 case "type":
                     var field = parts.Length > 1 ? parts[1].Split(' ', 2) : new string[0];
                     return field.Length == 2 && ScreenReader.Type(field[0], field[1]) ? "typed into " + field[0] : "no field " + (field.Length > 0 ? field[0] : "");
+                case "highlighted":
+                    var shown = UnityEngine.Object.FindObjectsOfType<Renderer>()
+                        .Where(r => r.sharedMaterials.Any(m => m != null && m.shader != null && m.shader.name == HighlightShader))
+                        .Select(r => r.name).Distinct().ToArray();
+                    return shown.Length > 0 ? "highlighted " + string.Join(", ", shown) : "no highlight";
+                case "key":
+                    var key = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
+                    if (key.Length == 2 && Enum.TryParse(key[0], true, out KeyCode code) && (key[1] == "down" || key[1] == "up"))
+                    {
+                        HostInput.SetKey(code, key[1] == "down");
+                        return "key " + parts[1];
+                    }
+                    goto default;
                 case "quit":
                     Application.Quit();
                     return "quitting";
                 default:
-                    return "commands: show | wait <text> | click <label> | type <field> <text> | quit";
+                    return "commands: show | wait <text> | highlighted | click <label> | type <field> <text> | key <key> down|up | quit";
             }
         }
     }

@@ -1,26 +1,51 @@
 using System.Linq;
 using UnityEngine;
-using Velletra.Base.Math;
-using Velletra.Comm.Comm.LocalTypes;
+using Velletra.EngineConnector;
 using Velletra.Tests.Start;
 using Xunit;
 
 namespace Velletra.Tests.PresenceJobs
 {
-    /// <summary>Job 14: the program streams its user's pose (CoPresenceSender) and shows another user's avatar where that user stands.</summary>
+    /// <summary>
+    /// Job 14: each program streams its user's pose (CoPresenceSender) and shows the other users'
+    /// avatars where they stand: while Bob walks (W held) on his own client, his avatar here follows
+    /// each pose of his that arrives.
+    /// </summary>
     [Collection("UnityEngine")]
     public class PresenceTests
     {
         [Fact]
-        public void OwnPoseReachesOthersAndTheirAvatarStandsWhereTheyAre()
+        public void AnotherUsersAvatarMovesWhileHeWalks()
         {
             using var program = Presence.Join();
-            using var bob = new Presence(program);
-            Assert.True(program.RunUntil(() => bob.Program?.LatestCoPresence.Value?.BodyRoot != null));
+            using var bob = new SecondClient(program);
+            AvatarDisplay avatar = null;
+            Assert.True(program.RunUntil(() => (avatar = Object.FindObjectsOfType<AvatarDisplay>().FirstOrDefault(a => a.name == "Bob")) != null), program.Screen);
+            Vector3 Pose() => avatar.User.User.LatestCoPresence.Value.BodyRoot.transform.Position.ToVec3();
+            Assert.True(program.RunUntil(() => avatar.User.User.LatestCoPresence.Value?.BodyRoot != null));
+            var start = avatar.transform.localPosition;
 
-            var pose = new CoPresenceLive { BodyRoot = new AvatarRootLive(new AvatarTransformLive(new Float3(2, 0, 3), new Float3(0, 90, 0)), new AvatarMovementState { State = "None" }) };
-            bob.Do(() => bob.Conn.LocalCommUser.Value.UpdateLocalUserCopresence(pose));
-            Assert.True(program.RunUntil(() => Object.FindObjectsOfType<AvatarDisplay>().Any(a => a.name == "Bob" && a.transform.position == new Vector3(2, 0, 3))));
+            bob.Do("key W down");
+            // Between two frames here: whenever his latest pose is not where his avatar stands, the
+            // next frame moves the avatar on.
+            int followed = 0, stood = 0;
+            var (shown, pose) = (start, Pose());
+            Assert.True(program.RunUntil(() =>
+            {
+                var now = avatar.transform.localPosition;
+                if (pose != shown)
+                {
+                    if (now == shown)
+                        stood++;
+                    else
+                        followed++;
+                }
+                (shown, pose) = (now, Pose());
+                return stood > 0 || followed >= 20 && Vector3.Distance(now, start) > 1;
+            }, 60), $"{start} {shown} {pose}");
+            Assert.True(stood == 0, $"his avatar stood still for a frame while his pose moved on ({followed} frames followed, at {shown}, his pose {pose})");
+            bob.Do("key W up");
+            bob.Quit();
             program.Quit();
         }
     }
