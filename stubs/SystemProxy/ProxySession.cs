@@ -12,19 +12,21 @@ namespace Velletra.SystemProxyStandIn
 {
     /// <summary>
     /// Serves one app with the host's devices (<see cref="HostDevices"/>). The chosen devices, mute,
-    /// input gain, source enabled and the channel are kept and reported back. The microphone hears
-    /// silence, so the level sent is 0. While the channel is entered and a video source is chosen,
-    /// each status poll also hands the app a frame of it as the local user's video: generated for
-    /// the camera and the window, the app's last image for the application source. With no one else
-    /// in the channel, output gains and receive qualities have nowhere to go.
+    /// source enabled and the channel are kept and reported back. The microphone hears silence, so
+    /// the level reported is 0. While the channel is entered and a video source is chosen, each
+    /// status poll also hands a frame of it, as the local user's video, to the app and to every other
+    /// app in the channel: generated for the camera and the window, the app's last image for the
+    /// application source. The apps served by one host share one channel (each shows the users of its
+    /// own room it finds by their connection ids); no sound travels, so output gains and receive
+    /// qualities have nowhere to go.
     /// </summary>
     public class ProxySession
     {
         readonly NetGlobSocketTCP socket;
+        readonly Func<ProxySession[]> channelPeers;
         bool initialized;
         bool muted;
         bool sourceEnabled = true;
-        float inputGain = 1;
         CRtcLocalUserEnter channel;
         RtcInputSource audioInput;
         RtcOutputSink audioOutput;
@@ -40,9 +42,13 @@ namespace Velletra.SystemProxyStandIn
         /// <summary>How often the app has started the RTC system.</summary>
         public int Starts { get; private set; }
 
-        public ProxySession(NetGlobSocketTCP socket, FilePicker picker)
+        /// <param name="channelPeers">The apps the host serves now, this one among them.</param>
+        public ProxySession(NetGlobSocketTCP socket, FilePicker picker, Func<ProxySession[]> channelPeers)
         {
             this.socket = socket;
+            this.channelPeers = channelPeers;
+            // An app that disconnects leaves the channel.
+            socket.DisconnectedEvent += s => channel = null;
 
             On<CRequestFileBrowser>(m => socket.Send(picker.Pick(m)));
             On<CCapturerRequestOptions>(m => socket.Send(new SCapturerOptionsResponseSuccess
@@ -86,7 +92,7 @@ namespace Velletra.SystemProxyStandIn
                 if (!RequireStarted(nameof(CRtcLocalUserEnter)))
                     return;
                 channel = m;
-                Debug($"Entered the channel as {m.LocalConnectionId}; no one else is connected through this host.");
+                Debug($"Entered the channel as {m.LocalConnectionId}.");
             });
             On<CRtcUpdatePermittedModes>(m =>
             {
@@ -98,7 +104,6 @@ namespace Velletra.SystemProxyStandIn
             });
             On<CRtcLocalUserExit>(m => channel = null);
             On<CRtcSetSelfMuting>(m => muted = m.Muted);
-            On<CRtcSetInputGain>(m => inputGain = Math.Max(0, m.Gain));
             On<CRtcChangeAudioSourceEnabled>(m =>
             {
                 sourceEnabled = m.SetEnabled;
@@ -134,12 +139,12 @@ namespace Velletra.SystemProxyStandIn
             {
                 if (!initialized)
                     return;
-                socket.Send(new SRtcReportLocalStatus { LocalUserReport = new LocalUserReportInfo { Volume = SentLevel(0), CurrentInput = audioInput, CurrentOutput = audioOutput, CurrentVideoInput = videoInput } });
+                socket.Send(new SRtcReportLocalStatus { LocalUserReport = new LocalUserReportInfo { Volume = 0, CurrentInput = audioInput, CurrentOutput = audioOutput, CurrentVideoInput = videoInput } });
                 SendLocalVideoFrame();
             });
         }
 
-        /// <summary>The chosen video source's next picture, as the local user's video in the channel.</summary>
+        /// <summary>The chosen video source's next picture, as the local user's video in the channel: to this app and the others in it.</summary>
         void SendLocalVideoFrame()
         {
             if (channel == null || videoInput == null)
@@ -154,7 +159,14 @@ namespace Velletra.SystemProxyStandIn
                 (w, h, data) = (appImage.Width, appImage.Height, appImage.Data);
             else
                 return;
-            socket.Send(new SRtcReportVideoStreamImage { ConnectionId = channel.LocalConnectionId, FrameIndex = frame++, Width = w, Height = h, Data = data });
+            var image = new SRtcReportVideoStreamImage { ConnectionId = channel.LocalConnectionId, FrameIndex = frame++, Width = w, Height = h, Data = data };
+            socket.Send(image);
+            // Not waited for: an app that leaves meanwhile only misses the frame.
+            foreach (var peer in channelPeers())
+            {
+                if (peer != this && peer.channel != null)
+                    _ = peer.socket.SendAsync(image);
+            }
         }
 
         /// <summary>The host's device with the id of the one asked for; null (the default, or none) when it has none such.</summary>
@@ -167,9 +179,6 @@ namespace Velletra.SystemProxyStandIn
                 Debug($"The chosen device '{idOf(wanted)}' is not present; using the default.");
             return found;
         }
-
-        /// <summary>The level of the audio sent: the captured level after mute, source and gain.</summary>
-        float SentLevel(float capturedLevel) => muted || !sourceEnabled || channel == null ? 0 : Math.Min(1, capturedLevel * inputGain);
 
         void On<T>(Action<T> handle) => socket.GetReceiveEvent<T>().Event += (m, a, p) => handle(m);
 

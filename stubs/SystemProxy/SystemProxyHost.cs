@@ -10,8 +10,9 @@ using Velletra.Base.Net;
 namespace Velletra.SystemProxyStandIn
 {
     /// <summary>
-    /// Accepts apps on 127.0.0.1 and gives each connection its own <see cref="ProxySession"/>.
-    /// Port 0 takes a free port; <see cref="Port"/> tells which.
+    /// Accepts apps on 127.0.0.1 and gives each connection its own <see cref="ProxySession"/>; the
+    /// apps in its channel are the others it serves. Port 0 takes a free port; <see cref="Port"/>
+    /// tells which.
     /// </summary>
     public class SystemProxyHost : IDisposable
     {
@@ -66,7 +67,7 @@ namespace Velletra.SystemProxyStandIn
                     lock (sockets)
                         sockets.Remove(s);
                 };
-                var session = new ProxySession(socket, picker);
+                var session = new ProxySession(socket, picker, () => Sessions);
                 lock (sessions)
                     sessions.Add(session);
             }
