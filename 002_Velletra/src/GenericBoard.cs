@@ -35,6 +35,10 @@ public class GenericBoard
         var rootObj = new GameObject(BoardTypeDisplayName);
         rootObj.AddComponent<BoardObjectProperties>();
         rootObj.AddComponent<PrefabContentParent>();
+        // A ping over the board highlights its content (the session tracks everything in a board
+        // as its content), shown on every renderer under this root, as on a model's part.
+        rootObj.AddComponent<HierarchyHighlightController>();
+        rootObj.AddComponent<Assets.ObjectControllers.HierarchyLookObjects.HierarchyMaterialHighlightVisualizer>();
 
         SizeController = rootObj.AddComponent<BoardSizeController>();
 
