@@ -1,6 +1,7 @@
 // Stands in for the Velletra server's live room socket (/api/live/{room}/v2): on connect the
 // room's journal and users; journal entries appended in arrival order and handed on to everyone;
-// transients handed on but not stored unless asked; joins and leaves announced.
+// transients handed on but not stored unless asked; joins and leaves announced. What a member says
+// goes to the transcription stand-in (Transcription).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,9 +32,25 @@ namespace Velletra.Server
         public LiveRooms(ServerState state)
         {
             this.state = state;
+            Transcription = new Transcription(state);
         }
 
+        /// <summary>The spaces' transcription service, to which what a member says is handed.</summary>
+        public readonly Transcription Transcription;
+
         public string[] ConnectionsIn(string roomId) => conns.Where(c => c.RoomId == roomId).Select(c => c.User.ConnectionId).ToArray();
+
+        /// <summary>The spaces the user is connected to now.</summary>
+        public string[] RoomsOf(string userId) => conns.Where(c => c.User.UserId == userId).Select(c => c.RoomId).Distinct().ToArray();
+
+        /// <summary>Appends the entry to the space's journal and hands it to everyone there (under the state's lock).</summary>
+        public void Post(string roomId, JournalEntry entry)
+        {
+            var room = state.Data.Room(roomId);
+            room.journal.Add(Convert.ToBase64String(entry.ToByteArray()));
+            room.modifiedAt = DateTime.UtcNow;
+            Broadcast(roomId, new LiveApiServerMessage { Entry = entry });
+        }
 
         private static void Send(Conn c, LiveApiServerMessage m) => c.Out.Send(m.ToByteArray());
 
@@ -145,7 +162,6 @@ namespace Velletra.Server
         {
             lock (state.Lock)
             {
-                var room = state.Data.Room(c.RoomId);
                 switch (m.MsgCase)
                 {
                     case LiveApiClientMessage.MsgOneofCase.PostEntry:
@@ -154,14 +170,11 @@ namespace Velletra.Server
                             Send(c, new LiveApiServerMessage { Error = "Viewers may not change this space." });
                             return;
                         }
-                        var entry = new JournalEntry
+                        Post(c.RoomId, new JournalEntry
                         {
                             Id = ServerData.NewId(), Op = m.PostEntry.Op, UserId = c.User.UserId, ConnectionId = c.User.ConnectionId,
                             Time = Timestamp.FromDateTime(DateTime.UtcNow), ConsumedId = m.PostEntry.ConsumedId,
-                        };
-                        room.journal.Add(Convert.ToBase64String(entry.ToByteArray()));
-                        room.modifiedAt = DateTime.UtcNow;
-                        Broadcast(c.RoomId, new LiveApiServerMessage { Entry = entry });
+                        });
                         break;
                     case LiveApiClientMessage.MsgOneofCase.PostTransient:
                         var t = new TransientEntry { ConnectionId = c.User.ConnectionId, Time = Timestamp.FromDateTime(DateTime.UtcNow), Ev = m.PostTransient.Ev };

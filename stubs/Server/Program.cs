@@ -1,7 +1,10 @@
 // Stands in for the Velletra server (a server that is not rebuilt): REST, the live room socket and
-// the notify socket, serving on 127.0.0.1 only. Run: --port 5080 --seed seed.json
+// the notify socket, serving on 127.0.0.1 only. Run: --port 5080 --seed seed.json; then
+// "say <email> <text>" on its input is what that member says (the transcription stand-in).
 using System;
+using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -32,6 +35,18 @@ namespace Velletra.Server
 
             var app = Build(ServerData.Load(seed), port);
             Console.WriteLine($"Velletra server stand-in on http://127.0.0.1:{port}/");
+            // What a member says, for the transcription stand-in: "say <email> <text>" on standard input.
+            var state = app.Services.GetRequiredService<ServerState>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    var said = line.Split(' ', 3);
+                    var user = said.Length == 3 && said[0] == "say" ? state.Data.users.FirstOrDefault(u => u.email == said[1]) : null;
+                    Console.WriteLine(user == null ? "say <email of a user> <text>" : $"Transcribed in {state.Live.Transcription.Say(user._id, said[2])} space(s).");
+                }
+            }) { IsBackground = true }.Start();
             app.Run();
             return 0;
         }

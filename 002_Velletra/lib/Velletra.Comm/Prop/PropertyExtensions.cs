@@ -38,10 +38,13 @@ namespace Velletra.Comm.Prop
             return property.DefinedSetting.Value;
         }
 
-        /// <summary>Whether the property is defined; a property that does not exist (null) is not.</summary>
+        /// <summary>
+        /// Whether the property exists: defined or given a value (by any assignment, whatever the
+        /// value); a property that does not exist (null) does not.
+        /// </summary>
         public static IReadonlySetting<bool> IsDefinedSetting(this IProperty property)
         {
-            return property == null ? new Setting<bool>(false) : property.DefinedSetting;
+            return property == null ? new Setting<bool>(false) : ((IPropertyDiagnostics)property).LiveGeneratorUntyped.Translating(g => g != null);
         }
 
         /// <summary>
