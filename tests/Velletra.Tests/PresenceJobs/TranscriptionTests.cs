@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Velletra.Example;
 using Velletra.Tests.Start;
+using Velletra.UI.Content;
 using Xunit;
 using static Velletra.Tests.EditJobs.EditRoom;
 
@@ -9,14 +10,43 @@ namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
     /// Job 19, transcription and translation: the messages settings (Menu, Messages Settings) turn
-    /// the space's transcription on and pick the language to read in; a note on a board is then shown translated by the server (the stand-in marks the
-    /// text with the language). A user without a spoken language gets the first one offered.
+    /// the space's transcription on, which brings its settings, the Transcription button and the
+    /// captions; what a member says (handed to the server's transcription stand-in) is then shown as
+    /// a caption and in the chat's transcript. The language to read in has a note on a board shown
+    /// translated by the server (the stand-in marks the text with the language). A user without a
+    /// spoken language gets the first one offered.
     /// </summary>
     [Collection("UnityEngine")]
     public class TranscriptionTests
     {
         [Fact]
-        public void TranscriptionOnAndANoteReadInTheChosenLanguage()
+        public void TranscriptionOnAndASaidLineInTheCaptionsAndTheTranscript()
+        {
+            using var program = Join();
+            Assert.DoesNotContain("[button Transcription]", program.Screen);
+            Assert.True(ScreenReader.Click("Menu"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Messages Settings"), 5), program.Screen);
+            Assert.True(program.RunUntilShown("[ ] Transcription Enabled"), program.Screen);
+            Assert.True(ScreenReader.Click("Transcription Enabled"));
+            Assert.True(program.RunUntilShown("[x] Transcription Enabled"), program.Screen);
+            Assert.Contains(Presence.Journal(program), op => op.Contains(TranscriptionHelper.EnabledPropPath) && op.Contains("\"constant\": true"));
+            Assert.True(program.RunUntil(() => program.Screen.Contains("Retain Transcripts") && program.Screen.Contains("Record Duration") && program.Screen.Contains("[button Transcription]")), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
+
+            Assert.Equal(1, program.State.Live.Transcription.Say("u-alice", "Hello team"));
+            Assert.True(program.RunUntil(() => Shows<TranscriptionHud>("Hello team")), program.Screen);
+            Assert.True(ScreenReader.Click("Chat"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Transcript"), 5), program.Screen);
+            Assert.True(program.RunUntil(() => Shows<TranscriptionMenu>("Hello team")), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>Whether the view with that component shows the text.</summary>
+        private static bool Shows<TView>(string text) where TView : Component =>
+            Object.FindObjectsOfType<TView>().Any(v => v.GetComponentsInChildren<TMPro.TMP_Text>().Any(t => t.text == text));
+
+        [Fact]
+        public void ANoteReadInTheChosenLanguage()
         {
             using var program = Join();
             var board = PlaceBoard(program, new Vector2(Screen.width * 0.4f, Screen.height / 3f));
@@ -29,11 +59,7 @@ namespace Velletra.Tests.PresenceJobs
 
             Assert.True(ScreenReader.Click("Menu"));
             Assert.True(program.RunUntil(() => ScreenReader.Click("Messages Settings"), 5), program.Screen);
-            Assert.True(program.RunUntilShown("[ ] Transcription Enabled"), program.Screen);
-            Assert.True(ScreenReader.Click("Transcription Enabled"));
-            Assert.True(program.RunUntilShown("[x] Transcription Enabled"), program.Screen);
-            Assert.Contains(Presence.Journal(program), op => op.Contains(TranscriptionHelper.EnabledPropPath) && op.Contains("\"constant\": true"));
-
+            Assert.True(program.RunUntilShown("Translate messages into"), program.Screen);
             Assert.True(ScreenReader.Click("Translated Language"));
             Assert.True(program.RunUntil(() => ScreenReader.Click("Deutsch"), 5), program.Screen);
             Assert.True(program.RunUntil(() => program.Data.User("u-alice").userMetadata.TryGetValue(TranscriptionHelper.TranslatedKey, out var lang) && lang == "de-DE"));

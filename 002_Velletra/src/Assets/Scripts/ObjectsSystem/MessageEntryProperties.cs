@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Prop;
 using Velletra.Comm.Prop.JournalInterop;
@@ -12,8 +10,6 @@ namespace Assets.Scripts.ObjectsSystem
     /// </summary>
     public class MessageEntryProperties
     {
-        private readonly List<IDisposable> registrations = new List<IDisposable>();
-
         public string Text { get; }
         public ChatMessageSourceTypeEnum ChatType { get; }
 
@@ -28,15 +24,16 @@ namespace Assets.Scripts.ObjectsSystem
         /// </summary>
         public void Setup(PropertySetManager container)
         {
-            registrations.Add(container.DefineStringProperty("text", Text, PropertyDefs.Objects_Text_Meta));
+            container.DefineStringProperty("text", Text, PropertyDefs.Objects_Text_Meta);
         }
 
-        /// <summary>Removes the properties Setup defined.</summary>
+        /// <summary>
+        /// The text stays defined on the entry's container: the lists that showed the entry drop its
+        /// rows a scheduler turn after the entry goes (NotifyListRangeGrabberDelayed), and a
+        /// transcript row reads the text until then.
+        /// </summary>
         public void Shutdown()
         {
-            foreach (var r in registrations)
-                r.Dispose();
-            registrations.Clear();
         }
     }
 }
