@@ -1,14 +1,16 @@
 using System.Linq;
 using Velletra.Example;
 using Velletra.SystemProxyStandIn;
+using Velletra.Tests.Start;
 using Xunit;
 
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
     /// Job 15, voice: the own row's Mute in the users list mutes this user for everyone and on the
-    /// microphone; another user's Mute and Mute All ask (after a confirmation) the others to mute;
-    /// the voice settings pick the microphone and speaker and restart voice and video.
+    /// microphone; another user's Mute and Mute All (after a confirmation) mute Bob on his own client
+    /// (the same system proxy); the voice settings pick the microphone and speaker and restart voice
+    /// and video.
     /// </summary>
     [Collection("UnityEngine")]
     public class VoiceTests
@@ -18,21 +20,26 @@ namespace Velletra.Tests.PresenceJobs
         {
             using var devices = new Devices();
             using var program = Presence.Join();
-            using var bob = new Presence(program);
+            using var bob = new SecondClient(program);
+            SessionUserWrapper Bob() => Singletons.SessionController().UsersController.AllUsers.FirstOrDefault(u => !u.IsLocalUser);
             Assert.True(program.RunUntilShown("[button Bob]"), program.Screen);
             // The own row comes first; once muted it reads Muted, so the next Mute is Bob's.
             Assert.True(ScreenReader.Click("Mute"));
-            Assert.True(program.RunUntil(() => bob.Program.Muted.Value && devices.Host.Sessions.Single().Muted), program.Screen);
+            Assert.True(program.RunUntil(() => Singletons.SessionController().UsersController.LocalUser.Value.User.Muted.Value && devices.Host.Sessions.Count(s => s.Muted) == 1), program.Screen);
             Assert.True(program.RunUntilShown("[button Unmute Yourself]"), program.Screen);
 
+            // Bob's client applies the mute asked of it: his microphone too.
             Assert.True(ScreenReader.Click("Mute"));
             Assert.True(program.RunUntilShown("[button Yes]"), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));
-            Assert.True(program.RunUntil(() => MuteRequests(bob) == 1));
+            Assert.True(program.RunUntil(() => Bob().User.Muted.Value && devices.Host.Sessions.Count(s => s.Muted) == 2), program.Screen);
+            bob.Do("click Unmute Yourself");
+            Assert.True(program.RunUntil(() => !Bob().User.Muted.Value && devices.Host.Sessions.Count(s => s.Muted) == 1), program.Screen);
             Assert.True(ScreenReader.Click("Mute All"));
             Assert.True(program.RunUntilShown("[button Yes]"), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));
-            Assert.True(program.RunUntil(() => MuteRequests(bob) == 2));
+            Assert.True(program.RunUntil(() => Bob().User.Muted.Value && devices.Host.Sessions.Count(s => s.Muted) == 2), program.Screen);
+            bob.Quit();
             program.Quit();
         }
 
@@ -53,12 +60,6 @@ namespace Velletra.Tests.PresenceJobs
             Assert.Equal(HostDevices.Microphone, proxy.AudioInput);
             Assert.Equal(HostDevices.Speaker, proxy.AudioOutput);
             program.Quit();
-        }
-
-        private static int MuteRequests(Presence bob)
-        {
-            var bobId = bob.Conn.LocalCommUser.Value.ConnectionId;
-            return bob.Received.Count(t => t.Ev.UserMuteRequest?.V1.ConnectionId == bobId && t.Ev.UserMuteRequest.V1.Muted);
         }
     }
 }
