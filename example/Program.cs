@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -16,8 +17,8 @@ namespace Velletra.Example
     /// when the code loads that scene, hands the command line to the program (Unity passes it on
     /// unchanged) and runs the player loop until the program quits. Nothing is drawn: "show"
     /// prints what the screen would show, "wait" waits until it shows a text, "highlighted" until
-    /// something in the room is drawn highlighted; "click", "type", "key" and "quit" act as the user
-    /// would.
+    /// something in the room is drawn highlighted; "click", "type", "point", "key" and "quit" act as
+    /// the user would.
     /// </summary>
     public static class Program
     {
@@ -152,8 +153,10 @@ namespace Velletra.Example
 
         /// <summary>
         /// show | wait &lt;text&gt; | highlighted | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; |
-        /// key &lt;key&gt; down|up | quit. Clicks and typing go through the mouse and keyboard, over the
-        /// following frames; a key stays held from its "down" to its "up" (W walks, G pings).
+        /// point &lt;x&gt; &lt;y&gt; | key &lt;key&gt; down|up | quit. Clicks and typing go through the mouse and
+        /// keyboard, over the following frames; "point" moves the mouse to that screen point (pixels
+        /// from the bottom left) and a key stays held from its "down" to its "up" (Mouse0 clicks there,
+        /// W walks, G pings).
         /// </summary>
         public static string Execute(string command)
         {
@@ -176,6 +179,14 @@ namespace Velletra.Example
                         .Where(r => r.sharedMaterials.Any(m => m != null && m.shader != null && m.shader.name == HighlightShader))
                         .Select(r => r.name).Distinct().ToArray();
                     return shown.Length > 0 ? "highlighted " + string.Join(", ", shown) : "no highlight";
+                case "point":
+                    var at = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
+                    if (at.Length == 2 && float.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x) && float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
+                    {
+                        HostInput.SetMousePosition(new Vector2(x, y));
+                        return "point " + parts[1];
+                    }
+                    goto default;
                 case "key":
                     var key = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
                     if (key.Length == 2 && Enum.TryParse(key[0], true, out KeyCode code) && (key[1] == "down" || key[1] == "up"))
@@ -188,7 +199,7 @@ namespace Velletra.Example
                     Application.Quit();
                     return "quitting";
                 default:
-                    return "commands: show | wait <text> | highlighted | click <label> | type <field> <text> | key <key> down|up | quit";
+                    return "commands: show | wait <text> | highlighted | click <label> | type <field> <text> | point <x> <y> | key <key> down|up | quit";
             }
         }
     }
