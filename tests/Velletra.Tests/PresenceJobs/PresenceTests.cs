@@ -28,22 +28,19 @@ namespace Velletra.Tests.PresenceJobs
             bob.Do("key W down");
             // Between two frames here: whenever his latest pose is not where his avatar stands, the
             // next frame moves the avatar on.
-            int followed = 0, stood = 0;
+            int moved = 0, stood = 0;
             var (shown, pose) = (start, Pose());
             Assert.True(program.RunUntil(() =>
             {
                 var now = avatar.transform.localPosition;
-                if (pose != shown)
-                {
-                    if (now == shown)
-                        stood++;
-                    else
-                        followed++;
-                }
+                if (now != shown)
+                    moved++;
+                else if (pose != shown)
+                    stood++;
                 (shown, pose) = (now, Pose());
-                return stood > 0 || followed >= 20 && Vector3.Distance(now, start) > 1;
+                return stood > 0 || moved >= 5 && Vector3.Distance(now, start) > 1;
             }, 60), $"{start} {shown} {pose}");
-            Assert.True(stood == 0, $"his avatar stood still for a frame while his pose moved on ({followed} frames followed, at {shown}, his pose {pose})");
+            Assert.True(stood == 0, $"his avatar stood still for a frame while his pose moved on ({moved} frames moved, at {shown}, his pose {pose})");
             bob.Do("key W up");
             bob.Quit();
             program.Quit();

@@ -42,14 +42,23 @@ namespace Velletra.Tests.Start
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
 
-            Do("type Email " + Email);
-            Do("type Password " + Password);
-            Do("click Sign In");
-            Do("click Close");
-            Do("click Demo Space");
-            Do("wait Exit Space");
-            Do("wait Controls");
-            Do("click Close");
+            try
+            {
+                Do("type Email " + Email);
+                Do("type Password " + Password);
+                Do("click Sign In");
+                Do("click Close");
+                Do("click Demo Space");
+                Do("wait Exit Space");
+                Do("wait Controls");
+                Do("click Close");
+            }
+            catch
+            {
+                // No using statement holds it yet.
+                Dispose();
+                throw;
+            }
         }
 
         /// <summary>
