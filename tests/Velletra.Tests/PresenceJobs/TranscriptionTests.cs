@@ -29,7 +29,7 @@ namespace Velletra.Tests.PresenceJobs
             Assert.True(program.RunUntilShown("[ ] Transcription Enabled"), program.Screen);
             Assert.True(ScreenReader.Click("Transcription Enabled"));
             Assert.True(program.RunUntilShown("[x] Transcription Enabled"), program.Screen);
-            Assert.Contains(Presence.Journal(program), op => op.Contains(TranscriptionHelper.EnabledPropPath) && op.Contains("\"constant\": true"));
+            Assert.True(program.RunUntil(() => Presence.Journal(program).Any(op => op.Contains(TranscriptionHelper.EnabledPropPath) && op.Contains("\"constant\": true"))));
             Assert.True(program.RunUntil(() => program.Screen.Contains("Retain Transcripts") && program.Screen.Contains("Record Duration") && program.Screen.Contains("[button Transcription]")), program.Screen);
             Assert.True(ScreenReader.Click("Close"));
 
