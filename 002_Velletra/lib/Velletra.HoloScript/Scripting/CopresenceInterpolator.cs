@@ -22,6 +22,8 @@ namespace Velletra.HoloScript.Scripting
         private CoPresenceLive shown;
         private bool arrived;
         private float startTime = float.NaN;
+        private float arrivalTime = float.NaN;
+        private float shownTime = float.NaN;
         private float duration = 0.1f;
 
         public CopresenceInterpolator(IReadonlySetting<CoPresenceLive> source)
@@ -48,11 +50,15 @@ namespace Velletra.HoloScript.Scripting
             {
                 if (arrived)
                 {
-                    if (!float.IsNaN(startTime))
-                        duration = Math.Clamp(time - startTime, MinDuration, MaxDuration);
-                    startTime = time;
+                    if (!float.IsNaN(arrivalTime))
+                        duration = Math.Clamp(time - arrivalTime, MinDuration, MaxDuration);
+                    arrivalTime = time;
+                    // From the pose shown at the last update, when it was shown: a sample arriving
+                    // every frame still moves the pose on.
+                    startTime = float.IsNaN(shownTime) ? time : shownTime;
                     arrived = false;
                 }
+                shownTime = time;
                 if (to == null || from == null || float.IsNaN(startTime))
                     return shown = to;
                 var t = Math.Clamp((time - startTime) / duration, 0f, 1f);
