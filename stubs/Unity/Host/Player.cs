@@ -81,8 +81,12 @@ namespace UnityHost
             Engine.CallEveryBehaviour("Update");
             Invokes.Run();
             Coroutines.Resume(CoroutinePhase.Update);
+            // What Update (or LateUpdate) made or enabled starts before the end of this frame, as in
+            // Unity, so the canvases lay it out as its Start leaves it.
+            Engine.RunPendingStarts();
             Engine.CallEveryBehaviour("LateUpdate");
             Engine.ProcessDestroyQueue();
+            Engine.RunPendingStarts();
             Rendering?.Invoke();
             Camera.RenderAll();
             GuiEvents.Dispatch();

@@ -50,13 +50,14 @@ namespace UnityEngine.UI
         {
             m_PerformingLayoutUpdate = true;
             CleanInvalidItems();
-            var layoutQueue = m_LayoutRebuildQueue.ToArray();
-            m_LayoutRebuildQueue.Clear();
-            Array.Sort(layoutQueue, (x, y) => ParentCount(x.transform).CompareTo(ParentCount(y.transform)));
+            m_LayoutRebuildQueue.Sort((x, y) => ParentCount(x.transform).CompareTo(ParentCount(y.transform)));
+            // A layout root queued by this rebuild (a fitter resizing its rect) is rebuilt in this
+            // update too, as in UGUI.
             for (int stage = 0; stage <= (int)CanvasUpdate.PostLayout; stage++)
             {
-                foreach (var element in layoutQueue)
+                for (int i = 0; i < m_LayoutRebuildQueue.Count; i++)
                 {
+                    var element = m_LayoutRebuildQueue[i];
                     try
                     {
                         if (ObjectValidForUpdate(element))
@@ -68,11 +69,12 @@ namespace UnityEngine.UI
                     }
                 }
             }
-            foreach (var element in layoutQueue)
+            for (int i = 0; i < m_LayoutRebuildQueue.Count; i++)
             {
-                if (ObjectValidForUpdate(element))
-                    element.LayoutComplete();
+                if (ObjectValidForUpdate(m_LayoutRebuildQueue[i]))
+                    m_LayoutRebuildQueue[i].LayoutComplete();
             }
+            m_LayoutRebuildQueue.Clear();
             m_PerformingLayoutUpdate = false;
 
             m_PerformingGraphicUpdate = true;
@@ -114,7 +116,7 @@ namespace UnityEngine.UI
 
         public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
         {
-            return instance.InternalRegister(instance.m_LayoutRebuildQueue, element, instance.m_PerformingLayoutUpdate);
+            return instance.InternalRegister(instance.m_LayoutRebuildQueue, element, false);
         }
 
         public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element)
