@@ -157,25 +157,39 @@ namespace Velletra.Example
         /// <summary>Whether the control's centre is on the screen (a list placed a frame after it opens is not yet).</summary>
         private static bool OnScreen(Selectable s)
         {
-            var corners = new Vector3[4];
-            ((RectTransform)s.transform).GetWorldCorners(corners);
-            var canvas = s.GetComponentInParent<Canvas>().rootCanvas;
-            var centre = RectTransformUtility.WorldToScreenPoint(canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera, (corners[0] + corners[2]) / 2f);
+            var centre = Centre(s);
             return centre.x >= 0 && centre.y >= 0 && centre.x <= Screen.width && centre.y <= Screen.height;
         }
 
-        private static bool Matches(Selectable s, string wanted, string label) =>
-            string.Equals(s.name, wanted, StringComparison.OrdinalIgnoreCase) || string.Equals(label, wanted, StringComparison.OrdinalIgnoreCase);
-
-        /// <summary>Moves the mouse over the element's centre, presses and releases the left button.</summary>
-        private static void ClickAt(Component target)
+        /// <summary>The element's centre on the screen.</summary>
+        private static Vector2 Centre(Component target)
         {
             var corners = new Vector3[4];
             ((RectTransform)target.transform).GetWorldCorners(corners);
             var canvas = target.GetComponentInParent<Canvas>().rootCanvas;
             var cam = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
-            HostInput.SetMousePosition(RectTransformUtility.WorldToScreenPoint(cam, (corners[0] + corners[2]) / 2f));
+            return RectTransformUtility.WorldToScreenPoint(cam, (corners[0] + corners[2]) / 2f);
+        }
+
+        private static bool Matches(Selectable s, string wanted, string label) =>
+            string.Equals(s.name, wanted, StringComparison.OrdinalIgnoreCase) || string.Equals(label, wanted, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Moves the mouse over the element's centre, presses and releases the left button. The press
+        /// goes where the element is once the mouse rests on it: a row laid out again in that frame
+        /// (as a list does when its last entries arrive) is followed, as the eye follows it.
+        /// </summary>
+        private static void ClickAt(Component target)
+        {
+            var at = Centre(target);
+            HostInput.SetMousePosition(at);
             Player.Frame();
+            for (var moves = 0; moves < 10 && target != null && Centre(target) != at; moves++)
+            {
+                at = Centre(target);
+                HostInput.SetMousePosition(at);
+                Player.Frame();
+            }
             HostInput.SetMouseButton(0, true);
             Player.Frame();
             HostInput.SetMouseButton(0, false);
