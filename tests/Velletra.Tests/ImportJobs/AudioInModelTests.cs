@@ -35,8 +35,8 @@ namespace Velletra.Tests.ImportJobs
                 // Edit Playback on the model lists its sound's playback; Play starts it for everyone.
                 Assert.True(ScreenReader.Click("Edit Playback"));
                 Assert.True(program.RunUntilShown("audio – Chime"), program.Screen);
-                // The row's controls take a moment to lay out; a click before that is lost, so the user clicks again.
-                Assert.True(program.RunUntil(() => program.Screen.Contains("[x] Play") || ScreenReader.Click("Play") && false, 10), program.Screen);
+                Assert.True(program.RunUntilShown("[ ] Play"), program.Screen);
+                Assert.True(ScreenReader.Click("Play"));
                 Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString().EndsWith("/playbackTime")), program.Screen);
                 Assert.True(program.RunUntil(() => source.isPlaying), program.Screen);
                 var uploaded = Assert.Single(program.Data.objects, o => o.filename == "radio.holo");

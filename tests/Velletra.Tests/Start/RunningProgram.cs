@@ -110,18 +110,18 @@ namespace Velletra.Tests.Start
             return later;
         }
 
-        /// <summary>Clicks the space's tile on the home menu (closing the first-run welcome popup) until the room canvas shows.</summary>
+        /// <summary>Clicks the space's tile on the home menu (after closing the welcome popup it opens once) and waits for the room canvas.</summary>
         public void JoinSpace(string name = "Demo Space")
         {
-            for (var attempt = 0; attempt < 3; attempt++)
+            // The home menu decides on its welcome popup once the server's version is known.
+            Assert.True(RunUntil(() => Singletons.DesktopScenePointerContext().Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().WelcomeMenuOpenedOnce.Value), Screen);
+            if (Screen.Contains("Welcome to PriraVik"))
             {
-                if (Screen.Contains("Welcome to PriraVik"))
-                    ScreenReader.Click("Close");
-                ScreenReader.Click(name);
-                if (RunUntilShown("[button Exit Space]", 10))
-                    break;
+                Assert.True(ScreenReader.Click("Close"), Screen);
+                Assert.True(RunUntil(() => !Screen.Contains("Welcome to PriraVik")), Screen);
             }
-            Assert.True(RunUntilShown("[button Exit Space]", 1), Screen);
+            Assert.True(RunUntil(() => ScreenReader.Click(name)), Screen);
+            Assert.True(RunUntilShown("[button Exit Space]"), Screen);
             // The room is ready once its live connection is up: what is placed before that is not sent.
             Assert.True(RunUntil(() => Singletons.SessionController().conn?.ServerConnectionStatus.Value == Velletra.Comm.Comm.LiveApi.ConnectionStatusEnum.Connected), Screen);
         }
