@@ -11,7 +11,7 @@ namespace Velletra.Tests.PropertyJobs
     [Collection("UnityEngine")]
     public class PropertyJobTests
     {
-        /// <summary>Edit Transform moves the board; Edit Name's row switched to an expression refuses one that does not parse and takes one that does.</summary>
+        /// <summary>Edit Transform moves the board; Edit Name takes a typed name; its row switched to an expression refuses one that does not parse and takes one that does.</summary>
         [Fact]
         public void TransformAndNameAreEditedAndABrokenExpressionIsRefused()
         {
@@ -19,13 +19,16 @@ namespace Velletra.Tests.PropertyJobs
             var board = Editing.PlaceWhiteboard(program);
             Editing.ContextMenu(program, board);
             Assert.True(ScreenReader.Click("Edit Transform"), program.Screen);
-            Assert.True(program.RunUntilShown("Scale"), program.Screen);
+            Assert.True(program.RunUntilShown("[input X]"), program.Screen);
             Assert.True(ScreenReader.Type("X", "1.5\n"));
             Assert.True(program.RunUntil(() => Mathf.Abs(board.transform.position.x - 1.5f) < 0.01f), program.Screen);
 
             Editing.ContextMenu(program, board);
             Assert.True(ScreenReader.Click("Edit Name"), program.Screen);
-            Assert.True(program.RunUntilShown("[ ] Advanced"), program.Screen);
+            Assert.True(program.RunUntilShown("[input Const] Whiteboard 1"), program.Screen);
+            Assert.True(ScreenReader.Type("Const", "Alpha\n"));
+            Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString().EndsWith("/name") && op.ToOp().ToString().Contains("\"Alpha\"")), program.Screen);
+            Assert.True(program.RunUntilShown("[input Const] Alpha"), program.Screen);
             Assert.True(ScreenReader.Click("Advanced"));
             Assert.True(program.RunUntilShown("[button Value]"), program.Screen);
             Editing.Choose(program, "Value", "Expression");
