@@ -8,8 +8,6 @@ public class MouseKeyboardCtrlSetup : MonoBehaviour
     {
         ControllerRoot controller = gameObject.AddComponent<ControllerRoot>();
         PopupPlacerScreen popupPlacerScreen = gameObject.AddComponent<PopupPlacerScreen>();
-        gameObject.AddComponent<ContextMenuPlacerScreen>();
-        gameObject.AddComponent<DialogPlacerScreen>();
         // One context accessor is shared by every handler added below so they all see the same
         // screen context.
         IContextAccessor contextAccessor = new ControllerContextAccessor(Singletons.ScreenContext(), gameObject);

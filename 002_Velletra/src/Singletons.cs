@@ -251,9 +251,10 @@ public static class Singletons
     // ---- Display spaces and contexts ----
 
     /// <summary>
-    /// Root of the screen display space (the spectator rig); null on devices without a screen.
+    /// Root of the screen display space: the screen's controller (mouse or touch), whose data and
+    /// placers the keyboard's context shares with it; null on devices without a screen.
     /// </summary>
-    public static GameObject ScreenContext() => DisplaySpaceRoot(DeviceInitManager()?.Device?.Spectator);
+    public static GameObject ScreenContext() => DisplaySpaceRoot(DeviceInitManager()?.Device?.DesktopCtrl?.transform);
 
     /// <summary>
     /// Root of the spatial display space (the camera rig); null when there is no rig.
