@@ -16,7 +16,10 @@ namespace Velletra.EngineConnector
 
         bool IsInMainThread();
 
-        /// <summary>Runs the action now when on the main thread, else at the next frame.</summary>
+        /// <summary>
+        /// Runs the action on the main thread's next pass, also when called there, so what the caller
+        /// set up in this frame (a menu's layout) is done by then.
+        /// </summary>
         void ExecInMainThread(Action action, string name = null);
 
         /// <summary>Always queues the action for the main thread's next pass, even from the main thread.</summary>

@@ -30,10 +30,7 @@ namespace Velletra.EngineConnector
 
         public void ExecInMainThread(Action action, string name = null)
         {
-            if (IsInMainThread())
-                action();
-            else
-                BaseScheduler.InsertTaskImmediate(action, name);
+            BaseScheduler.InsertTaskImmediate(action, name);
         }
 
         public void ExecInMainThreadAsync(Action action, string name = null)

@@ -15,8 +15,8 @@ namespace Velletra.UI
 		public void PlaceAtPosition(Vector3 target)
 		{
 			RectTransform container = transform.parent.GetComponent<RectTransform>();
-			//we need to wait to ensure that the rect sizing is up-to-date (entries hide on their first frame, the layout follows at its end)
-			Singletons.Scheduler().ExecInMainThreadAfterFrames(2, () => {
+			//we need to wait to ensure that the rect sizing is up-to-date
+			Singletons.Scheduler().ExecInMainThread(() => {
 				// The menu may be destroyed before the deferred call runs.
 				if (HelperFunctions.NullOrDestroyed(this))
 					return;
