@@ -125,9 +125,11 @@ namespace Velletra.Tests.EditJobs
         /// <summary>Opens the tool's options panel: the tool's button picks it, a second press expands it.</summary>
         public static void OpenTool(RunningProgram program, string tool, string option)
         {
+            var modes = Singletons.DesktopScenePointerContext().Get<ModeController>();
+            var before = modes.ExplicitMode.Value;
             Assert.True(ScreenReader.Click(tool), program.Screen);
-            // The panel follows the press at once (its visibility is bound), so a frame tells.
-            Player.Frame();
+            // The press picks the tool (its mode becomes the explicit one) or expands the picked tool's panel.
+            Assert.True(program.RunUntil(() => program.Screen.Contains(option) || modes.ExplicitMode.Value != before, 5), program.Screen);
             if (!program.Screen.Contains(option))
                 Assert.True(ScreenReader.Click(tool), program.Screen);
             Assert.True(program.RunUntilShown(option, 5), program.Screen);
