@@ -82,7 +82,7 @@ namespace Velletra.Tests.Start
 
         public string Screen => ScreenReader.Read();
 
-        /// <summary>Signs in through the login menu and waits for the home menu's spaces.</summary>
+        /// <summary>Signs in through the login menu and waits for the home menu's spaces and its welcome popup, when it opens one.</summary>
         public void LogIn(string email = Email, string password = Password)
         {
             Assert.True(RunUntilShown("[button Sign In]"), Screen);
@@ -90,7 +90,11 @@ namespace Velletra.Tests.Start
             Assert.True(ScreenReader.Type("Password", password));
             Assert.True(ScreenReader.Click("Sign In"));
             Assert.True(RunUntilShown("Demo Space"), Screen);
+            Assert.True(RunUntil(() => WelcomeDecided), Screen);
         }
+
+        /// <summary>Whether the home menu has decided on its welcome popup (it does once the server's version is known, and opens it then if it shows).</summary>
+        private static bool WelcomeDecided => Singletons.DesktopScenePointerContext().Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().WelcomeMenuOpenedOnce.Value;
 
         /// <summary>
         /// Bob, another member of the space, starts the program later, with what an earlier user's
@@ -113,8 +117,7 @@ namespace Velletra.Tests.Start
         /// <summary>Clicks the space's tile on the home menu (after closing the welcome popup it opens once) and waits for the room canvas.</summary>
         public void JoinSpace(string name = "Demo Space")
         {
-            // The home menu decides on its welcome popup once the server's version is known.
-            Assert.True(RunUntil(() => Singletons.DesktopScenePointerContext().Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().WelcomeMenuOpenedOnce.Value), Screen);
+            Assert.True(RunUntil(() => WelcomeDecided), Screen);
             if (Screen.Contains("Welcome to PriraVik"))
             {
                 Assert.True(ScreenReader.Click("Close"), Screen);
