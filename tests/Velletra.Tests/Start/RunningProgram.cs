@@ -94,7 +94,7 @@ namespace Velletra.Tests.Start
         }
 
         /// <summary>Whether the home menu has decided on its welcome popup (it does once the server's version is known, and opens it then if it shows).</summary>
-        private static bool WelcomeDecided => Singletons.DesktopScenePointerContext().Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().WelcomeMenuOpenedOnce.Value;
+        private static bool WelcomeDecided => Singletons.DesktopScenePointerContext()?.Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().WelcomeMenuOpenedOnce.Value == true;
 
         /// <summary>
         /// Bob, another member of the space, starts the program later, with what an earlier user's
