@@ -82,7 +82,7 @@ namespace Velletra.Tests.Start
 
         public string Screen => ScreenReader.Read();
 
-        /// <summary>Signs in through the login menu and waits for the home menu's spaces.</summary>
+        /// <summary>Signs in through the login menu and waits for the home menu's spaces and its welcome popup, when it opens one.</summary>
         public void LogIn(string email = Email, string password = Password)
         {
             Assert.True(RunUntilShown("[button Sign In]"), Screen);
@@ -90,7 +90,11 @@ namespace Velletra.Tests.Start
             Assert.True(ScreenReader.Type("Password", password));
             Assert.True(ScreenReader.Click("Sign In"));
             Assert.True(RunUntilShown("Demo Space"), Screen);
+            Assert.True(RunUntil(() => WelcomeDecided), Screen);
         }
+
+        /// <summary>Whether the home menu has decided on its welcome popup (it does once the server's version is known, and opens it then if it shows).</summary>
+        private static bool WelcomeDecided => Singletons.DesktopScenePointerContext()?.Get<DisplaySpaceDataContainer>().Get<DesktopPersistentMenusData>().WelcomeMenuOpenedOnce.Value == true;
 
         /// <summary>
         /// Bob, another member of the space, starts the program later, with what an earlier user's
@@ -110,18 +114,17 @@ namespace Velletra.Tests.Start
             return later;
         }
 
-        /// <summary>Clicks the space's tile on the home menu (closing the first-run welcome popup) until the room canvas shows.</summary>
+        /// <summary>Clicks the space's tile on the home menu (after closing the welcome popup it opens once) and waits for the room canvas.</summary>
         public void JoinSpace(string name = "Demo Space")
         {
-            for (var attempt = 0; attempt < 3; attempt++)
+            Assert.True(RunUntil(() => WelcomeDecided), Screen);
+            if (Screen.Contains("Welcome to PriraVik"))
             {
-                if (Screen.Contains("Welcome to PriraVik"))
-                    ScreenReader.Click("Close");
-                ScreenReader.Click(name);
-                if (RunUntilShown("[button Exit Space]", 10))
-                    break;
+                Assert.True(ScreenReader.Click("Close"), Screen);
+                Assert.True(RunUntil(() => !Screen.Contains("Welcome to PriraVik")), Screen);
             }
-            Assert.True(RunUntilShown("[button Exit Space]", 1), Screen);
+            Assert.True(RunUntil(() => ScreenReader.Click(name)), Screen);
+            Assert.True(RunUntilShown("[button Exit Space]"), Screen);
             // The room is ready once its live connection is up: what is placed before that is not sent.
             Assert.True(RunUntil(() => Singletons.SessionController().conn?.ServerConnectionStatus.Value == Velletra.Comm.Comm.LiveApi.ConnectionStatusEnum.Connected), Screen);
         }
