@@ -19,7 +19,7 @@ namespace Velletra.Tests.MeasureJobs
             var board = Editing.PlaceWhiteboard(program);
             Assert.True(ScreenReader.Click("Measure"));
             Assert.True(ScreenReader.Click("Measure"));
-            Assert.True(program.RunUntilShown("[button Clear Points]") || program.RunUntilShown("- -"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Meters]"), program.Screen);
             var centre = Editing.OnScreen(board);
             var points = new[] { centre - new Vector2(40, 0), centre + new Vector2(40, 0) };
             foreach (var p in points)
