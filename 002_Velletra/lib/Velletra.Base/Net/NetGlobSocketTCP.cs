@@ -93,6 +93,21 @@ namespace Velletra.Base.Net
             }
         }
 
+        public async Task SendAsync<T>(T message)
+        {
+            var frame = Frame(message);
+            await sendLock.WaitAsync(closing.Token).ConfigureAwait(false);
+            try
+            {
+                await stream.WriteAsync(frame, 0, frame.Length, closing.Token).ConfigureAwait(false);
+                await stream.FlushAsync(closing.Token).ConfigureAwait(false);
+            }
+            finally
+            {
+                sendLock.Release();
+            }
+        }
+
         /// <summary>The length-prefixed frame of a message.</summary>
         static byte[] Frame<T>(T message)
         {
