@@ -174,6 +174,8 @@ namespace Velletra.Server
                 var link = st.Data.instantLinks.FirstOrDefault(l => l.id == R(ctx, "code")) ?? throw Err(404, "InvalidInstantLink", "This instant link does not exist.");
                 var room = st.Data.Room(link.roomId) ?? throw Err(404, "RoomNotFound", "The space of this instant link is gone.");
                 var user = st.Data.User(link.userId) ?? throw Err(404, "InvalidInstantLink", "The user of this instant link is gone.");
+                if (SsoUser(st, Body<RestUserCommunication.GuestLoginRequest>(b)?.ssoToken) != user)
+                    throw Err(401, "InvalidSsoToken", "This sign-in belongs to another user.");
                 Admit(st, room, user, null);
                 return Token(ctx, st, user, room);
             });

@@ -27,15 +27,29 @@ namespace Velletra.Tests.AccountJobs
         {
             using var program = new RunningProgram();
             program.Data.serverMetadata.userMessage = "Welcome to server A";
-            var other = Velletra.Server.Program.Build(new ServerData { products = program.Data.products, serverMetadata = new RestMetaCommunication.ServerMetadata { userMessage = "Welcome to server B" } }, 0);
+            var data = program.Data;
+            var other = Velletra.Server.Program.Build(new ServerData { products = data.products, customer = data.customer, users = data.users, rooms = data.rooms, roles = data.roles, policies = data.policies, serverMetadata = new RestMetaCommunication.ServerMetadata { userMessage = "Welcome to server B" } }, 0);
             Assert.True(Task.Run(() => other.StartAsync()).Wait(TimeSpan.FromSeconds(20)));
             try
             {
                 Assert.True(program.RunUntilShown("Welcome to server A"), program.Screen);
                 ScreenReader.Click("Use Server Address");
+                ScreenReader.Type("Server address", "127.0.0.1:1\n");
+                Assert.True(program.RunUntilShown("Could not connect to this server."), program.Screen);
                 ScreenReader.Type("Server address", new Uri(other.Urls.First()).Authority + "\n");
                 Assert.True(program.RunUntilShown("Welcome to server B"), program.Screen);
+                program.LogIn();
+                ScreenReader.Click("Close");
+                ScreenReader.Click("Profile");
+                Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
+                ScreenReader.Click("Logout");
+                Assert.True(program.RunUntilShown("Are you sure you want to logout?"), program.Screen);
+                ScreenReader.Click("Yes");
+                Assert.True(program.RunUntilShown("[button Change Server]"), program.Screen);
                 ScreenReader.Click("Change Server");
+                ScreenReader.Type("Server", "127.0.0.1:1\n");
+                ScreenReader.Click("Connect");
+                Assert.True(program.RunUntilShown("Could not connect to this server."), program.Screen);
                 ScreenReader.Type("Server", $"127.0.0.1:{program.Port}\n");
                 ScreenReader.Click("Connect");
                 Assert.True(program.RunUntilShown("Welcome to server A"), program.Screen);
@@ -53,8 +67,7 @@ namespace Velletra.Tests.AccountJobs
         public void UnreachableServerShowsNoSignInUntilAWorkingAddressIsChosen()
         {
             using var program = new RunningProgram(port => "priravik://127.0.0.1:1/open");
-            Assert.True(program.RunUntilShown("[button Use Server Address]"), program.Screen);
-            program.RunUntil(() => false, 1);
+            Assert.True(program.RunUntilShown("Could not connect to this server."), program.Screen);
             Assert.DoesNotContain("[button Sign In]", program.Screen);
             ScreenReader.Click("Use Server Address");
             ScreenReader.Type("Server address", $"127.0.0.1:{program.Port}\n");
@@ -182,13 +195,30 @@ namespace Velletra.Tests.AccountJobs
         [Fact]
         public void GuestJoinsASpaceByAnInstantLink()
         {
-            using var program = new RunningProgram(port => $"priravik://priravik.127.0.0.1:{port}/join?instantlink=ivy-link&token=ivy-sso");
+            // Another user's sign-in does not open Ivy's link.
+            using (var program = StartWithInstantLink("alice-sso-token"))
+            {
+                Assert.True(program.RunUntilShown("InvalidSsoToken"), program.Screen);
+                Assert.DoesNotContain("u-ivy", program.Data.Room("r-demo").members.Keys);
+                program.Quit();
+            }
+            using (var program = StartWithInstantLink("ivy-sso"))
+            {
+                Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
+                Assert.Contains("Demo Space", program.Screen);
+                Assert.Contains("u-ivy", program.Data.Room("r-demo").members.Keys);
+                program.Quit();
+            }
+        }
+
+        /// <summary>Starts with Ivy's instant link to the Demo Space and the sign-in token given (Ivy's is "ivy-sso").</summary>
+        private static RunningProgram StartWithInstantLink(string token)
+        {
+            var program = new RunningProgram(port => $"priravik://priravik.127.0.0.1:{port}/join?instantlink=ivy-link&token={token}");
             program.Data.users.Add(new ServerUser { _id = "u-ivy", screenName = "Ivy", type = "guest", customerId = "cust-local" });
             program.Data.instantLinks.Add(new InstantLink { id = "ivy-link", roomId = "r-demo", userId = "u-ivy" });
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            Assert.Contains("Demo Space", program.Screen);
-            Assert.Contains("u-ivy", program.Data.Room("r-demo").members.Keys);
-            program.Quit();
+            program.Data.ssoTokens["ivy-sso"] = "u-ivy";
+            return program;
         }
 
         [Fact]

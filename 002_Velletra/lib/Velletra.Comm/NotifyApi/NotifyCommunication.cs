@@ -132,6 +132,8 @@ namespace Velletra.Comm.Comm.NotifyApi
             localCustomerId.Value = null;
             customerInfo.Value = null;
             CustomerData = null;
+            selfProduct.Value = null;
+            serverMetadata.Value = null;
         }
 
         /// <summary>Requests made while not connected are sent once the server has said who we are.</summary>
