@@ -52,6 +52,8 @@ namespace Velletra.Server
                 var room = RoomOf(ctx, st, u);
                 Require(st, u, "space:renameSpace", room);
                 var req = Body<RestRoomCommunication.CreateRoomRequest>(b) ?? new RestRoomCommunication.CreateRoomRequest();
+                if (req.name != null && string.IsNullOrWhiteSpace(req.name))
+                    throw Err(400, "NameRequired", "A space needs a name.");
                 room.name = req.name ?? room.name;
                 room.description = req.description ?? room.description;
                 room.modifiedAt = DateTime.UtcNow;
@@ -191,7 +193,9 @@ namespace Velletra.Server
                     throw Err(400, "EmptyFile", "No thumbnail was sent.");
                 if (Q(ctx, "replace") == "false" && room.thumbnailUrl != null)
                     return new CommIdResult { _id = room._id };
-                room.thumbnailUrl = st.Data.StoreFile("thumbnail.png", "image/png", b);
+                // The app sends the camera's JPEG capture; a PNG is kept as one too.
+                var jpeg = b.Length > 2 && b[0] == 0xFF && b[1] == 0xD8;
+                room.thumbnailUrl = st.Data.StoreFile(jpeg ? "thumbnail.jpg" : "thumbnail.png", jpeg ? "image/jpeg" : "image/png", b);
                 Changed("room", room._id);
                 return new CommIdResult { _id = room._id };
             });

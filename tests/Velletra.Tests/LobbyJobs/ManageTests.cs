@@ -1,4 +1,5 @@
 using System.Linq;
+using TMPro;
 using Velletra.Example;
 using Velletra.Tests.Start;
 using Xunit;
@@ -19,6 +20,13 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Type("Space name", "Workshop 2\n");
             Assert.True(program.RunUntilShown("[button Workshop 2]"), program.Screen);
             Assert.Equal("Workshop 2", program.Data.Room("r-workshop").name);
+            // A blank name is refused: the tile's field gets the name back.
+            InviteTests.OpenTileMenu(program, "Workshop 2", "Rename");
+            var field = UnityEngine.Object.FindObjectsOfType<TMP_InputField>().Single(f => f.placeholder.GetComponent<TMP_Text>().text == "Space name");
+            ScreenReader.Type("Space name", "\b\n");
+            Assert.True(program.RunUntil(() => !field.gameObject.activeInHierarchy && field.text == "Workshop 2"), program.Screen);
+            Assert.Equal("Workshop 2", program.Data.Room("r-workshop").name);
+            Assert.Contains("[button Workshop 2]", program.Screen);
             InviteTests.OpenTileMenu(program, "Workshop 2", "Archive");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Workshop 2]") && !program.Screen.Contains("[button Rename]")), program.Screen);
             Assert.True(program.Data.Room("r-workshop").members["u-alice"].hidden);
@@ -45,6 +53,7 @@ namespace Velletra.Tests.LobbyJobs
             using var program = Join();
             SpaceOption(program, "Set Thumbnail");
             Assert.True(program.RunUntil(() => program.Data.Room("r-demo").thumbnailUrl != null), program.Screen);
+            Assert.Equal("image/jpeg", program.Data.files[program.Data.Room("r-demo").thumbnailUrl.Split('/')[3]].contentType);
             SpaceOption(program, "Duplicate Space");
             Assert.True(program.RunUntilShown("[input Name] Demo Space (Copy)"), program.Screen);
             ScreenReader.Click("Duplicate");
