@@ -14,12 +14,13 @@ namespace Importer
 {
     /// <summary>
     /// Nodes become transform or object components, meshes geometry components (one sub-mesh per
-    /// triangle primitive), materials URP Lit materials and images texture components. With
+    /// triangle primitive), materials the app's own lit materials (Velletra/Lit: _Color, _MainTex,
+    /// _FADE when blended) and images texture components. With
     /// <see cref="ImportSettings.ToLeftHanded"/> the X axis is mirrored (glTF is right-handed).
     /// </summary>
     public class GltfToHolo
     {
-        public const string LitShader = "Universal Render Pipeline/Lit";
+        public const string LitShader = "Velletra/Lit";
 
         readonly ImportSettings settings;
         readonly TextWriter log;
@@ -170,7 +171,7 @@ namespace Importer
                     var d = root.CreateNewRootComponent<GenericMaterialAssetHoloStreamComponent>();
                     d.Name = "Default";
                     d.ShaderName = LitShader;
-                    d.Colors["_BaseColor"] = new Color4F(1f, 1f, 1f, 1f);
+                    d.Colors["_Color"] = new Color4F(1f, 1f, 1f, 1f);
                     defaultMaterial = d.ComponentId;
                 }
                 return defaultMaterial;
@@ -182,9 +183,9 @@ namespace Importer
             gma.ShaderName = LitShader;
             var baseColor = material.FindChannel("BaseColor");
             var c = baseColor?.Parameter ?? Vector4.One;
-            gma.Colors["_BaseColor"] = new Color4F(c.X, c.Y, c.Z, c.W);
+            gma.Colors["_Color"] = new Color4F(c.X, c.Y, c.Z, c.W);
             if (baseColor?.Texture?.PrimaryImage != null)
-                gma.Textures["_BaseMap"] = GetTexture(baseColor.Value.Texture.PrimaryImage, baseColor.Value.Texture.Sampler);
+                gma.Textures["_MainTex"] = GetTexture(baseColor.Value.Texture.PrimaryImage, baseColor.Value.Texture.Sampler);
             var mr = material.FindChannel("MetallicRoughness");
             if (mr != null)
             {
@@ -200,7 +201,7 @@ namespace Importer
                 gma.Keywords.Add("_EMISSION");
             }
             if (material.Alpha == AlphaMode.BLEND)
-                gma.Keywords.Add("_SURFACE_TYPE_TRANSPARENT");
+                gma.Keywords.Add("_FADE");
             materials[material.LogicalIndex] = gma.ComponentId;
             return gma.ComponentId;
         }

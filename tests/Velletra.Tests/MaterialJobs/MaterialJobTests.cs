@@ -28,6 +28,9 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(program.RunUntil(() => ScreenReader.Click("Clone") && Editing.Journal(program).OfType<OpCreateObjectLive>().Any(op => op.ObjectType is ContentTypeBlankMaterial)), program.Screen);
             var copy = Editing.Journal(program).OfType<OpCreateObjectLive>().Single(op => op.ObjectType is ContentTypeBlankMaterial).ObjectContextPath;
             Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString().EndsWith("/material") && op.ToOp().ToString().Contains(copy.ToString())), program.Screen);
+            // The copy carries the model's red.
+            bool ColorSet(Color color) => Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString() == copy.Push("Color").ToString() && Constant(op) == color);
+            Assert.True(ColorSet(Color.red), program.Screen);
             Assert.True(program.RunUntilShown("Material (Copy)"), program.Screen);
 
             // Export writes the material to a file and puts it in the library.
@@ -55,14 +58,13 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(ScreenReader.Click("Material Properties"), program.Screen);
             // The row's controls take a moment to lay out; a click before that is lost, so the user clicks again.
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Done]") || ScreenReader.Click("Pick Color") && false), program.Screen);
-            ScreenReader.Type("Hex", "ff0000\n");
+            ScreenReader.Type("Hex", "00ff00\n");
             Assert.True(ScreenReader.Click("Done"), program.Screen);
-            bool ColorSet(Func<string, bool> constant) => Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString() == copy.Push("Color").ToString() && constant(op.ToOp().ToString()));
-            Assert.True(ColorSet(op => op.Contains("\"constant\": { \"r\": 1, \"a\": 1 }")), program.Screen);
-            // The eyedropper takes the colour on screen at the cube (this renderer stand-in draws the camera's background only).
+            Assert.True(ColorSet(Color.green), program.Screen);
+            // The eyedropper takes the colour on screen at the cube (this renderer stand-in draws its camera's background only).
             Assert.True(ScreenReader.Click("Pick"), program.Screen);
             Editing.Click(Editing.OnScreen(cube));
-            Assert.True(ColorSet(op => op.Contains("\"constant\": { \"r\": 0.19215687, \"g\": 0.3019608, \"b\": 0.4745098 }")), program.Screen);
+            Assert.True(ColorSet(Singletons.WellKnownAssets().EyedropperController.GetComponent<Camera>().backgroundColor), program.Screen);
 
             // Reset Materials (on the whole model) takes the part's material links back to the model's own.
             Assert.True(ScreenReader.Click("Explore"));
@@ -71,6 +73,13 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(ScreenReader.Click("Reset Materials"), program.Screen);
             Assert.True(Editing.Posted<OpRemoveOpsLive>(program, op => op.RemovalType == OpRemoveOpsLive.RemovalTypes.PropertyUpdate && op.OpsToRemove.Count > 0), program.Screen);
             program.Quit();
+        }
+
+        /// <summary>The colour a property update sets, if it sets one.</summary>
+        private static Color? Constant(OpPropertyUpdateLive op)
+        {
+            var c = op.ToPb().Assignment?.Color?.Generator?.Constant;
+            return c == null ? null : new Color(c.R, c.G, c.B, c.A);
         }
     }
 }
