@@ -31,6 +31,8 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("Close");
             ScreenReader.Click("Profile");
             Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
+            // A user who never chose a body wears the library's avatar (the seed's box "Body").
+            Assert.True(program.RunUntil(() => Singletons.AvatarRealTimeDisplayHelper().GetComponentsInChildren<MeshRenderer>().Any(r => r.name == "Body")), program.Screen);
             ScreenReader.Click("Pick Body");
             Pick(program, "Robot", "Select Avatar");
             ScreenReader.Click("Pick Hands");
@@ -62,11 +64,15 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.Data.customer.readyPlayerMeEnabled = true;
             program.Data.objects.Add(Library("holo-robot", "Robot", ObjectUsageEnumRest.FullAvatar));
-            program.Data.User("u-alice").avatarData = RestUserProfile.AvatarToText(new AvatarDataLive { AvatarBody = new AvatarSelectionDataLive { ContentId = "holo-robot" } }.ToPb());
             program.LogIn();
             ScreenReader.Click("Close");
             ScreenReader.Click("Profile");
-            Assert.True(program.RunUntilShown("[button Ready Player Me]"), program.Screen);
+            // In one visit to the menu: a body picked and saved, then the Ready Player Me tab.
+            Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
+            ScreenReader.Click("Pick Body");
+            Pick(program, "Robot", "Select Avatar");
+            ScreenReader.Click("Save");
+            Assert.True(program.RunUntil(() => Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.Value?.AvatarData.Value?.AvatarBody?.ContentId == "holo-robot"), program.Data.User("u-alice").avatarData);
             ScreenReader.Click("Ready Player Me");
             // An address that is no .glb model is not offered.
             ScreenReader.Type("Avatar address (.glb)", served.Root + "avatars/none.png");
@@ -79,6 +85,7 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("Save");
             Assert.True(program.RunUntil(() => Saved(program)?.AvatarBody?.ReadyPlayerMeId == served.Root + "avatars/6512.glb"), program.Data.User("u-alice").avatarData);
             Assert.Equal((int)AvatarSelectionDataLive.AvatarSelectionSourceEnum.ReadyPlayerMe, (int)Saved(program).AvatarBody.Source);
+            Assert.Equal("holo-robot", Saved(program).AvatarBody.ContentId);
             ScreenReader.Click("Close");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Use Avatar]")), program.Screen);
             program.Quit();

@@ -124,6 +124,7 @@ namespace Velletra.Comm.Comm.NotifyApi
                 case ObjectUsageEnumRest.ImageMaterial: return ObjectUsageEnum.ImageTag;
                 case ObjectUsageEnumRest.ColorMapMaterial: return ObjectUsageEnum.Texture;
                 case ObjectUsageEnumRest.NormalMapMaterial: return ObjectUsageEnum.NormalMap;
+                case ObjectUsageEnumRest.AssetLibraryAvatar: return ObjectUsageEnum.AssetLibraryAvatar;
                 default: return ObjectUsageEnum.None;
             }
         }

@@ -29,6 +29,7 @@ namespace Velletra.Comm.Comm.RestApi
         ImageMaterial,
         ColorMapMaterial,
         NormalMapMaterial,
+        AssetLibraryAvatar,
     }
 
     /// <summary>The kind of thing an upload makes.</summary>
