@@ -53,7 +53,15 @@ namespace Velletra.Tests.AccountJobs
                 ScreenReader.Type("Server", $"127.0.0.1:{program.Port}\n");
                 ScreenReader.Click("Connect");
                 Assert.True(program.RunUntilShown("Welcome to server A"), program.Screen);
-                program.LogIn();
+                // Back on A, she picks her address from the Email field's suggestions.
+                Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
+                ScreenReader.Type("Email", "ali");
+                Assert.True(program.RunUntilShown("[button alice@example.com]"), program.Screen);
+                ScreenReader.Click("alice@example.com");
+                Assert.True(program.RunUntilShown("[input Email] alice@example.com"), program.Screen);
+                ScreenReader.Type("Password", RunningProgram.Password);
+                ScreenReader.Click("Sign In");
+                Assert.True(program.RunUntilShown("Demo Space"), program.Screen);
                 program.Quit();
             }
             finally

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Velletra.Example;
 using Velletra.Tests.Start;
@@ -57,6 +58,11 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("View All Spaces");
             Assert.True(program.RunUntilShown("All (1)"), program.Screen);
             Assert.DoesNotContain("[button Workshop]", program.Screen);
+            // The search suggests the names it would find.
+            ScreenReader.Type("Search", "Dem");
+            Assert.True(program.RunUntil(() => Suggestions(program).Contains("[button Demo Space]")), program.Screen);
+            ScreenReader.Type("Search", "\b\b\b");
+            Assert.True(program.RunUntil(() => !Suggestions(program).Contains("[button")), program.Screen);
             ScreenReader.Click("View Archived");
             Assert.True(program.RunUntil(() => program.Screen.Contains("View Archived Spaces") && program.Screen.Contains("[button Workshop]")), program.Screen);
             ScreenReader.Click("Workshop");
@@ -65,6 +71,9 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Workshop"), program.Screen);
             program.Quit();
         }
+
+        /// <summary>What the autocomplete dropdown shows.</summary>
+        private static string Suggestions(RunningProgram program) => program.Screen.Split("== ").Single(c => c.StartsWith("Autocomplete Dropdown Canvas"));
 
         [Fact]
         public void ScrollingToTheEndShowsTheNextTiles()
