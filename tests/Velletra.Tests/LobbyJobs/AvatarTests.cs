@@ -12,6 +12,7 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Example;
+using Velletra.Holo.ImportProxy;
 using Velletra.Tests.Start;
 using Xunit;
 
@@ -27,12 +28,13 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.Data.objects.Add(Library("holo-robot", "Robot", ObjectUsageEnumRest.FullAvatar));
             program.Data.objects.Add(Library("holo-gloves", "Gloves", ObjectUsageEnumRest.AvatarHand));
+            program.Data.objects.Add(LibraryAvatar(program));
             program.LogIn();
             ScreenReader.Click("Close");
             ScreenReader.Click("Profile");
             Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
-            // A user who never chose a body wears the library's avatar (the seed's box "Body").
-            Assert.True(program.RunUntil(() => Singletons.AvatarRealTimeDisplayHelper().GetComponentsInChildren<MeshRenderer>().Any(r => r.name == "Body")), program.Screen);
+            // A user who never chose a body wears the library's avatar.
+            Assert.True(program.RunUntil(() => Singletons.AvatarRealTimeDisplayHelper().GetComponentsInChildren<MeshFilter>().Any(m => m.name == "Cube" && m.sharedMesh?.vertexCount == 8)), program.Screen);
             ScreenReader.Click("Pick Body");
             Pick(program, "Robot", "Select Avatar");
             ScreenReader.Click("Pick Hands");
@@ -96,6 +98,19 @@ namespace Velletra.Tests.LobbyJobs
             _id = id, name = name, filename = id + ".holo", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Holo, usage = usage,
             members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } },
         };
+
+        /// <summary>The avatar library's body that users without a chosen one wear: a cube the importer converted, with its file.</summary>
+        private static NotifyObjectData LibraryAvatar(RunningProgram program)
+        {
+            var dir = Directory.CreateTempSubdirectory("velletra-avatar").FullName;
+            var glb = Path.Combine(dir, "body.glb");
+            File.WriteAllBytes(glb, MaterialJobs.Model.CubeGlb());
+            var holo = Task.Run(() => new ImporterProxy(Path.Combine(AppContext.BaseDirectory, "Importer.dll")).DoExecuteImport(new[] { glb }, Path.Combine(dir, "body.holo"), new ImportSettings())).Result;
+            var avatar = Library("holo-library-avatar", "Library Avatar", ObjectUsageEnumRest.AssetLibraryAvatar);
+            var canonical = ObjectAssetIdentifier.SimpleCanonical;
+            avatar.assets[canonical.ToKey()] = new ObjectAssetDataInfo { assetCategory = canonical.assetCategory, key = canonical.ToKey(), filename = "body.holo", url = program.Data.StoreFile("body.holo", "application/octet-stream", File.ReadAllBytes(holo)) };
+            return avatar;
+        }
 
         private static UserAvatarData Saved(RunningProgram program) => RestUserProfile.AvatarFromText(program.Data.User("u-alice").avatarData);
 

@@ -22,7 +22,7 @@ namespace Velletra.Tests.MaterialJobs
         }
 
         /// <summary>A glTF binary: one cube mesh (8 corners, 12 triangles) with the material "Red".</summary>
-        private static byte[] CubeGlb()
+        public static byte[] CubeGlb()
         {
             var positions = new float[] { -.5f, -.5f, -.5f, .5f, -.5f, -.5f, .5f, .5f, -.5f, -.5f, .5f, -.5f, -.5f, -.5f, .5f, .5f, -.5f, .5f, .5f, .5f, .5f, -.5f, .5f, .5f };
             var indices = new ushort[] { 0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 1, 5, 0, 5, 4, 3, 6, 2, 3, 7, 6, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5 };
