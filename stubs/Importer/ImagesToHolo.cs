@@ -53,8 +53,8 @@ namespace Importer
             var mat = root.CreateNewRootComponent<GenericMaterialAssetHoloStreamComponent>();
             mat.Name = tex.Name;
             mat.ShaderName = GltfToHolo.LitShader;
-            mat.Colors["_BaseColor"] = new Color4F(1f, 1f, 1f, 1f);
-            mat.Textures["_BaseMap"] = tex.ComponentId;
+            mat.Colors["_Color"] = new Color4F(1f, 1f, 1f, 1f);
+            mat.Textures["_MainTex"] = tex.ComponentId;
             var ob = root.CreateNewRootComponent<ObjectHoloStreamComponent>();
             ob.Name = tex.Name;
             ob.Geometry = geo.ComponentId;
