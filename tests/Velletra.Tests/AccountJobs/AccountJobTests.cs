@@ -293,8 +293,9 @@ namespace Velletra.Tests.AccountJobs
             program.Data.Room("r-demo").members.Remove("u-alice");
             ScreenReader.Click("Close");
             ScreenReader.Click("Demo Space");
-            Assert.True(program.RunUntilShown("Unable to join space. You are not a member of this space."), program.Screen);
-            ScreenReader.Click("Close");
+            // The Controls popup of the join goes as the session ends, the frame after the dialog opens.
+            Assert.True(program.RunUntil(() => program.Screen.Contains("Unable to join space. You are not a member of this space.") && !program.Screen.Contains("Controls")), program.Screen);
+            Assert.True(ScreenReader.Click("Close"));
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Unable to join space.")), program.Screen);
             program.Quit();
         }
