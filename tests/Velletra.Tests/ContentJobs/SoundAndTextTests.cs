@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityHost;
 using Velletra.Comm.Comm.LiveTypes;
@@ -44,6 +46,29 @@ namespace Velletra.Tests.ContentJobs
             using var second = RunningProgram.JoinedLater(data);
             AssertBuilt(second);
             second.Quit();
+        }
+
+        /// <summary>A dropped MP3 and Ogg Vorbis file (tone.mp3, tone.ogg beside this file: a quarter second of 440 Hz, mono at 16 kHz) are decoded into their clips.</summary>
+        [Fact]
+        public void DroppedMp3AndOggAreDecoded()
+        {
+            using var program = Presence.Join();
+            HostInput.SetMousePosition(new Vector2(Screen.width / 2f, Screen.height / 3f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { Beside("tone.mp3"), Beside("tone.ogg") }, new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => Built<AudioSource>().Count(s => Tone(s.clip)) == 2, 60), program.Screen);
+            program.Quit();
+        }
+
+        private static string Beside(string file, [CallerFilePath] string here = null) => Path.Combine(Path.GetDirectoryName(here), file);
+
+        private static bool Tone(AudioClip clip)
+        {
+            if (clip == null || clip.frequency != 16000 || clip.channels != 1 || clip.samples < 4000)
+                return false;
+            var samples = new float[clip.samples];
+            clip.GetData(samples, 0);
+            return samples.Max(Math.Abs) > 0.3f;
         }
 
         /// <summary>Waits until the room holds the sound, decoded, and the text, shown.</summary>

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using NLayer;
+using NVorbis;
 using UnityEngine;
 using Velletra.Holo.HoloComponents;
 
@@ -12,13 +15,13 @@ namespace Velletra.EngineConnector.Content.DefaultHoloComponents
     public static class DefaultHoloComponentFactory
     {
         /// <summary>
-        /// Decodes the component's sound (WAV: 8/16/24/32-bit PCM or 32-bit float) on a worker
+        /// Decodes the component's sound (by its extension: MP3, Ogg Vorbis, else WAV) on a worker
         /// thread and adds an AudioSource playing it on an object of its own under <paramref name="o"/>
         /// (the node that carries it stays a part of the model).
         /// </summary>
         public static async Task<AudioSource> DoLoadAudioComponent(GameObject o, AudioAssetHoloStreamComponent component, IUnityScheduler sched)
         {
-            var wav = await sched.ExecInWorkerThreadTask(() => DecodeWav(component.AudioData));
+            var wav = await sched.ExecInWorkerThreadTask(() => Decode(component.Extension, component.AudioData));
             return await sched.ExecInMainThreadTask(() =>
             {
                 var clip = AudioClip.Create(component.Name ?? "Audio" + component.ComponentId, wav.Samples.Length / wav.Channels, wav.Channels, wav.Frequency, false);
@@ -40,6 +43,31 @@ namespace Velletra.EngineConnector.Content.DefaultHoloComponents
             public int Channels;
             public int Frequency;
             public float[] Samples;
+        }
+
+        /// <summary>Decodes a sound file by its extension: ".mp3" and ".ogg" (Vorbis) through their decoders, else WAV.</summary>
+        public static WavData Decode(string extension, byte[] data)
+        {
+            switch (extension)
+            {
+                case ".mp3":
+                    using (var mp3 = new MpegFile(new MemoryStream(data)))
+                        return ReadAll(mp3.Channels, mp3.SampleRate, mp3.ReadSamples);
+                case ".ogg":
+                    using (var ogg = new VorbisReader(new MemoryStream(data), true))
+                        return ReadAll(ogg.Channels, ogg.SampleRate, ogg.ReadSamples);
+                default:
+                    return DecodeWav(data);
+            }
+        }
+
+        static WavData ReadAll(int channels, int rate, Func<float[], int, int, int> read)
+        {
+            var samples = new List<float>();
+            var buffer = new float[4096 * channels];
+            for (int n; (n = read(buffer, 0, buffer.Length)) > 0;)
+                samples.AddRange(new ArraySegment<float>(buffer, 0, n));
+            return new WavData { Channels = channels, Frequency = rate, Samples = samples.ToArray() };
         }
 
         /// <summary>Reads a RIFF/WAVE file into interleaved samples in -1..1.</summary>
