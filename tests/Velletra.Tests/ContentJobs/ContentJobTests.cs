@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityHost;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
+using Velletra.EngineConnector;
 using Velletra.Example;
 using Velletra.SystemProxy;
 using Velletra.SystemProxyStandIn;
@@ -40,6 +41,12 @@ namespace Velletra.Tests.ContentJobs
             var board = Place(program, "Whiteboard");
             var id = Singletons.SessionObjectTracker().FindIdWithGameObject(board);
             var frame = board.GetComponentInChildren<Board>().gameObject;
+            // The frame closes round the board: the pointer meets its top and its sides all along them.
+            var sides = frame.GetComponent<Board>();
+            var half = sides.CurrentSize.Value / 2;
+            foreach (var t in new[] { -0.9f, 0f, 0.9f })
+                foreach (var (side, at) in new[] { (sides.TopSide, new Vector3(t * half.x, half.y + 0.025f)), (sides.LeftSide, new Vector3(-half.x - 0.025f, t * half.y)), (sides.RightSide, new Vector3(half.x + 0.025f, t * half.y)) })
+                    Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(frame.transform.TransformPoint(at))), out var hit) && hit.collider.transform.IsChildOf(side.transform), $"{side.name} {t}");
             // Frame off from the top bar's menu, and on again from the board's own menu.
             ClickControl(board, "Options");
             Assert.True(program.RunUntil(() => ScreenReader.Click("Toggle Frame"), 5), program.Screen);
@@ -190,17 +197,20 @@ namespace Velletra.Tests.ContentJobs
             Assert.True(program.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.PageCount.Value == 2));
             var pdf = UnityEngine.Object.FindObjectOfType<PDFController>();
             var board = Boards().Single();
+            // Each turn shows the page in its own shape (200x100 and 100x300 points), its longer side at the full render size.
+            var full = 2048 / UserSettings.Instance.GraphicSettingSelection.Value.GetRenderTargetSizeDivisor();
+            var (tall, wide) = ((full / 3, full), (full, full / 2));
             // The board's menu (a right click on the board) turns the pages.
-            foreach (var (entry, page) in new[] { ("Next Page", 2), ("Previous Page", 1) })
+            foreach (var (entry, page, shape) in new[] { ("Next Page", 2, tall), ("Previous Page", 1, wide) })
             {
                 RightClickOn(board);
                 // Once the menu has taken its size (it first shows every entry), the entry is on screen.
                 Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
-                Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page), program.Screen);
+                Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page && Shown(pdf) == shape), $"{Shown(pdf)} {program.Screen}");
             }
             // Its own Next control, above the floor, turns it too.
             ClickControl(board, "Next");
-            Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == 2 && Page(program) == 2), program.Screen);
+            Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == 2 && Page(program) == 2 && Shown(pdf) == tall), $"{Shown(pdf)} {program.Screen}");
             // A user joining later sees the page it was turned to.
             using var second = SecondUser(program);
             Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.CurrentPage.Value == 2), second.Screen);
@@ -234,6 +244,9 @@ namespace Velletra.Tests.ContentJobs
             ((RectTransform)control.transform).GetWorldCorners(corners);
             ClickFloor(Camera.main.WorldToScreenPoint((corners[0] + corners[2]) / 2f));
         }
+
+        /// <summary>The size of the page texture the PDF board shows.</summary>
+        private static (int, int) Shown(PDFController pdf) => pdf.GetComponent<Renderer>().sharedMaterial.mainTexture is Texture t ? (t.width, t.height) : default;
 
         /// <summary>Two blank pages, 200x100 and 100x300 points.</summary>
         private const string TwoPagePdf = "JVBERi0xLjQKMSAwIG9iago8PCAvVHlwZSAvQ2F0YWxvZyAvUGFnZXMgMiAwIFIgPj4KZW5kb2JqCjIgMCBvYmoKPDwgL1R5cGUgL1BhZ2VzIC9LaWRzIFszIDAgUiA0IDAgUl0gL0NvdW50IDIgPj4KZW5kb2JqCjMgMCBvYmoKPDwgL1R5cGUgL1BhZ2UgL1BhcmVudCAyIDAgUiAvTWVkaWFCb3ggWzAgMCAyMDAgMTAwXSA+PgplbmRvYmoKNCAwIG9iago8PCAvVHlwZSAvUGFnZSAvUGFyZW50IDIgMCBSIC9NZWRpYUJveCBbMCAwIDEwMCAzMDBdID4+CmVuZG9iagp4cmVmCjAgNQowMDAwMDAwMDAwIDY1NTM1IGYgCjAwMDAwMDAwMDkgMDAwMDAgbiAKMDAwMDAwMDA1OCAwMDAwMCBuIAowMDAwMDAwMTIxIDAwMDAwIG4gCjAwMDAwMDAxOTIgMDAwMDAgbiAKdHJhaWxlcgo8PCAvU2l6ZSA1IC9Sb290IDEgMCBSID4+CnN0YXJ0eHJlZgoyNjMKJSVFT0YK";
