@@ -15,11 +15,6 @@ namespace UnityEngine.EventSystems
         {
             m_Used = false;
         }
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
     }
 
     /// <summary>Event data tied to an EventSystem: the module that made it and the selection.</summary>
@@ -30,11 +25,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
             m_EventSystem = eventSystem;
-        }
-
-        public BaseInputModule currentInputModule
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; }
         }
 
         public GameObject selectedObject

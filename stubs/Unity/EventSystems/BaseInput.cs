@@ -3,21 +3,10 @@ namespace UnityEngine.EventSystems
 {
     /// <summary>
     /// What input modules read: by default UnityEngine.Input, whose state the host sets each frame.
-    /// A module's inputOverride can put another BaseInput in its place.
+    /// A module's m_InputOverride can put another BaseInput in its place.
     /// </summary>
     public class BaseInput : UIBehaviour
     {
-        public virtual string compositionString
-        {
-            get { return Input.compositionString; }
-        }
-
-        public virtual IMECompositionMode imeCompositionMode
-        {
-            get { return Input.imeCompositionMode; }
-            set { Input.imeCompositionMode = value; }
-        }
-
         public virtual bool mousePresent
         {
             get { return Input.mousePresent; }
@@ -31,11 +20,6 @@ namespace UnityEngine.EventSystems
         public virtual bool GetMouseButtonUp(int button)
         {
             return Input.GetMouseButtonUp(button);
-        }
-
-        public virtual bool GetMouseButton(int button)
-        {
-            return Input.GetMouseButton(button);
         }
 
         public virtual Vector2 mousePosition

@@ -42,12 +42,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public BaseInput inputOverride
-        {
-            get { return m_InputOverride; }
-            set { m_InputOverride = value; }
-        }
-
         protected EventSystem eventSystem
         {
             get { return m_EventSystem; }
@@ -78,11 +72,6 @@ namespace UnityEngine.EventSystems
                 return candidate;
             }
             return new RaycastResult();
-        }
-
-        protected static MoveDirection DetermineMoveDirection(float x, float y)
-        {
-            return DetermineMoveDirection(x, y, 0.6f);
         }
 
         protected static MoveDirection DetermineMoveDirection(float x, float y, float deadZone)

@@ -53,11 +53,6 @@ namespace UnityEngine.EventSystems
             set { m_DragThreshold = value; }
         }
 
-        public BaseInputModule currentInputModule
-        {
-            get { return m_CurrentInputModule; }
-        }
-
         public GameObject firstSelectedGameObject
         {
             get { return m_FirstSelected; }
@@ -162,16 +157,6 @@ namespace UnityEngine.EventSystems
                 module.Raycast(eventData, raycastResults);
             }
             raycastResults.Sort(RaycastComparer);
-        }
-
-        public bool IsPointerOverGameObject()
-        {
-            return IsPointerOverGameObject(PointerInputModule.kMouseLeftId);
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return m_CurrentInputModule != null && m_CurrentInputModule.IsPointerOverGameObject(pointerId);
         }
 
         protected override void OnEnable()

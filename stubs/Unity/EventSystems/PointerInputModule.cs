@@ -209,13 +209,6 @@ namespace UnityEngine.EventSystems
             return m_MouseState;
         }
 
-        protected PointerEventData GetLastPointerEventData(int id)
-        {
-            PointerEventData data;
-            GetPointerData(id, out data, false);
-            return data;
-        }
-
         private static bool ShouldStartDrag(Vector2 pressPos, Vector2 currentPos, float threshold, bool useDragThreshold)
         {
             if (!useDragThreshold)
@@ -252,12 +245,6 @@ namespace UnityEngine.EventSystems
                 }
                 ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.dragHandler);
             }
-        }
-
-        public override bool IsPointerOverGameObject(int pointerId)
-        {
-            var lastPointer = GetLastPointerEventData(pointerId);
-            return lastPointer != null && lastPointer.pointerEnter != null;
         }
 
         protected void ClearSelection()

@@ -28,11 +28,6 @@ namespace UnityEngine.EventSystems
             get { return module != null && gameObject != null; }
         }
 
-        public void Clear()
-        {
-            this = default(RaycastResult);
-        }
-
         public override string ToString()
         {
             if (!isValid)

@@ -13,7 +13,6 @@ namespace UnityEngine.EventSystems
         private int m_ConsecutiveMoveCount;
         private Vector2 m_LastMousePosition;
         private Vector2 m_MousePosition;
-        private GameObject m_CurrentFocusedGameObject;
         private PointerEventData m_InputPointerEvent;
 
         [SerializeField] private string m_HorizontalAxis = "Horizontal";
@@ -23,12 +22,6 @@ namespace UnityEngine.EventSystems
         [SerializeField] private float m_InputActionsPerSecond = 10;
         [SerializeField] private float m_RepeatDelay = 0.5f;
         [SerializeField] private bool m_ForceModuleActive;
-
-        public string cancelButton
-        {
-            get { return m_CancelButton; }
-            set { m_CancelButton = value; }
-        }
 
         public override void UpdateModule()
         {
@@ -310,8 +303,6 @@ namespace UnityEngine.EventSystems
             var mouseData = GetMousePointerEventData(id);
             var leftButtonData = mouseData.GetButtonState(PointerEventData.InputButton.Left).eventData;
 
-            m_CurrentFocusedGameObject = leftButtonData.buttonData.pointerCurrentRaycast.gameObject;
-
             ProcessMousePress(leftButtonData);
             ProcessMove(leftButtonData.buttonData);
             ProcessDrag(leftButtonData.buttonData);
@@ -350,11 +341,6 @@ namespace UnityEngine.EventSystems
 
             if (data.ReleasedThisFrame())
                 ReleaseMouse(pointerEvent, currentOverGo);
-        }
-
-        protected GameObject GetCurrentFocusedGameObject()
-        {
-            return m_CurrentFocusedGameObject;
         }
     }
 }

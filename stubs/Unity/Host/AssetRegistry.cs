@@ -1,8 +1,7 @@
-// Part of the Unity engine stand-in: the asset registry behind Resources.Load, and prefab assets.
-// The host (or the prefab loader) registers what the program loads by path.
+// Part of the Unity engine stand-in: the asset registry behind Resources.Load. The prefab loader
+// registers what the program loads by path.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 using Object = UnityEngine.Object;
 
 namespace UnityHost
@@ -19,33 +18,12 @@ namespace UnityHost
             return path;
         }
 
-        /// <summary>Registers an asset under a Resources path (no extension, e.g. "Ui/Images/close").</summary>
-        public static void Register(string path, Object asset)
-        {
-            s_Loaded[Normalize(path)] = asset;
-        }
-
         /// <summary>Registers an asset made on first load.</summary>
         public static void Register(string path, Func<Object> factory)
         {
             path = Normalize(path);
             s_Loaded.Remove(path);
             s_Factories[path] = factory;
-        }
-
-        public static bool Unregister(string path)
-        {
-            path = Normalize(path);
-            return s_Loaded.Remove(path) | s_Factories.Remove(path);
-        }
-
-        /// <summary>
-        /// A prefab asset: a GameObject outside the scene. It and its children are never active in the
-        /// hierarchy (no Awake/OnEnable/Update, not found by Find*); Instantiate makes live copies.
-        /// </summary>
-        public static GameObject NewPrefab(string name)
-        {
-            return new GameObject(name, true);
         }
 
         internal static Object Find(string path, Type type)

@@ -95,12 +95,12 @@ namespace UnityHost
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine handle, IEnumerator routine, string methodName)
+        internal static void Stop(MonoBehaviour owner, Coroutine handle)
         {
             foreach (Coroutine c in s_Active.ToArray())
             {
                 if (c.m_Owner != owner) continue;
-                if (c == handle || routine != null && c.m_Root == routine || methodName != null && c.m_MethodName == methodName)
+                if (c == handle)
                 {
                     Finish(c);
                 }

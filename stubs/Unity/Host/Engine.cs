@@ -242,7 +242,7 @@ namespace UnityHost
             if (c is MonoBehaviour mb)
             {
                 Coroutines.StopAll(mb);
-                Invokes.Cancel(mb, null);
+                Invokes.Cancel(mb);
             }
             if (c is Behaviour b)
             {

@@ -14,7 +14,6 @@ namespace UnityHost
         static HashSet<KeyCode> s_PendingUp = new HashSet<KeyCode>();
         static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>(StringComparer.Ordinal);
         static readonly StringBuilder s_PendingText = new StringBuilder();
         static Vector3 s_PendingMouse;
         static Vector3 s_LastFrameMouse;
@@ -48,24 +47,14 @@ namespace UnityHost
         /// <summary>Characters typed before the next frame (Input.inputString).</summary>
         public static void TypeText(string text) { s_PendingText.Append(text); }
 
-        /// <summary>Overrides a named axis until cleared with float.NaN.</summary>
-        public static void SetAxis(string axisName, float value)
-        {
-            if (float.IsNaN(value)) s_Axes.Remove(axisName);
-            else s_Axes[axisName] = value;
-        }
-
         internal static bool IsHeld(KeyCode key) { return s_Held.Contains(key); }
         internal static bool WentDown(KeyCode key) { return s_Down.Contains(key); }
         internal static bool WentUp(KeyCode key) { return s_Up.Contains(key); }
         internal static IEnumerable<KeyCode> KeysWentDown { get { return s_Down; } }
         internal static IEnumerable<KeyCode> KeysWentUp { get { return s_Up; } }
-        internal static bool AnyHeld { get { return s_Held.Count > 0; } }
-        internal static bool AnyDown { get { return s_Down.Count > 0; } }
 
         internal static float Axis(string name)
         {
-            if (s_Axes.TryGetValue(name, out float v)) return v;
             switch (name)
             {
                 case "Horizontal": return KeyAxis(KeyCode.RightArrow, KeyCode.D) - KeyAxis(KeyCode.LeftArrow, KeyCode.A);
@@ -79,8 +68,8 @@ namespace UnityHost
 
         static float KeyAxis(KeyCode a, KeyCode b) { return s_Held.Contains(a) || s_Held.Contains(b) ? 1f : 0f; }
 
-        /// <summary>Default virtual buttons: Fire1..3 (ctrl/mouse), Jump (space), Submit, Cancel. state 0 held, 1 down, 2 up.</summary>
-        internal static bool Button(string name, int state)
+        /// <summary>Default virtual buttons: Fire1..3 (ctrl/mouse), Jump (space), Submit, Cancel; true in the frame one went down.</summary>
+        internal static bool ButtonDown(string name)
         {
             KeyCode[] keys;
             switch (name)
@@ -95,7 +84,7 @@ namespace UnityHost
             }
             foreach (KeyCode k in keys)
             {
-                if (state == 0 ? IsHeld(k) : state == 1 ? WentDown(k) : WentUp(k)) return true;
+                if (WentDown(k)) return true;
             }
             return false;
         }
@@ -121,7 +110,6 @@ namespace UnityHost
             s_PendingUp.Clear();
             s_Down.Clear();
             s_Up.Clear();
-            s_Axes.Clear();
             s_PendingText.Clear();
             FrameText = string.Empty;
             CompositionString = string.Empty;

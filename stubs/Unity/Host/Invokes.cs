@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: MonoBehaviour.Invoke/InvokeRepeating timers.
+// Part of the Unity engine stand-in: MonoBehaviour.Invoke timers.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,24 +11,18 @@ namespace UnityHost
             public MonoBehaviour Owner;
             public string Method;
             public float Due;
-            public float Repeat;
         }
 
         static readonly List<Entry> s_Entries = new List<Entry>();
 
-        internal static void Add(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void Add(MonoBehaviour owner, string method, float delay)
         {
-            s_Entries.Add(new Entry { Owner = owner, Method = method, Due = Time.time + delay, Repeat = repeat });
+            s_Entries.Add(new Entry { Owner = owner, Method = method, Due = Time.time + delay });
         }
 
-        internal static void Cancel(MonoBehaviour owner, string method)
+        internal static void Cancel(MonoBehaviour owner)
         {
-            s_Entries.RemoveAll(e => ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Entries.Exists(e => ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method));
+            s_Entries.RemoveAll(e => ReferenceEquals(e.Owner, owner));
         }
 
         internal static void Run()
@@ -41,9 +35,8 @@ namespace UnityHost
                     s_Entries.Remove(e);
                     continue;
                 }
-                if (e.Repeat > 0f) e.Due += e.Repeat;
-                else s_Entries.Remove(e);
-                Messages.InvokeNamed(e.Owner, e.Method, null);
+                s_Entries.Remove(e);
+                Messages.InvokeNamed(e.Owner, e.Method);
             }
         }
 

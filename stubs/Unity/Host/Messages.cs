@@ -35,21 +35,19 @@ namespace UnityHost
             return Call(target, m, null);
         }
 
-        /// <summary>Calls a method by name with no argument or one (Invoke, StartCoroutine(string)).</summary>
-        internal static object InvokeNamed(Object target, string name, object arg)
+        /// <summary>Calls a parameterless method by name (Invoke).</summary>
+        internal static void InvokeNamed(Object target, string name)
         {
             for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(Flags))
                 {
-                    if (m.Name != name) continue;
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 0) return Call(target, m, null);
-                    if (ps.Length == 1) return Call(target, m, new[] { arg });
+                    if (m.Name != name || m.GetParameters().Length != 0) continue;
+                    Call(target, m, null);
+                    return;
                 }
             }
             Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + name + " couldn't be called.");
-            return null;
         }
 
         static object Call(Object target, MethodInfo m, object[] args)

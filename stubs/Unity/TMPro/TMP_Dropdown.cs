@@ -48,13 +48,9 @@ namespace TMPro
         {
             [SerializeField] private string m_Text;
             [SerializeField] private Sprite m_Image;
-            [SerializeField] private Color m_Color = Color.white;
-
             public string text { get { return m_Text; } set { m_Text = value; } }
 
             public Sprite image { get { return m_Image; } set { m_Image = value; } }
-
-            public Color color { get { return m_Color; } set { m_Color = value; } }
 
             public OptionData()
             {
@@ -63,18 +59,6 @@ namespace TMPro
             public OptionData(string text)
             {
                 this.text = text;
-            }
-
-            public OptionData(Sprite image)
-            {
-                this.image = image;
-            }
-
-            public OptionData(string text, Sprite image, Color color)
-            {
-                this.text = text;
-                this.image = image;
-                this.color = color;
             }
         }
 
@@ -114,8 +98,6 @@ namespace TMPro
 
         public TMP_Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
 
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; RefreshShownValue(); } }
-
         public TMP_Text itemText { get { return m_ItemText; } set { m_ItemText = value; RefreshShownValue(); } }
 
         public List<OptionData> options
@@ -128,18 +110,11 @@ namespace TMPro
             }
         }
 
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
         /// <summary>The chosen option's index; -1 (only with a placeholder) means none.</summary>
         public int value
         {
             get { return m_Value; }
             set { SetValue(value); }
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            SetValue(input, false);
         }
 
         private void SetValue(int value, bool sendCallback = true)
@@ -193,20 +168,7 @@ namespace TMPro
                 m_Placeholder.enabled = options.Count == 0 || m_Value == -1;
         }
 
-        public void AddOptions(List<OptionData> options)
-        {
-            this.options.AddRange(options);
-            RefreshShownValue();
-        }
-
         public void AddOptions(List<string> options)
-        {
-            foreach (var option in options)
-                this.options.Add(new OptionData(option));
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
         {
             foreach (var option in options)
                 this.options.Add(new OptionData(option));

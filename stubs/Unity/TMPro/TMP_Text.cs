@@ -17,8 +17,6 @@ namespace TMPro
         [SerializeField] protected TextOverflowModes m_overflowMode = TextOverflowModes.Overflow;
         [SerializeField] protected bool m_isRichText = true;
 
-        private TMP_TextInfo m_textInfo;
-
         public virtual string text
         {
             get { return m_text; }
@@ -206,17 +204,6 @@ namespace TMPro
             }
         }
 
-        public TMP_TextInfo textInfo
-        {
-            get
-            {
-                if (m_textInfo == null)
-                    m_textInfo = new TMP_TextInfo(this);
-                FillTextInfo(m_textInfo, m_text);
-                return m_textInfo;
-            }
-        }
-
         /// <summary>Lays out the given text and returns its info (the component's text is not changed).</summary>
         public TMP_TextInfo GetTextInfo(string value)
         {
@@ -256,19 +243,6 @@ namespace TMPro
                 }
             }
             info.lineCount = TextMetrics.LineCount(value, m_fontSize, bold, m_isRichText, m_enableWordWrapping, rectTransform.rect.width);
-        }
-
-        public void SetText(string sourceText)
-        {
-            text = sourceText;
-        }
-
-        /// <summary>Makes the text info current now.</summary>
-        public virtual void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false)
-        {
-            if (m_textInfo == null)
-                m_textInfo = new TMP_TextInfo(this);
-            FillTextInfo(m_textInfo, m_text);
         }
     }
 }

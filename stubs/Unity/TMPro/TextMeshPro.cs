@@ -8,9 +8,5 @@ namespace TMPro
     [RequireComponent(typeof(RectTransform))]
     public class TextMeshPro : TMP_Text
     {
-        public Renderer renderer
-        {
-            get { return GetComponent<Renderer>(); }
-        }
     }
 }

@@ -20,16 +20,6 @@ namespace UnityEngine.UI
         [SerializeField] private AspectMode m_AspectMode = AspectMode.None;
         [SerializeField] private float m_AspectRatio = 1;
 
-        public AspectMode aspectMode
-        {
-            get { return m_AspectMode; }
-            set
-            {
-                m_AspectMode = value;
-                UpdateRect();
-            }
-        }
-
         public float aspectRatio
         {
             get { return m_AspectRatio; }

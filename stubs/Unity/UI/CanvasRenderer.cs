@@ -13,16 +13,6 @@ namespace UnityEngine
 
         public Texture texture { get; private set; }
 
-        /// <summary>The draw depth of the graphic on its canvas, or -1 when it is not drawn.</summary>
-        public int absoluteDepth
-        {
-            get
-            {
-                var graphic = GetComponent<UI.Graphic>();
-                return graphic != null ? graphic.depth : -1;
-            }
-        }
-
         public int materialCount
         {
             get { return m_Materials.Length; }
@@ -39,21 +29,6 @@ namespace UnityEngine
             m_Color = color;
         }
 
-        public float GetAlpha()
-        {
-            return m_Color.a;
-        }
-
-        public void SetAlpha(float alpha)
-        {
-            m_Color.a = alpha;
-        }
-
-        public Material GetMaterial(int index = 0)
-        {
-            return index >= 0 && index < m_Materials.Length ? m_Materials[index] : null;
-        }
-
         public void SetMaterial(Material material, int index)
         {
             if (index >= m_Materials.Length)
@@ -61,21 +36,9 @@ namespace UnityEngine
             m_Materials[index] = material;
         }
 
-        public void SetMaterial(Material material, Texture texture)
-        {
-            SetMaterial(material, 0);
-            SetTexture(texture);
-        }
-
         public void SetTexture(Texture texture)
         {
             this.texture = texture;
-        }
-
-        public void Clear()
-        {
-            texture = null;
-            m_Materials = new Material[0];
         }
     }
 }

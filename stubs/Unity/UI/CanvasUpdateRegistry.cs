@@ -152,10 +152,5 @@ namespace UnityEngine.UI
         {
             return instance.m_PerformingLayoutUpdate;
         }
-
-        public static bool IsRebuildingGraphics()
-        {
-            return instance.m_PerformingGraphicUpdate;
-        }
     }
 }

@@ -289,16 +289,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public Vector2 PixelAdjustPoint(Vector2 point)
-        {
-            return point;
-        }
-
-        public Rect GetPixelAdjustedRect()
-        {
-            return rectTransform.rect;
-        }
-
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
         {
             CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);

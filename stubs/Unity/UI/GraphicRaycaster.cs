@@ -33,18 +33,6 @@ namespace UnityEngine.UI
             set { m_IgnoreReversedGraphics = value; }
         }
 
-        public BlockingObjects blockingObjects
-        {
-            get { return m_BlockingObjects; }
-            set { m_BlockingObjects = value; }
-        }
-
-        public LayerMask blockingMask
-        {
-            get { return m_BlockingMask; }
-            set { m_BlockingMask = value; }
-        }
-
         private Canvas canvas
         {
             get

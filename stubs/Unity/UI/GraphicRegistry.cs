@@ -40,20 +40,10 @@ namespace UnityEngine.UI
             instance.m_SortedFrame = -1;
         }
 
-        public static void RegisterRaycastGraphicForCanvas(Canvas c, Graphic graphic)
-        {
-            RegisterGraphicForCanvas(c, graphic);
-        }
-
         public static void UnregisterGraphicForCanvas(Canvas c, Graphic graphic)
         {
             instance.m_Graphics.Remove(graphic);
             instance.m_SortedFrame = -1;
-        }
-
-        public static void UnregisterRaycastGraphicForCanvas(Canvas c, Graphic graphic)
-        {
-            UnregisterGraphicForCanvas(c, graphic);
         }
 
         public static IList<Graphic> GetGraphicsForCanvas(Canvas canvas)

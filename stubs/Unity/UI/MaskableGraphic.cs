@@ -1,19 +1,10 @@
 // Stand-in for UGUI's UnityEngine.UI.MaskableGraphic (com.unity.ugui).
-using System;
-using UnityEngine.Events;
-
 namespace UnityEngine.UI
 {
     /// <summary>A graphic that masks above it can clip; RectMask2D culls it when it lies outside.</summary>
     public abstract class MaskableGraphic : Graphic
     {
-        [Serializable]
-        public class CullStateChangedEvent : UnityEvent<bool>
-        {
-        }
-
         [SerializeField] private bool m_Maskable = true;
-        [SerializeField] private CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
 
         public bool maskable
         {
@@ -28,24 +19,11 @@ namespace UnityEngine.UI
             }
         }
 
-        public CullStateChangedEvent onCullStateChanged
-        {
-            get { return m_OnCullStateChanged; }
-            set { m_OnCullStateChanged = value; }
-        }
-
-        /// <summary>Culls the graphic unless its rect overlaps the clip rect (given in canvas space).</summary>
-        public virtual void Cull(Rect clipRect, bool validRect)
-        {
-            SetCulled(!validRect || !clipRect.Overlaps(RectInCanvasSpace()));
-        }
-
         internal void SetCulled(bool cull)
         {
             if (canvasRenderer.cull == cull)
                 return;
             canvasRenderer.cull = cull;
-            m_OnCullStateChanged.Invoke(cull);
             if (!cull)
                 SetVerticesDirty();
         }

@@ -17,12 +17,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Vector4 m_Padding = new Vector4();
 
-        public Vector4 padding
-        {
-            get { return m_Padding; }
-            set { m_Padding = value; }
-        }
-
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }

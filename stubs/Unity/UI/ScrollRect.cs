@@ -92,8 +92,6 @@ namespace UnityEngine.UI
             get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }
         }
 
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-
         public virtual void Rebuild(CanvasUpdate executing)
         {
             if (executing == CanvasUpdate.PostLayout)
@@ -148,11 +146,6 @@ namespace UnityEngine.UI
         {
             if (!m_HasRebuiltLayout && !CanvasUpdateRegistry.IsRebuildingLayout())
                 Canvas.ForceUpdateCanvases();
-        }
-
-        public virtual void StopMovement()
-        {
-            m_Velocity = Vector2.zero;
         }
 
         /// <summary>Scrolls by the wheel delta (upwards moves content down), honouring clamping.</summary>

@@ -51,26 +51,11 @@ namespace UnityEngine.UI
             }
         }
 
-        public Direction direction
-        {
-            get { return m_Direction; }
-            set
-            {
-                m_Direction = value;
-                UpdateVisuals();
-            }
-        }
-
         /// <summary>The position, 0 to 1.</summary>
         public float value
         {
             get { return m_Value; }
             set { Set(value); }
-        }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         public float size

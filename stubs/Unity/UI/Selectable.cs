@@ -53,32 +53,12 @@ namespace UnityEngine.UI
             set { m_Navigation = value; }
         }
 
-        public Transition transition
-        {
-            get { return m_Transition; }
-            set
-            {
-                m_Transition = value;
-                OnSetProperty();
-            }
-        }
-
         public ColorBlock colors
         {
             get { return m_Colors; }
             set
             {
                 m_Colors = value;
-                OnSetProperty();
-            }
-        }
-
-        public SpriteState spriteState
-        {
-            get { return m_SpriteState; }
-            set
-            {
-                m_SpriteState = value;
                 OnSetProperty();
             }
         }
@@ -275,16 +255,6 @@ namespace UnityEngine.UI
             if (image == null)
                 return;
             image.overrideSprite = newSprite;
-        }
-
-        protected bool IsHighlighted()
-        {
-            return IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection;
-        }
-
-        protected bool IsPressed()
-        {
-            return IsActive() && IsInteractable() && isPointerDown;
         }
 
         private void EvaluateAndTransitionToSelectionState()

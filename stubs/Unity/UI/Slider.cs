@@ -45,17 +45,6 @@ namespace UnityEngine.UI
         private RectTransform m_HandleContainerRect;
         private Vector2 m_Offset = Vector2.zero;
 
-        public RectTransform fillRect
-        {
-            get { return m_FillRect; }
-            set
-            {
-                m_FillRect = value;
-                UpdateCachedReferences();
-                UpdateVisuals();
-            }
-        }
-
         public RectTransform handleRect
         {
             get { return m_HandleRect; }

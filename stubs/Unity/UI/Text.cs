@@ -51,17 +51,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public FontStyle fontStyle
-        {
-            get { return m_FontStyle; }
-            set
-            {
-                m_FontStyle = value;
-                SetVerticesDirty();
-                SetLayoutDirty();
-            }
-        }
-
         public TextAnchor alignment
         {
             get { return m_Alignment; }
@@ -69,28 +58,6 @@ namespace UnityEngine.UI
             {
                 m_Alignment = value;
                 SetVerticesDirty();
-            }
-        }
-
-        public bool supportRichText
-        {
-            get { return m_RichText; }
-            set
-            {
-                m_RichText = value;
-                SetVerticesDirty();
-                SetLayoutDirty();
-            }
-        }
-
-        public float lineSpacing
-        {
-            get { return m_LineSpacing; }
-            set
-            {
-                m_LineSpacing = value;
-                SetVerticesDirty();
-                SetLayoutDirty();
             }
         }
 

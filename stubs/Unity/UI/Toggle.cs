@@ -33,16 +33,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private bool m_IsOn;
 
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                SetToggleGroup(value, true);
-                PlayEffect(true);
-            }
-        }
-
         public virtual void Rebuild(CanvasUpdate executing)
         {
         }

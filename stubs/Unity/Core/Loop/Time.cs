@@ -10,25 +10,17 @@ namespace UnityEngine
         static double s_FixedTime;
         static bool s_InFixedStep;
         static float s_DeltaTime;
-        static double s_LevelLoadTime;
 
         public static float time { get { return s_InFixedStep ? (float)s_FixedTime : (float)s_Time; } }
         public static double timeAsDouble { get { return s_InFixedStep ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; } }
         public static float unscaledTime { get { return (float)s_UnscaledTime; } }
-        public static double unscaledTimeAsDouble { get { return s_UnscaledTime; } }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static bool inFixedTimeStep { get { return s_InFixedStep; } }
-        public static float realtimeSinceStartup { get { return (float)UnityHost.Player.RealtimeSeconds; } }
         public static double realtimeSinceStartupAsDouble { get { return UnityHost.Player.RealtimeSeconds; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 
         internal static void BeginFrame(float unscaledDelta)
         {
@@ -52,15 +44,12 @@ namespace UnityEngine
 
         internal static void EndFixed() { s_InFixedStep = false; }
 
-        internal static void MarkLevelLoaded() { s_LevelLoadTime = s_Time; }
-
         internal static void ResetState()
         {
             s_Time = 0;
             s_UnscaledTime = 0;
             s_FixedTime = 0;
             s_InFixedStep = false;
-            s_LevelLoadTime = 0;
             frameCount = 0;
             s_DeltaTime = 0f;
             unscaledDeltaTime = 0f;

@@ -15,7 +15,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_ActiveSelf = true;
         [NonSerialized] internal bool m_IsPrefabAsset;
         [NonSerialized] internal bool m_DontDestroyOnLoad;
-        [NonSerialized] internal int m_SceneHandle;
         [NonSerialized] int m_Layer;
         [NonSerialized] string m_Tag = "Untagged";
 
@@ -29,20 +28,10 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
-            : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool prefabAsset)
         {
             this.name = name;
             m_IsPrefabAsset = prefabAsset;
-            m_SceneHandle = SceneManagement.SceneManager.LoadingHandle;
             Transform t = Transform.Create();
             t.m_GameObject = this;
             m_Components.Add(t);
@@ -95,8 +84,6 @@ namespace UnityEngine
                 return parent != null ? parent.gameObject.activeInHierarchy : !m_IsPrefabAsset;
             }
         }
-
-        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.SceneOf(this); } }
 
         /// <summary>Activates or deactivates; OnEnable/OnDisable run through the affected sub-tree.</summary>
         public void SetActive(bool value)
@@ -222,23 +209,10 @@ namespace UnityEngine
             return component != null;
         }
 
-        public bool TryGetComponent(Type type, out Component component)
-        {
-            component = GetComponent(type);
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             GetComponents(list);
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            CollectComponents(type, list);
             return list.ToArray();
         }
 
@@ -265,8 +239,6 @@ namespace UnityEngine
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
         /// <summary>
         /// Depth-first: this object, then its children in order; inactive children only when asked.
@@ -297,21 +269,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
             CollectInChildren(typeof(T), includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
-            return list.ToArray();
         }
 
         internal void CollectInChildren<T>(Type type, bool includeInactive, List<T> results, bool start = true)
@@ -331,8 +292,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
-
         public Component GetComponentInParent(Type type, bool includeInactive)
         {
             for (Transform t = transform; t != null; t = t.m_Parent)
@@ -344,8 +303,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {

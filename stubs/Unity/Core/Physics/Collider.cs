@@ -53,8 +53,6 @@ namespace UnityEngine
         /// <summary>The point of the shape nearest a world position.</summary>
         public virtual Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
 
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
-
         internal override void OnDestroyedByEngine()
         {
             s_All.Remove(this);

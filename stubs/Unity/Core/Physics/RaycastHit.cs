@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public Collider collider { get { return m_Collider; } }
 
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-
         /// <summary>A hit on a collider (for collider ray tests, e.g. MeshCollider in the rendering part).</summary>
         internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
         {

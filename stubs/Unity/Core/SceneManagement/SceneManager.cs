@@ -9,14 +9,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        internal sealed class SceneInfo
-        {
-            public int Handle;
-            public string Name;
-            public int BuildIndex;
-            public bool Loaded;
-        }
-
         sealed class PendingLoad
         {
             public int BuildIndex;
@@ -30,34 +22,8 @@ namespace UnityEngine.SceneManagement
             internal void Done() { Complete(); }
         }
 
-        const int DontDestroyOnLoadHandle = -1;
-        static readonly List<SceneInfo> s_Scenes = new List<SceneInfo>();
         static readonly List<PendingLoad> s_Pending = new List<PendingLoad>();
-        static int s_NextHandle = 1;
-        static SceneInfo s_Active;
-        static SceneInfo s_Loading;
 
-        static SceneInfo ActiveInfo
-        {
-            get
-            {
-                if (s_Active == null)
-                {
-                    string first = Player.BuildScenes.Length > 0 ? Player.BuildScenes[0] : "Main";
-                    s_Active = new SceneInfo { Handle = s_NextHandle++, Name = first, BuildIndex = 0, Loaded = true };
-                    s_Scenes.Add(s_Active);
-                }
-                return s_Active;
-            }
-        }
-
-        /// <summary>The scene a root object belongs to: its own, or the active one.</summary>
-        internal static Scene SceneOf(GameObject go)
-        {
-            GameObject root = go.transform.root.gameObject;
-            if (root.m_DontDestroyOnLoad) return new Scene(DontDestroyOnLoadHandle);
-            return new Scene(root.m_SceneHandle != 0 ? root.m_SceneHandle : ActiveInfo.Handle);
-        }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(NameOf(sceneBuildIndex), mode); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
@@ -81,7 +47,7 @@ namespace UnityEngine.SceneManagement
             return load.Operation;
         }
 
-        /// <summary>Runs queued loads: unload (single mode), the host builds the scene, then sceneLoaded.</summary>
+        /// <summary>Runs queued loads: unload (single mode), then the host builds the scene.</summary>
         internal static void ProcessPendingLoads()
         {
             while (s_Pending.Count > 0)
@@ -93,16 +59,7 @@ namespace UnityEngine.SceneManagement
                 {
                     Engine.DestroyAll(go => !go.m_DontDestroyOnLoad && !go.m_IsPrefabAsset);
                     Engine.ProcessDestroyQueue();
-                    foreach (SceneInfo old in s_Scenes.ToArray())
-                    {
-                        old.Loaded = false;
-                        s_Scenes.Remove(old);
-                    }
                 }
-                SceneInfo info = new SceneInfo { Handle = s_NextHandle++, Name = load.Name, BuildIndex = load.BuildIndex, Loaded = true };
-                s_Scenes.Add(info);
-                if (load.Mode == LoadSceneMode.Single) s_Active = info;
-                s_Loading = info;
                 try
                 {
                     Player.SceneLoader?.Invoke(load.BuildIndex, load.Name);
@@ -111,24 +68,13 @@ namespace UnityEngine.SceneManagement
                 {
                     Debug.LogException(e);
                 }
-                finally
-                {
-                    s_Loading = null;
-                }
-                Time.MarkLevelLoaded();
                 load.Operation.Done();
             }
         }
 
-        /// <summary>The scene objects created now belong to (the one being loaded, else none = active).</summary>
-        internal static int LoadingHandle { get { return s_Loading != null ? s_Loading.Handle : 0; } }
-
         internal static void ResetState()
         {
-            s_Scenes.Clear();
             s_Pending.Clear();
-            s_Active = null;
-            s_Loading = null;
         }
     }
 }

@@ -11,14 +11,7 @@ namespace UnityEngine
         private AnimationClip current;
         private float clipTime;
 
-        public AnimationClip clip { get; set; }
-
         public WrapMode wrapMode { get; set; } = WrapMode.Default;
-
-        public bool isPlaying
-        {
-            get { return current != null; }
-        }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -44,23 +37,6 @@ namespace UnityEngine
             clipTime = 0f;
             Sample();
             return true;
-        }
-
-        public bool Play()
-        {
-            if (clip == null)
-            {
-                return false;
-            }
-            current = clip;
-            clipTime = 0f;
-            Sample();
-            return true;
-        }
-
-        public void Stop()
-        {
-            current = null;
         }
 
         private void Update()

@@ -25,19 +25,6 @@ namespace UnityEngine
 
         public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
 
-        public Keyframe[] keys
-        {
-            get { return keyList.ToArray(); }
-            set
-            {
-                keyList.Clear();
-                foreach (Keyframe key in value)
-                {
-                    AddKey(key);
-                }
-            }
-        }
-
         public int length
         {
             get { return keyList.Count; }
@@ -62,11 +49,6 @@ namespace UnityEngine
             }
             keyList.Insert(index, key);
             return index;
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
         }
 
         /// <summary>Sets the key's in and out slopes to a blend of the slopes to its neighbours; weight 0 evens them out.</summary>

@@ -20,8 +20,6 @@ namespace UnityEngine
             get { return avatar != null && avatar.isHuman; }
         }
 
-        public float speed { get; set; } = 1f;
-
         public void SetFloat(string name, float value)
         {
             floats[name] = value;
@@ -38,21 +36,9 @@ namespace UnityEngine
             ints[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            int value;
-            return ints.TryGetValue(name, out value) ? value : 0;
-        }
-
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(name, out value) && value;
         }
 
         /// <summary>The transform of a humanoid bone under this animator, or null when the avatar is not humanoid or lacks it.</summary>

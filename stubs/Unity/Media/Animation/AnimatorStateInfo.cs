@@ -4,10 +4,5 @@ namespace UnityEngine
     /// <summary>The state an Animator layer is in.</summary>
     public struct AnimatorStateInfo
     {
-        public int fullPathHash { get; internal set; }
-
-        public float normalizedTime { get; internal set; }
-
-        public float length { get; internal set; }
     }
 }

@@ -43,11 +43,6 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public bool isValid
-        {
-            get { return true; }
-        }
-
         /// <summary>The transform name the bone has in the rig, or null.</summary>
         internal string BoneName(HumanBodyBones bone)
         {

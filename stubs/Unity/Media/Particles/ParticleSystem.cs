@@ -98,12 +98,6 @@ namespace UnityEngine
             playing = false;
         }
 
-        public void Stop()
-        {
-            playing = false;
-            startTime = 0f;
-        }
-
         /// <summary>The system's settings, shared by all the module structs handed out (copied by Instantiate).</summary>
         [System.Serializable]
         internal sealed class Settings
@@ -120,12 +114,9 @@ namespace UnityEngine
             public MinMaxCurve StartSizeX = new MinMaxCurve(1f);
             public MinMaxCurve StartSizeY = new MinMaxCurve(1f);
             public MinMaxCurve StartSizeZ = new MinMaxCurve(1f);
-            public bool EmissionEnabled = true;
             public MinMaxCurve RateOverTime = new MinMaxCurve(10f);
-            public bool ShapeEnabled = true;
             public ParticleSystemShapeType ShapeType = ParticleSystemShapeType.Cone;
             public Mesh ShapeMesh;
-            public bool CollisionEnabled;
             public LayerMask CollidesWith = -1;
             public bool ColorBySpeedEnabled;
             public bool ColorOverLifetimeEnabled;
@@ -174,8 +165,6 @@ namespace UnityEngine
                 s = settings;
             }
 
-            public bool enabled { get { return s.EmissionEnabled; } set { s.EmissionEnabled = value; } }
-
             /// <summary>Particles emitted per second.</summary>
             public MinMaxCurve rateOverTime { get { return s.RateOverTime; } set { s.RateOverTime = value; } }
         }
@@ -188,8 +177,6 @@ namespace UnityEngine
             {
                 s = settings;
             }
-
-            public bool enabled { get { return s.ShapeEnabled; } set { s.ShapeEnabled = value; } }
 
             public ParticleSystemShapeType shapeType { get { return s.ShapeType; } set { s.ShapeType = value; } }
 
@@ -204,8 +191,6 @@ namespace UnityEngine
             {
                 s = settings;
             }
-
-            public bool enabled { get { return s.CollisionEnabled; } set { s.CollisionEnabled = value; } }
 
             public LayerMask collidesWith { get { return s.CollidesWith; } set { s.CollidesWith = value; } }
         }

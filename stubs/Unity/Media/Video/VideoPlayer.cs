@@ -100,11 +100,6 @@ namespace UnityEngine.Video
             targetAudio[trackIndex] = source;
         }
 
-        public AudioSource GetTargetAudioSource(ushort trackIndex)
-        {
-            return targetAudio[trackIndex];
-        }
-
         /// <summary>Reads the video's header; prepareCompleted or errorReceived follows on the calling thread's next turn.</summary>
         public void Prepare()
         {
@@ -184,12 +179,6 @@ namespace UnityEngine.Video
                 startTime = time;
             }
             playing = false;
-        }
-
-        public void Stop()
-        {
-            playing = false;
-            startTime = 0;
         }
     }
 }

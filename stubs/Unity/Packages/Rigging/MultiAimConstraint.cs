@@ -10,15 +10,6 @@ namespace UnityEngine.Animations.Rigging
         [SerializeField]
         private MultiAimConstraintData m_Data = new MultiAimConstraintData { limits = new Vector2(-180f, 180f), aimAxis = MultiAimConstraintData.Axis.Z, upAxis = MultiAimConstraintData.Axis.Y, worldUpAxis = MultiAimConstraintData.Axis.Y, constrainedXAxis = true, constrainedYAxis = true, constrainedZAxis = true };
 
-        [SerializeField]
-        private float m_Weight = 1f;
-
-        public float weight
-        {
-            get { return m_Weight; }
-            set { m_Weight = Mathf.Clamp01(value); }
-        }
-
         /// <summary>The constraint's settings, changed in place.</summary>
         public ref MultiAimConstraintData data
         {
