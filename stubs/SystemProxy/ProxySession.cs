@@ -11,14 +11,13 @@ using Velletra.SystemProxy;
 namespace Velletra.SystemProxyStandIn
 {
     /// <summary>
-    /// Serves one app with the host's devices (<see cref="HostDevices"/>). The chosen devices, mute,
-    /// source enabled and the channel are kept and reported back. The microphone hears silence, so
+    /// Serves one app with the host's devices (<see cref="HostDevices"/>). The chosen devices, mute
+    /// and the channel are kept and reported back. The microphone hears silence, so
     /// the level reported is 0. While the channel is entered and a video source is chosen, each
     /// status poll also hands a frame of it, as the local user's video, to the app and to every other
     /// app in the channel: generated for the camera and the window, the app's last image for the
     /// application source. The apps served by one host share one channel (each shows the users of its
-    /// own room it finds by their connection ids); no sound travels, so output gains and receive
-    /// qualities have nowhere to go.
+    /// own room it finds by their connection ids); no sound travels.
     /// </summary>
     public class ProxySession
     {
@@ -26,7 +25,6 @@ namespace Velletra.SystemProxyStandIn
         readonly Func<ProxySession[]> channelPeers;
         bool initialized;
         bool muted;
-        bool sourceEnabled = true;
         CRtcLocalUserEnter channel;
         RtcInputSource audioInput;
         RtcOutputSink audioOutput;
@@ -94,21 +92,8 @@ namespace Velletra.SystemProxyStandIn
                 channel = m;
                 Debug($"Entered the channel as {m.LocalConnectionId}.");
             });
-            On<CRtcUpdatePermittedModes>(m =>
-            {
-                if (channel != null)
-                {
-                    channel.SendPermitted = m.SendPermitted;
-                    channel.RecvPermitted = m.RecvPermitted;
-                }
-            });
             On<CRtcLocalUserExit>(m => channel = null);
             On<CRtcSetSelfMuting>(m => muted = m.Muted);
-            On<CRtcChangeAudioSourceEnabled>(m =>
-            {
-                sourceEnabled = m.SetEnabled;
-                socket.Send(new SRtcResponseAudioSourceEnabled { ChangeSucceeded = true, RequestId = m.RequestId, IsEnabled = sourceEnabled });
-            });
             On<CRtcChangeAudioInput>(m =>
             {
                 var found = m.Input?.Id == null || HostDevices.Find(HostDevices.AudioInputs, m.Input.Id, d => d.Id) != null;

@@ -25,40 +25,11 @@ namespace Velletra.SystemProxy
         public RtcModeEnum RecvPermitted;
     }
 
-    public class CRtcUpdatePermittedModes
-    {
-        public RtcModeEnum SendPermitted;
-        public RtcModeEnum RecvPermitted;
-    }
-
     public class CRtcLocalUserExit { }
 
     public class CRtcSetSelfMuting
     {
         public bool Muted;
-    }
-
-    public class CRtcSetInputGain
-    {
-        public float Gain;
-    }
-
-    public class CRtcChangeAudioSourceEnabled
-    {
-        public bool SetEnabled;
-        public int RequestId;
-    }
-
-    public class CRtcSetOutputGain
-    {
-        public string RemoteConnectionId;
-        public float Gain;
-    }
-
-    public class CRtcSetReceiveQuality
-    {
-        public string RemoteConnectionId;
-        public int MaxQualityLevel;
     }
 
     public class CRtcChangeAudioInput
@@ -114,14 +85,6 @@ namespace Velletra.SystemProxy
     }
 
     public class SRtcRequestAuthorization { }
-
-    public class SRtcResponseAudioSourceEnabled
-    {
-        public bool ChangeSucceeded;
-        public int RequestId;
-        public bool IsEnabled;
-        public string ErrorMsg;
-    }
 
     public class SRtcResponseChangeAudioInputDevice
     {

@@ -5,7 +5,6 @@ using Velletra.Base.Core;
 using Velletra.Base.Graphics;
 using Velletra.Base.Math;
 using Velletra.Base.Net;
-using Velletra.Base.Settings;
 using Velletra.RtcCommon;
 
 namespace Velletra.SystemProxy
@@ -39,7 +38,6 @@ namespace Velletra.SystemProxy
             socket.GetReceiveEvent<SRtcDebugMessage>().Event += (m, a, p) => cb?.DebugMessage(m.Category, m.Message);
             socket.GetReceiveEvent<SRtcFailure>().Event += (m, a, p) => cb?.Failure(m.Location, m.Message);
             socket.GetReceiveEvent<SRtcRequestAuthorization>().Event += (m, a, p) => cb?.RequestRtcAuthorization();
-            socket.GetReceiveEvent<SRtcResponseAudioSourceEnabled>().Event += (m, a, p) => cb?.ResponseAudioSourceEnabled(m.ChangeSucceeded, m.RequestId, m.IsEnabled, m.ErrorMsg);
             socket.GetReceiveEvent<SRtcResponseChangeAudioInputDevice>().Event += (m, a, p) => cb?.ResponseChangeAudioInputDevice(m.ChangeSucceeded, m.RequestId, m.ActiveDevice, m.ErrorMsg);
             socket.GetReceiveEvent<SRtcResponseChangeAudioOutputDevice>().Event += (m, a, p) => cb?.ResponseChangeAudioOutputDevice(m.ChangeSucceeded, m.RequestId, m.ActiveDevice, m.ErrorMsg);
             socket.GetReceiveEvent<SRtcResponseChangeVideoInputDevice>().Event += (m, a, p) => cb?.ResponseChangeVideoInputDevice(m.ChangeSucceeded, m.RequestId, m.ActiveDevice, m.ErrorMsg);
@@ -66,8 +64,6 @@ namespace Velletra.SystemProxy
         }
 
         public int NextUniqueRequestId() => Interlocked.Increment(ref uniqueRequestId) - 1;
-
-        public string GetDeviceId() => "SystemProxy";
 
         public void Initialize(IRtcSystemCallback callback, RtcModeEnum sendMode, RtcModeEnum recvMode, RtcInputSource initialAudioInput, RtcOutputSink initialAudioOutput, RtcInputSource initialVideoInput, string fmLicenseKey)
         {
@@ -106,16 +102,6 @@ namespace Velletra.SystemProxy
             proxy.Send(lastEnter);
         }
 
-        public void UpdatePermittedModes(RtcModeEnum sendPermitted, RtcModeEnum recvPermitted)
-        {
-            if (lastEnter != null)
-            {
-                lastEnter.SendPermitted = sendPermitted;
-                lastEnter.RecvPermitted = recvPermitted;
-            }
-            proxy.Send(new CRtcUpdatePermittedModes { SendPermitted = sendPermitted, RecvPermitted = recvPermitted });
-        }
-
         public void LocalUserExit()
         {
             lastEnter = null;
@@ -127,18 +113,6 @@ namespace Velletra.SystemProxy
             muted = muteSelf;
             proxy.Send(new CRtcSetSelfMuting { Muted = muteSelf });
         }
-
-        public void SetInputGain(float gain) => proxy.Send(new CRtcSetInputGain { Gain = gain });
-
-        public void ChangeAudioSourceEnabled(bool setEnabled, int requestId)
-        {
-            if (!proxy.Send(new CRtcChangeAudioSourceEnabled { SetEnabled = setEnabled, RequestId = requestId }))
-                cb?.ResponseAudioSourceEnabled(false, requestId, false, NotConnected);
-        }
-
-        public void SetOutputGain(string remoteConnectionId, float gain) => proxy.Send(new CRtcSetOutputGain { RemoteConnectionId = remoteConnectionId, Gain = gain });
-
-        public void SetReceiveQuality(string remoteConnectionId, int maxQualityLevel) => proxy.Send(new CRtcSetReceiveQuality { RemoteConnectionId = remoteConnectionId, MaxQualityLevel = maxQualityLevel });
 
         public void ChangeAudioInput(RtcInputSource input, int requestId)
         {
@@ -198,9 +172,5 @@ namespace Velletra.SystemProxy
             if (data != null)
                 proxy.Send(new CRtcProvideImage { Width = res.x, Height = res.y, Data = data });
         }
-
-        public bool DirectVideoSupport => false;
-
-        public IReadonlySetting<object> GetDirectVideo(string connectionId) => null;
     }
 }

@@ -43,8 +43,6 @@ namespace Velletra.SystemProxy
             get { lock (sync) return socket; }
         }
 
-        public bool IsConnected => Socket?.IsConnected ?? false;
-
         /// <summary>
         /// Raised for each new connection, reconnects included, so listeners can hook the new
         /// socket's receive events. A listener added while connected is called at once for the

@@ -48,8 +48,9 @@ namespace Velletra.Tests.CommProp
             var material = new PropertySetManager().GetContainer("assets").GetContainer("mat1");
             var uvMeta = VectorPropertyMetadata.New("UV", WellKnownPropertyCategories.Material);
             material.DefineVectorProperty("_Uvs", new Float4(1, 1, 0, 0), uvMeta);
-            material.DefineVectorProperty("Albedo_Uvs", new VectorGeneratorRef(new PropertyId("_Uvs")), uvMeta);
+            material.DefineVectorProperty("Albedo_Uvs", new Float4(0, 0, 0, 0), uvMeta);
             var follower = material.GetVectorProperty("Albedo_Uvs");
+            follower.UpdateValue(WellKnownAssignmentIds.User, WellKnownAssignmentIds.UserPriority, new VectorGeneratorRef(new PropertyId("_Uvs")));
 
             Assert.Equal(new Float4(1, 1, 0, 0), follower.ValueOrThrow());
             material.GetVectorProperty("_Uvs").UpdateValue(WellKnownAssignmentIds.User, WellKnownAssignmentIds.UserPriority, new VectorGeneratorConst(new Float4(2, 2, 0.5f, 0)));

@@ -117,16 +117,6 @@ namespace Velletra.Comm.Prop
         /// <summary>Drops the value that <paramref name="assignmentId"/> assigned, if any.</summary>
         public void ClearValue(string assignmentId) => RemoveAssignment(assignmentId);
 
-        /// <summary>All assignments, highest priority first.</summary>
-        public IReadOnlyList<GeneratorAssignment<T>> Assignments
-        {
-            get
-            {
-                lock (assignments)
-                    return assignments.OrderByDescending(a => a.priority).ThenByDescending(a => a.order).ToList();
-            }
-        }
-
         /// <summary>
         /// Gives the property its metadata and default generator. Definitions nest: the property stays
         /// defined until every returned handle is disposed.

@@ -27,9 +27,6 @@ namespace Velletra.Comm.Prop
         /// <summary>The assignment whose generator gives the current value.</summary>
         IReadonlySetting<GeneratorAssignment<T>> LiveGeneratorAssignment { get; }
 
-        /// <summary>Adds or replaces the assignment <paramref name="assignmentId"/>.</summary>
-        void UpdateValue(string assignmentId, int priority, IGenerator<T> generator);
-
         /// <summary>The current value; throws the error when there is none.</summary>
         T ValueOrThrow();
     }

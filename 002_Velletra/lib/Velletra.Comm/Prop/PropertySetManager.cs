@@ -104,13 +104,6 @@ namespace Velletra.Comm.Prop
             return node;
         }
 
-        /// <summary>Removes a child node (when its object is deleted).</summary>
-        public bool RemoveContainer(string id)
-        {
-            lock (children)
-                return children.Remove(id);
-        }
-
         // ---- contexts ----
 
         /// <summary>Attaches a context; dispose the result to remove it.</summary>
@@ -286,12 +279,6 @@ namespace Velletra.Comm.Prop
         public IDisposable DefineVectorProperty(string name, Float4 defaultValue, VectorPropertyMetadata meta, GeneratorContextOptionals optionals = null)
         {
             return GetVectorProperty(name).Define(new VectorGeneratorConst(defaultValue), meta, optionals);
-        }
-
-        /// <summary>A vector property whose default is another generator (for instance a reference to the shared "_Uvs").</summary>
-        public IDisposable DefineVectorProperty(string name, IGenerator<Float4> defaultGenerator, VectorPropertyMetadata meta, GeneratorContextOptionals optionals = null)
-        {
-            return GetVectorProperty(name).Define(defaultGenerator, meta, optionals);
         }
 
         public IDisposable DefineStringProperty(string name, string defaultValue, StringPropertyMetadata meta, GeneratorContextOptionals optionals = null)

@@ -15,8 +15,6 @@ namespace Velletra.Comm.Prop.ContainerContext
             this.flush = flush;
         }
 
-        public int Count => count;
-
         public IDisposable Request()
         {
             if (count++ == 0)

@@ -21,18 +21,8 @@ namespace Velletra.Comm.Prop.Gen
         /// <summary>The set with every standard generator kind.</summary>
         public static readonly GeneratorFactorySet Default = CreateStandard();
 
-        /// <summary>Raised when a kind is added (scripts can add their own).</summary>
+        /// <summary>Raised when the offered kinds change.</summary>
         public event Action FactoriesChanged;
-
-        public void Register(GeneratorFactory factory)
-        {
-            lock (factories)
-            {
-                factories.RemoveAll(f => f.Id == factory.Id && f.ValueType == factory.ValueType);
-                factories.Add(factory);
-            }
-            FactoriesChanged?.Invoke();
-        }
 
         public IReadOnlyList<GeneratorFactory> FactoriesFor(Type valueType)
         {

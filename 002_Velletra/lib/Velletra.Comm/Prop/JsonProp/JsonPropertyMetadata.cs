@@ -6,11 +6,6 @@ namespace Velletra.Comm.Prop.JsonProp
     {
         public JsonEditingMetadata Edit { get; set; } = new JsonEditingMetadata();
 
-        public static JsonPropertyMetadata New(string name, PropertyCategory category, JsonEditingMetadata edit = null)
-        {
-            return new JsonPropertyMetadata { Name = name, Category = category, Edit = edit ?? new JsonEditingMetadata() };
-        }
-
         public override GeneratorMetadata ToGeneratorMetadata()
         {
             return FillGeneratorMetadata(new JsonGeneratorMetadata { Edit = Edit });

@@ -6,11 +6,6 @@ namespace Velletra.Comm.Prop.StringProp
     {
         public StringEditingMetadata Edit { get; set; } = new StringEditingMetadata();
 
-        public static StringPropertyMetadata New(string name, PropertyCategory category, StringEditingMetadata edit = null)
-        {
-            return new StringPropertyMetadata { Name = name, Category = category, Edit = edit ?? new StringEditingMetadata() };
-        }
-
         public override GeneratorMetadata ToGeneratorMetadata()
         {
             return FillGeneratorMetadata(new StringGeneratorMetadata { Edit = Edit });
