@@ -274,12 +274,6 @@ namespace UnityEngine
             SetIndices(triangles, MeshTopology.Triangles, submesh, calculateBounds);
         }
 
-        public int[] GetTriangles(int submesh)
-        {
-            SubMesh sub = GetSubMesh(submesh);
-            return sub.Topology == MeshTopology.Triangles ? (int[])sub.Indices.Clone() : new int[0];
-        }
-
         public void SetVertices(List<Vector3> inVertices)
         {
             vertices = inVertices.ToArray();

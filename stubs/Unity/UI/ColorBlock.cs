@@ -63,15 +63,5 @@ namespace UnityEngine.UI
         {
             return normalColor.GetHashCode() ^ (pressedColor.GetHashCode() << 2) ^ (disabledColor.GetHashCode() >> 2);
         }
-
-        public static bool operator ==(ColorBlock point1, ColorBlock point2)
-        {
-            return point1.Equals(point2);
-        }
-
-        public static bool operator !=(ColorBlock point1, ColorBlock point2)
-        {
-            return !point1.Equals(point2);
-        }
     }
 }

@@ -137,10 +137,6 @@ namespace UnityEngine
             });
         }
 
-        public void ForceUpdateRectTransforms()
-        {
-        }
-
         /// <summary>Corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {

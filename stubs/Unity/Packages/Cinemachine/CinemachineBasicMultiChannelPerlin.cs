@@ -1,13 +1,10 @@
-// Stand-in for Cinemachine.CinemachineBasicMultiChannelPerlin (Cinemachine 2.x): camera noise settings, as data.
+// Stand-in for Cinemachine.CinemachineBasicMultiChannelPerlin (Cinemachine 2.x): camera noise.
 using UnityEngine;
 
 namespace Cinemachine
 {
-    /// <summary>Perlin camera shake: amplitude and frequency gains (no shake is applied here).</summary>
+    /// <summary>Perlin camera shake (no shake is applied here).</summary>
     public class CinemachineBasicMultiChannelPerlin : MonoBehaviour
     {
-        public float m_AmplitudeGain = 1f;
-
-        public float m_FrequencyGain = 1f;
     }
 }

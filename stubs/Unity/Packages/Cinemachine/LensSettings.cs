@@ -11,7 +11,6 @@ namespace Cinemachine
         public float OrthographicSize;
         public float NearClipPlane;
         public float FarClipPlane;
-        public float Dutch;
 
         /// <summary>Cinemachine's default lens: 40 degrees, size 10, planes 0.1 and 5000.</summary>
         public static LensSettings Default

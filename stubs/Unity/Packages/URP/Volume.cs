@@ -8,10 +8,6 @@ namespace UnityEngine.Rendering
 
         public bool isGlobal = true;
 
-        public float weight = 1f;
-
-        public float priority;
-
         /// <summary>The shared profile asset.</summary>
         public VolumeProfile sharedProfile;
 
