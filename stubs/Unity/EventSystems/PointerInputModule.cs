@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
         public const int kMouseLeftId = -1;
         public const int kMouseRightId = -2;
         public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
 
         protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 
@@ -209,13 +208,6 @@ namespace UnityEngine.EventSystems
             return m_MouseState;
         }
 
-        protected PointerEventData GetLastPointerEventData(int id)
-        {
-            PointerEventData data;
-            GetPointerData(id, out data, false);
-            return data;
-        }
-
         private static bool ShouldStartDrag(Vector2 pressPos, Vector2 currentPos, float threshold, bool useDragThreshold)
         {
             if (!useDragThreshold)
@@ -252,12 +244,6 @@ namespace UnityEngine.EventSystems
                 }
                 ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.dragHandler);
             }
-        }
-
-        public override bool IsPointerOverGameObject(int pointerId)
-        {
-            var lastPointer = GetLastPointerEventData(pointerId);
-            return lastPointer != null && lastPointer.pointerEnter != null;
         }
 
         protected void ClearSelection()
