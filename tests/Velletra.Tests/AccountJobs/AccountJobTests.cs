@@ -87,7 +87,8 @@ namespace Velletra.Tests.AccountJobs
         public void MemberLogsInWithASecondFactorThroughTheCodeDialog()
         {
             using var program = new RunningProgram();
-            program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", screenName = "Bob", type = "member", customerId = "cust-local", mfaCode = "424242", mfaMethod = "email" });
+            program.Data.User("u-bob").mfaCode = "424242";
+            program.Data.User("u-bob").mfaMethod = "email";
             Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
             ScreenReader.Type("Email", "bob@example.com");
             ScreenReader.Type("Password", "bob-pass");

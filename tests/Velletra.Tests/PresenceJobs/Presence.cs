@@ -5,9 +5,7 @@ using Velletra.Base.Scheduler;
 using Velletra.Comm.Comm;
 using Velletra.Comm.Comm.LiveApi;
 using Velletra.Comm.Comm.LiveTypes;
-using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
-using Velletra.Server;
 using Velletra.Tests.Start;
 using Xunit;
 
@@ -23,11 +21,9 @@ namespace Velletra.Tests.PresenceJobs
         public readonly ConcurrentQueue<TransientEntry> Received = new ConcurrentQueue<TransientEntry>();
         private readonly ThreadScheduler scheduler = new ThreadScheduler("presence-bob");
 
-        /// <summary>Adds Bob to the stand-in's users and the demo space's members, logs him in and joins him.</summary>
+        /// <summary>Logs Bob (a seeded member of the demo space) in and joins him.</summary>
         public Presence(RunningProgram program)
         {
-            program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
-            program.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
             var ep = RestApiEndpoint.ParseFromHostname($"127.0.0.1:{program.Port}");
             var token = System.Threading.Tasks.Task.Run(() => new RestUserCommunication(ep, new FrameworkNetworkRequestImplementation())
                 .PostLocalAccountLoginAsync(new RestUserCommunication.LoginRequest { email = "bob@example.com", password = "bob-pass" })).Result;

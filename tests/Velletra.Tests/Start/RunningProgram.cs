@@ -107,8 +107,6 @@ namespace Velletra.Tests.Start
             foreach (var f in earlier.files)
                 later.Data.files[f.Key] = f.Value;
             later.Data.Room("r-demo").journal.AddRange(earlier.Room("r-demo").journal);
-            later.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
-            later.Data.Room("r-demo").members["u-bob"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
             later.LogIn("bob@example.com", "bob-pass");
             later.JoinSpace();
             return later;

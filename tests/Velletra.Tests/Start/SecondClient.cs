@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using Velletra.Comm.Comm.NotifyApi;
-using Velletra.Server;
 using Xunit;
 
 namespace Velletra.Tests.Start
@@ -26,12 +24,10 @@ namespace Velletra.Tests.Start
         private readonly Process process;
         private readonly ConcurrentQueue<string> answers = new ConcurrentQueue<string>();
 
-        /// <summary>Adds Bob to the stand-in's users and the demo space's members, starts his program, signs him in and joins him.</summary>
+        /// <summary>Starts Bob's program (he is a seeded member of the demo space), signs him in and joins him.</summary>
         public SecondClient(RunningProgram program)
         {
             this.program = program;
-            program.Data.users.Add(new ServerUser { _id = "u-bob", email = Email, password = Password, firstName = "Bob", screenName = "Bob", type = "member", customerId = "cust-local" });
-            program.Data.Room("r-demo").members["u-bob"] = new NotifyRoomMemberData { userId = "u-bob", roles = new[] { "editor" } };
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Velletra.Example.dll"), $"priravik://127.0.0.1:{program.Port}/open",
                 "--profile", Directory.CreateTempSubdirectory("velletra-bob").FullName })
