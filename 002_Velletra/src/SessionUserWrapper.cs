@@ -63,8 +63,16 @@ public class SessionUserWrapper
 
         var userData = User.User.UserData;
         // The avatar fades as the camera nears it; following a user marks their avatar as leading.
+        // The local user's own avatar takes its layer from the camera type (hidden in first-person
+        // and orthographic views, seen from behind in third-person ones) and, as their own hands,
+        // does not block their pointer's raycasts meant for the scene.
         var avatar = new GameObject(userData.Value?.GetVisibleName() ?? User.ConnectionId);
         avatar.AddComponent<AvatarTransparencyController>();
+        if (IsLocalUser)
+        {
+            avatar.AddComponent<Assets.Scripts.CoPresenceScripts.LocalUserAvatarTransparencyController>();
+            avatar.AddComponent<SpecialRaycastIgnore>().IgnoresRaycast = c => true;
+        }
         display = avatar.AddComponent<AvatarDisplay>();
         var volume = (User as ISessionCommunicationRemoteUser)?.Rtc?.CurrentReceivingVolume
                      ?? (User as ISessionCommunicationLocalUser)?.Rtc?.CurrentTransmittingVolume;
