@@ -53,7 +53,7 @@ namespace Velletra.Tests.LobbyJobs
         public void InvitesAMemberChangesTheRoleAndRemovesTheMember()
         {
             using var program = new RunningProgram();
-            program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", screenName = "Bob", type = "member", customerId = "cust-local" });
+            program.Data.Room("r-demo").members.Remove("u-bob");
             program.Data.customer.userRoles["u-bob"] = new[] { "member" };
             program.LogIn();
             ScreenReader.Click("Close");
