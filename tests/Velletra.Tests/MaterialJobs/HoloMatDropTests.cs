@@ -12,6 +12,7 @@ using Velletra.Holo.HoloComponents;
 using Velletra.Server;
 using Velletra.SystemProxy;
 using Velletra.SystemProxyStandIn;
+using Velletra.Tests.EditJobs;
 using Velletra.Tests.PresenceJobs;
 using Velletra.Tests.PropertyJobs;
 using Velletra.Tests.Start;
@@ -37,14 +38,12 @@ namespace Velletra.Tests.MaterialJobs
                 using var program = Presence.Join();
                 var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
                 // Picked with Add in the Paint tool's fill list: uploaded, loaded as the space's material and painted on the cube.
-                Assert.True(ScreenReader.Click("Paint"));
-                Assert.True(ScreenReader.Click("Paint"));
-                Assert.True(program.RunUntil(() => ScreenReader.Click("Add")), program.Screen);
-                Assert.True(program.RunUntil(() =>
-                {
-                    Editing.Click(Editing.OnScreen(cube));
-                    return Green(8) != null;
-                }, 20), program.Screen);
+                EditRoom.OpenTool(program, "Paint", "[button Add]");
+                Assert.True(ScreenReader.Click("Add"), program.Screen);
+                // The tool's fill reads the material once it is uploaded and loaded.
+                Assert.True(program.RunUntil(() => program.Screen.Split('\n').Any(line => line.Trim() == "Green"), 20), program.Screen);
+                Editing.Click(Editing.OnScreen(cube));
+                Assert.True(program.RunUntil(() => Green(8) != null, 20), program.Screen);
                 var uploaded = Assert.Single(program.Data.objects, o => o.filename == "Green.holomat")._id;
                 Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeAsset)?.ContentId == uploaded);
                 // Dropped on the window: placed as its preview sphere, with the material.

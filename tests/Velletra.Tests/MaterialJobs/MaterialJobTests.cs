@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Example;
+using Velletra.Tests.EditJobs;
 using Velletra.Tests.PropertyJobs;
 using Xunit;
 
@@ -18,14 +19,14 @@ namespace Velletra.Tests.MaterialJobs
         {
             using var program = Editing.Join();
             var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
-            Assert.True(ScreenReader.Click("Explore"));
-            Assert.True(program.RunUntil(() => ScreenReader.Click("Select Parts")), program.Screen);
+            EditRoom.OpenTool(program, "Explore", "[button Select Parts]");
+            Assert.True(ScreenReader.Click("Select Parts"), program.Screen);
             Editing.ContextMenu(program, cube);
             Assert.True(ScreenReader.Click("Edit Properties"), program.Screen);
             Assert.True(program.RunUntilShown("[button Clone]"), program.Screen);
 
-            // Clone does nothing until the model's material has loaded; the user clicks it again.
-            Assert.True(program.RunUntil(() => ScreenReader.Click("Clone") && Editing.Journal(program).OfType<OpCreateObjectLive>().Any(op => op.ObjectType is ContentTypeBlankMaterial)), program.Screen);
+            Assert.True(ScreenReader.Click("Clone"), program.Screen);
+            Assert.True(Editing.Posted<OpCreateObjectLive>(program, op => op.ObjectType is ContentTypeBlankMaterial), program.Screen);
             var copy = Editing.Journal(program).OfType<OpCreateObjectLive>().Single(op => op.ObjectType is ContentTypeBlankMaterial).ObjectContextPath;
             Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString().EndsWith("/material") && op.ToOp().ToString().Contains(copy.ToString())), program.Screen);
             // The copy carries the model's red.
@@ -39,25 +40,23 @@ namespace Velletra.Tests.MaterialJobs
             var exported = program.Data.objects.Single(o => o.filename.EndsWith(".holomat")).filename;
             Assert.StartsWith("Material (Copy)", exported);
             Assert.True(File.Exists(Path.Combine(CollabPaths.ContentPath, "Exports", "Demo Space", exported)));
+            Assert.True(ScreenReader.Click("Done"), program.Screen);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("Export Complete")), program.Screen);
 
             // Paint: the copy, chosen in the Paint tool's fill list, painted on the cube.
             var links = Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material"));
-            Assert.True(ScreenReader.Click("Paint"));
-            Assert.True(ScreenReader.Click("Paint"));
-            Assert.True(program.RunUntil(() => ScreenReader.Click("Assets")), program.Screen);
+            EditRoom.OpenTool(program, "Paint", "[button Assets]");
+            Assert.True(ScreenReader.Click("Assets"), program.Screen);
             Assert.True(program.RunUntil(() => ScreenReader.Click("Material (Copy)")), program.Screen);
             // With the part still selected the pointer passes through it; the user clears the selection and paints.
-            ScreenReader.Click("Clear Selection");
-            Assert.True(program.RunUntil(() =>
-            {
-                Editing.Click(Editing.OnScreen(cube));
-                return Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material")) > links;
-            }, 10), program.Screen);
+            Assert.True(ScreenReader.Click("Clear Selection"), program.Screen);
+            Editing.Click(Editing.OnScreen(cube));
+            Assert.True(program.RunUntil(() => Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material")) > links, 10), program.Screen);
 
             // Colour: the copy's Color row, typed in the colour picker; then picked with the eyedropper from the screen at the cube.
             Assert.True(ScreenReader.Click("Material Properties"), program.Screen);
-            // The row's controls take a moment to lay out; a click before that is lost, so the user clicks again.
-            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Done]") || ScreenReader.Click("Pick Color") && false), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Pick Color")), program.Screen);
+            Assert.True(program.RunUntilShown("[button Done]"), program.Screen);
             ScreenReader.Type("Hex", "00ff00\n");
             Assert.True(ScreenReader.Click("Done"), program.Screen);
             Assert.True(ColorSet(Color.green), program.Screen);
@@ -67,8 +66,8 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(ColorSet(Singletons.WellKnownAssets().EyedropperController.GetComponent<Camera>().backgroundColor), program.Screen);
 
             // Reset Materials (on the whole model) takes the part's material links back to the model's own.
-            Assert.True(ScreenReader.Click("Explore"));
-            Assert.True(ScreenReader.Click("Select Objects") || ScreenReader.Click("Explore") && ScreenReader.Click("Select Objects"), program.Screen);
+            EditRoom.OpenTool(program, "Explore", "[button Select Objects]");
+            Assert.True(ScreenReader.Click("Select Objects"), program.Screen);
             Editing.ContextMenu(program, cube);
             Assert.True(ScreenReader.Click("Reset Materials"), program.Screen);
             Assert.True(Editing.Posted<OpRemoveOpsLive>(program, op => op.RemovalType == OpRemoveOpsLive.RemovalTypes.PropertyUpdate && op.OpsToRemove.Count > 0), program.Screen);
