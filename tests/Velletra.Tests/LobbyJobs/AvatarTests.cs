@@ -30,7 +30,7 @@ namespace Velletra.Tests.LobbyJobs
             program.Data.objects.Add(Library("holo-gloves", "Gloves", ObjectUsageEnumRest.AvatarHand));
             program.Data.objects.Add(LibraryAvatar(program));
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Profile");
             Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
             // A user who never chose a body wears the library's avatar.
@@ -67,7 +67,7 @@ namespace Velletra.Tests.LobbyJobs
             program.Data.customer.readyPlayerMeEnabled = true;
             program.Data.objects.Add(Library("holo-robot", "Robot", ObjectUsageEnumRest.FullAvatar));
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Profile");
             // In one visit to the menu: a body picked and saved, then the Ready Player Me tab.
             Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);

@@ -15,7 +15,7 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Type("Search", "work");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Demo Space]")), program.Screen);
             Assert.Contains("[button Workshop]", program.Screen);
@@ -31,7 +31,7 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-atelier", name = "Atelier", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, hidden = true, inviteDate = new System.DateTime(2024, 1, 1) } } });
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             Assert.True(Lobby.Before(program, "Workshop", "Demo Space"), program.Screen);
             Assert.DoesNotContain("Atelier", program.Screen);
             Lobby.Choose(program, "Recent", "Space Name");
@@ -82,7 +82,7 @@ namespace Velletra.Tests.LobbyJobs
             for (var i = 1; i <= 18; i++)
                 program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = $"r-{i:00}", name = $"Room {i:00}", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, inviteDate = new System.DateTime(2024, 1, 1) } } });
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             Lobby.Choose(program, "Recent", "Space Name");
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Room 14]") && !program.Screen.Contains("[button Room 15]")), program.Screen);
             var tile = (RectTransform)GameObject.Find("Tiles").transform.GetChild(0);

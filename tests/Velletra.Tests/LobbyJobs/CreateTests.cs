@@ -15,7 +15,7 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Create Space");
             ScreenReader.Type("Name", "Studio");
             ScreenReader.Click("Empty Space");
@@ -34,7 +34,7 @@ namespace Velletra.Tests.LobbyJobs
             foreach (var (id, name) in new[] { ("t-gallery", "Gallery"), ("t-stage", "Stage") })
                 program.Data.rooms.Add(new ServerRoom { _id = id, name = name, ownerId = "u-admin", access = "Public", isTemplate = true, templateScope = "customer", customerId = "cust-local" });
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Create Space");
             Assert.True(program.RunUntilShown("[button Stage]"), program.Screen);
             ScreenReader.Click("Stage");

@@ -17,7 +17,7 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             OpenTileMenu(program, "Demo Space", "Invite Guests");
             Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
             Assert.DoesNotContain("[button Rename]", program.Screen);
@@ -56,7 +56,7 @@ namespace Velletra.Tests.LobbyJobs
             program.Data.users.Add(new ServerUser { _id = "u-bob", email = "bob@example.com", password = "bob-pass", screenName = "Bob", type = "member", customerId = "cust-local" });
             program.Data.customer.userRoles["u-bob"] = new[] { "member" };
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             OpenTileMenu(program, "Demo Space", "Manage Access");
             Assert.True(program.RunUntilShown("Members (1)"), program.Screen);
             ScreenReader.Type("Invite people", "zed");

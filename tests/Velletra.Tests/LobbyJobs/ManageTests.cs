@@ -15,7 +15,7 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             InviteTests.OpenTileMenu(program, "Workshop", "Rename");
             ScreenReader.Type("Space name", "Workshop 2\n");
             Assert.True(program.RunUntilShown("[button Workshop 2]"), program.Screen);

@@ -19,7 +19,7 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.LogIn();
-            ScreenReader.Click("Close");
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Profile");
             Assert.True(program.RunUntilShown("[button Profile Data]"), program.Screen);
             ScreenReader.Click("Profile Data");
@@ -49,7 +49,7 @@ namespace Velletra.Tests.LobbyJobs
             {
                 using var program = new RunningProgram();
                 program.LogIn();
-                ScreenReader.Click("Close");
+                Assert.True(ScreenReader.Click("Close"), program.Screen);
                 ScreenReader.Click("Profile");
                 Assert.True(program.RunUntilShown("[button Profile Data]"), program.Screen);
                 ScreenReader.Click("Profile Data");

@@ -15,7 +15,7 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.LogIn();
             program.JoinSpace("Workshop");
-            ScreenReader.Click("Close");
+            program.CloseControls();
             ScreenReader.Click("Exit Space");
             Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
             ScreenReader.Click("Yes");
