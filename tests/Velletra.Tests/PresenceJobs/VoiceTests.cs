@@ -1,4 +1,5 @@
 using System.Linq;
+using Velletra.EngineConnector;
 using Velletra.Example;
 using Velletra.SystemProxyStandIn;
 using Velletra.Tests.Start;
@@ -9,8 +10,9 @@ namespace Velletra.Tests.PresenceJobs
     /// <summary>
     /// Job 15, voice: the own row's Mute in the users list mutes this user for everyone and on the
     /// microphone; another user's Mute and Mute All (after a confirmation) mute Bob on his own client
-    /// (the same system proxy); the voice settings pick the microphone and speaker and restart voice
-    /// and video.
+    /// (the same system proxy); Bob's context menu (a right click on his row) has Mute For Me, for
+    /// this user only, and Mute, for everyone; the voice settings pick the microphone and speaker and
+    /// restart voice and video.
     /// </summary>
     [Collection("UnityEngine")]
     public class VoiceTests
@@ -39,6 +41,30 @@ namespace Velletra.Tests.PresenceJobs
             Assert.True(program.RunUntilShown("[button Yes]"), program.Screen);
             Assert.True(ScreenReader.Click("Yes"));
             Assert.True(program.RunUntil(() => Bob().User.Muted.Value && devices.Host.Sessions.Count(s => s.Muted) == 2), program.Screen);
+            bob.Quit();
+            program.Quit();
+        }
+
+        [Fact]
+        public void MuteAnotherUserForMeAndForEveryoneFromHisContextMenu()
+        {
+            using var devices = new Devices();
+            using var program = Presence.Join();
+            using var bob = new SecondClient(program);
+            SessionUserWrapper Bob() => Singletons.SessionController().UsersController.AllUsers.FirstOrDefault(u => !u.IsLocalUser);
+            Assert.True(program.RunUntilShown("[button Bob]"), program.Screen);
+            // Mute For Me mutes him in the levels this user keeps for others.
+            Assert.True(Presence.RightClick("Bob"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Mute For Me"), 5), program.Screen);
+            var level = UserSettings.Instance.AudioLevelsMemory.GetVolumeSettingForUser(Bob().User.Id, "-", Bob().User.DeviceState.Value.DeviceId ?? "-");
+            Assert.True(program.RunUntil(() => level.Value.Muted), program.Screen);
+            // The menu's Mute (its entry Mute Globally) mutes him for everyone after a confirmation: on his own client, his microphone too.
+            Assert.True(Presence.RightClick("Bob"));
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Mute Globally"), 5), program.Screen);
+            Assert.True(program.RunUntilShown("[button Yes]"), program.Screen);
+            Assert.True(ScreenReader.Click("Yes"));
+            Assert.True(program.RunUntil(() => Bob().User.Muted.Value && devices.Host.Sessions.Count(s => s.Muted) == 1), program.Screen);
+            bob.Do("wait Unmute Yourself");
             bob.Quit();
             program.Quit();
         }
