@@ -254,7 +254,7 @@ namespace Velletra.Tests.ContentJobs
         private static readonly byte[] Red = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
 
         /// <summary>The image on a picture (an imported image's quad) in the room.</summary>
-        private static Texture Picture() => UnityEngine.Object.FindObjectsOfType<MeshRenderer>().Select(r => r.sharedMaterial?.GetTexture("_BaseMap")).FirstOrDefault(t => t != null);
+        private static Texture Picture() => UnityEngine.Object.FindObjectsOfType<MeshRenderer>().FirstOrDefault(r => r.name == "red")?.sharedMaterial.mainTexture;
 
         private static Texture ShownImage() => UnityEngine.Object.FindObjectOfType<ImageBoardController>()?.GetComponent<Renderer>().sharedMaterial.mainTexture;
 
