@@ -26,10 +26,18 @@ namespace UnityHost
         public static Touch[] Touches { get; set; } = new Touch[0];
         public static bool TouchSupported { get; set; }
 
-        /// <summary>Presses (true) or releases (false) a key or mouse button (KeyCode.Mouse0..6).</summary>
+        /// <summary>
+        /// Presses (true) or releases (false) a key or mouse button (KeyCode.Mouse0..6). A pressed
+        /// Return or Enter types "\n" and Backspace "\b", as Input.inputString shows them.
+        /// </summary>
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down && s_Held.Add(key)) s_PendingDown.Add(key);
+            if (down && s_Held.Add(key))
+            {
+                s_PendingDown.Add(key);
+                if (key == KeyCode.Return || key == KeyCode.KeypadEnter) s_PendingText.Append('\n');
+                else if (key == KeyCode.Backspace) s_PendingText.Append('\b');
+            }
             else if (!down && s_Held.Remove(key)) s_PendingUp.Add(key);
         }
 
