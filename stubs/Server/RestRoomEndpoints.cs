@@ -193,9 +193,10 @@ namespace Velletra.Server
                     throw Err(400, "EmptyFile", "No thumbnail was sent.");
                 if (Q(ctx, "replace") == "false" && room.thumbnailUrl != null)
                     return new CommIdResult { _id = room._id };
-                // The app sends the camera's JPEG capture; a PNG is kept as one too.
+                // The app sends the camera's JPEG capture; a PNG is kept as one too. The app loads a
+                // space's thumbnail from its full address, as given.
                 var jpeg = b.Length > 2 && b[0] == 0xFF && b[1] == 0xD8;
-                room.thumbnailUrl = st.Data.StoreFile(jpeg ? "thumbnail.jpg" : "thumbnail.png", jpeg ? "image/jpeg" : "image/png", b);
+                room.thumbnailUrl = Origin(ctx) + st.Data.StoreFile(jpeg ? "thumbnail.jpg" : "thumbnail.png", jpeg ? "image/jpeg" : "image/png", b);
                 Changed("room", room._id);
                 return new CommIdResult { _id = room._id };
             });

@@ -53,7 +53,10 @@ namespace Velletra.Tests.LobbyJobs
             using var program = Join();
             SpaceOption(program, "Set Thumbnail");
             Assert.True(program.RunUntil(() => program.Data.Room("r-demo").thumbnailUrl != null), program.Screen);
-            Assert.Equal("image/jpeg", program.Data.files[program.Data.Room("r-demo").thumbnailUrl.Split('/')[3]].contentType);
+            // An address the app downloads the picture from, of the JPEG it sent.
+            var thumbnail = new System.Uri(program.Data.Room("r-demo").thumbnailUrl);
+            Assert.Equal($"http://127.0.0.1:{program.Port}", thumbnail.GetLeftPart(System.UriPartial.Authority));
+            Assert.Equal("image/jpeg", program.Data.files[thumbnail.Segments[3].TrimEnd('/')].contentType);
             SpaceOption(program, "Duplicate Space");
             Assert.True(program.RunUntilShown("[input Name] Demo Space (Copy)"), program.Screen);
             ScreenReader.Click("Duplicate");
