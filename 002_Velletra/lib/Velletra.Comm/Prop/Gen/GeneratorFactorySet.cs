@@ -4,6 +4,7 @@ using System.Linq;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop.BoolProp;
 using Velletra.Comm.Prop.ColorProp;
+using Velletra.Comm.Prop.ExpressionEval;
 using Velletra.Comm.Prop.JsonProp;
 using Velletra.Comm.Prop.LinkProp;
 using Velletra.Comm.Prop.ScalarProp;

@@ -1,9 +1,7 @@
 using Jint;
 using Jint.Native;
 using Jint.Runtime;
-using Velletra.Comm.Prop.ExpressionEval;
-
-namespace Velletra.Comm.Prop.StringProp
+namespace Velletra.Comm.Prop.ExpressionEval
 {
     /// <summary>A text computed by a JS expression.</summary>
     public class StringGeneratorExpression : AExpressionEvaluator<string>

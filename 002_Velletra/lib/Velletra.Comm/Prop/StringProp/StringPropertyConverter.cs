@@ -1,5 +1,6 @@
 using System;
 using Velletra.Comm.Comm.LiveTypes;
+using Velletra.Comm.Prop.ExpressionEval;
 using Velletra.Comm.Prop.Gen;
 
 namespace Velletra.Comm.Prop.StringProp

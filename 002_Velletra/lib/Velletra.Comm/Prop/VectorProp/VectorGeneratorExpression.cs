@@ -1,9 +1,8 @@
 using Jint;
 using Jint.Native;
 using Velletra.Base.Math;
-using Velletra.Comm.Prop.ExpressionEval;
 
-namespace Velletra.Comm.Prop.VectorProp
+namespace Velletra.Comm.Prop.ExpressionEval
 {
     /// <summary>A four-component vector computed by a JS expression.</summary>
     public class VectorGeneratorExpression : AExpressionEvaluator<Float4>

@@ -11,6 +11,6 @@ namespace Velletra.UI.Content
 	/// </summary>
 	public class StringExpressionEditor : AExpressionEditor<string, StringProp.StringGeneratorMetadata>
 	{
-		protected override IGenerator<string> ConstructTypedExpressionGenerator(string inputValue) => new StringProp.StringGeneratorExpression(inputValue);
+		protected override IGenerator<string> ConstructTypedExpressionGenerator(string inputValue) => new StringGeneratorExpression(inputValue);
 	}
 }

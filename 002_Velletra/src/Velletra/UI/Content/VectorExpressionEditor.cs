@@ -12,6 +12,6 @@ namespace Velletra.UI.Content
 	/// </summary>
 	public class VectorExpressionEditor : AExpressionEditor<Float4, VectorProp.VectorGeneratorMetadata>
 	{
-		protected override IGenerator<Float4> ConstructTypedExpressionGenerator(string inputValue) => new VectorProp.VectorGeneratorExpression(inputValue);
+		protected override IGenerator<Float4> ConstructTypedExpressionGenerator(string inputValue) => new VectorGeneratorExpression(inputValue);
 	}
 }
