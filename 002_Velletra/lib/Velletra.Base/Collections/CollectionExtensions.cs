@@ -9,6 +9,9 @@ namespace Velletra.Base.Collections
     /// </summary>
     public static class CollectionExtensions
     {
+        /// <summary>The text as a finite number, or null (<see cref="Parse.ParseSingleFinite"/>).</summary>
+        public static float? ParseSingleFinite(this string s) => Parse.ParseSingleFinite(s);
+
         /// <summary>The value stored under <paramref name="key"/>, or default when there is none (or the dictionary is null).</summary>
         public static TValue LookupC<TKey, TValue>(this IDictionary<TKey, TValue> dict, TKey key)
         {

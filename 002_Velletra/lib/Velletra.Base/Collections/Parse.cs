@@ -18,8 +18,11 @@ namespace Velletra.Base.Collections
             return null;
         }
 
-        /// <summary>As <see cref="ParseSingle"/>, but NaN and infinities give null.</summary>
-        public static float? ParseSingleFinite(this string s)
+        /// <summary>
+        /// As <see cref="ParseSingle"/>, but NaN and infinities give null. Called by its simple name
+        /// (using static); the extension form is <see cref="CollectionExtensions.ParseSingleFinite"/>.
+        /// </summary>
+        public static float? ParseSingleFinite(string s)
         {
             var f = ParseSingle(s);
             return f.HasValue && float.IsFinite(f.Value) ? f : null;

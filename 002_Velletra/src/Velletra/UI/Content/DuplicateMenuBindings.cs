@@ -49,7 +49,7 @@ namespace Velletra.UI.Content
             changeableBools["IncludeChat"] = unfiltered;
             
             // Text that is not a finite number is read as 0.
-            changeableStrings["HoursAgo"] = hoursAgo.Translating(n => n.ToString(), s => s.ParseSingleFinite() ?? 0);
+            changeableStrings["HoursAgo"] = hoursAgo.Translating(n => n.ToString(), s => ParseSingleFinite(s) ?? 0);
             
             textures["Loading"] = AssetsAccessor.GetLoadingSpinner();
         }
