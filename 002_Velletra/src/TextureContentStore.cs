@@ -28,7 +28,7 @@ public class TextureRequest
 	/// </summary>
 	protected bool Equals(TextureRequest other)
 	{
-		return contentId == other.contentId && filter == other.filter && Equals(contentSelection, other.contentSelection) && asTextureType == other.asTextureType;
+		return contentId == other.contentId && filter == other.filter && contentSelection == other.contentSelection && asTextureType == other.asTextureType;
 	}
 
 	public override bool Equals(object obj)

@@ -4,7 +4,7 @@ namespace Velletra.Comm.Comm.RestApi
 {
     /// <summary>
     /// Names one asset of a content object: its category and, for levels of detail, the level.
-    /// Compares by value so it can key an object's asset dictionary.
+    /// Compares by value (Equals and ==) so it can key an object's asset dictionary.
     /// </summary>
     public class ObjectAssetIdentifier : IEquatable<ObjectAssetIdentifier>
     {
@@ -42,9 +42,13 @@ namespace Velletra.Comm.Comm.RestApi
         }
 
         public bool Equals(ObjectAssetIdentifier other) =>
-            other != null && other.assetCategory == assetCategory && (other.assetCategoryParameter ?? "") == (assetCategoryParameter ?? "");
+            other is object && other.assetCategory == assetCategory && (other.assetCategoryParameter ?? "") == (assetCategoryParameter ?? "");
 
         public override bool Equals(object obj) => Equals(obj as ObjectAssetIdentifier);
+
+        public static bool operator ==(ObjectAssetIdentifier a, ObjectAssetIdentifier b) => a is null ? b is null : a.Equals(b);
+
+        public static bool operator !=(ObjectAssetIdentifier a, ObjectAssetIdentifier b) => !(a == b);
 
         public override int GetHashCode() => HashCode.Combine(assetCategory, assetCategoryParameter ?? "");
 
