@@ -79,7 +79,6 @@ public class InputState
         OffsetRay = offsetRay;
         PointerCullingMask = cull;
         CursorScreenSpacePosition = cursorPos;
-        // A caller that asks for a raycast (touch on screen UI) is not screen space only.
-        IsScreenSpace = isScreenSpace && !rayCast;
+        IsScreenSpace = isScreenSpace;
     }
 }

@@ -262,7 +262,6 @@ namespace Assets.Scripts
                 }
             }
 
-            req.SendWebRequest();
             return req;
         }
 
