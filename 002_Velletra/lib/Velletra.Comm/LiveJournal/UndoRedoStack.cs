@@ -32,8 +32,6 @@ namespace Velletra.Comm
         /// <summary>Set while there is something to redo.</summary>
         public CountedBool RedoableCommandsCounter { get; } = new CountedBool();
 
-        public int UndoCount => undo.Count;
-
         /// <summary>Takes the latest step to undo (it becomes the next to redo); null when there is none.</summary>
         public UndoRedoCommand PopNextUndo()
         {

@@ -81,9 +81,6 @@ namespace Velletra.Comm.Prop
             return new ActionDisposable(() => current.ChangedEvent -= handler);
         }
 
-        /// <summary>A constant generator of <paramref name="value"/> for this property's type.</summary>
-        public abstract IGenerator<T> MakeConstGenerator(T value);
-
         public abstract GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories);
 
         public void UpdateValue(string assignmentId, int priority, IGenerator<T> generator)

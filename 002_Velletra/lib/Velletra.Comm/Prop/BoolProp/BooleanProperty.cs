@@ -9,11 +9,6 @@ namespace Velletra.Comm.Prop.BoolProp
         {
         }
 
-        public override IGenerator<bool> MakeConstGenerator(bool value)
-        {
-            return new BooleanGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<bool, BooleanGeneratorMetadata>.ForProperty(this, factories);

@@ -10,11 +10,6 @@ namespace Velletra.Comm.Prop.ColorProp
         {
         }
 
-        public override IGenerator<Color4F> MakeConstGenerator(Color4F value)
-        {
-            return new ColorGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<Color4F, ColorGeneratorMetadata>.ForProperty(this, factories);

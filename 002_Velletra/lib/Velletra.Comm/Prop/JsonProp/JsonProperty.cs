@@ -10,11 +10,6 @@ namespace Velletra.Comm.Prop.JsonProp
         {
         }
 
-        public override IGenerator<JsonObject> MakeConstGenerator(JsonObject value)
-        {
-            return new JsonGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<JsonObject, JsonGeneratorMetadata>.ForProperty(this, factories);

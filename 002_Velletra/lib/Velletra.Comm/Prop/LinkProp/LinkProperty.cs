@@ -9,11 +9,6 @@ namespace Velletra.Comm.Prop.LinkProp
         {
         }
 
-        public override IGenerator<PropertyId> MakeConstGenerator(PropertyId value)
-        {
-            return new LinkGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<PropertyId, LinkGeneratorMetadata>.ForProperty(this, factories);

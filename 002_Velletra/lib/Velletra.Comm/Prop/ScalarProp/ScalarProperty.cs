@@ -9,11 +9,6 @@ namespace Velletra.Comm.Prop.ScalarProp
         {
         }
 
-        public override IGenerator<double> MakeConstGenerator(double value)
-        {
-            return new ScalarGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<double, ScalarGeneratorMetadata>.ForProperty(this, factories);

@@ -9,11 +9,6 @@ namespace Velletra.Comm.Prop.StringProp
         {
         }
 
-        public override IGenerator<string> MakeConstGenerator(string value)
-        {
-            return new StringGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<string, StringGeneratorMetadata>.ForProperty(this, factories);

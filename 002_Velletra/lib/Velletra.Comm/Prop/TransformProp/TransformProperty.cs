@@ -15,11 +15,6 @@ namespace Velletra.Comm.Prop.TransformProp
 
         public IReadonlySetting<IGenerator<TransformComplete>> LiveGenerator => liveGenerator;
 
-        public override IGenerator<TransformComplete> MakeConstGenerator(TransformComplete value)
-        {
-            return TransformSetGeneratorTranslator.ToConstGenerator(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<TransformComplete, TransformGeneratorMetadata>.ForProperty(this, factories);

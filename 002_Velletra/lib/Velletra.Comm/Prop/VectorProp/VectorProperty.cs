@@ -10,11 +10,6 @@ namespace Velletra.Comm.Prop.VectorProp
         {
         }
 
-        public override IGenerator<Float4> MakeConstGenerator(Float4 value)
-        {
-            return new VectorGeneratorConst(value);
-        }
-
         public override GeneratorEditingModel EditingModelForProperty(GeneratorFactorySet factories)
         {
             return GeneratorEditingModel<Float4, VectorGeneratorMetadata>.ForProperty(this, factories);
