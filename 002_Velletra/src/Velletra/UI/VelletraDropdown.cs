@@ -224,9 +224,7 @@ public class VelletraDropdown : TMP_Dropdown {
 	GameObject dropdownList = null!;
 
 	protected override DropdownItem CreateItem(DropdownItem itemTemplate) {
-		// Cloned under the list: a clone made at the root would keep the far-off position of the list
-		// (see CreateDropdownList) as its local offset.
-		var itemObj = Instantiate(itemTemplate, itemTemplate.transform.parent, false);
+		var itemObj = Instantiate(itemTemplate);
 		TrackLongestDropdownItem(itemObj);
 		return itemObj;
 	}
