@@ -235,7 +235,7 @@ public class EnvironmentController : MonoBehaviour
             return;
 
         if (DeviceInfo.Info.HasScreen)
-            Velletra.UI.Content.ScreenUi_Dialogs.Dialogs?.CloseDialogById("envProgress");
+            Velletra.UI.Content.ScreenUi_Dialogs.Dialogs.CloseDialogById("envProgress");
 
         if (DeviceInfo.Info.HasSpatial)
         {
