@@ -36,7 +36,7 @@ namespace Assets.Scripts.HoloScript
         /// </summary>
         private bool IsRelevantContext(IContextAccessor context)
         {
-            var type = context.ControllerType;
+            var type = context.Get<ContextIdentifier>().Type;
 
             switch (type)
             {
