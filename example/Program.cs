@@ -172,8 +172,12 @@ namespace Velletra.Example
                 case "click":
                     return parts.Length > 1 && ScreenReader.Click(parts[1]) ? "clicked " + parts[1] : "no button " + (parts.Length > 1 ? parts[1] : "");
                 case "type":
-                    var field = parts.Length > 1 ? parts[1].Split(' ', 2) : new string[0];
-                    return field.Length == 2 && ScreenReader.Type(field[0], field[1]) ? "typed into " + field[0] : "no field " + (field.Length > 0 ? field[0] : "");
+                    // A field's name may hold spaces ("Local Server"): the longest leading words that name a shown field.
+                    var words = parts.Length > 1 ? parts[1].Split(' ') : new string[0];
+                    for (int n = words.Length - 1; n > 0; n--)
+                        if (ScreenReader.Type(string.Join(' ', words, 0, n), string.Join(' ', words, n, words.Length - n)))
+                            return "typed into " + string.Join(' ', words, 0, n);
+                    return "no field " + (words.Length > 0 ? words[0] : "");
                 case "highlighted":
                     var shown = UnityEngine.Object.FindObjectsOfType<Renderer>()
                         .Where(r => r.sharedMaterials.Any(m => m != null && m.shader != null && m.shader.name == HighlightShader))
