@@ -178,6 +178,14 @@ namespace Velletra.Server
                         break;
                     case LiveApiClientMessage.MsgOneofCase.PostTransient:
                         var t = new TransientEntry { ConnectionId = c.User.ConnectionId, Time = Timestamp.FromDateTime(DateTime.UtcNow), Ev = m.PostTransient.Ev };
+                        var placing = t.Ev.Operation?.CreateObject?.ObjectType;
+                        var placed = placing?.Id?.ContentId ?? placing?.Asset?.ContentId;
+                        if (!string.IsNullOrEmpty(placed))
+                        {
+                            if (!state.Previewed.TryGetValue(c.RoomId, out var shown))
+                                state.Previewed[c.RoomId] = shown = new HashSet<string>();
+                            shown.Add(placed);
+                        }
                         if (m.PostTransient.Store)
                         {
                             if (!stored.TryGetValue(c.RoomId, out var list))

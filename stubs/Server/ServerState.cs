@@ -70,10 +70,13 @@ namespace Velletra.Server
 
         public bool CanSee(ServerUser user, ServerRoom room) => user != null && room != null && room.members.ContainsKey(user._id);
 
-        /// <summary>Its creator and members see an object, and so does everyone in a space whose journal refers to it (content placed there).</summary>
+        /// <summary>The objects each space was shown while a member placed them (by space id), before their placement is in its journal.</summary>
+        public readonly Dictionary<string, HashSet<string>> Previewed = new Dictionary<string, HashSet<string>>();
+
+        /// <summary>Its creator and members see an object, and so does everyone in a space whose journal refers to it (content placed there) or that was shown it being placed.</summary>
         public bool CanSee(ServerUser user, NotifyObjectData ob) =>
             user != null && (ob.creatorId == user._id || (user.type != "guest" && (ob.members ?? new List<NotifyObjectMemberData>()).Any(m => m.entityType != "User" || m.entityId == user._id))
-                || Data.rooms.Any(r => CanSee(user, r) && r.journal.Any(e => RefersTo(e, ob._id))));
+                || Data.rooms.Any(r => CanSee(user, r) && ((Previewed.TryGetValue(r._id, out var shown) && shown.Contains(ob._id)) || r.journal.Any(e => RefersTo(e, ob._id)))));
 
         /// <summary>Whether the journal entry's operation names the object (as placed content, a linked material, script or sound).</summary>
         private static bool RefersTo(string entry, string objectId) =>

@@ -34,7 +34,8 @@ namespace Velletra.Tests.Start
                 start.ArgumentList.Add(arg);
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) => { if (e.Data != null) answers.Enqueue(e.Data); };
-            process.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("[Exception]")) Exceptions.Enqueue(e.Data); };
+            // An exception it logs, thrown or caught and logged with an error (its type's line, as "System.NullReferenceException: ...").
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null && (e.Data.StartsWith("[Exception]") || System.Text.RegularExpressions.Regex.IsMatch(e.Data, @"^[\w.]+Exception: "))) Exceptions.Enqueue(e.Data); };
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
 
