@@ -17,10 +17,7 @@ namespace Importer
         {
             var name = Path.GetFileNameWithoutExtension(file);
             var root = new HoloRoot();
-            var meta = root.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
-            meta.ObjectName = name;
-            meta.LeftHanded = true;
-            meta.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.Generator, "Importer"));
+            Program.NewMetadata(root, name, true);
             var ob = root.CreateNewRootComponent<ObjectHoloStreamComponent>();
             ob.Name = name;
             var audio = root.CreateNewComponent<AudioAssetHoloStreamComponent>(root.Find(ob.ComponentId));

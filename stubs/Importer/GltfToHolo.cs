@@ -44,10 +44,7 @@ namespace Importer
         public HoloRoot Convert(string path)
         {
             var model = ModelRoot.Load(path);
-            var meta = root.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
-            meta.ObjectName = Path.GetFileNameWithoutExtension(path);
-            meta.LeftHanded = settings.ToLeftHanded;
-            meta.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.Generator, "Importer"));
+            var meta = Program.NewMetadata(root, Path.GetFileNameWithoutExtension(path), settings.ToLeftHanded);
             if (settings.PreventAppResize)
                 meta.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry("ScaleDisabled", "true"));
             if (settings.PreventAppPlaceOnFloor)

@@ -19,10 +19,7 @@ namespace Importer
         public static HoloRoot Convert(System.Collections.Generic.IList<string> files)
         {
             var root = new HoloRoot();
-            var meta = root.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
-            meta.ObjectName = Path.GetFileNameWithoutExtension(files[0]);
-            meta.LeftHanded = true;
-            meta.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.Generator, "Importer"));
+            var meta = Program.NewMetadata(root, Path.GetFileNameWithoutExtension(files[0]), true);
             for (int i = 0; i < files.Count; i++)
             {
                 string ext = Path.GetExtension(files[i]).ToLowerInvariant();

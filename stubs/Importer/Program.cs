@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Velletra.Holo;
+using Velletra.Holo.HoloComponents;
 using Velletra.Holo.ImportProxy;
 
 namespace Importer
@@ -73,6 +74,16 @@ namespace Importer
             if (TextToHolo.IsText(ext))
                 return TextToHolo.Convert(files[0]);
             throw new NotSupportedException($"'{ext}' files are not supported by this importer (glTF, GLB, images, sounds and text are).");
+        }
+
+        /// <summary>The root metadata each converted document begins with: its name, its handedness and the importer as its generator.</summary>
+        public static RootMetadataHoloStreamComponent NewMetadata(HoloRoot root, string name, bool leftHanded)
+        {
+            var meta = root.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
+            meta.ObjectName = name;
+            meta.LeftHanded = leftHanded;
+            meta.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.Generator, "Importer"));
+            return meta;
         }
     }
 }

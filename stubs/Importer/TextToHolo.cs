@@ -15,10 +15,7 @@ namespace Importer
         {
             var name = Path.GetFileNameWithoutExtension(file);
             var root = new HoloRoot();
-            var meta = root.CreateNewRootComponent<RootMetadataHoloStreamComponent>();
-            meta.ObjectName = name;
-            meta.LeftHanded = true;
-            meta.Metadata.Add(new MetadataHoloStreamComponent.MetadataEntry(HoloMeta.Generator, "Importer"));
+            var meta = Program.NewMetadata(root, name, true);
             meta.OverallBounds = new AxisAlignedBoundingBox(new Float3(-0.5f, 0, 0), new Float3(0.5f, 0.5f, 0));
             var ob = root.CreateNewRootComponent<ObjectHoloStreamComponent>();
             ob.Name = name;
