@@ -1,5 +1,7 @@
 using System.Linq;
 using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
 using Velletra.Example;
 using Velletra.Tests.Start;
 using Xunit;
@@ -64,7 +66,30 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("Join New Space");
             Assert.True(program.RunUntil(() => Singletons.SessionController().SessionName.Value == "Demo Space (Copy)"), program.Screen);
             Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
+            // Back on the home menu, the space's tile shows the picture in place of the default tile.
+            ScreenReader.Click("Exit Space");
+            Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
+            ScreenReader.Click("Yes");
+            Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
+            var picture = new Texture2D(2, 2);
+            Assert.True(picture.LoadImage(System.Convert.FromBase64String(program.Data.files[thumbnail.Segments[3].TrimEnd('/')].data)));
+            Transform Tile() => UnityEngine.Object.FindObjectsOfType<Velletra.UI.Content.HomeMenuRoomTileEntry>().Single(t => t.transform.Find("Join/Label").GetComponent<TMP_Text>().text == "Demo Space").transform;
+            RawImage Shown() => Tile().Find("Space Image").GetComponent<RawImage>();
+            Assert.True(program.RunUntil(() => Shown().gameObject.activeInHierarchy && Shown().texture != null && Pixels(Shown().texture).SequenceEqual(Pixels(picture))), program.Screen);
+            Assert.False(Tile().Find("Default Tile").gameObject.activeSelf);
             program.Quit();
+        }
+
+        /// <summary>What a texture shows, read back through a render target (the app's pictures are not readable).</summary>
+        private static Color32[] Pixels(Texture texture)
+        {
+            var target = new RenderTexture(texture.width, texture.height, 0);
+            Graphics.Blit(texture, target);
+            RenderTexture.active = target;
+            var copy = new Texture2D(texture.width, texture.height);
+            copy.ReadPixels(new Rect(0, 0, texture.width, texture.height), 0, 0);
+            RenderTexture.active = null;
+            return copy.GetPixels32();
         }
 
         [Fact]
