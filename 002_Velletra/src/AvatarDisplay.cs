@@ -459,16 +459,13 @@ public class AvatarDisplay : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The hand load passes bodyRoot as its destination and bodyId as its tracked id.
-    /// </summary>
     private void HandsIdOnChangedEvent(AvatarSelectionDataLive newValue, AvatarSelectionDataLive oldValue)
     {
         contentLoadTaskSequence.Next("handLoad", async () =>
         {
             try
             {
-                await HandleNewAvatarLoad(newValue, false, bodyRoot, bodyId, IsRootDirty(oldValue));
+                await HandleNewAvatarLoad(newValue, false, handsRoot, handsId, IsRootDirty(oldValue));
             }
             catch (Exception ex)
             {

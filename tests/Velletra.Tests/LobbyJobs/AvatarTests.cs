@@ -26,9 +26,9 @@ namespace Velletra.Tests.LobbyJobs
         public void PicksBodyHandsAndColoursAndSavesThemToTheProfile()
         {
             using var program = new RunningProgram();
-            program.Data.objects.Add(Library("holo-robot", "Robot", ObjectUsageEnumRest.FullAvatar));
-            program.Data.objects.Add(Library("holo-gloves", "Gloves", ObjectUsageEnumRest.AvatarHand));
-            program.Data.objects.Add(LibraryAvatar(program));
+            program.Data.objects.Add(Converted(program, "holo-robot", "Robot", ObjectUsageEnumRest.FullAvatar));
+            program.Data.objects.Add(Converted(program, "holo-gloves", "Gloves", ObjectUsageEnumRest.AvatarHand));
+            program.Data.objects.Add(Converted(program, "holo-library-avatar", "Library Avatar", ObjectUsageEnumRest.AssetLibraryAvatar));
             program.LogIn();
             Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Profile");
@@ -39,6 +39,9 @@ namespace Velletra.Tests.LobbyJobs
             Pick(program, "Robot", "Select Avatar");
             ScreenReader.Click("Pick Hands");
             Pick(program, "Gloves", "Select Hands");
+            // The preview shows the gloves under its hands root, and the robot stays under its body root.
+            var preview = Singletons.AvatarRealTimeDisplayHelper().transform.Find("AvatarTransform/AvatarRoot");
+            Assert.True(program.RunUntil(() => preview.Find("Hands Root/holo-gloves(Clone)/Cube") != null && preview.Find("Body Root/holo-robot(Clone)/Cube") != null), program.Screen);
             ScreenReader.Click("Primary Color");
             ScreenReader.Type("Hex", "\bFF0000\n");
             ScreenReader.Click("Secondary Color");
@@ -99,14 +102,14 @@ namespace Velletra.Tests.LobbyJobs
             members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } },
         };
 
-        /// <summary>The avatar library's body that users without a chosen one wear: a cube the importer converted, with its file.</summary>
-        private static NotifyObjectData LibraryAvatar(RunningProgram program)
+        /// <summary>A library entry with its model: a cube the importer converted from a file named after the entry, with its file.</summary>
+        private static NotifyObjectData Converted(RunningProgram program, string id, string name, ObjectUsageEnumRest usage)
         {
             var dir = Directory.CreateTempSubdirectory("velletra-avatar").FullName;
-            var glb = Path.Combine(dir, "body.glb");
+            var glb = Path.Combine(dir, id + ".glb");
             File.WriteAllBytes(glb, MaterialJobs.Model.CubeGlb());
             var holo = Task.Run(() => new ImporterProxy(Path.Combine(AppContext.BaseDirectory, "Importer.dll")).DoExecuteImport(new[] { glb }, Path.Combine(dir, "body.holo"), new ImportSettings())).Result;
-            var avatar = Library("holo-library-avatar", "Library Avatar", ObjectUsageEnumRest.AssetLibraryAvatar);
+            var avatar = Library(id, name, usage);
             var canonical = ObjectAssetIdentifier.SimpleCanonical;
             avatar.assets[canonical.ToKey()] = new ObjectAssetDataInfo { assetCategory = canonical.assetCategory, key = canonical.ToKey(), filename = "body.holo", url = program.Data.StoreFile("body.holo", "application/octet-stream", File.ReadAllBytes(holo)) };
             return avatar;
