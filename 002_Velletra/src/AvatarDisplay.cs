@@ -666,7 +666,7 @@ public class AvatarDisplay : MonoBehaviour
 
         bodyContent = outputRoot;
 
-        AxisAlignedBoundingBox content = default;
+        AxisAlignedBoundingBox content = null;
 
         content = Velletra.EngineConnector.HelperFunctions.GetRelativeHierarchyBounds(bodyRoot);
 
@@ -882,7 +882,7 @@ public class AvatarDisplay : MonoBehaviour
         var hca = newOb.GetComponent<HoloComponentAccessor>();
         var transparencyController = GetComponent<AvatarTransparencyController>();
 
-        AxisAlignedBoundingBox content = default;
+        AxisAlignedBoundingBox content = null;
 
         if (isBody)
         {

@@ -7,7 +7,7 @@ namespace Velletra.Base.Math
     /// its max on some axis is inverted (empty); <see cref="Empty"/> is the start for growing a box.
     /// </summary>
     [Serializable]
-    public struct AxisAlignedBoundingBox : IEquatable<AxisAlignedBoundingBox>
+    public class AxisAlignedBoundingBox : IEquatable<AxisAlignedBoundingBox>
     {
         public Float3 min;
         public Float3 max;
@@ -91,10 +91,11 @@ namespace Velletra.Base.Math
             return true;
         }
 
-        public bool Equals(AxisAlignedBoundingBox other) => min == other.min && max == other.max;
+        public bool Equals(AxisAlignedBoundingBox other) => other is object && min == other.min && max == other.max;
         public override bool Equals(object obj) => obj is AxisAlignedBoundingBox o && Equals(o);
-        public static bool operator ==(AxisAlignedBoundingBox a, AxisAlignedBoundingBox b) => a.Equals(b);
-        public static bool operator !=(AxisAlignedBoundingBox a, AxisAlignedBoundingBox b) => !a.Equals(b);
+        /// <summary>Equal boxes compare equal; null equals only null.</summary>
+        public static bool operator ==(AxisAlignedBoundingBox a, AxisAlignedBoundingBox b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(AxisAlignedBoundingBox a, AxisAlignedBoundingBox b) => !(a == b);
         public override int GetHashCode() => HashCode.Combine(min, max);
         public override string ToString() => $"AABB({min} - {max})";
     }

@@ -10,8 +10,8 @@ namespace Velletra.Comm.Comm.RestApi
         /// <summary>minX, minY, minZ, maxX, maxY, maxZ; null when not known.</summary>
         public float[] bounds;
 
-        /// <summary>The bounds as a box; an empty box when not known.</summary>
+        /// <summary>The bounds as a box; null when not known.</summary>
         public AxisAlignedBoundingBox AsAABB() =>
-            bounds != null && bounds.Length == 6 ? new AxisAlignedBoundingBox(new Float3(bounds[0], bounds[1], bounds[2]), new Float3(bounds[3], bounds[4], bounds[5])) : default;
+            bounds != null && bounds.Length == 6 ? new AxisAlignedBoundingBox(new Float3(bounds[0], bounds[1], bounds[2]), new Float3(bounds[3], bounds[4], bounds[5])) : null;
     }
 }
