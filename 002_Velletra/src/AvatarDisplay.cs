@@ -459,16 +459,13 @@ public class AvatarDisplay : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The hand load passes bodyRoot as its destination and bodyId as its tracked id.
-    /// </summary>
     private void HandsIdOnChangedEvent(AvatarSelectionDataLive newValue, AvatarSelectionDataLive oldValue)
     {
         contentLoadTaskSequence.Next("handLoad", async () =>
         {
             try
             {
-                await HandleNewAvatarLoad(newValue, false, bodyRoot, bodyId, IsRootDirty(oldValue));
+                await HandleNewAvatarLoad(newValue, false, handsRoot, handsId, IsRootDirty(oldValue));
             }
             catch (Exception ex)
             {
@@ -669,7 +666,7 @@ public class AvatarDisplay : MonoBehaviour
 
         bodyContent = outputRoot;
 
-        AxisAlignedBoundingBox content = default;
+        AxisAlignedBoundingBox content = null;
 
         content = Velletra.EngineConnector.HelperFunctions.GetRelativeHierarchyBounds(bodyRoot);
 
@@ -885,7 +882,7 @@ public class AvatarDisplay : MonoBehaviour
         var hca = newOb.GetComponent<HoloComponentAccessor>();
         var transparencyController = GetComponent<AvatarTransparencyController>();
 
-        AxisAlignedBoundingBox content = default;
+        AxisAlignedBoundingBox content = null;
 
         if (isBody)
         {
