@@ -49,12 +49,12 @@ namespace Velletra.Tests.LibraryJobs
             using var program = new RunningProgram();
             var id = JoinWithUpload(program, uploads);
             var menu = OpenLibrary(program);
-            RightClick("red");
+            RightClick(program, "red");
             // The menu is placed at the pointer once its entries have hidden (Un-Promote here): clicked once on the screen.
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Un-Promote]") && ScreenReader.Click("Promote")), program.Screen);
             Assert.True(program.RunUntil(() => program.Data.objects.Single(o => o._id == id).members.Any(m => m.entityType == "Project" && m.userSet == "")), program.Screen);
             Assert.True(program.RunUntil(() => ((IPromotableLibraryEntry)menu.SelectedLibraryEntries[0]).IsPromoted.Value));
-            RightClick("red");
+            RightClick(program, "red");
             // The entry now shows as shared: its menu offers Un-Promote.
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Un-Promote]") && !program.Screen.Contains("[button Promote]") && ScreenReader.Click("Delete")), program.Screen);
             Assert.True(program.RunUntilShown("[button Delete Items]"), program.Screen);
@@ -78,7 +78,7 @@ namespace Velletra.Tests.LibraryJobs
             HostInput.TypeText("\b");
             Player.Frame();
             Assert.True(program.RunUntilShown("[button red]"), program.Screen);
-            RightClick("red");
+            RightClick(program, "red");
             Assert.True(program.RunUntil(() => ScreenReader.Click("Copy Metadata")), program.Screen);
             Assert.Contains("\"_id\":\"" + id + "\"", GUIUtility.systemCopyBuffer);
             program.Quit();
@@ -111,13 +111,24 @@ namespace Velletra.Tests.LibraryJobs
             program.Quit();
         }
 
-        /// <summary>A right click on the library tile.</summary>
-        private static void RightClick(string tile)
+        /// <summary>
+        /// A right click on the library tile where it comes to rest: the first selection opens the
+        /// details panel, which scrolls the list, and the list springs back into place over a few
+        /// tenths of a second; the user clicks the tile once it stands still.
+        /// </summary>
+        private static void RightClick(RunningProgram program, string tile)
         {
             var target = UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile);
             var corners = new Vector3[4];
-            ((RectTransform)target.transform).GetWorldCorners(corners);
-            HostInput.SetMousePosition((corners[0] + corners[2]) / 2f);
+            var at = Vector3.zero;
+            Assert.True(program.RunUntil(() =>
+            {
+                var was = at;
+                ((RectTransform)target.transform).GetWorldCorners(corners);
+                at = (corners[0] + corners[2]) / 2f;
+                return at == was;
+            }), program.Screen);
+            HostInput.SetMousePosition(at);
             Player.Frame();
             HostInput.SetMouseButton(1, true);
             Player.Frame();
