@@ -6,6 +6,7 @@ using ImaginationOverflow.UniversalDeepLinking;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using UnityHost;
+using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Comm.RestApi;
 using Velletra.Example;
 using Velletra.Server;
@@ -28,7 +29,14 @@ namespace Velletra.Tests.AccountJobs
             using var program = new RunningProgram();
             program.Data.serverMetadata.userMessage = "Welcome to server A";
             var data = program.Data;
-            var other = Velletra.Server.Program.Build(new ServerData { products = data.products, customer = data.customer, users = data.users, rooms = data.rooms, roles = data.roles, policies = data.policies, serverMetadata = new RestMetaCommunication.ServerMetadata { userMessage = "Welcome to server B" } }, 0);
+            // Server B holds its own account for Alice (another password) and its own space.
+            var other = Velletra.Server.Program.Build(new ServerData
+            {
+                products = data.products, customer = data.customer, roles = data.roles, policies = data.policies,
+                serverMetadata = new RestMetaCommunication.ServerMetadata { userMessage = "Welcome to server B" },
+                users = { new ServerUser { _id = "u-alice-b", email = RunningProgram.Email, password = "harbour-pass", firstName = "Alice", screenName = "Alice", type = "member", customerId = data.customer._id } },
+                rooms = { new ServerRoom { _id = "r-harbour", name = "Harbour Space", ownerId = "u-alice-b", access = "Public", members = { ["u-alice-b"] = new NotifyRoomMemberData { userId = "u-alice-b", roles = new[] { "owner" } } } } },
+            }, 0);
             Assert.True(Task.Run(() => other.StartAsync()).Wait(TimeSpan.FromSeconds(20)));
             try
             {
@@ -38,7 +46,13 @@ namespace Velletra.Tests.AccountJobs
                 Assert.True(program.RunUntilShown("Could not connect to this server."), program.Screen);
                 ScreenReader.Type("Server address", new Uri(other.Urls.First()).Authority + "\n");
                 Assert.True(program.RunUntilShown("Welcome to server B"), program.Screen);
-                program.LogIn();
+                Assert.True(program.RunUntilShown("[button Sign In]"), program.Screen);
+                ScreenReader.Type("Email", RunningProgram.Email);
+                ScreenReader.Type("Password", "harbour-pass");
+                ScreenReader.Click("Sign In");
+                Assert.True(program.RunUntilShown("Harbour Space"), program.Screen);
+                Assert.DoesNotContain("Demo Space", program.Screen);
+                Assert.True(program.RunUntilShown("Welcome to PriraVik"), program.Screen);
                 ScreenReader.Click("Close");
                 ScreenReader.Click("Profile");
                 Assert.True(program.RunUntilShown("[button Logout]"), program.Screen);
@@ -62,6 +76,7 @@ namespace Velletra.Tests.AccountJobs
                 ScreenReader.Type("Password", RunningProgram.Password);
                 ScreenReader.Click("Sign In");
                 Assert.True(program.RunUntilShown("Demo Space"), program.Screen);
+                Assert.DoesNotContain("Harbour Space", program.Screen);
                 program.Quit();
             }
             finally
