@@ -208,12 +208,19 @@ namespace Velletra.Tests.ContentJobs
                 Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
                 Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == page && Page(program) == page && Shown(pdf) == shape), $"{Shown(pdf)} {program.Screen}");
             }
-            // Its own Next control, above the floor, turns it too.
+            // Its own controls, above the floor, offer Next but no Previous on the first page, and Next turns it too.
+            Assert.True(program.RunUntil(() => Offers(board, "Next") && !Offers(board, "Previous")));
+            var next = Control(board, "Next");
             ClickControl(board, "Next");
             Assert.True(program.RunUntil(() => pdf.CurrentPage.Value == 2 && Page(program) == 2 && Shown(pdf) == tall), $"{Shown(pdf)} {program.Screen}");
-            // A user joining later sees the page it was turned to.
+            // On the last page they offer Previous but no Next: a press where Next stood meets the page and selects the board.
+            Assert.True(program.RunUntil(() => Offers(board, "Previous") && !Offers(board, "Next")));
+            ClickFloor(next);
+            Assert.True(program.RunUntilShown("[button Deselect]"), program.Screen);
+            // A user joining later sees the page it was turned to; the journal's page never went past the last.
             using var second = SecondUser(program);
             Assert.True(second.RunUntil(() => UnityEngine.Object.FindObjectOfType<PDFController>()?.CurrentPage.Value == 2), second.Screen);
+            Assert.All(Pages(program), p => Assert.InRange(p, 1, 2));
             second.Quit();
         }
 
@@ -233,17 +240,26 @@ namespace Velletra.Tests.ContentJobs
         }
 
         /// <summary>The page the journal last set on the PDF board.</summary>
-        private static double Page(RunningProgram program) => Journal(program).OfType<OpPropertyUpdateLive>().Where(op => op.Property.ToString().EndsWith("content/page"))
-            .Select(op => ((ScalarPropertyAssignmentLive)op.Assignment).GeneratorPb.Constant).LastOrDefault();
+        private static double Page(RunningProgram program) => Pages(program).LastOrDefault();
+
+        /// <summary>Every page the journal set on the PDF board, in order.</summary>
+        private static float[] Pages(RunningProgram program) => Journal(program).OfType<OpPropertyUpdateLive>().Where(op => op.Property.ToString().EndsWith("content/page"))
+            .Select(op => ((ScalarPropertyAssignmentLive)op.Assignment).GeneratorPb.Constant).ToArray();
 
         /// <summary>Clicks the board's own control (on its frame, in the room) with that label, where it shows on screen.</summary>
-        private static void ClickControl(GameObject board, string label)
+        private static void ClickControl(GameObject board, string label) => ClickFloor(Control(board, label));
+
+        /// <summary>Where the board's own control with that label shows on screen.</summary>
+        private static Vector2 Control(GameObject board, string label)
         {
             var control = board.GetComponentsInChildren<UnityEngine.UI.Selectable>().Single(c => c.GetComponentInChildren<TMPro.TMP_Text>()?.text == label);
             var corners = new Vector3[4];
             ((RectTransform)control.transform).GetWorldCorners(corners);
-            ClickFloor(Camera.main.WorldToScreenPoint((corners[0] + corners[2]) / 2f));
+            return Camera.main.WorldToScreenPoint((corners[0] + corners[2]) / 2f);
         }
+
+        /// <summary>Whether the board shows its own control with that label.</summary>
+        private static bool Offers(GameObject board, string label) => board.GetComponentsInChildren<UnityEngine.UI.Selectable>().Any(c => c.GetComponentInChildren<TMPro.TMP_Text>()?.text == label);
 
         /// <summary>The size of the page texture the PDF board shows.</summary>
         private static (int, int) Shown(PDFController pdf) => pdf.GetComponent<Renderer>().sharedMaterial.mainTexture is Texture t ? (t.width, t.height) : default;
