@@ -1,6 +1,8 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Velletra.Example;
+using Velletra.Tests.Start;
 using Xunit;
 using static Velletra.Tests.EditJobs.EditRoom;
 
@@ -11,16 +13,21 @@ namespace Velletra.Tests.EditJobs
     public class ObjectsListTests
     {
         /// <summary>
-        /// Space Options' Objects List names each object in the room; a row's Hide hides that object
-        /// only (its vis reaches the journal) and its Show shows it again; the search narrows the rows.
+        /// Space Options' Objects List opens beside the room and names each object in it, one placed
+        /// while it is open too; a row's Hide hides that object only (its vis reaches the journal) and
+        /// its Show shows it again; the search narrows the rows; the list's own Close closes it, and
+        /// the entry opens and closes it again.
         /// </summary>
         [Fact]
         public void TheListHidesAndShowsOneObject()
         {
             using var program = Join();
-            var boards = new[] { PlaceBoard(program, new Vector2(Screen.width * 0.3f, Screen.height / 3f)), PlaceBoard(program, new Vector2(Screen.width * 0.7f, Screen.height / 3f)) };
+            var first = PlaceBoard(program, new Vector2(Screen.width * 0.3f, Screen.height / 3f));
             Assert.True(ScreenReader.Click("Space Options"), program.Screen);
             ClickShown(program, "Objects List");
+            Assert.True(program.RunUntil(() => program.Screen.Split('\n').Count(l => l.Contains("[button Whiteboard ")) == 1, 5), program.Screen);
+            // The list stays open beside the room (no popup over it): a board placed meanwhile joins it.
+            var boards = new[] { first, PlaceBoard(program, new Vector2(Screen.width * 0.7f, Screen.height / 3f)) };
             Assert.True(program.RunUntil(() => program.Screen.Split('\n').Count(l => l.Contains("[button Whiteboard ")) == 2, 5), program.Screen);
 
             Assert.True(ScreenReader.Click("Hide"));
@@ -36,6 +43,34 @@ namespace Velletra.Tests.EditJobs
             Assert.True(ScreenReader.Type("Search Objects", name.Substring(8, name.Length - 9)));
             Assert.True(program.RunUntil(() => program.Screen.Split('\n').Count(l => l.Contains("[button Whiteboard ")) == 1), program.Screen);
             Assert.Contains(name, program.Screen);
+            // Its own Close closes it; the entry then opens it with one press, and closes it with the next.
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[input Search]")), program.Screen);
+            foreach (var open in new[] { true, false })
+            {
+                Assert.True(ScreenReader.Click("Space Options"), program.Screen);
+                ClickShown(program, "Objects List");
+                Assert.True(program.RunUntil(() => program.Screen.Contains("[input Search]") == open), program.Screen);
+            }
+            program.Quit();
+        }
+
+        /// <summary>Where the customer's policy for the objects list forbids it, Space Options' Objects List shows no list.</summary>
+        [Fact]
+        public void TheListStaysHiddenWhereThePolicyForbidsIt()
+        {
+            using var program = new RunningProgram();
+            program.Data.policies.Single(p => p.action == "space:objectsList").enabled = false;
+            program.LogIn();
+            program.JoinSpace();
+            program.CloseControls();
+            Assert.True(ScreenReader.Click("Space Options"), program.Screen);
+            ClickShown(program, "Objects List");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Space Properties]")), program.Screen);
+            // The entry took the press (Space Options marks it on), yet no list shows.
+            Assert.True(ScreenReader.Click("Space Options"), program.Screen);
+            Assert.True(program.RunUntil(() => Regex.IsMatch(program.Screen, @"\[button Objects List\]\s+\(on\)")), program.Screen);
+            Assert.DoesNotContain("[input Search]", program.Screen);
             program.Quit();
         }
     }
