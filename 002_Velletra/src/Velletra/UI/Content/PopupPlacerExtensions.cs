@@ -17,5 +17,14 @@ namespace Velletra.UI.Content
         {
             placer.CreatePopup(popup, onCreate: onCreate);
         }
+
+        /// <summary>
+        /// Opens the popup on the headset: in front of the user (the hero container), or where the
+        /// placer's context is (the controller) when placeAtContextsTransform is set.
+        /// </summary>
+        public static void CreatePopup(this PopupPlacerSpatial placer, GameObject popup, bool placeAtContextsTransform)
+        {
+            placer.CreatePopup(popup, onCreate: placeAtContextsTransform ? go => go.transform.SetPositionAndRotation(placer.transform.position, placer.transform.rotation) : (Action<GameObject>)null);
+        }
     }
 }

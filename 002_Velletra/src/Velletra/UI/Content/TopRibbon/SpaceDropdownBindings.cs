@@ -165,7 +165,7 @@ namespace Velletra.UI.Content.TopRibbon
 
     public void ObjectsList(VelletraPointerEvent cpe)
     {
-      cpe.Context.Get<IPopupPlacer>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Objects List View"));
+      cpe.Context.Get<PopupPlacerSpatial>().CreatePopup(Singletons.UiPrefabLookup().GetUiPrefabByName("Objects List View"), placeAtContextsTransform: false);
     }
   }
 }
