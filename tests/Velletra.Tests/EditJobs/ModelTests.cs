@@ -77,10 +77,10 @@ namespace Velletra.Tests.EditJobs
             return Camera.main.WorldToScreenPoint(part.transform.TransformPoint((v[0] + v[1] + v[2]) / 3));
         }
 
-        /// <summary>Drops a model of two triangles, Left and Right, onto the floor in front and waits for its parts.</summary>
+        /// <summary>Drops a model of two triangles, Left and Right, onto the floor in front (imported on this computer) and waits for its parts.</summary>
         private static (GameObject Left, GameObject Right) DropModel(Start.RunningProgram program)
         {
-            Velletra.EngineConnector.UserSettings.Instance.UseCloudImporter.Value = false;
+            MaterialJobs.Model.ImportHere(program);
             Glb.Drop("pair.glb", PairGlb(), new Vector2(Screen.width / 2f, Screen.height / 3f));
             GameObject Part(string name) => Object.FindObjectsOfType<MeshFilter>().FirstOrDefault(m => m.sharedMesh?.vertexCount == 3 && m.name == name && Id(m.gameObject) != null)?.gameObject;
             Assert.True(program.RunUntil(() => Part("Left") != null && Part("Right") != null, 60), program.Screen);

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Velletra.Example;
 using Velletra.Tests.ImportJobs;
 using Velletra.Tests.Start;
 using Xunit;
@@ -9,16 +10,27 @@ namespace Velletra.Tests.MaterialJobs
     /// <summary>A 3D model for the editing jobs: a one-metre cube with a red material, dropped on the room as a user drops a file.</summary>
     public static class Model
     {
-        /// <summary>Drops the cube where the mouse points and waits until the room has built it; its root object.</summary>
+        /// <summary>Drops the cube where the mouse points (imported on this computer) and waits until the room has built it; its root object.</summary>
         public static GameObject DropCube(RunningProgram program, Vector2 at)
         {
-            Velletra.EngineConnector.UserSettings.Instance.UseCloudImporter.Value = false;
+            ImportHere(program);
             Glb.Drop("cube.glb", CubeGlb(), at);
             GameObject root = null;
             Assert.True(program.RunUntil(() => (root = Singletons.SessionObjectTracker().AllSessionObjects().Values
                 .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentsInChildren<MeshFilter>().Any(m => m.sharedMesh?.vertexCount == 8 && m.GetComponent<Collider>() != null))
                 .Select(o => o.obj).FirstOrDefault()) != null, 60), program.Screen);
             return root;
+        }
+
+        /// <summary>Preferences: the Settings menu's Cloud Importer turned off, so a dropped model is imported on this computer (the importer program).</summary>
+        public static void ImportHere(RunningProgram program)
+        {
+            Assert.True(ScreenReader.Click("Settings"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Preferences]"), program.Screen);
+            Assert.True(ScreenReader.Click("Preferences"), program.Screen);
+            Assert.True(ScreenReader.Click("Cloud Importer"), program.Screen);
+            Assert.True(program.RunUntilShown("[ ] Cloud Importer"), program.Screen);
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
         }
 
         /// <summary>A glTF binary: one cube mesh (8 corners, 12 triangles) with the material "Red".</summary>
