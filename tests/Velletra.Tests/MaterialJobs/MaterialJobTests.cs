@@ -6,11 +6,12 @@ using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Example;
 using Velletra.Tests.EditJobs;
 using Velletra.Tests.PropertyJobs;
+using Velletra.Tests.Start;
 using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>Materials (38) on a dropped model's part: clone and export from its Material row, paint with the Paint tool, edit the copy's colour (picker and eyedropper), reset from its menu.</summary>
+    /// <summary>Materials (38) on a dropped model's part: clone (named after the model's material, with its texture) and export from its Material row, paint with the Paint tool, edit the copy's colour (picker and eyedropper), reset from its menu.</summary>
     [Collection("UnityEngine")]
     public class MaterialJobTests
     {
@@ -19,11 +20,16 @@ namespace Velletra.Tests.MaterialJobs
         {
             using var program = Editing.Join();
             var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
+            var part = cube.GetComponentInChildren<MeshRenderer>();
+            var (red, texture) = (part.sharedMaterial, part.sharedMaterial.mainTexture);
+            Assert.NotNull(texture);
             EditRoom.OpenTool(program, "Explore", "[button Select Parts]");
             Assert.True(ScreenReader.Click("Select Parts"), program.Screen);
             Editing.ContextMenu(program, cube);
             Assert.True(ScreenReader.Click("Edit Properties"), program.Screen);
             Assert.True(program.RunUntilShown("[button Clone]"), program.Screen);
+            // The part's Material row names the model's material.
+            Assert.True(program.RunUntil(() => MaterialRow(program) == "Red"), program.Screen);
 
             Assert.True(ScreenReader.Click("Clone"), program.Screen);
             Assert.True(Editing.Posted<OpCreateObjectLive>(program, op => op.ObjectType is ContentTypeBlankMaterial), program.Screen);
@@ -32,13 +38,15 @@ namespace Velletra.Tests.MaterialJobs
             // The copy carries the model's red.
             bool ColorSet(Color color) => Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString() == copy.Push("Color").ToString() && Constant(op) == color);
             Assert.True(ColorSet(Color.red), program.Screen);
-            Assert.True(program.RunUntilShown("Material (Copy)"), program.Screen);
+            Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
+            // The part shows the copy, with the model's texture.
+            Assert.True(program.RunUntil(() => part.sharedMaterial != red && part.sharedMaterial.mainTexture == texture), program.Screen);
 
             // Export writes the material to a file and puts it in the library.
             Assert.True(ScreenReader.Click("Export"));
-            Assert.True(program.RunUntilShown("Material (Copy).holomat uploaded to Library."), program.Screen);
+            Assert.True(program.RunUntilShown("Red (Copy).holomat uploaded to Library."), program.Screen);
             var exported = program.Data.objects.Single(o => o.filename.EndsWith(".holomat")).filename;
-            Assert.StartsWith("Material (Copy)", exported);
+            Assert.StartsWith("Red (Copy)", exported);
             Assert.True(File.Exists(Path.Combine(CollabPaths.ContentPath, "Exports", "Demo Space", exported)));
             Assert.True(ScreenReader.Click("Done"), program.Screen);
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Export Complete")), program.Screen);
@@ -47,11 +55,12 @@ namespace Velletra.Tests.MaterialJobs
             var links = Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material"));
             EditRoom.OpenTool(program, "Paint", "[button Assets]");
             Assert.True(ScreenReader.Click("Assets"), program.Screen);
-            Assert.True(program.RunUntil(() => ScreenReader.Click("Material (Copy)")), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Red (Copy)")), program.Screen);
             // With the part still selected the pointer passes through it; the user clears the selection and paints.
             Assert.True(ScreenReader.Click("Clear Selection"), program.Screen);
             Editing.Click(Editing.OnScreen(cube));
             Assert.True(program.RunUntil(() => Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material")) > links, 10), program.Screen);
+            Assert.True(part.sharedMaterial != red && part.sharedMaterial.mainTexture == texture);
 
             // Colour: the copy's Color row, typed in the colour picker; then picked with the eyedropper from the screen at the cube.
             Assert.True(ScreenReader.Click("Material Properties"), program.Screen);
@@ -71,7 +80,16 @@ namespace Velletra.Tests.MaterialJobs
             Editing.ContextMenu(program, cube);
             Assert.True(ScreenReader.Click("Reset Materials"), program.Screen);
             Assert.True(Editing.Posted<OpRemoveOpsLive>(program, op => op.RemovalType == OpRemoveOpsLive.RemovalTypes.PropertyUpdate && op.OpsToRemove.Count > 0), program.Screen);
+            Assert.True(program.RunUntil(() => part.sharedMaterial == red && red.mainTexture == texture), program.Screen);
             program.Quit();
+        }
+
+        /// <summary>The material the properties' Material row names (the line under its label).</summary>
+        private static string MaterialRow(RunningProgram program)
+        {
+            var lines = program.Screen.Split('\n').Select(l => l.Trim()).ToList();
+            var row = lines.IndexOf("Material");
+            return row < 0 || row + 1 == lines.Count ? null : lines[row + 1];
         }
 
         /// <summary>The colour a property update sets, if it sets one.</summary>

@@ -1,19 +1,24 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Velletra.Base.Collections;
 using Velletra.Comm;
 using Velletra.Comm.Prop;
+using Velletra.Comm.Prop.JournalInterop;
 using Velletra.EngineConnector.Objects;
 using Velletra.EngineConnector.PropRenderers;
 using Velletra.EngineConnector.UnityServices;
 using Velletra.Holo;
+using Velletra.Holo.HoloComponents;
 
 namespace Velletra.EngineConnector.LiveUnityManagement
 {
     /// <summary>
     /// Makes a model built from a .holo live in the room: each material, texture, cube map, video
     /// and mesh the model's <see cref="HoloComponentAccessor"/> lists gets a property manager
-    /// keyed by its component id (set up later on the object's container under that id).
+    /// keyed by its component id (set up later on the object's container under that id). A
+    /// material is named as its holo material is, and its texture links point at the nodes of the
+    /// textures that material gives it.
     /// </summary>
     public class HoloToLiveUnityObject : IDisposable
     {
@@ -48,9 +53,11 @@ namespace Velletra.EngineConnector.LiveUnityManagement
                 switch (e.Object)
                 {
                     case Material mat:
+                        var gma = (GenericMaterialAssetHoloStreamComponent)accessor.TmpHoloRoot.Find(new HoloComponentIdentifier(int.Parse(e.Id))).Component;
+                        var ownTextures = gma.Textures.ToDictionary(t => t.Key, t => container.AbsoluteId.Push(t.Value.ToString()));
                         var impl = new UnityMaterialImplementation(mat, null);
                         impl.SetAssetFetchLogic(container);
-                        m = new MaterialBindingsWithThumbnail(new MaterialPropertyBindings(impl, null, policy), impl, thumbnails, mat);
+                        m = new MaterialBindingsWithThumbnail(new MaterialPropertyBindings(impl, null, policy, ownTextures), impl, thumbnails, mat, gma.Name);
                         break;
                     case Cubemap cube:
                         m = new CubeTexturePropertyBindings(new UnityCubeTextureImplementation(cube));
@@ -80,37 +87,42 @@ namespace Velletra.EngineConnector.LiveUnityManagement
             accessor.propManagers.Clear();
         }
 
-        /// <summary>Material bindings that also give the material node its preview and its material asset.</summary>
+        /// <summary>Material bindings that also give the material node its name, its preview and its material asset.</summary>
         class MaterialBindingsWithThumbnail : IPropertyBoundManager
         {
             readonly MaterialPropertyBindings bindings;
             readonly UnityMaterialImplementation impl;
             readonly ThumbnailRenderer thumbnails;
             readonly Material material;
-            IDisposable thumb, asset;
+            readonly string name;
+            IDisposable nameDefinition, thumb, asset;
 
-            public MaterialBindingsWithThumbnail(MaterialPropertyBindings bindings, UnityMaterialImplementation impl, ThumbnailRenderer thumbnails, Material material)
+            public MaterialBindingsWithThumbnail(MaterialPropertyBindings bindings, UnityMaterialImplementation impl, ThumbnailRenderer thumbnails, Material material, string name)
             {
                 this.bindings = bindings;
                 this.impl = impl;
                 this.thumbnails = thumbnails;
                 this.material = material;
+                this.name = name;
             }
 
             public void Setup(PropertySetManager container)
             {
                 bindings.Setup(container);
+                nameDefinition?.Dispose();
                 thumb?.Dispose();
                 asset?.Dispose();
+                nameDefinition = container.DefineStringProperty("name", name, PropertyDefs.Objects_Name_Meta);
                 thumb = container.AddContext(new MaterialThumbnailContext(impl, thumbnails));
                 asset = container.AddContext(new LiveAssetContext<Material>(new Velletra.Base.Settings.Setting<Material>(material)));
             }
 
             public void Dispose()
             {
+                nameDefinition?.Dispose();
                 thumb?.Dispose();
                 asset?.Dispose();
-                thumb = asset = null;
+                nameDefinition = thumb = asset = null;
                 bindings.Dispose();
             }
         }

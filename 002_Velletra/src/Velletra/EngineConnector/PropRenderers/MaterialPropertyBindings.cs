@@ -11,7 +11,8 @@ namespace Velletra.EngineConnector.PropRenderers
 {
     /// <summary>
     /// Defines a material's properties (those its shader description names, defaulting to the
-    /// material's current values) in a container and applies every change to the material.
+    /// material's current values, and its texture links to the content nodes its own textures came
+    /// from) in a container and applies every change to the material.
     /// </summary>
     public class MaterialPropertyBindings : IPropertyBoundManager
     {
@@ -21,15 +22,24 @@ namespace Velletra.EngineConnector.PropRenderers
 
         readonly IShaderDescription description;
         readonly Func<PropertyId, string, IEvaluatedPolicyHandle> policy;
+        readonly IReadOnlyDictionary<string, PropertyId> ownTextureLinks;
         readonly List<IDisposable> bindings = new List<IDisposable>();
         readonly Setting<bool> canEdit = new Setting<bool>(true);
 
         public MaterialPropertyBindings(UnityMaterialImplementation renderer, IShaderDescription description,
             Func<PropertyId, string, IEvaluatedPolicyHandle> policy)
+            : this(renderer, description, policy, new Dictionary<string, PropertyId>())
+        {
+        }
+
+        /// <param name="ownTextureLinks">The content nodes of the material's own textures, by shader key: its texture links' defaults.</param>
+        public MaterialPropertyBindings(UnityMaterialImplementation renderer, IShaderDescription description,
+            Func<PropertyId, string, IEvaluatedPolicyHandle> policy, IReadOnlyDictionary<string, PropertyId> ownTextureLinks)
         {
             Renderer = renderer;
             this.description = description ?? renderer.Description;
             this.policy = policy;
+            this.ownTextureLinks = ownTextureLinks;
         }
 
         /// <summary>Whether the user may edit the material (the content policy of its object).</summary>
@@ -90,7 +100,8 @@ namespace Velletra.EngineConnector.PropRenderers
             foreach (var p in description.TexturePropAndShaderKeys)
             {
                 var key = p.ShaderKey;
-                bindings.Add(container.DefineLinkProperty(p.PropName, p.DefaultValue ?? PropertyId.Empty, p.Metadata));
+                var def = ownTextureLinks.TryGetValue(key, out var own) ? own : p.DefaultValue ?? PropertyId.Empty;
+                bindings.Add(container.DefineLinkProperty(p.PropName, def, p.Metadata));
                 bindings.Add(container.GetLinkProperty(p.PropName).Bind(link => Renderer.SetTextureLink(key, link)));
             }
         }

@@ -20,7 +20,6 @@ namespace Velletra.EngineConnector.UnityServices
 
         PropertySetManager linkRoot;
         readonly Dictionary<string, IDisposable> textureRequests = new Dictionary<string, IDisposable>();
-        readonly Dictionary<string, Texture> ownTextures = new Dictionary<string, Texture>();
 
         public UnityMaterialImplementation(Material material, IShaderDescription description)
         {
@@ -50,7 +49,7 @@ namespace Velletra.EngineConnector.UnityServices
                 Material.DisableKeyword(key);
         }
 
-        /// <summary>Shows the texture supplied by the linked content node (the material's own texture, as its content gave it, for an empty link).</summary>
+        /// <summary>Shows the texture supplied by the linked content node (none for an empty link).</summary>
         public void SetTextureLink(string key, PropertyId link)
         {
             if (textureRequests.TryGetValue(key, out var old))
@@ -58,13 +57,11 @@ namespace Velletra.EngineConnector.UnityServices
                 old.Dispose();
                 textureRequests.Remove(key);
             }
-            if (!ownTextures.ContainsKey(key))
-                ownTextures[key] = Material?.GetTexture(key);
             var target = link == null || link.IsEmpty ? null : linkRoot?.SearchForContainer(link);
             var ctx = target?.GetContext<IAssetPropertyContext<Texture>>();
             if (ctx == null)
             {
-                Material?.SetTexture(key, link == null || link.IsEmpty ? ownTextures[key] : null);
+                Material?.SetTexture(key, null);
                 return;
             }
             var request = ctx.RequestAsset();
