@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.ContainerContext;
+using Velletra.Comm.Prop.LinkProp;
 
 namespace Velletra.EngineConnector.UnityServices
 {
@@ -49,7 +49,10 @@ namespace Velletra.EngineConnector.UnityServices
                 Material.DisableKeyword(key);
         }
 
-        /// <summary>Shows the texture supplied by the linked content node (none for an empty link).</summary>
+        /// <summary>
+        /// Shows the texture supplied by the linked content node, once the node supplies one (a model
+        /// may load after a material linking to its texture); none for an empty link.
+        /// </summary>
         public void SetTextureLink(string key, PropertyId link)
         {
             if (textureRequests.TryGetValue(key, out var old))
@@ -57,19 +60,8 @@ namespace Velletra.EngineConnector.UnityServices
                 old.Dispose();
                 textureRequests.Remove(key);
             }
-            var target = link == null || link.IsEmpty ? null : linkRoot?.SearchForContainer(link);
-            var ctx = target?.GetContext<IAssetPropertyContext<Texture>>();
-            if (ctx == null)
-            {
-                Material?.SetTexture(key, null);
-                return;
-            }
-            var request = ctx.RequestAsset();
-            var hook = ctx.LiveAsset.Bind(t => Material?.SetTexture(key, t));
-            var both = new Velletra.Base.Core.MultiDisposalHelper();
-            both.Also(request);
-            both.Also(hook);
-            textureRequests[key] = both;
+            Material?.SetTexture(key, null);
+            textureRequests[key] = new LinkTargetAssetManager<Texture>(link, linkRoot, false, t => Material?.SetTexture(key, t), _ => { });
         }
 
         public void Dispose()
