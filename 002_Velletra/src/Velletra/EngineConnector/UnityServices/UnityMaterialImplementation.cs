@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Velletra.Base.Math;
 using Velletra.Comm.Prop;
-using Velletra.Comm.Prop.ContainerContext;
+using Velletra.Comm.Prop.LinkProp;
 
 namespace Velletra.EngineConnector.UnityServices
 {
@@ -20,7 +20,6 @@ namespace Velletra.EngineConnector.UnityServices
 
         PropertySetManager linkRoot;
         readonly Dictionary<string, IDisposable> textureRequests = new Dictionary<string, IDisposable>();
-        readonly Dictionary<string, Texture> ownTextures = new Dictionary<string, Texture>();
 
         public UnityMaterialImplementation(Material material, IShaderDescription description)
         {
@@ -50,7 +49,10 @@ namespace Velletra.EngineConnector.UnityServices
                 Material.DisableKeyword(key);
         }
 
-        /// <summary>Shows the texture supplied by the linked content node (the material's own texture, as its content gave it, for an empty link).</summary>
+        /// <summary>
+        /// Shows the texture supplied by the linked content node, once the node supplies one (a model
+        /// may load after a material linking to its texture); none for an empty link.
+        /// </summary>
         public void SetTextureLink(string key, PropertyId link)
         {
             if (textureRequests.TryGetValue(key, out var old))
@@ -58,21 +60,8 @@ namespace Velletra.EngineConnector.UnityServices
                 old.Dispose();
                 textureRequests.Remove(key);
             }
-            if (!ownTextures.ContainsKey(key))
-                ownTextures[key] = Material?.GetTexture(key);
-            var target = link == null || link.IsEmpty ? null : linkRoot?.SearchForContainer(link);
-            var ctx = target?.GetContext<IAssetPropertyContext<Texture>>();
-            if (ctx == null)
-            {
-                Material?.SetTexture(key, link == null || link.IsEmpty ? ownTextures[key] : null);
-                return;
-            }
-            var request = ctx.RequestAsset();
-            var hook = ctx.LiveAsset.Bind(t => Material?.SetTexture(key, t));
-            var both = new Velletra.Base.Core.MultiDisposalHelper();
-            both.Also(request);
-            both.Also(hook);
-            textureRequests[key] = both;
+            Material?.SetTexture(key, null);
+            textureRequests[key] = new LinkTargetAssetManager<Texture>(link, linkRoot, false, t => Material?.SetTexture(key, t), _ => { });
         }
 
         public void Dispose()
