@@ -27,7 +27,7 @@ public class Text2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
 	/// Wraps the shared translation language so each text entry resolves its text for the viewer's
 	/// language.
 	/// </summary>
-	public IReadonlySetting<string> ViewingLanguage = new WrappedSetting<string>(Singletons.NotifyController().TranslationLanguage);
+	public ISetting<string> ViewingLanguage = new WrappedSetting<string>(Singletons.NotifyController().TranslationLanguage);
 
 	IReadonlyNotifyList<TextEntryObject2D> textEntryObjects => text2dListMapper.Result;
 

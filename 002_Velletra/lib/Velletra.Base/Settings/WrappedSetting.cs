@@ -3,9 +3,9 @@ namespace Velletra.Base.Settings
     /// <summary>
     /// A stable setting that follows a source which can be swapped with <see cref="BindTo"/>;
     /// listeners stay subscribed to the wrapper across swaps and hear a change only when the new
-    /// source's value differs.
+    /// source's value differs. A written value goes to the source, which must then be writable.
     /// </summary>
-    public class WrappedSetting<T> : ADerivedSetting<T>
+    public class WrappedSetting<T> : ADerivedSetting<T>, ISetting<T>
     {
         private IReadonlySetting<T> source;
         private readonly SettingChangeEvent<T> onSource;
@@ -14,6 +14,12 @@ namespace Velletra.Base.Settings
         {
             this.source = source;
             onSource = SourceChanged;
+        }
+
+        public new T Value
+        {
+            get => base.Value;
+            set => ((ISetting<T>)source).Value = value;
         }
 
         /// <summary>Follows <paramref name="newSource"/> from now on instead of the current source.</summary>
