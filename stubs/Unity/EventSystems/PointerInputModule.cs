@@ -127,26 +127,6 @@ namespace UnityEngine.EventSystems
         {
             private readonly List<ButtonState> m_TrackedButtons = new List<ButtonState>();
 
-            public bool AnyPressesThisFrame()
-            {
-                foreach (var button in m_TrackedButtons)
-                {
-                    if (button.eventData.PressedThisFrame())
-                        return true;
-                }
-                return false;
-            }
-
-            public bool AnyReleasesThisFrame()
-            {
-                foreach (var button in m_TrackedButtons)
-                {
-                    if (button.eventData.ReleasedThisFrame())
-                        return true;
-                }
-                return false;
-            }
-
             public ButtonState GetButtonState(PointerEventData.InputButton button)
             {
                 foreach (var tracked in m_TrackedButtons)
