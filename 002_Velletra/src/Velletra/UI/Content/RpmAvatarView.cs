@@ -27,8 +27,6 @@ namespace Velletra.UI.Content
 
         public void Setup()
         {
-            // The avatar as saved now: a body saved on the other tab since the menu opened counts.
-            liveAvatarData = localUser.Value?.AvatarData?.Value?.Clone() ?? new AvatarDataLive();
             InitializeRpmAvatar();
             // Hooked after InitializeRpmAvatar has pushed the initial avatar; Teardown unhooks it.
             Singletons.AvatarRealTimeDisplayHelper().HookRealtimeAvatarDisplay();
