@@ -20,12 +20,12 @@ using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>A material file (.holomat, as Export writes one) picked in the Paint tool and dropped on the room: loaded for its user and for another who joins later.</summary>
+    /// <summary>A material file (.holomat, as Export writes one) picked in the Paint tool, inserted with the Insert menu's File... and dropped on the room: loaded for its user and for another who joins later.</summary>
     [Collection("UnityEngine")]
     public class HoloMatDropTests
     {
         [Fact]
-        public void MaterialFilePickedAndDroppedLoadsForItsUserAndAnother()
+        public void MaterialFilePickedInsertedAndDroppedLoadsForItsUserAndAnother()
         {
             var file = Path.Combine(Directory.CreateTempSubdirectory("velletra-mat").FullName, "Green.holomat");
             WriteMaterial(file);
@@ -43,15 +43,18 @@ namespace Velletra.Tests.MaterialJobs
                 // The tool's fill reads the material once it is uploaded and loaded.
                 Assert.True(program.RunUntil(() => program.Screen.Split('\n').Any(line => line.Trim() == "Green"), 20), program.Screen);
                 Editing.Click(Editing.OnScreen(cube));
-                Assert.True(program.RunUntil(() => Green(8) != null, 20), program.Screen);
+                Assert.True(program.RunUntil(() => Green(8).Any(), 20), program.Screen);
                 var uploaded = Assert.Single(program.Data.objects, o => o.filename == "Green.holomat")._id;
                 Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeAsset)?.ContentId == uploaded);
-                // Dropped on the window: placed as its preview sphere, with the material.
+                // Inserted with File... (its picker offers materials) and dropped on the window: each placed as its preview sphere, with the material.
+                Assert.True(ScreenReader.Click("File..."), program.Screen);
+                Assert.True(program.RunUntilShown("anywhere on the floor to insert"), program.Screen);
+                Editing.Click(new Vector2(Screen.width / 2f, Screen.height / 3f));
                 HostInput.SetMousePosition(new Vector2(Screen.width / 3f, Screen.height / 3f));
                 Player.Frame();
                 B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { file }, new B83.Win32.POINT(0, 0));
                 AssertLoaded(program);
-                Assert.Contains(Editing.Journal(program).OfType<OpCreateObjectLive>(), op => (op.ObjectType as ContentTypeId)?.ContentId == uploaded);
+                Assert.Equal(2, Editing.Journal(program).OfType<OpCreateObjectLive>().Count(op => op.ObjectType is ContentTypeId id && !(id is ContentTypeAsset) && id.ContentId == uploaded));
                 program.Quit();
                 data = program.Data;
             }
@@ -89,16 +92,16 @@ namespace Velletra.Tests.MaterialJobs
             HoloIO.SaveHolo(holo, path);
         }
 
-        /// <summary>The cube painted with the material and the sphere with it stand in the room.</summary>
+        /// <summary>The cube painted with the material and the two spheres with it stand in the room.</summary>
         private static void AssertLoaded(RunningProgram program)
         {
-            Assert.True(program.RunUntil(() => Green(8) != null && Green(-8) != null, 60), program.Screen);
-            Assert.Equal(Color.green, Green(-8).sharedMaterial.GetColor("_Color"));
+            Assert.True(program.RunUntil(() => Green(8).Any() && Green(-8).Count() == 2, 60), program.Screen);
+            Assert.All(Green(-8), sphere => Assert.Equal(Color.green, sphere.sharedMaterial.GetColor("_Color")));
         }
 
-        /// <summary>A part in the room with the green material: with that many corners, or (negative) with more.</summary>
-        private static MeshRenderer Green(int corners) => Singletons.SessionObjectTracker().AllSessionObjects().Values.Where(o => o.isObjectRoot && o.obj != null)
+        /// <summary>The parts in the room with the green material: with that many corners, or (negative) with more.</summary>
+        private static IEnumerable<MeshRenderer> Green(int corners) => Singletons.SessionObjectTracker().AllSessionObjects().Values.Where(o => o.isObjectRoot && o.obj != null)
             .SelectMany(o => o.obj.GetComponentsInChildren<MeshRenderer>())
-            .FirstOrDefault(r => r.sharedMaterial?.name == "Green" && r.GetComponent<MeshFilter>()?.sharedMesh is Mesh m && (corners > 0 ? m.vertexCount == corners : m.vertexCount > -corners));
+            .Where(r => r.sharedMaterial?.name == "Green" && r.GetComponent<MeshFilter>()?.sharedMesh is Mesh m && (corners > 0 ? m.vertexCount == corners : m.vertexCount > -corners));
     }
 }
