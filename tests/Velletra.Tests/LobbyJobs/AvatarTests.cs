@@ -72,12 +72,16 @@ namespace Velletra.Tests.LobbyJobs
             program.LogIn();
             Assert.True(ScreenReader.Click("Close"), program.Screen);
             ScreenReader.Click("Profile");
-            // In one visit to the menu: a body picked and saved, then the Ready Player Me tab.
+            // A body picked and saved; the menu closed and opened again, then the Ready Player Me tab.
             Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
             ScreenReader.Click("Pick Body");
             Pick(program, "Robot", "Select Avatar");
             ScreenReader.Click("Save");
             Assert.True(program.RunUntil(() => Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.Value?.AvatarData.Value?.AvatarBody?.ContentId == "holo-robot"), program.Data.User("u-alice").avatarData);
+            ScreenReader.Click("Close");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Pick Body]")), program.Screen);
+            ScreenReader.Click("Profile");
+            Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
             ScreenReader.Click("Ready Player Me");
             // An address that is no .glb model is not offered.
             ScreenReader.Type("Avatar address (.glb)", served.Root + "avatars/none.png");
