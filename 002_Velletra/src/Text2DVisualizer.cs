@@ -222,7 +222,7 @@ public class Text2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
 		text.fontStyle                   = HelperFunctions.ToTMProFontStyle(item.TextFontStyle.Value);
 
 		// Blends toward white by textLightening; at 0 the op color is used unchanged.
-		Color4F lightenedColor = Interp.Lerp(text2dOp.Color, Color4F.White, textLightening);
+		Color4F lightenedColor = Interp.Lerp(text2dOp.Color.ToColor4F(), Color4F.White, textLightening);
 	
 		text.color = lightenedColor.ToColor();
 

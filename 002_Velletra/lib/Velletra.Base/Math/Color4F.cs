@@ -38,6 +38,9 @@ namespace Velletra.Base.Math
         /// <summary>The colour as bytes, each channel clamped to 0..1 and rounded.</summary>
         public Color4 ToColor4() => new Color4(ToByte(r), ToByte(g), ToByte(b), ToByte(a));
 
+        /// <summary>This colour itself, as <see cref="Color4.ToColor4F"/> gives for a byte colour (op colours read either way).</summary>
+        public Color4F ToColor4F() => this;
+
         /// <summary>The colour as "#rrggbb", or "#rrggbbaa" when <paramref name="withAlpha"/> is set.</summary>
         public string ToWebColor(bool withAlpha = false) => ToColor4().ToWebColor(withAlpha);
 
