@@ -29,6 +29,18 @@ namespace Velletra.Tests.LobbyJobs
         }
 
         [Fact]
+        public void WithoutTheMemberRoleASpaceTileDoesNotJoin()
+        {
+            using var program = new RunningProgram();
+            program.Data.customer.userRoles.Remove("u-alice");
+            program.LogIn();
+            Assert.True(program.RunUntilShown("[button Demo Space (disabled)]"), program.Screen);
+            Assert.False(ScreenReader.Click("Demo Space"), program.Screen);
+            Assert.DoesNotContain("[button Exit Space]", program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
         public void ADroppedConnectionShowsTheReconnectionDialogAndRetryReconnects()
         {
             using var program = new RunningProgram();
