@@ -54,7 +54,6 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.Data.Room("r-demo").members.Remove("u-bob");
-            program.Data.customer.userRoles["u-bob"] = new[] { "member" };
             program.LogIn();
             Assert.True(ScreenReader.Click("Close"), program.Screen);
             OpenTileMenu(program, "Demo Space", "Manage Access");
