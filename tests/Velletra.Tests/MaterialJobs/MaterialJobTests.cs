@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>Materials (38) on a dropped model's part: clone (named after the model's material, with its texture) and export from its Material row, paint with the Paint tool, edit the copy's colour (picker and eyedropper), reset from its menu.</summary>
+    /// <summary>Materials (38) on a dropped model's part: clone (named after the model's material, with its colour and texture, kept on joining again) and export from its Material row, paint with the Paint tool, edit the copy's colour (picker and eyedropper), reset from its menu.</summary>
     [Collection("UnityEngine")]
     public class MaterialJobTests
     {
@@ -23,11 +23,15 @@ namespace Velletra.Tests.MaterialJobs
             var part = cube.GetComponentInChildren<MeshRenderer>();
             var (red, texture) = (part.sharedMaterial, part.sharedMaterial.mainTexture);
             Assert.NotNull(texture);
-            EditRoom.OpenTool(program, "Explore", "[button Select Parts]");
-            Assert.True(ScreenReader.Click("Select Parts"), program.Screen);
-            Editing.ContextMenu(program, cube);
-            Assert.True(ScreenReader.Click("Edit Properties"), program.Screen);
-            Assert.True(program.RunUntilShown("[button Clone]"), program.Screen);
+            void EditPartProperties()
+            {
+                EditRoom.OpenTool(program, "Explore", "[button Select Parts]");
+                Assert.True(ScreenReader.Click("Select Parts"), program.Screen);
+                Editing.ContextMenu(program, cube);
+                Assert.True(ScreenReader.Click("Edit Properties"), program.Screen);
+                Assert.True(program.RunUntilShown("[button Clone]"), program.Screen);
+            }
+            EditPartProperties();
             // The part's Material row names the model's material.
             Assert.True(program.RunUntil(() => MaterialRow(program) == "Red"), program.Screen);
 
@@ -41,6 +45,19 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
             // The part shows the copy, with the model's texture.
             Assert.True(program.RunUntil(() => part.sharedMaterial != red && part.sharedMaterial.mainTexture == texture), program.Screen);
+
+            // Alice leaves the space and joins it again: the part shows the copy, still red with the model's texture.
+            Assert.True(ScreenReader.Click("Exit Space"), program.Screen);
+            Assert.True(program.RunUntilShown("Are you sure you want to exit?"), program.Screen);
+            Assert.True(ScreenReader.Click("Yes"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
+            program.JoinSpace();
+            Assert.True(program.RunUntil(() => (cube = Cube()) != null, 60), program.Screen);
+            part = cube.GetComponentInChildren<MeshRenderer>();
+            EditPartProperties();
+            Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
+            Assert.True(program.RunUntil(() => part.sharedMaterial.name != red.name && part.sharedMaterial.color == Color.red && part.sharedMaterial.mainTexture == texture),
+                $"{part.sharedMaterial.color} {part.sharedMaterial.mainTexture}\n{program.Screen}");
 
             // Export writes the material to a file and puts it in the library.
             Assert.True(ScreenReader.Click("Export"));
@@ -60,7 +77,7 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(ScreenReader.Click("Clear Selection"), program.Screen);
             Editing.Click(Editing.OnScreen(cube));
             Assert.True(program.RunUntil(() => Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material")) > links, 10), program.Screen);
-            Assert.True(part.sharedMaterial != red && part.sharedMaterial.mainTexture == texture);
+            Assert.True(part.sharedMaterial.name != red.name && part.sharedMaterial.mainTexture == texture);
 
             // Colour: the copy's Color row, typed in the colour picker; then picked with the eyedropper from the screen at the cube.
             Assert.True(ScreenReader.Click("Material Properties"), program.Screen);
@@ -80,9 +97,15 @@ namespace Velletra.Tests.MaterialJobs
             Editing.ContextMenu(program, cube);
             Assert.True(ScreenReader.Click("Reset Materials"), program.Screen);
             Assert.True(Editing.Posted<OpRemoveOpsLive>(program, op => op.RemovalType == OpRemoveOpsLive.RemovalTypes.PropertyUpdate && op.OpsToRemove.Count > 0), program.Screen);
-            Assert.True(program.RunUntil(() => part.sharedMaterial == red && red.mainTexture == texture), program.Screen);
+            // The model's own material (built again on joining).
+            Assert.True(program.RunUntil(() => part.sharedMaterial.name == red.name && part.sharedMaterial.mainTexture == texture), program.Screen);
             program.Quit();
         }
+
+        /// <summary>The dropped cube's root object in the room, once the room has built it.</summary>
+        private static GameObject Cube() => Singletons.SessionObjectTracker().AllSessionObjects().Values
+            .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentsInChildren<MeshFilter>().Any(m => m.sharedMesh?.vertexCount == 8))
+            .Select(o => o.obj).FirstOrDefault();
 
         /// <summary>The material the properties' Material row names (the line under its label).</summary>
         private static string MaterialRow(RunningProgram program)

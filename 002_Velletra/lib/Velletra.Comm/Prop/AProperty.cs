@@ -8,16 +8,18 @@ namespace Velletra.Comm.Prop
 {
     /// <summary>
     /// The shared implementation of every typed property. It holds the assignments made to the property
-    /// (the definition default, journal operations, content and animation), runs the generator of the
-    /// winning assignment (highest priority, the later one on a tie) and publishes its value as
-    /// <see cref="Current"/>. A property object exists as soon as someone looks it up, so references and
-    /// journal operations can reach it before the code that defines it has run.
+    /// (journal operations, content and animation) and, apart from them, the definition default; it runs
+    /// the generator of the winning assignment (highest priority, the later one on a tie), or the default
+    /// when no assignment applies, and publishes its value as <see cref="Current"/>. A property object
+    /// exists as soon as someone looks it up, so references and journal operations can reach it before
+    /// the code that defines it has run.
     /// </summary>
     public abstract class AProperty<T> : IProperty<T>, IPropertyDiagnostics, IUntypedPropertyValue
     {
         private static long assignmentCounter;
 
         private readonly List<GeneratorAssignment<T>> assignments = new List<GeneratorAssignment<T>>();
+        private IGenerator<T> defaultGenerator;
         private readonly Setting<GeneratorAssignment<T>> liveAssignment = new Setting<GeneratorAssignment<T>>();
         private readonly Setting<IGenerator> liveGeneratorUntyped = new Setting<IGenerator>();
         private readonly Setting<Maybe<T>> current;
@@ -95,8 +97,13 @@ namespace Velletra.Comm.Prop
 
             lock (assignments)
             {
-                assignments.RemoveAll(a => a.identifier == assignmentId);
-                assignments.Add(new GeneratorAssignment<T>(assignmentId, priority, generator, ++assignmentCounter));
+                if (assignmentId == WellKnownAssignmentIds.Default)
+                    defaultGenerator = generator;
+                else
+                {
+                    assignments.RemoveAll(a => a.identifier == assignmentId);
+                    assignments.Add(new GeneratorAssignment<T>(assignmentId, priority, generator, ++assignmentCounter));
+                }
             }
             Reselect();
         }
@@ -105,7 +112,15 @@ namespace Velletra.Comm.Prop
         {
             int removed;
             lock (assignments)
-                removed = assignments.RemoveAll(a => a.identifier == assignmentId);
+            {
+                if (assignmentId == WellKnownAssignmentIds.Default)
+                {
+                    removed = defaultGenerator == null ? 0 : 1;
+                    defaultGenerator = null;
+                }
+                else
+                    removed = assignments.RemoveAll(a => a.identifier == assignmentId);
+            }
             if (removed > 0)
                 Reselect();
             return removed > 0;
@@ -115,8 +130,10 @@ namespace Velletra.Comm.Prop
         public void ClearValue(string assignmentId) => RemoveAssignment(assignmentId);
 
         /// <summary>
-        /// Gives the property its metadata and default generator. Definitions nest: the property stays
-        /// defined until every returned handle is disposed.
+        /// Gives the property its metadata and default generator. The default is kept apart from the
+        /// assignments: it gives the value only while no assignment applies, and then
+        /// <see cref="LiveGeneratorAssignment"/> is null. Definitions nest: the property stays defined
+        /// until every returned handle is disposed.
         /// </summary>
         internal IDisposable Define(IGenerator<T> defaultGenerator, PropertyMetadata metadata, GeneratorContextOptionals contextOptionals)
         {
@@ -146,10 +163,14 @@ namespace Velletra.Comm.Prop
         private void Reselect()
         {
             GeneratorAssignment<T> winner;
+            IGenerator<T> generator;
             lock (assignments)
+            {
                 winner = assignments.OrderByDescending(a => a.priority).ThenByDescending(a => a.order).FirstOrDefault();
+                generator = winner?.data ?? defaultGenerator;
+            }
 
-            if (ReferenceEquals(winner, liveAssignment.Value))
+            if (ReferenceEquals(winner, liveAssignment.Value) && ReferenceEquals(generator, liveGeneratorUntyped.Value))
                 return;
 
             if (liveValue != null)
@@ -160,11 +181,11 @@ namespace Velletra.Comm.Prop
             liveValue = null;
 
             currPriority.Value = winner?.priority ?? WellKnownAssignmentIds.DefaultPriority;
-            currAssignmentId.Value = winner?.identifier;
-            liveGeneratorUntyped.Value = winner?.data;
+            currAssignmentId.Value = winner?.identifier ?? (generator == null ? null : WellKnownAssignmentIds.Default);
+            liveGeneratorUntyped.Value = generator;
             liveAssignment.Value = winner;
 
-            if (winner == null)
+            if (generator == null)
             {
                 current.Value = Maybes.Fail<T>(NotDefinedError());
                 return;
@@ -172,7 +193,7 @@ namespace Velletra.Comm.Prop
 
             try
             {
-                liveValue = winner.data.Evaluate(new GeneratorContext(Container, optionals));
+                liveValue = generator.Evaluate(new GeneratorContext(Container, optionals));
                 liveValue.Value.ChangedEvent += OnLiveValueChanged;
                 current.Value = liveValue.Value.Value;
             }

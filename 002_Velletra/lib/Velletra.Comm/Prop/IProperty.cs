@@ -24,7 +24,7 @@ namespace Velletra.Comm.Prop
 
     public interface IProperty<T> : IProperty, IPropertyValue<T>
     {
-        /// <summary>The assignment whose generator gives the current value.</summary>
+        /// <summary>The assignment whose generator gives the current value; null while only the defined default applies.</summary>
         IReadonlySetting<GeneratorAssignment<T>> LiveGeneratorAssignment { get; }
 
         /// <summary>The current value; throws the error when there is none.</summary>

@@ -134,23 +134,24 @@ namespace Velletra.Comm.Prop.Gen
             if (!(property is IProperty<T> typed))
                 throw new ArgumentException($"{property} does not hold {typeof(T).Name} values");
 
-            SettingChangeEvent<GeneratorAssignment<T>> onAssignment = (n, o) =>
+            SettingChangeEvent<IGenerator> onGenerator = (n, o) =>
             {
-                if (n != null)
-                    UpdateGenerator(n.data.Unwrap());
+                if (n is IGenerator<T> g)
+                    UpdateGenerator(g.Unwrap());
             };
             SettingChangeEvent<PropertyMetadata> onMeta = (n, o) =>
             {
                 if (n?.ToGeneratorMetadata() is TMeta m)
                     UpdateMeta(m);
             };
-            typed.LiveGeneratorAssignment.ChangedEvent += onAssignment;
+            var diagnostics = (IPropertyDiagnostics)typed;
+            diagnostics.LiveGeneratorUntyped.ChangedEvent += onGenerator;
             property.BaseMeta.ChangedEvent += onMeta;
-            onAssignment(typed.LiveGeneratorAssignment.Value, null);
+            onGenerator(diagnostics.LiveGeneratorUntyped.Value, null);
             onMeta(property.BaseMeta.Value, null);
             return new ActionDisposable(() =>
             {
-                typed.LiveGeneratorAssignment.ChangedEvent -= onAssignment;
+                diagnostics.LiveGeneratorUntyped.ChangedEvent -= onGenerator;
                 property.BaseMeta.ChangedEvent -= onMeta;
             });
         }
@@ -158,7 +159,7 @@ namespace Velletra.Comm.Prop.Gen
         /// <summary>The editing model for <paramref name="property"/>, started from its live generator.</summary>
         public static GeneratorEditingModel<T, TMeta> ForProperty(IProperty<T> property, GeneratorFactorySet factories)
         {
-            return new GeneratorEditingModel<T, TMeta>(property.LiveGeneratorAssignment.Value?.data?.Unwrap(),
+            return new GeneratorEditingModel<T, TMeta>((((IPropertyDiagnostics)property).LiveGeneratorUntyped.Value as IGenerator<T>)?.Unwrap(),
                 property.BaseMeta.Value?.ToGeneratorMetadata() as TMeta, factories);
         }
     }

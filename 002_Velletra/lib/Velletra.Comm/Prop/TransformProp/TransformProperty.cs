@@ -10,7 +10,7 @@ namespace Velletra.Comm.Prop.TransformProp
 
         public TransformProperty(PropertySetManager container, string identifier) : base(container, identifier)
         {
-            liveGenerator = LiveGeneratorAssignment.Translating(a => a?.data);
+            liveGenerator = LiveGeneratorUntyped.Translating(g => g as IGenerator<TransformComplete>);
         }
 
         public IReadonlySetting<IGenerator<TransformComplete>> LiveGenerator => liveGenerator;
