@@ -71,6 +71,8 @@ namespace Velletra.Tests.LibraryJobs
             var id = JoinWithUpload(program, uploads, "blue");
             OpenLibrary(program);
             Assert.True(program.RunUntilShown("[button blue]"), program.Screen);
+            // The tiles lie side by side in a row of the grid, not one to a screen.
+            Assert.True(program.RunUntil(() => TileCentre("red").y == TileCentre("blue").y && TileCentre("red").x != TileCentre("blue").x), program.Screen);
             Assert.True(ScreenReader.Type("Search", "RE"));
             Assert.True(program.RunUntil(() => !program.Screen.Contains("[button blue]") && program.Screen.Contains("[button red]")), program.Screen);
             Assert.True(ScreenReader.Type("Search", "x"));
@@ -118,14 +120,11 @@ namespace Velletra.Tests.LibraryJobs
         /// </summary>
         private static void RightClick(RunningProgram program, string tile)
         {
-            var target = UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile);
-            var corners = new Vector3[4];
             var at = Vector3.zero;
             Assert.True(program.RunUntil(() =>
             {
                 var was = at;
-                ((RectTransform)target.transform).GetWorldCorners(corners);
-                at = (corners[0] + corners[2]) / 2f;
+                at = TileCentre(tile);
                 return at == was;
             }), program.Screen);
             HostInput.SetMousePosition(at);
@@ -136,6 +135,14 @@ namespace Velletra.Tests.LibraryJobs
             Player.Frame();
         }
 
+        /// <summary>The centre of the library tile of that name.</summary>
+        private static Vector3 TileCentre(string tile)
+        {
+            var target = UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile);
+            var corners = new Vector3[4];
+            ((RectTransform)target.transform).GetWorldCorners(corners);
+            return (corners[0] + corners[2]) / 2f;
+        }
 
         /// <summary>
         /// Logs in, joins and uploads a 3x2 PNG "red" (and others, each of another colour) with the
