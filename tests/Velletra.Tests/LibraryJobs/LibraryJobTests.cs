@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityHost;
 using Velletra.Comm.Comm.LiveTypes;
 using Velletra.Comm.Comm.LocalTypes;
+using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Comm.Prop.JournalInterop;
 using Velletra.Example;
 using Velletra.Tests.Start;
@@ -87,6 +88,32 @@ namespace Velletra.Tests.LibraryJobs
         }
 
         [Fact]
+        public void EntriesBeyondTheGridsRowsAreScrolledIntoTheList()
+        {
+            using var uploads = new Uploads();
+            using var program = new RunningProgram();
+            for (var i = 1; i <= 16; i++)
+                program.Data.objects.Add(new NotifyObjectData { _id = "o-blue-" + i, name = "blue " + i, filename = "blue" + i + ".png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image2d_2, members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } });
+            JoinWithUpload(program, uploads);
+            var menu = OpenLibrary(program);
+            // With 16 more of the user's objects, more tiles than the grid's two rows of eight hold: the wheel brings the last into the list.
+            var list = (RectTransform)menu.GetComponentInChildren<UnityEngine.UI.ScrollRect>().transform;
+            var grid = menu.GetComponentInChildren<Velletra.UI.FlexibleGridLayout>().transform;
+            var last = grid.GetChild(grid.childCount - 1).GetComponentInChildren<TMPro.TMP_Text>().text;
+            var corners = new Vector3[4];
+            HostInput.SetMousePosition(TileCentre("red"));
+            Assert.True(program.RunUntil(() =>
+            {
+                HostInput.Scroll(new Vector2(0, 1));
+                Tile(last).GetWorldCorners(corners);
+                return RectTransformUtility.RectangleContainsScreenPoint(list, corners[0], null) && RectTransformUtility.RectangleContainsScreenPoint(list, corners[2], null);
+            }), program.Screen);
+            Assert.True(ScreenReader.Click(last));
+            Assert.True(program.RunUntil(() => menu.SelectedLibraryEntries.Count == 1 && menu.SelectedLibraryEntries[0].Name.Value == last), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
         public void TwoEntriesInsertedTogetherArePlacedOneAfterTheOther()
         {
             using var uploads = new Uploads();
@@ -135,12 +162,15 @@ namespace Velletra.Tests.LibraryJobs
             Player.Frame();
         }
 
+        /// <summary>The library tile of that name.</summary>
+        private static RectTransform Tile(string tile) =>
+            (RectTransform)UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile).transform;
+
         /// <summary>The centre of the library tile of that name.</summary>
         private static Vector3 TileCentre(string tile)
         {
-            var target = UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile);
             var corners = new Vector3[4];
-            ((RectTransform)target.transform).GetWorldCorners(corners);
+            Tile(tile).GetWorldCorners(corners);
             return (corners[0] + corners[2]) / 2f;
         }
 

@@ -5,7 +5,8 @@ namespace Velletra.UI
 {
     /// <summary>
     /// A grid that always shows RowCount rows and ColumnCount columns, sizing its cells to fill the
-    /// container (after padding and spacing).
+    /// container it lies in (after padding and spacing); as a scroll view's content it grows to hold
+    /// further rows, which scroll into view.
     /// </summary>
     public class FlexibleGridLayout : GridLayoutGroup
     {
@@ -42,7 +43,7 @@ namespace Velletra.UI
         {
             var rows = Mathf.Max(1, rowCount);
             var columns = Mathf.Max(1, columnCount);
-            var size = rectTransform.rect.size;
+            var size = ((RectTransform)rectTransform.parent).rect.size;
             var width = (size.x - padding.horizontal - spacing.x * (columns - 1)) / columns;
             var height = (size.y - padding.vertical - spacing.y * (rows - 1)) / rows;
             constraint = Constraint.FixedColumnCount;
