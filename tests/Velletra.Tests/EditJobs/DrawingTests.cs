@@ -51,6 +51,10 @@ namespace Velletra.Tests.EditJobs
             var erased = Stroke("Eraser", new Vector2(-100, 60));
             Assert.Equal(0, erased.Color.A);
 
+            // Clear Drawings removes the strokes this computer's journal holds: the last one comes back from the server first.
+            Assert.True(program.RunUntil(() => Singletons.SessionController().LiveJournal.GetAllJournalObjectsUnderRoot(Id(board))
+                .Sum(o => o.LiveOps.Values.Count(l => l.Visible.Value && l.Op is Velletra.Comm.Comm.LocalTypes.OpCreateNewThingLive)) == 5, 10), program.Screen);
+
             // Escape leaves the eraser for Explore, where a right click opens the board's menu.
             HostInput.SetKey(KeyCode.Escape, true);
             Player.Frame();

@@ -39,6 +39,10 @@ namespace Velletra.Tests.EditJobs
             Drag(OnScreen(left), new Vector2(-10, 0));
             Assert.True(program.RunUntil(() => Vector3.Distance(left.transform.position, start) > 0.2f), program.Screen);
             Assert.Equal(rightStart, right.transform.position);
+            // Reset Parts removes the moves this computer's journal holds: the drag's move comes back from the server first.
+            var move = Id(left).Push("transform");
+            Posted(program, op => op.PropertyUpdate?.Property == move.ToString());
+            Assert.True(program.RunUntil(() => Singletons.SessionController().LiveJournal.PropertiesBinding.FindLiveEntriesFor(move).Any(), 10), program.Screen);
             // The pointer passes through the selection (the part just moved): Clear Selection first.
             Assert.True(ScreenReader.Click("Clear Selection"));
             ContextMenu(program, OnScreen(left), "Reset Parts");
