@@ -84,7 +84,8 @@ public static class Singletons
         coPresenceAppearanceController = GameObject.Find("CoPresenceAppearanceController");
         renderingController = Find<BoardRenderingController>();
         sessionSelectionController = Find<SessionSelectionController>();
-        objectImportHolder = GameObject.Find("ObjectImportHolder")?.transform;
+        // The holder is spawned inactive, which GameObject.Find does not see.
+        objectImportHolder = Object.FindObjectsOfType<Transform>(true).FirstOrDefault(t => t.parent == null && t.name == "ObjectImportHolder");
         unityLogger = Find<UnityLogger>();
         sessionObjectTracker = Find<SessionObjectTracker>();
         wrappedDictationHandler = Find<WrappedDictationHandler>();
@@ -199,7 +200,8 @@ public static class Singletons
     }
 
     /// <summary>
-    /// Parent under which imported models are built before they are placed.
+    /// Parent under which imported models are built before they are placed. It is inactive, so a
+    /// model being built is neither drawn nor hit by the pointer where it stands meanwhile.
     /// </summary>
     public static Transform ObjectImportHolder()
     {
