@@ -54,7 +54,7 @@ namespace Velletra.Tests.PropertyJobs
             Assert.True(program.RunUntil(() => Mathf.Abs(RenderSettings.fogDensity - 0.05f) < 0.001f), program.Screen);
             Assert.True(ScreenReader.Type("Value", "3\n"));
             Assert.True(program.RunUntil(() => Mathf.Abs(RenderSettings.fogDensity - 0.1f) < 0.001f), program.Screen);
-            Assert.Contains(Editing.Journal(program).OfType<OpPropertyUpdateLive>(), op => op.Property.ToString() == "/room/fog");
+            Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.Property.ToString() == "/room/fog"), program.Screen);
             program.Quit();
         }
 
