@@ -228,8 +228,7 @@ namespace Velletra.Tests.AccountJobs
             }
             using (var program = StartWithInstantLink("ivy-sso"))
             {
-                Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-                Assert.Contains("Demo Space", program.Screen);
+                Assert.True(program.RunUntil(() => program.Screen.Contains("[button Exit Space]") && program.Screen.Contains("Demo Space")), program.Screen);
                 Assert.Contains("u-ivy", program.Data.Room("r-demo").members.Keys);
                 program.Quit();
             }
@@ -266,8 +265,7 @@ namespace Velletra.Tests.AccountJobs
             ScreenReader.Type("Email", RunningProgram.Email);
             ScreenReader.Type("Password", RunningProgram.Password);
             ScreenReader.Click("Sign In");
-            Assert.True(program.RunUntilShown("[button Exit Space]"), program.Screen);
-            Assert.Contains("Workshop", program.Screen);
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button Exit Space]") && program.Screen.Contains("Workshop")), program.Screen);
             DeepLinkManager.Instance.Activate($"priravik://priravik.127.0.0.1:{program.Port}/join?roomid=r-demo");
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Exit Space]") && program.Screen.Contains("Demo Space")), program.Screen);
             program.Quit();
