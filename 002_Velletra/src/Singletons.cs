@@ -200,8 +200,9 @@ public static class Singletons
     }
 
     /// <summary>
-    /// Parent under which imported models are built before they are placed. It is inactive, so a
-    /// model being built is neither drawn nor hit by the pointer where it stands meanwhile.
+    /// Parent under which imported models are built before they are placed. The spawned holder is
+    /// inactive, so a model being built is neither drawn nor hit by the pointer where it stands
+    /// meanwhile; without a spawner one is found or created by name, active.
     /// </summary>
     public static Transform ObjectImportHolder()
     {
