@@ -220,7 +220,8 @@ namespace Velletra.Server
                 var u = Caller(ctx, st);
                 if (b.Length == 0)
                     throw Err(400, "EmptyFile", "No picture was sent.");
-                u.pictureUrl = st.Data.StoreFile(Q(ctx, "filename") ?? "picture.png", "image/png", b);
+                // The app loads the user's picture from its full address, as given (as a space's thumbnail).
+                u.pictureUrl = Origin(ctx) + st.Data.StoreFile(Q(ctx, "filename") ?? "picture.png", "image/png", b);
                 Changed("user", u._id);
                 return ServerData.Public(u);
             });

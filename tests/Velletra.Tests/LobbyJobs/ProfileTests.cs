@@ -61,6 +61,16 @@ namespace Velletra.Tests.LobbyJobs
                 ScreenReader.Click("Save");
                 Assert.True(program.RunUntil(() => Stored(program)?.name == Path.GetFileName(picture)), program.Screen);
                 Assert.Equal(png, Stored(program).data);
+                // Closed and opened again, the profile shows the saved picture, loaded from the server.
+                ScreenReader.Click("Close");
+                Assert.True(program.RunUntil(() => !program.Screen.Contains("[button Choose Picture]")), program.Screen);
+                ScreenReader.Click("Profile");
+                Assert.True(program.RunUntilShown("[button Profile Data]"), program.Screen);
+                ScreenReader.Click("Profile Data");
+                Assert.True(program.RunUntilShown("[button Choose Picture]"), program.Screen);
+                shown = UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.ProfileMenuBindings>().transform.Find("Photo/Picture").GetComponent<UnityEngine.UI.RawImage>();
+                Assert.True(program.RunUntil(() => shown.texture is { width: 3, height: 2 }), program.Screen);
+                Assert.DoesNotContain("Failed to fetch image", program.Screen);
                 ScreenReader.Click("Remove Picture");
                 ScreenReader.Click("Save");
                 Assert.True(program.RunUntil(() => Stored(program)?.name == "profile_unset_image.png"), program.Screen);
@@ -79,7 +89,7 @@ namespace Velletra.Tests.LobbyJobs
         private static Velletra.Server.StoredFile Stored(RunningProgram program)
         {
             var url = program.Data.User("u-alice").pictureUrl;
-            return url == null ? null : program.Data.files.GetValueOrDefault(url.Split('/')[3]);
+            return url == null ? null : program.Data.files.GetValueOrDefault(url.Split('/')[^2]);
         }
     }
 }
