@@ -154,7 +154,6 @@ public class AvatarDisplay : MonoBehaviour
 
         coPresenceInterpolator?.Shutdown();
         coPresenceInterpolator = null;
-        User = null;
 
         contentLoadTaskSequence.Next(async () =>
         {

@@ -95,6 +95,9 @@ public class SessionUserWrapper
         if (display != null)
         {
             display.Shutdown();
+            // Destroy is deferred to the end of the frame; deactivated, the avatar gets no
+            // LateUpdate in between against the room being left.
+            display.gameObject.SetActive(false);
             UnityEngine.Object.Destroy(display.gameObject);
             display = null;
         }

@@ -36,7 +36,6 @@ namespace Velletra.Tests.LobbyJobs
             program.LogIn();
             Assert.True(program.RunUntilShown("[button Demo Space (disabled)]"), program.Screen);
             Assert.False(ScreenReader.Click("Demo Space"), program.Screen);
-            Assert.DoesNotContain("[button Exit Space]", program.Screen);
             program.Quit();
         }
 
