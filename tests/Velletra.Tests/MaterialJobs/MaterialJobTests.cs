@@ -45,6 +45,9 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
             // The part shows the copy, with the model's texture.
             Assert.True(program.RunUntil(() => part.sharedMaterial != red && part.sharedMaterial.mainTexture == texture), program.Screen);
+            // The copy, opened from the Material row, names the model's texture in its Texture row.
+            Editing.Click(OpenOf("Red (Copy)"));
+            Assert.True(program.RunUntil(() => MaterialRow(program, "Texture") == "red"), program.Screen);
 
             // Alice leaves the space and joins it again: the part shows the copy, still red with the model's texture.
             Assert.True(ScreenReader.Click("Exit Space"), program.Screen);
@@ -52,7 +55,7 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(ScreenReader.Click("Yes"), program.Screen);
             Assert.True(program.RunUntilShown("[button Demo Space]"), program.Screen);
             program.JoinSpace();
-            Assert.True(program.RunUntil(() => (cube = Cube()) != null, 60), program.Screen);
+            Assert.True(program.RunUntil(() => (cube = Model.Cube()) != null, 60), program.Screen);
             part = cube.GetComponentInChildren<MeshRenderer>();
             EditPartProperties();
             Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
@@ -102,16 +105,20 @@ namespace Velletra.Tests.MaterialJobs
             program.Quit();
         }
 
-        /// <summary>The dropped cube's root object in the room, once the room has built it.</summary>
-        private static GameObject Cube() => Singletons.SessionObjectTracker().AllSessionObjects().Values
-            .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentsInChildren<MeshFilter>().Any(m => m.sharedMesh?.vertexCount == 8))
-            .Select(o => o.obj).FirstOrDefault();
+        /// <summary>Where the Open button of the properties' link row that names that item shows (each property group's toggle reads Open too).</summary>
+        private static Vector2 OpenOf(string item)
+        {
+            var open = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>().Single(s => s.name == "Open" && s.transform.parent.GetComponentsInChildren<TMPro.TMP_Text>().Any(t => t.text == item));
+            var corners = new Vector3[4];
+            ((RectTransform)open.transform).GetWorldCorners(corners);
+            return (corners[0] + corners[2]) / 2f;
+        }
 
-        /// <summary>The material the properties' Material row names (the line under its label).</summary>
-        private static string MaterialRow(RunningProgram program)
+        /// <summary>The material the properties' Material row names, or the item another row of that label names (the line under its label).</summary>
+        private static string MaterialRow(RunningProgram program, string label = "Material")
         {
             var lines = program.Screen.Split('\n').Select(l => l.Trim()).ToList();
-            var row = lines.IndexOf("Material");
+            var row = lines.IndexOf(label);
             return row < 0 || row + 1 == lines.Count ? null : lines[row + 1];
         }
 

@@ -16,11 +16,14 @@ namespace Velletra.Tests.MaterialJobs
             ImportHere(program);
             Glb.Drop("cube.glb", CubeGlb(), at);
             GameObject root = null;
-            Assert.True(program.RunUntil(() => (root = Singletons.SessionObjectTracker().AllSessionObjects().Values
-                .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentsInChildren<MeshFilter>().Any(m => m.sharedMesh?.vertexCount == 8 && m.GetComponent<Collider>() != null))
-                .Select(o => o.obj).FirstOrDefault()) != null, 60), program.Screen);
+            Assert.True(program.RunUntil(() => (root = Cube()) != null, 60), program.Screen);
             return root;
         }
+
+        /// <summary>The cube's root object in the room, once the room has built it (its part with a collider); null before.</summary>
+        public static GameObject Cube() => Singletons.SessionObjectTracker().AllSessionObjects().Values
+            .Where(o => o.isObjectRoot && o.obj != null && o.obj.GetComponentsInChildren<MeshFilter>().Any(m => m.sharedMesh?.vertexCount == 8 && m.GetComponent<Collider>() != null))
+            .Select(o => o.obj).FirstOrDefault();
 
         /// <summary>Preferences: the Settings menu's Cloud Importer turned off, so a dropped model is imported on this computer (the importer program).</summary>
         public static void ImportHere(RunningProgram program)

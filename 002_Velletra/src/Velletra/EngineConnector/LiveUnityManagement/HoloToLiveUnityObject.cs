@@ -18,7 +18,7 @@ namespace Velletra.EngineConnector.LiveUnityManagement
     /// and mesh the model's <see cref="HoloComponentAccessor"/> lists gets a property manager
     /// keyed by its component id (set up later on the object's container under that id). A
     /// material is named as its holo material is, and its texture links point at the nodes of the
-    /// textures that material gives it.
+    /// textures that material gives it; a texture is named as its holo texture is.
     /// </summary>
     public class HoloToLiveUnityObject : IDisposable
     {
@@ -63,7 +63,8 @@ namespace Velletra.EngineConnector.LiveUnityManagement
                         m = new CubeTexturePropertyBindings(new UnityCubeTextureImplementation(cube));
                         break;
                     case Texture tex:
-                        m = new TexturePropertyBindings(new UnityTextureImplementation(tex));
+                        var holoTex = (TextureAssetHoloStreamComponent)accessor.TmpHoloRoot.Find(new HoloComponentIdentifier(int.Parse(e.Id))).Component;
+                        m = new BindingsWithName(new TexturePropertyBindings(new UnityTextureImplementation(tex)), holoTex.Name);
                         break;
                     case UnityEngine.Video.VideoPlayer video:
                         m = new VideoTexturePropertyBindings(new UnityVideoTextureImplementation(video));
@@ -85,6 +86,34 @@ namespace Velletra.EngineConnector.LiveUnityManagement
             foreach (var p in accessor.propManagers)
                 p.B.Dispose();
             accessor.propManagers.Clear();
+        }
+
+        /// <summary>Bindings that also give their node its name.</summary>
+        class BindingsWithName : IPropertyBoundManager
+        {
+            readonly IPropertyBoundManager bindings;
+            readonly string name;
+            IDisposable nameDefinition;
+
+            public BindingsWithName(IPropertyBoundManager bindings, string name)
+            {
+                this.bindings = bindings;
+                this.name = name;
+            }
+
+            public void Setup(PropertySetManager container)
+            {
+                bindings.Setup(container);
+                nameDefinition?.Dispose();
+                nameDefinition = container.DefineStringProperty("name", name, PropertyDefs.Objects_Name_Meta);
+            }
+
+            public void Dispose()
+            {
+                nameDefinition?.Dispose();
+                nameDefinition = null;
+                bindings.Dispose();
+            }
         }
 
         /// <summary>Material bindings that also give the material node its name, its preview and its material asset.</summary>
