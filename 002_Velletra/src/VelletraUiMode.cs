@@ -142,11 +142,12 @@ public class VelletraUiMode : AMode
     {
         if (!presses.TryGetValue(button.Button, out var press))
         {
-            // A scroll over an element that was not pressed.
+            // A scroll over an element that was not pressed. The wheel comes as IMGUI's delta (down
+            // is positive); the UI's scrollDelta counts up as positive.
             if (button.StateData is AxisStateData axis && UiTargetOf(state) is { } target)
             {
                 var scroll = NewEvent(c, button, state);
-                scroll.scrollDelta = axis.Change;
+                scroll.scrollDelta = button.Button.IsKey(ButtonPressIdentifier.PressableButtons.MouseScroll) ? new Vector2(axis.Change.x, -axis.Change.y) : axis.Change;
                 ExecuteEvents.ExecuteHierarchy(target, scroll, ExecuteEvents.scrollHandler);
             }
             return;

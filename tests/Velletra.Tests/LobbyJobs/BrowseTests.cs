@@ -85,15 +85,36 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(ScreenReader.Click("Close"), program.Screen);
             Lobby.Choose(program, "Recent", "Space Name");
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Room 14]") && !program.Screen.Contains("[button Room 15]")), program.Screen);
-            var tile = (RectTransform)GameObject.Find("Tiles").transform.GetChild(0);
+            var tiles = GameObject.Find("Tiles").transform;
+            var list = (RectTransform)tiles.parent;
             var corners = new Vector3[4];
-            tile.GetWorldCorners(corners);
-            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2);
-            Assert.True(program.RunUntil(() =>
+            // Whether the tile of that name lies wholly in the list.
+            bool InList(string name)
             {
-                UnityHost.HostInput.Scroll(new Vector2(0, 1));
-                return program.Screen.Contains("[button Room 18]");
-            }), program.Screen);
+                ((RectTransform)tiles.Cast<Transform>().Single(t => t.GetComponentsInChildren<TMPro.TMP_Text>().Any(x => x.text == name))).GetWorldCorners(corners);
+                return RectTransformUtility.RectangleContainsScreenPoint(list, corners[0], null) && RectTransformUtility.RectangleContainsScreenPoint(list, corners[2], null);
+            }
+            // The user turns the wheel down (toward them), a notch a frame, until the tile is in the list: a few notches do it.
+            void ScrollDownTo(string name)
+            {
+                var notches = 0;
+                Assert.True(program.RunUntil(() =>
+                {
+                    if (InList(name) || notches == 10)
+                        return true;
+                    UnityHost.HostInput.Scroll(new Vector2(0, -1));
+                    notches++;
+                    return false;
+                }), program.Screen);
+                Assert.True(InList(name), name + " is still outside the list after " + notches + " notches down");
+            }
+            ((RectTransform)tiles.GetChild(0)).GetWorldCorners(corners);
+            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2);
+            // The last tile shown starts below the list's bottom; at the end of the list the next tiles come in.
+            Assert.False(InList("Room 14"), program.Screen);
+            ScrollDownTo("Room 14");
+            Assert.True(program.RunUntilShown("[button Room 18]"), program.Screen);
+            ScrollDownTo("Room 18");
             program.Quit();
         }
     }
