@@ -101,23 +101,12 @@ namespace Velletra.Tests.LibraryJobs
             var grid = menu.GetComponentInChildren<Velletra.UI.FlexibleGridLayout>().transform;
             var last = grid.GetChild(grid.childCount - 1).GetComponentInChildren<TMPro.TMP_Text>().text;
             var corners = new Vector3[4];
-            bool InList() => RectTransformUtility.RectangleContainsScreenPoint(list, corners[0], null) && RectTransformUtility.RectangleContainsScreenPoint(list, corners[2], null);
             // The last tile starts below the list: its top is outside it.
             Tile(last).GetWorldCorners(corners);
             Assert.False(RectTransformUtility.RectangleContainsScreenPoint(list, corners[1], null), program.Screen);
-            // The user turns the wheel down (toward them), a notch a frame, and a few notches bring it in.
+            // The user turns the wheel down (toward them), and a few notches bring it in.
             HostInput.SetMousePosition(TileCentre("red"));
-            var notches = 0;
-            Assert.True(program.RunUntil(() =>
-            {
-                Tile(last).GetWorldCorners(corners);
-                if (InList() || notches == 10)
-                    return true;
-                HostInput.Scroll(new Vector2(0, -1));
-                notches++;
-                return false;
-            }), program.Screen);
-            Assert.True(InList(), "the last tile is still outside the list after " + notches + " notches down");
+            Assert.True(program.ScrollDownInto(list, () => Tile(last)), program.Screen);
             Assert.True(ScreenReader.Click(last));
             Assert.True(program.RunUntil(() => menu.SelectedLibraryEntries.Count == 1 && menu.SelectedLibraryEntries[0].Name.Value == last), program.Screen);
             program.Quit();

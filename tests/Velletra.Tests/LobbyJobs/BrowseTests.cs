@@ -88,33 +88,16 @@ namespace Velletra.Tests.LobbyJobs
             var tiles = GameObject.Find("Tiles").transform;
             var list = (RectTransform)tiles.parent;
             var corners = new Vector3[4];
-            // Whether the tile of that name lies wholly in the list.
-            bool InList(string name)
-            {
-                ((RectTransform)tiles.Cast<Transform>().Single(t => t.GetComponentsInChildren<TMPro.TMP_Text>().Any(x => x.text == name))).GetWorldCorners(corners);
-                return RectTransformUtility.RectangleContainsScreenPoint(list, corners[0], null) && RectTransformUtility.RectangleContainsScreenPoint(list, corners[2], null);
-            }
-            // The user turns the wheel down (toward them), a notch a frame, until the tile is in the list: a few notches do it.
-            void ScrollDownTo(string name)
-            {
-                var notches = 0;
-                Assert.True(program.RunUntil(() =>
-                {
-                    if (InList(name) || notches == 10)
-                        return true;
-                    UnityHost.HostInput.Scroll(new Vector2(0, -1));
-                    notches++;
-                    return false;
-                }), program.Screen);
-                Assert.True(InList(name), name + " is still outside the list after " + notches + " notches down");
-            }
+            // The tile of that name.
+            RectTransform Tile(string name) => (RectTransform)tiles.Cast<Transform>().Single(t => t.GetComponentsInChildren<TMPro.TMP_Text>().Any(x => x.text == name));
             ((RectTransform)tiles.GetChild(0)).GetWorldCorners(corners);
             UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2);
             // The last tile shown starts below the list's bottom; at the end of the list the next tiles come in.
-            Assert.False(InList("Room 14"), program.Screen);
-            ScrollDownTo("Room 14");
+            Assert.False(RunningProgram.Inside(list, Tile("Room 14")), program.Screen);
+            // The user turns the wheel down (toward them) until the tile is in the list: a few notches do it.
+            Assert.True(program.ScrollDownInto(list, () => Tile("Room 14")), program.Screen);
             Assert.True(program.RunUntilShown("[button Room 18]"), program.Screen);
-            ScrollDownTo("Room 18");
+            Assert.True(program.ScrollDownInto(list, () => Tile("Room 18")), program.Screen);
             program.Quit();
         }
     }

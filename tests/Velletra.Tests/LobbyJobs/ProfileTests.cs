@@ -56,8 +56,9 @@ namespace Velletra.Tests.LobbyJobs
                 Assert.True(program.RunUntilShown("[button Choose Picture]"), program.Screen);
                 ScreenReader.Click("Choose Picture");
                 // The chosen picture (3x2) shows in the profile before it is saved.
-                var shown = UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.ProfileMenuBindings>().transform.Find("Photo/Picture").GetComponent<UnityEngine.UI.RawImage>();
-                Assert.True(program.RunUntil(() => shown.texture is { width: 3, height: 2 }), program.Screen);
+                // The profile's picture, as the open Profile menu shows it.
+                UnityEngine.UI.RawImage Shown() => UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.ProfileMenuBindings>().transform.Find("Photo/Picture").GetComponent<UnityEngine.UI.RawImage>();
+                Assert.True(program.RunUntil(() => Shown().texture is { width: 3, height: 2 }), program.Screen);
                 ScreenReader.Click("Save");
                 Assert.True(program.RunUntil(() => Stored(program)?.name == Path.GetFileName(picture)), program.Screen);
                 Assert.Equal(png, Stored(program).data);
@@ -68,8 +69,7 @@ namespace Velletra.Tests.LobbyJobs
                 Assert.True(program.RunUntilShown("[button Profile Data]"), program.Screen);
                 ScreenReader.Click("Profile Data");
                 Assert.True(program.RunUntilShown("[button Choose Picture]"), program.Screen);
-                shown = UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.ProfileMenuBindings>().transform.Find("Photo/Picture").GetComponent<UnityEngine.UI.RawImage>();
-                Assert.True(program.RunUntil(() => shown.texture is { width: 3, height: 2 }), program.Screen);
+                Assert.True(program.RunUntil(() => Shown().texture is { width: 3, height: 2 }), program.Screen);
                 Assert.DoesNotContain("Failed to fetch image", program.Screen);
                 ScreenReader.Click("Remove Picture");
                 ScreenReader.Click("Save");

@@ -153,6 +153,32 @@ namespace Velletra.Tests.Start
             return true;
         }
 
+        /// <summary>
+        /// Turns the mouse wheel down (toward the user) where the mouse stands, a notch a frame, until
+        /// the item lies wholly in the list; whether it does after at most ten notches.
+        /// </summary>
+        public bool ScrollDownInto(RectTransform list, Func<RectTransform> item)
+        {
+            var notches = 0;
+            RunUntil(() =>
+            {
+                if (Inside(list, item()) || notches == 10)
+                    return true;
+                HostInput.Scroll(new Vector2(0, -1));
+                notches++;
+                return false;
+            });
+            return Inside(list, item());
+        }
+
+        /// <summary>Whether the item lies wholly in the list on the screen.</summary>
+        public static bool Inside(RectTransform list, RectTransform item)
+        {
+            var corners = new Vector3[4];
+            item.GetWorldCorners(corners);
+            return RectTransformUtility.RectangleContainsScreenPoint(list, corners[0], null) && RectTransformUtility.RectangleContainsScreenPoint(list, corners[2], null);
+        }
+
         /// <summary>Quits as the user does and checks that nothing threw on the way.</summary>
         public void Quit()
         {

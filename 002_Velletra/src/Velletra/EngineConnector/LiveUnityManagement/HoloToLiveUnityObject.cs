@@ -57,7 +57,7 @@ namespace Velletra.EngineConnector.LiveUnityManagement
                         var ownTextures = gma.Textures.ToDictionary(t => t.Key, t => container.AbsoluteId.Push(t.Value.ToString()));
                         var impl = new UnityMaterialImplementation(mat, null);
                         impl.SetAssetFetchLogic(container);
-                        m = new MaterialBindingsWithThumbnail(new MaterialPropertyBindings(impl, null, policy, ownTextures), impl, thumbnails, mat, gma.Name);
+                        m = new MaterialBindingsWithThumbnail(new BindingsWithName(new MaterialPropertyBindings(impl, null, policy, ownTextures), gma.Name), impl, thumbnails, mat);
                         break;
                     case Cubemap cube:
                         m = new CubeTexturePropertyBindings(new UnityCubeTextureImplementation(cube));
@@ -116,42 +116,37 @@ namespace Velletra.EngineConnector.LiveUnityManagement
             }
         }
 
-        /// <summary>Material bindings that also give the material node its name, its preview and its material asset.</summary>
+        /// <summary>Material bindings that also give the material node its preview and its material asset.</summary>
         class MaterialBindingsWithThumbnail : IPropertyBoundManager
         {
-            readonly MaterialPropertyBindings bindings;
+            readonly IPropertyBoundManager bindings;
             readonly UnityMaterialImplementation impl;
             readonly ThumbnailRenderer thumbnails;
             readonly Material material;
-            readonly string name;
-            IDisposable nameDefinition, thumb, asset;
+            IDisposable thumb, asset;
 
-            public MaterialBindingsWithThumbnail(MaterialPropertyBindings bindings, UnityMaterialImplementation impl, ThumbnailRenderer thumbnails, Material material, string name)
+            public MaterialBindingsWithThumbnail(IPropertyBoundManager bindings, UnityMaterialImplementation impl, ThumbnailRenderer thumbnails, Material material)
             {
                 this.bindings = bindings;
                 this.impl = impl;
                 this.thumbnails = thumbnails;
                 this.material = material;
-                this.name = name;
             }
 
             public void Setup(PropertySetManager container)
             {
                 bindings.Setup(container);
-                nameDefinition?.Dispose();
                 thumb?.Dispose();
                 asset?.Dispose();
-                nameDefinition = container.DefineStringProperty("name", name, PropertyDefs.Objects_Name_Meta);
                 thumb = container.AddContext(new MaterialThumbnailContext(impl, thumbnails));
                 asset = container.AddContext(new LiveAssetContext<Material>(new Velletra.Base.Settings.Setting<Material>(material)));
             }
 
             public void Dispose()
             {
-                nameDefinition?.Dispose();
                 thumb?.Dispose();
                 asset?.Dispose();
-                nameDefinition = thumb = asset = null;
+                thumb = asset = null;
                 bindings.Dispose();
             }
         }
