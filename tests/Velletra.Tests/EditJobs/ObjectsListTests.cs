@@ -1,6 +1,9 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityHost;
+using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Example;
 using Velletra.Tests.Start;
 using Xunit;
@@ -52,6 +55,50 @@ namespace Velletra.Tests.EditJobs
                 ClickShown(program, "Objects List");
                 Assert.True(program.RunUntil(() => program.Screen.Contains("[input Search]") == open), program.Screen);
             }
+            program.Quit();
+        }
+
+        /// <summary>
+        /// With more objects than the list's frame holds (14 images dropped on the window at once; the
+        /// frame holds 11 rows), a press where a row lies below the frame reaches the room, not the row:
+        /// its object is not selected. With the mouse at the list's centre, the wheel brings the last
+        /// row into the frame in a few notches.
+        /// </summary>
+        [Fact]
+        public void RowsBeyondTheFrameTakeNoPressAndTheWheelBringsThemIn()
+        {
+            using var program = Join();
+            var dir = Directory.CreateTempSubdirectory("velletra-drop").FullName;
+            var files = Enumerable.Range(1, 14).Select(i => Path.Combine(dir, $"tile{i:00}.png")).ToList();
+            files.ForEach(f => File.WriteAllBytes(f, LibraryJobs.LibraryJobTests.Red));
+            HostInput.SetMousePosition(new Vector2(Screen.width * 0.2f, Screen.height / 3f));
+            Player.Frame();
+            B83.Win32.UnityDragAndDropHook.DropFiles(files, new B83.Win32.POINT(0, 0));
+            Assert.True(program.RunUntil(() => Journal(program).Select(OpLive.FromOp).OfType<OpCreateObjectLive>().Count(op => op.ObjectType is ContentTypeId) == 14, 60), program.Screen);
+            Assert.True(ScreenReader.Click("Space Options"), program.Screen);
+            ClickShown(program, "Objects List");
+            Assert.True(program.RunUntil(() => program.Screen.Split('\n').Count(l => l.Contains("[button tile")) == 14, 10), program.Screen);
+
+            var scroll = UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.ObjectsListMenuBindings>().GetComponentInChildren<UnityEngine.UI.ScrollRect>();
+            var list = (RectTransform)scroll.transform;
+            // A row's Name button, by the object's name.
+            RectTransform Row(string name) => (RectTransform)scroll.content.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.text == name).transform.parent;
+            Vector3[] Corners(RectTransform rect)
+            {
+                var corners = new Vector3[4];
+                rect.GetWorldCorners(corners);
+                return corners;
+            }
+            Vector2 Centre(RectTransform rect) => (Corners(rect)[0] + Corners(rect)[2]) / 2f;
+            // Once the rows are laid out, the last lies below the frame, on the screen: a press there reaches the room, not the row.
+            Assert.True(program.RunUntil(() => Corners(Row("tile14"))[1].y < Corners(list)[0].y, 5), program.Screen);
+            Assert.True(Centre(Row("tile14")).y > 0, program.Screen);
+            Click(0, Centre(Row("tile14")));
+            Assert.Null(Singletons.DesktopScenePointerContext().Get<ControllerDataContainer>().Get<SelectionData>().SelectedObject.Value);
+
+            HostInput.SetMousePosition(Centre(list));
+            Player.Frame();
+            Assert.True(program.ScrollDownInto(list, () => Row("tile14")), program.Screen);
             program.Quit();
         }
 
