@@ -62,7 +62,7 @@ namespace Velletra.Tests.EditJobs
         /// With more objects than the list's frame holds (14 images dropped on the window at once; the
         /// frame holds 11 rows), a press where a row lies below the frame reaches the room, not the row:
         /// its object is not selected. With the mouse at the list's centre, the wheel brings the last
-        /// row into the frame in a few notches.
+        /// row into the frame in a few notches, and the room's camera stays put.
         /// </summary>
         [Fact]
         public void RowsBeyondTheFrameTakeNoPressAndTheWheelBringsThemIn()
@@ -98,7 +98,9 @@ namespace Velletra.Tests.EditJobs
 
             HostInput.SetMousePosition(Centre(list));
             Player.Frame();
+            var camera = Camera.main.transform.position;
             Assert.True(program.ScrollDownInto(list, () => Row("tile14")), program.Screen);
+            Assert.Equal(camera, Camera.main.transform.position);
             program.Quit();
         }
 
