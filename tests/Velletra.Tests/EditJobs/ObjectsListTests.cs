@@ -83,20 +83,13 @@ namespace Velletra.Tests.EditJobs
             var list = (RectTransform)scroll.transform;
             // A row's Name button, by the object's name.
             RectTransform Row(string name) => (RectTransform)scroll.content.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.text == name).transform.parent;
-            Vector3[] Corners(RectTransform rect)
-            {
-                var corners = new Vector3[4];
-                rect.GetWorldCorners(corners);
-                return corners;
-            }
-            Vector2 Centre(RectTransform rect) => (Corners(rect)[0] + Corners(rect)[2]) / 2f;
             // Once the rows are laid out, the last lies below the frame, on the screen: a press there reaches the room, not the row.
-            Assert.True(program.RunUntil(() => Corners(Row("tile14"))[1].y < Corners(list)[0].y, 5), program.Screen);
-            Assert.True(Centre(Row("tile14")).y > 0, program.Screen);
-            Click(0, Centre(Row("tile14")));
+            Assert.True(program.RunUntil(() => RunningProgram.Corners(Row("tile14"))[1].y < RunningProgram.Corners(list)[0].y, 5), program.Screen);
+            Assert.True(RunningProgram.Centre(Row("tile14")).y > 0, program.Screen);
+            Click(0, RunningProgram.Centre(Row("tile14")));
             Assert.Null(Singletons.DesktopScenePointerContext().Get<ControllerDataContainer>().Get<SelectionData>().SelectedObject.Value);
 
-            HostInput.SetMousePosition(Centre(list));
+            HostInput.SetMousePosition(RunningProgram.Centre(list));
             Player.Frame();
             var camera = Camera.main.transform.position;
             Assert.True(program.ScrollDownInto(list, () => Row("tile14")), program.Screen);

@@ -100,10 +100,8 @@ namespace Velletra.Tests.LibraryJobs
             var list = (RectTransform)menu.GetComponentInChildren<UnityEngine.UI.ScrollRect>().transform;
             var grid = menu.GetComponentInChildren<Velletra.UI.FlexibleGridLayout>().transform;
             var last = grid.GetChild(grid.childCount - 1).GetComponentInChildren<TMPro.TMP_Text>().text;
-            var corners = new Vector3[4];
             // The last tile starts below the list: its top is outside it.
-            Tile(last).GetWorldCorners(corners);
-            Assert.False(RectTransformUtility.RectangleContainsScreenPoint(list, corners[1], null), program.Screen);
+            Assert.False(RectTransformUtility.RectangleContainsScreenPoint(list, RunningProgram.Corners(Tile(last))[1], null), program.Screen);
             // The user turns the wheel down (toward them), and a few notches bring it in.
             HostInput.SetMousePosition(TileCentre("red"));
             Assert.True(program.ScrollDownInto(list, () => Tile(last)), program.Screen);
@@ -146,7 +144,7 @@ namespace Velletra.Tests.LibraryJobs
         /// </summary>
         private static void RightClick(RunningProgram program, string tile)
         {
-            var at = Vector3.zero;
+            var at = Vector2.zero;
             Assert.True(program.RunUntil(() =>
             {
                 var was = at;
@@ -166,12 +164,7 @@ namespace Velletra.Tests.LibraryJobs
             (RectTransform)UnityEngine.Object.FindObjectsOfType<LibraryMenuEntryBindings>().Single(e => e.GetComponentInChildren<TMPro.TMP_Text>().text == tile).transform;
 
         /// <summary>The centre of the library tile of that name.</summary>
-        private static Vector3 TileCentre(string tile)
-        {
-            var corners = new Vector3[4];
-            Tile(tile).GetWorldCorners(corners);
-            return (corners[0] + corners[2]) / 2f;
-        }
+        private static Vector2 TileCentre(string tile) => RunningProgram.Centre(Tile(tile));
 
         /// <summary>
         /// Logs in, joins and uploads a 3x2 PNG "red" (and others, each of another colour) with the

@@ -87,11 +87,9 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntil(() => program.Screen.Contains("[button Room 14]") && !program.Screen.Contains("[button Room 15]")), program.Screen);
             var tiles = GameObject.Find("Tiles").transform;
             var list = (RectTransform)tiles.parent;
-            var corners = new Vector3[4];
             // The tile of that name.
             RectTransform Tile(string name) => (RectTransform)tiles.Cast<Transform>().Single(t => t.GetComponentsInChildren<TMPro.TMP_Text>().Any(x => x.text == name));
-            ((RectTransform)tiles.GetChild(0)).GetWorldCorners(corners);
-            UnityHost.HostInput.SetMousePosition((corners[0] + corners[2]) / 2);
+            UnityHost.HostInput.SetMousePosition(RunningProgram.Centre((RectTransform)tiles.GetChild(0)));
             // The last tile shown starts below the list's bottom; at the end of the list the next tiles come in.
             Assert.False(RunningProgram.Inside(list, Tile("Room 14")), program.Screen);
             // The user turns the wheel down (toward them) until the tile is in the list: a few notches do it.

@@ -109,9 +109,7 @@ namespace Velletra.Tests.MaterialJobs
         private static Vector2 OpenOf(string item)
         {
             var open = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>().Single(s => s.name == "Open" && s.transform.parent.GetComponentsInChildren<TMPro.TMP_Text>().Any(t => t.text == item));
-            var corners = new Vector3[4];
-            ((RectTransform)open.transform).GetWorldCorners(corners);
-            return (corners[0] + corners[2]) / 2f;
+            return RunningProgram.Centre((RectTransform)open.transform);
         }
 
         /// <summary>The material the properties' Material row names, or the item another row of that label names (the line under its label).</summary>

@@ -62,9 +62,7 @@ namespace Velletra.Tests.PresenceJobs
                 .FirstOrDefault(s => s.isActiveAndEnabled && s.GetComponentsInChildren<TMPro.TMP_Text>().FirstOrDefault(t => !string.IsNullOrWhiteSpace(t.text))?.text.Trim() == label);
             if (target == null)
                 return false;
-            var corners = new UnityEngine.Vector3[4];
-            ((UnityEngine.RectTransform)target.transform).GetWorldCorners(corners);
-            ClickAt((corners[0] + corners[2]) / 2f, 1);
+            ClickAt(RunningProgram.Centre((UnityEngine.RectTransform)target.transform), 1);
             return true;
         }
 

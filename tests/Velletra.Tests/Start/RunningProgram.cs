@@ -174,9 +174,23 @@ namespace Velletra.Tests.Start
         /// <summary>Whether the item lies wholly in the list on the screen.</summary>
         public static bool Inside(RectTransform list, RectTransform item)
         {
-            var corners = new Vector3[4];
-            item.GetWorldCorners(corners);
+            var corners = Corners(item);
             return RectTransformUtility.RectangleContainsScreenPoint(list, corners[0], null) && RectTransformUtility.RectangleContainsScreenPoint(list, corners[2], null);
+        }
+
+        /// <summary>The element's corners on the screen: bottom left, top left, top right, bottom right.</summary>
+        public static Vector3[] Corners(RectTransform element)
+        {
+            var corners = new Vector3[4];
+            element.GetWorldCorners(corners);
+            return corners;
+        }
+
+        /// <summary>The element's centre on the screen.</summary>
+        public static Vector2 Centre(RectTransform element)
+        {
+            var corners = Corners(element);
+            return (corners[0] + corners[2]) / 2f;
         }
 
         /// <summary>Quits as the user does and checks that nothing threw on the way.</summary>
