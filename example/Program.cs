@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using System.Threading;
+using B83.Win32;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityHost;
@@ -17,8 +19,8 @@ namespace Velletra.Example
     /// when the code loads that scene, hands the command line to the program (Unity passes it on
     /// unchanged) and runs the player loop until the program quits. Nothing is drawn: "show"
     /// prints what the screen would show, "wait" waits until it shows a text, "highlighted" until
-    /// something in the room is drawn highlighted; "click", "type", "point", "key" and "quit" act as
-    /// the user would.
+    /// something in the room is drawn highlighted; "click", "type", "point", "key", "wheel", "drop"
+    /// and "quit" act as the user would.
     /// </summary>
     public static class Program
     {
@@ -153,10 +155,12 @@ namespace Velletra.Example
 
         /// <summary>
         /// show | wait &lt;text&gt; | highlighted | click &lt;label&gt; | type &lt;field&gt; &lt;text&gt; |
-        /// point &lt;x&gt; &lt;y&gt; | key &lt;key&gt; down|up | quit. Clicks and typing go through the mouse and
-        /// keyboard, over the following frames; "point" moves the mouse to that screen point (pixels
-        /// from the bottom left) and a key stays held from its "down" to its "up" (Mouse0 clicks there,
-        /// W walks, G pings).
+        /// point &lt;x&gt; &lt;y&gt; | key &lt;key&gt; down|up | wheel &lt;notches&gt; | drop &lt;file&gt; [&lt;file&gt;…] | quit.
+        /// Clicks and typing go through the mouse and keyboard, over the following frames; "point" moves
+        /// the mouse to that screen point (pixels from the bottom left) and a key stays held from its
+        /// "down" to its "up" (Mouse0 clicks there, W walks, G pings); "wheel" turns the mouse wheel
+        /// there (positive away from the user) and "drop" drops the files on the window there, as the
+        /// operating system does.
         /// </summary>
         public static string Execute(string command)
         {
@@ -199,11 +203,25 @@ namespace Velletra.Example
                         return "key " + parts[1];
                     }
                     goto default;
+                case "wheel":
+                    if (parts.Length > 1 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var notches))
+                    {
+                        HostInput.Scroll(new Vector2(0, notches));
+                        return "wheel " + parts[1];
+                    }
+                    goto default;
+                case "drop":
+                    // The operating system's drop point is in client pixels from the window's top left.
+                    var files = parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Path.GetFullPath).ToList() : new List<string>();
+                    if (files.Count == 0)
+                        goto default;
+                    UnityDragAndDropHook.DropFiles(files, new POINT((int)Input.mousePosition.x, Screen.height - (int)Input.mousePosition.y));
+                    return "dropped " + files.Count + " files";
                 case "quit":
                     Application.Quit();
                     return "quitting";
                 default:
-                    return "commands: show | wait <text> | highlighted | click <label> | type <field> <text> | point <x> <y> | key <key> down|up | quit";
+                    return "commands: show | wait <text> | highlighted | click <label> | type <field> <text> | point <x> <y> | key <key> down|up | wheel <notches> | drop <file> [<file>…] | quit";
             }
         }
     }
