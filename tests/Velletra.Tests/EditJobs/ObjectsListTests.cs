@@ -59,10 +59,11 @@ namespace Velletra.Tests.EditJobs
         }
 
         /// <summary>
-        /// With more objects than the list's frame holds (14 images dropped on the window at once; the
-        /// frame holds 11 rows), a press where a row lies below the frame reaches the room, not the row:
-        /// its object is not selected. With the mouse at the list's centre, the wheel brings the last
-        /// row into the frame in a few notches, and the room's camera stays put.
+        /// With more objects than the list's frame holds (14 images dropped on the window at once with
+        /// the example's drop command; the frame holds 11 rows), a row below the frame is not in the
+        /// screen text, and a press where it lies reaches the room, not the row: its object is not
+        /// selected. With the mouse at the list's centre, the wheel brings the last row into the frame
+        /// (and the screen text) in a few notches, and the room's camera stays put.
         /// </summary>
         [Fact]
         public void RowsBeyondTheFrameTakeNoPressAndTheWheelBringsThemIn()
@@ -73,18 +74,20 @@ namespace Velletra.Tests.EditJobs
             files.ForEach(f => File.WriteAllBytes(f, LibraryJobs.LibraryJobTests.Red));
             HostInput.SetMousePosition(new Vector2(Screen.width * 0.2f, Screen.height / 3f));
             Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(files, new B83.Win32.POINT(0, 0));
+            Assert.StartsWith("dropped", Program.Execute("drop " + string.Join(' ', files)));
             Assert.True(program.RunUntil(() => Journal(program).Select(OpLive.FromOp).OfType<OpCreateObjectLive>().Count(op => op.ObjectType is ContentTypeId) == 14, 60), program.Screen);
             Assert.True(ScreenReader.Click("Space Options"), program.Screen);
             ClickShown(program, "Objects List");
-            Assert.True(program.RunUntil(() => program.Screen.Split('\n').Count(l => l.Contains("[button tile")) == 14, 10), program.Screen);
+            Assert.True(program.RunUntilShown("[button tile01]", 10), program.Screen);
 
             var scroll = UnityEngine.Object.FindObjectOfType<Velletra.UI.Content.ObjectsListMenuBindings>().GetComponentInChildren<UnityEngine.UI.ScrollRect>();
             var list = (RectTransform)scroll.transform;
             // A row's Name button, by the object's name.
             RectTransform Row(string name) => (RectTransform)scroll.content.GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.text == name).transform.parent;
-            // Once the rows are laid out, the last lies below the frame, on the screen: a press there reaches the room, not the row.
-            Assert.True(program.RunUntil(() => RunningProgram.Corners(Row("tile14"))[1].y < RunningProgram.Corners(list)[0].y, 5), program.Screen);
+            // Once the rows are laid out, the last lies below the frame, on the screen, and the screen
+            // text leaves it out: a press there reaches the room, not the row.
+            Assert.True(program.RunUntil(() => scroll.content.GetComponentsInChildren<TMPro.TMP_Text>().Any(t => t.text == "tile14") && RunningProgram.Corners(Row("tile14"))[1].y < RunningProgram.Corners(list)[0].y, 10), program.Screen);
+            Assert.DoesNotContain("[button tile14]", program.Screen);
             Assert.True(RunningProgram.Centre(Row("tile14")).y > 0, program.Screen);
             Click(0, RunningProgram.Centre(Row("tile14")));
             Assert.Null(Singletons.DesktopScenePointerContext().Get<ControllerDataContainer>().Get<SelectionData>().SelectedObject.Value);
@@ -93,6 +96,7 @@ namespace Velletra.Tests.EditJobs
             Player.Frame();
             var camera = Camera.main.transform.position;
             Assert.True(program.ScrollDownInto(list, () => Row("tile14")), program.Screen);
+            Assert.True(program.RunUntilShown("[button tile14]", 5), program.Screen);
             Assert.Equal(camera, Camera.main.transform.position);
             program.Quit();
         }

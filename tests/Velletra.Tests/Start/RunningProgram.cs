@@ -154,8 +154,9 @@ namespace Velletra.Tests.Start
         }
 
         /// <summary>
-        /// Turns the mouse wheel down (toward the user) where the mouse stands, a notch a frame, until
-        /// the item lies wholly in the list; whether it does after at most ten notches.
+        /// Turns the mouse wheel down (toward the user) where the mouse stands, a notch a frame through
+        /// the example's wheel command, until the item lies wholly in the list; whether it does after
+        /// at most ten notches.
         /// </summary>
         public bool ScrollDownInto(RectTransform list, Func<RectTransform> item)
         {
@@ -164,7 +165,7 @@ namespace Velletra.Tests.Start
             {
                 if (Inside(list, item()) || notches == 10)
                     return true;
-                HostInput.Scroll(new Vector2(0, -1));
+                Velletra.Example.Program.Execute("wheel -1");
                 notches++;
                 return false;
             });
