@@ -11,7 +11,8 @@ namespace Velletra.Example
 {
     /// <summary>
     /// Reads what the screen would show (the visible texts, buttons and input fields of the active
-    /// canvases, top to bottom in hierarchy order) and acts on it with the mouse and keyboard.
+    /// canvases, top to bottom in hierarchy order) and acts on it with the mouse and keyboard. Texts
+    /// and controls whose graphics a mask culls (rows beyond a list's frame) are left out.
     /// </summary>
     public static class ScreenReader
     {
@@ -51,6 +52,8 @@ namespace Velletra.Example
             var selectable = t.GetComponent<Selectable>();
             if (selectable != null && selectable.enabled)
             {
+                if (Culled(selectable))
+                    return;
                 text.AppendLine(indent + Describe(selectable));
                 // A list a control opens (a dropdown's) is a canvas of its own under it.
                 foreach (var list in t.GetComponentsInChildren<Canvas>().Where(c => c.transform != t))
@@ -58,10 +61,10 @@ namespace Velletra.Example
                 return;
             }
             var label = t.GetComponent<TMP_Text>();
-            if (label != null && label.enabled && !string.IsNullOrWhiteSpace(label.text))
+            if (label != null && label.enabled && !Culled(label) && !string.IsNullOrWhiteSpace(label.text))
                 text.AppendLine(indent + label.text.Trim());
             var legacy = t.GetComponent<Text>();
-            if (legacy != null && legacy.enabled && !string.IsNullOrWhiteSpace(legacy.text))
+            if (legacy != null && legacy.enabled && !Culled(legacy) && !string.IsNullOrWhiteSpace(legacy.text))
                 text.AppendLine(indent + legacy.text.Trim());
             foreach (Transform child in t)
                 Describe(child, depth + 1, text);
@@ -88,6 +91,13 @@ namespace Velletra.Example
             return group != null && group.enabled && group.alpha <= 0f;
         }
 
+        /// <summary>Whether a mask culls the text's graphic or the control's (its target graphic, else its own).</summary>
+        private static bool Culled(Component c)
+        {
+            var graphic = c is Selectable s && s.targetGraphic != null ? s.targetGraphic : c.GetComponent<Graphic>();
+            return graphic != null && graphic.canvasRenderer.cull;
+        }
+
         /// <summary>A button's label is its first visible text; its object name when it has none.</summary>
         private static string Label(Component c)
         {
@@ -98,7 +108,7 @@ namespace Velletra.Example
 
         private static IEnumerable<Selectable> Visible(bool spatial = false) =>
             RootCanvases(spatial).SelectMany(c => c.GetComponentsInChildren<Selectable>())
-                .Where(s => s.enabled && s.interactable && !s.GetComponentsInParent<CanvasGroup>().Any(g => g.enabled && g.alpha <= 0f));
+                .Where(s => s.enabled && s.interactable && !Culled(s) && !s.GetComponentsInParent<CanvasGroup>().Any(g => g.enabled && g.alpha <= 0f));
 
         /// <summary>Clicks the visible button whose label or name is given.</summary>
         public static bool Click(string label)

@@ -94,8 +94,10 @@ namespace Velletra.Tests.LobbyJobs
             Assert.False(RunningProgram.Inside(list, Tile("Room 14")), program.Screen);
             // The user turns the wheel down (toward them) until the tile is in the list: a few notches do it.
             Assert.True(program.ScrollDownInto(list, () => Tile("Room 14")), program.Screen);
-            Assert.True(program.RunUntilShown("[button Room 18]"), program.Screen);
+            // They come in below the list's frame, culled: the screen text shows them once the wheel brings them in.
+            Assert.True(program.RunUntil(() => tiles.GetComponentsInChildren<TMPro.TMP_Text>().Any(x => x.text == "Room 18")), program.Screen);
             Assert.True(program.ScrollDownInto(list, () => Tile("Room 18")), program.Screen);
+            Assert.True(program.RunUntilShown("[button Room 18]", 5), program.Screen);
             program.Quit();
         }
     }
