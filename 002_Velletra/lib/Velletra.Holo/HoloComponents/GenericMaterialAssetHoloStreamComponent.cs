@@ -17,8 +17,5 @@ namespace Velletra.Holo.HoloComponents
         /// <summary><see cref="TextureAssetHoloStreamComponent"/>s by shader property name.</summary>
         public Dictionary<string, HoloComponentIdentifier> Textures = new Dictionary<string, HoloComponentIdentifier>();
         public List<string> Keywords = new List<string>();
-
-        /// <summary>Textures the material links to as room content (content ids by shader property name).</summary>
-        public Dictionary<string, string> TextureLinks = new Dictionary<string, string>();
     }
 }

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Prop;
 using Velletra.Holo;
 using Velletra.Holo.HoloComponents;
@@ -7,17 +8,18 @@ namespace Velletra.EngineConnector
 {
     /// <summary>
     /// Writes a material's live property values into a holo material component: its shader, and
-    /// for every property its shader description names, the value under the shader key.
+    /// for every property its shader description names, the value under the shader key; each texture
+    /// it links to goes into the file beside it, with its image.
     /// </summary>
     public class MaterialPropsToHolo
     {
-        public Task<GenericMaterialAssetHoloStreamComponent> ToHoloComponent(HoloRoot holo, HoloNode parent, PropertySetManager container, string name)
+        public async Task<GenericMaterialAssetHoloStreamComponent> ToHoloComponent(HoloRoot holo, HoloNode parent, PropertySetManager container, string name)
         {
             var gma = holo.CreateNewComponent<GenericMaterialAssetHoloStreamComponent>(parent);
             gma.Name = name;
             gma.ShaderName = container.GetStringProperty("shader").Current.Value?.Value;
             if (gma.ShaderName == null || !ShaderDescriptions.Instance.TryGetShaderDescription(gma.ShaderName, out var desc))
-                return Task.FromResult(gma);
+                return gma;
 
             foreach (var p in desc.ColorPropAndShaderKeys)
                 gma.Colors[p.ShaderKey] = container.GetColorProperty(p.PropName).Current.Value is { Error: null } v ? v.Value : p.DefaultValue;
@@ -37,10 +39,34 @@ namespace Velletra.EngineConnector
             foreach (var p in desc.TexturePropAndShaderKeys)
             {
                 var link = container.GetLinkProperty(p.PropName).Current.Value is { Error: null } v ? v.Value : p.DefaultValue;
-                if (link != null && !link.IsEmpty)
-                    gma.TextureLinks[p.ShaderKey] = link.ToString();
+                if (link == null || link.IsEmpty)
+                    continue;
+                var target = container.SearchForContainer(link).AbsoluteId;
+                var objects = Singletons.SessionController().CreateObjectController.Objects;
+                if (objects.TryGetValue(target, out var asset) && asset.CreationCommand?.Op?.ObjectType is ContentTypeId image)
+                {
+                    // An image content, linked as a space asset.
+                    var ndo = await Singletons.NotifyController().Notify.ObjectsSystem.StartListeningSpecificAsync(image.ContentId);
+                    var tex = holo.CreateNewComponent<TextureAssetHoloStreamComponent>(parent);
+                    tex.Name = ndo.GetDisplayName().Value;
+                    tex.Extension = ndo.GetFilenameExtension();
+                    await ServerContentSystem.Instance.TextureContentStore.FetchRawTextureData(new TextureRequest { contentId = image.ContentId }, null, tex);
+                    gma.Textures[p.ShaderKey] = tex.ComponentId;
+                }
+                else if (objects.TryGetValue(target.Pop(), out var model) && int.TryParse(target.Segments[target.Segments.Count - 1], out var id)
+                    && model.RootObject?.GetComponentInChildren<HoloComponentAccessor>(true)?.TmpHoloRoot?.Find(new HoloComponentIdentifier(id))?.Component is TextureAssetHoloStreamComponent own)
+                {
+                    // A texture of a model's own file.
+                    var tex = holo.CreateNewComponent<TextureAssetHoloStreamComponent>(parent);
+                    tex.Name = own.Name;
+                    tex.Extension = own.Extension;
+                    tex.ImageData = own.ImageData;
+                    tex.ImageFiltering = own.ImageFiltering;
+                    tex.IsLinear = own.IsLinear;
+                    gma.Textures[p.ShaderKey] = tex.ComponentId;
+                }
             }
-            return Task.FromResult(gma);
+            return gma;
         }
     }
 }
