@@ -165,9 +165,13 @@ namespace Velletra.Server
                 var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality).ToKey();
                 if (asset.contentType.StartsWith("image/") || Path.GetExtension(asset.filename).ToLowerInvariant() is ".holo" or ".holomat")
                     ob.assets[full] = new ObjectAssetDataInfo { assetCategory = ObjectAssetCategoryEnum.BaseQuality, key = full, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType };
-                // An image is its own thumbnail.
+                // An image is its own thumbnail, and its default asset is the file as uploaded (the raw image an exported material carries).
                 if (asset.contentType.StartsWith("image/"))
+                {
                     ob.thumbnailUrl = asset.url;
+                    var raw = new ObjectAssetIdentifier().ToKey();
+                    ob.assets.TryAdd(raw, new ObjectAssetDataInfo { assetCategory = default, key = raw, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType });
+                }
                 // A sound or a text is shown as the .holo the importer makes of it, as an import is.
                 if (importedOnUpload.Contains(Path.GetExtension(asset.filename).ToLowerInvariant()))
                 {
