@@ -212,7 +212,8 @@ namespace Velletra.Example
                     goto default;
                 case "drop":
                     // The operating system's drop point is in client pixels from the window's top left.
-                    var files = parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Path.GetFullPath).ToList() : new List<string>();
+                    // A path with spaces is given in double quotes.
+                    var files = parts.Length > 1 ? System.Text.RegularExpressions.Regex.Matches(parts[1], "\"([^\"]*)\"|\\S+").Select(m => Path.GetFullPath(m.Groups[1].Success ? m.Groups[1].Value : m.Value)).ToList() : new List<string>();
                     if (files.Count == 0)
                         goto default;
                     UnityDragAndDropHook.DropFiles(files, new POINT((int)Input.mousePosition.x, Screen.height - (int)Input.mousePosition.y));
