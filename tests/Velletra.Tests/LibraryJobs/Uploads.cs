@@ -31,11 +31,17 @@ namespace Velletra.Tests.LibraryJobs
         /// </summary>
         public void AddFile(RunningProgram program, string file, byte[] content)
         {
+            Pick(file, content);
+            Assert.True(ScreenReader.Click("Add File"), program.Screen);
+            Assert.True(program.RunUntil(() => program.Screen.Contains("[button " + Path.GetFileNameWithoutExtension(file) + "]") && !program.Screen.Contains("[button " + file + "]")), program.Screen);
+        }
+
+        /// <summary>Writes the file and makes it what the proxy answers the next pick with.</summary>
+        public void Pick(string file, byte[] content)
+        {
             var path = Path.Combine(dir, file);
             File.WriteAllBytes(path, content);
             File.WriteAllText(Path.Combine(dir, "picks.txt"), path);
-            Assert.True(ScreenReader.Click("Add File"), program.Screen);
-            Assert.True(program.RunUntil(() => program.Screen.Contains("[button " + Path.GetFileNameWithoutExtension(file) + "]") && !program.Screen.Contains("[button " + file + "]")), program.Screen);
         }
 
         public void Dispose()

@@ -11,13 +11,14 @@ using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>Materials (38) on a dropped model's part: clone (named after the model's material, with its colour and texture, kept on joining again) and export from its Material row, paint with the Paint tool, edit the copy's colour (picker and eyedropper), reset from its menu.</summary>
+    /// <summary>Materials (38) on a dropped model's part: clone (named after the model's material, with its colour and texture, kept on joining again) and export from its Material row (the file dropped back on the floor: its sphere with the model's texture), paint with the Paint tool, edit the copy's colour (picker and eyedropper) and texture (a library picture, exported with it), reset from its menu.</summary>
     [Collection("UnityEngine")]
     public class MaterialJobTests
     {
         [Fact]
         public void MaterialIsClonedExportedPaintedAndReset()
         {
+            using var uploads = new LibraryJobs.Uploads();
             using var program = Editing.Join();
             var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
             var part = cube.GetComponentInChildren<MeshRenderer>();
@@ -70,6 +71,8 @@ namespace Velletra.Tests.MaterialJobs
             Assert.True(File.Exists(Path.Combine(CollabPaths.ContentPath, "Exports", "Demo Space", exported)));
             Assert.True(ScreenReader.Click("Done"), program.Screen);
             Assert.True(program.RunUntil(() => !program.Screen.Contains("Export Complete")), program.Screen);
+            // The exported file, dropped back on the floor with the example's commands, stands as its preview sphere with the model's texture, the same pixels.
+            DropBackExport(program, texture);
 
             // Paint: the copy, chosen in the Paint tool's fill list, painted on the cube.
             var links = Editing.Journal(program).OfType<OpPropertyUpdateLive>().Count(op => op.Property.ToString().EndsWith("/material"));
@@ -94,6 +97,29 @@ namespace Velletra.Tests.MaterialJobs
             Editing.Click(Editing.OnScreen(cube));
             Assert.True(ColorSet(Singletons.WellKnownAssets().EyedropperController.GetComponent<Camera>().backgroundColor), program.Screen);
 
+            // Texture: the copy's Texture row set to a picture added to the library in its link selector; exported from the part's Material row, the file carries that picture.
+            EditPartProperties();
+            Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
+            // The new panel is laid out once the row's Open button keeps its place from one frame to the next.
+            var open = Vector2.zero;
+            Assert.True(program.RunUntil(() => open == (open = OpenOf("Red (Copy)"))), program.Screen);
+            Editing.Click(open);
+            Assert.True(program.RunUntil(() => MaterialRow(program, "Texture") == "red"), program.Screen);
+            Assert.True(ScreenReader.Click("Select"), program.Screen);
+            Assert.True(program.RunUntilShown("Select Texture"), program.Screen);
+            uploads.Pick("checker.png", Checker);
+            Assert.True(ScreenReader.Click("Add"), program.Screen);
+            Assert.True(program.RunUntil(() => MaterialRow(program, "Texture") == "checker"), program.Screen);
+            Assert.True(ScreenReader.Click("Back"), program.Screen);
+            Assert.True(program.RunUntil(() => ScreenReader.Click("Export")), program.Screen);
+            Assert.True(program.RunUntilShown("uploaded to Library."), program.Screen);
+            Assert.True(ScreenReader.Click("Done"), program.Screen);
+            var checker = new Texture2D(2, 2);
+            Assert.True(checker.LoadImage(Checker));
+            DropBackExport(program, checker);
+            Assert.True(ScreenReader.Click("Clear Selection"), program.Screen);
+            Assert.True(ScreenReader.Click("No Tool"), program.Screen);
+
             // Reset Materials (on the whole model) takes the part's material links back to the model's own.
             EditRoom.OpenTool(program, "Explore", "[button Select Objects]");
             Assert.True(ScreenReader.Click("Select Objects"), program.Screen);
@@ -103,6 +129,24 @@ namespace Velletra.Tests.MaterialJobs
             // The model's own material (built again on joining).
             Assert.True(program.RunUntil(() => part.sharedMaterial.name == red.name && part.sharedMaterial.mainTexture == texture), program.Screen);
             program.Quit();
+        }
+
+        /// <summary>A 4×4 blue and white checker picture.</summary>
+        private static readonly byte[] Checker = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAYAAACp8Z5+AAAAFklEQVR4nGNgYPgPBnAahcMAwoRUAABKTi/R4cPlOgAAAABJRU5ErkJggg==");
+
+        /// <summary>Drops the latest exported material file on the floor with the example's commands and waits for its preview sphere with the texture's pixels.</summary>
+        private static void DropBackExport(RunningProgram program, Texture texture)
+        {
+            var exported = program.Data.objects.Last(o => o.filename.EndsWith(".holomat")).filename;
+            var floor = new Vector2(Screen.width / 3, Screen.height / 3);
+            Assert.StartsWith("point", Program.Execute($"point {floor.x} {floor.y}"));
+            Assert.True(program.RunUntil(() => (Vector2)Input.mousePosition == floor), program.Screen);
+            Assert.StartsWith("dropped", Program.Execute($"drop \"{Path.Combine(CollabPaths.ContentPath, "Exports", "Demo Space", exported)}\""));
+            var own = Assert.IsType<Texture2D>(texture);
+            Assert.True(program.RunUntil(() => Singletons.SessionObjectTracker().AllSessionObjects().Values.Where(o => o.isObjectRoot && o.obj != null)
+                .SelectMany(o => o.obj.GetComponentsInChildren<MeshRenderer>())
+                .Any(r => r.sharedMaterial?.name == "Red (Copy)" && r.GetComponent<MeshFilter>()?.sharedMesh is Mesh m && m.vertexCount > 8
+                    && r.sharedMaterial.mainTexture is Texture2D shown && shown.width == own.width && shown.height == own.height && shown.GetPixels32().SequenceEqual(own.GetPixels32())), 60), program.Screen);
         }
 
         /// <summary>Where the Open button of the properties' link row that names that item shows (each property group's toggle reads Open too).</summary>
