@@ -68,16 +68,15 @@ namespace Velletra.Server
 
         private static string FileId(string url) => url.Split('/')[3];
 
+        /// <summary>The object keeps the stored file as that asset too.</summary>
+        private static void KeepAs(NotifyObjectData ob, ObjectAssetDataInfo file, ObjectAssetIdentifier id) =>
+            ob.assets[id.ToKey()] = new ObjectAssetDataInfo { assetCategory = id.assetCategory, key = id.ToKey(), url = file.url, filename = file.filename, length = file.length, md5Hash = file.md5Hash, contentType = file.contentType };
+
         /// <summary>The object's canonical (and full-quality) asset is that .holo; the import is done.</summary>
         private static void Imported(ServerState st, NotifyObjectData ob, ObjectAssetDataInfo holo)
         {
             foreach (var id in new[] { ObjectAssetIdentifier.SimpleCanonical, new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality) })
-            {
-                ob.assets[id.ToKey()] = new ObjectAssetDataInfo
-                {
-                    assetCategory = id.assetCategory, key = id.ToKey(), url = holo.url, filename = holo.filename, length = holo.length, md5Hash = holo.md5Hash, contentType = holo.contentType,
-                };
-            }
+                KeepAs(ob, holo, id);
             ob.objectCategory = (int)ObjectCategoryEnum.Holo;
             ob.importSource.progress = 1;
             ob.importSource.lastProgressMessage = "Imported";
@@ -162,15 +161,13 @@ namespace Velletra.Server
                 };
                 ob.assets[aid.ToKey()] = asset;
                 // An image or a .holo (a material's .holomat too) is its own full-quality rendition (what clients load to show it).
-                var full = new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality).ToKey();
                 if (asset.contentType.StartsWith("image/") || Path.GetExtension(asset.filename).ToLowerInvariant() is ".holo" or ".holomat")
-                    ob.assets[full] = new ObjectAssetDataInfo { assetCategory = ObjectAssetCategoryEnum.BaseQuality, key = full, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType };
+                    KeepAs(ob, asset, new ObjectAssetIdentifier(ObjectAssetCategoryEnum.BaseQuality));
                 // An image is its own thumbnail, and its default asset is the file as uploaded (the raw image an exported material carries).
                 if (asset.contentType.StartsWith("image/"))
                 {
                     ob.thumbnailUrl = asset.url;
-                    var raw = new ObjectAssetIdentifier().ToKey();
-                    ob.assets.TryAdd(raw, new ObjectAssetDataInfo { assetCategory = default, key = raw, url = asset.url, filename = asset.filename, length = asset.length, md5Hash = asset.md5Hash, contentType = asset.contentType });
+                    KeepAs(ob, asset, new ObjectAssetIdentifier());
                 }
                 // A sound or a text is shown as the .holo the importer makes of it, as an import is.
                 if (importedOnUpload.Contains(Path.GetExtension(asset.filename).ToLowerInvariant()))
