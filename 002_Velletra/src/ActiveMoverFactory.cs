@@ -23,8 +23,10 @@ public static class ActiveMoverFactory
             }
             if (sel is ISingularSelection ssel)
             {
-                // This single-item path does not filter nulls, so the array can hold a null mover.
-                return new[] { ConstructMoverFor(ssel, initialPos, batchid) };
+                // The single-item path drops a null mover as well, like the multi path.
+                return new[] { ConstructMoverFor(ssel, initialPos, batchid) }
+                    .Where(m => m != null)
+                    .ToArray();
             }
         }
         catch (Exception)
