@@ -6,6 +6,7 @@ public class ActiveMoverUnityObject : IActiveMover
     private readonly GameObject target;
     private TransformData currentEditPos;
     private TransformData currentAssignPos;
+    private readonly TransformData startPos;
 
     public TransformData GetCurrentPosition() { return currentAssignPos; }
 
@@ -18,6 +19,7 @@ public class ActiveMoverUnityObject : IActiveMover
         this.target = target;
         currentEditPos = new TransformData(target.transform.position, target.transform.eulerAngles, target.transform.localScale);
         currentAssignPos = currentEditPos;
+        startPos = currentEditPos.Clone();
         ObjectPickupLocker.LockedLocalObjects.Add(target);
     }
 
@@ -41,13 +43,13 @@ public class ActiveMoverUnityObject : IActiveMover
     public void Commit() { ObjectPickupLocker.LockedLocalObjects.Remove(target); }
 
     /// <summary>
-    /// Restores the last edit pose, which differs from the starting pose after any UpdateBy.
+    /// Restores the starting pose read when the move began.
     /// </summary>
     public void Cancel()
     {
-        target.transform.position = currentEditPos.Pos;
-        target.transform.eulerAngles = currentEditPos.Rot;
-        target.transform.localScale = currentEditPos.Scl;
+        target.transform.position = startPos.Pos;
+        target.transform.eulerAngles = startPos.Rot;
+        target.transform.localScale = startPos.Scl;
         ObjectPickupLocker.LockedLocalObjects.Remove(target);
     }
 }
