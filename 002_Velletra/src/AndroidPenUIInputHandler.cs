@@ -213,7 +213,7 @@ public class AndroidPenUIInputHandler : ControllerAttachment, IInputHandler
                     }
                     break;
                 case ButtonPressIdentifier.PressableButtons.OneFingerTripleTap:
-                    if (previousTapsCount == 2 && Time.time - previousTapTime < 0.5f)
+                    if ((previousTapsCount == 2 && Time.time - previousTapTime < 0.5f) || (!mouseDown && currentAndroidPenButtonStates[button].Down))
                     {
                         presses.Add(pressState);
                         currentAndroidPenButtonStates[button] = new MouseUIInputHandler.ButtonPressState(mouseDown, Vector2.zero);
@@ -224,7 +224,7 @@ public class AndroidPenUIInputHandler : ControllerAttachment, IInputHandler
                         }
                         else
                         {
-                            previousTapsCount++;
+                            previousTapsCount = 3;
                             previousTapTime = Time.time;
                         }
                     }
