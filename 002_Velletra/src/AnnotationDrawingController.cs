@@ -512,8 +512,8 @@ public class AnnotationDrawingController
                     var width2 = liveLine3dOp.OpData.Width * 2f;
                     var lineEndVelocity = Line3dEndVector(liveLine3dOp.OpData.Points, scaleFactor);
                     var lineEndVelocityTangent = lineEndVelocity.Rotate(nrm, Mathf.PI / 2f).Normalize();
-                    // With no usable direction, no head is drawn. The next call's removal of 7
-                    // points would then cut into the shaft.
+                    // With no usable direction, a collapsed head of 7 tip points is appended, so the
+                    // next call's removal of 7 points still leaves the shaft intact.
                     if (lineEndVelocity != Float3.Origin)
                     {
                         lineEndVelocityTangent = lineEndVelocityTangent.Normalize() * width2;
@@ -530,6 +530,11 @@ public class AnnotationDrawingController
                         liveLine3dOp.OpData.Points.Add(endPt);
                         liveLine3dOp.OpData.Points.Add(pt2);
 
+                        liveLine3dOp.OpData.Normals.AddRange(new Float3[] { nrm, nrm, nrm, nrm, nrm, nrm, nrm });
+                    }
+                    else
+                    {
+                        liveLine3dOp.OpData.Points.AddRange(new Float3[] { pt2, pt2, pt2, pt2, pt2, pt2, pt2 });
                         liveLine3dOp.OpData.Normals.AddRange(new Float3[] { nrm, nrm, nrm, nrm, nrm, nrm, nrm });
                     }
                 }
