@@ -130,9 +130,10 @@ namespace Assets.ObjectControllers.HierarchyLookObjects
                 }
             }
 
-            // If no Condition matched, the index equals the tested count, and this skips one
-            // untested child, which keeps its current state.
-            firstOtherwiseIndex++; //skip the first deactivations- one for the Condition we just checked, and one for the object being activated. meanwhile if there was nothing to check, the mushing of these just ends up in not skipping the first otherwise object, as intended.
+            // If no Condition matched, the index equals the tested count and is not advanced, so
+            // every untested child is switched off.
+            if (firstOtherwiseIndex < System.Math.Min(Data.Value.Conditions.Count, childCount))
+                firstOtherwiseIndex++; //skip the first deactivations- one for the Condition we just checked, and one for the object being activated. meanwhile if there was nothing to check, the mushing of these just ends up in not skipping the first otherwise object, as intended.
             for (; firstOtherwiseIndex < childCount; firstOtherwiseIndex++)
             {
                 if (transform.GetChild(firstOtherwiseIndex).gameObject.activeSelf)
