@@ -74,11 +74,6 @@ namespace Assets.Scripts.ComponentProxies
                 info.renderer.sharedMaterials = newMaterials.ToArray();
             }
 
-            // Keeps only the first scene lightmap, dropping any that were appended earlier.
-            if (LightmapSettings.lightmaps.Length > 0)
-                LightmapSettings.lightmaps = new LightmapData[] { LightmapSettings.lightmaps[0] };
-
-
             m_Lightmaps = StoredLightmaps;
             m_RendererInfo = StoredRendererInfo;
 
