@@ -45,6 +45,9 @@ namespace Assets.Scripts.HoloScript
 
     private void DoStartScript()
     {
+      // A Shutdown, or a start that already ran after a repeated Setup, leaves nothing to launch.
+      if (!active || script != null)
+        return;
       // Must execute in the main thread, because the script engine requires this in order to understand which thread we're using when starting
       script = rs.ScriptSys.LoadAndExecuteModule(scriptText, meta.ModuleName, meta.ModuleVersion, this);
     }
@@ -52,7 +55,7 @@ namespace Assets.Scripts.HoloScript
     public void Shutdown()
     {
       active = false;
-      // A Shutdown before the deferred start does not stop that start from running.
+      // A Shutdown before the deferred start makes that start return without launching.
       script?.Shutdown();
       script = null;
     }
