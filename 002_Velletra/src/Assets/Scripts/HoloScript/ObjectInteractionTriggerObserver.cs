@@ -153,11 +153,11 @@ namespace Assets.Scripts.HoloScript
 
         /// <summary>
         /// Fires as soon as the pointer enters, with no button involved, so the modifiers come from
-        /// the last recorded press rather than the current one.
+        /// the current pointing state.
         /// </summary>
         public void ReceivePointingBegin(IContextAccessor c, PointingState state)
         {
-            if (triggerData.interactionType == "point")
+            if (IsRelevantContext(c) && triggerData.interactionType == "point")
             {
                 TriggerEvent?.Invoke(this, new InteractionTriggerEvent()
                 {
@@ -166,9 +166,9 @@ namespace Assets.Scripts.HoloScript
                     
                     modifiers = new InteractorModifierState()
                     {
-                        altDown = downState.AltDown,
-                        ctrlDown = downState.CtrlDown,
-                        shiftDown = downState.ShiftDown,
+                        altDown = state.AltDown,
+                        ctrlDown = state.CtrlDown,
+                        shiftDown = state.ShiftDown,
                     },
                     intersection = PointingStateToJsRayIntersection(state)
                 });
