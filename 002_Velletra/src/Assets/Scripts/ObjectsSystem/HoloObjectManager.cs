@@ -96,7 +96,7 @@ namespace Assets.Scripts.ObjectsSystem
             // The metadata property is defined only when the holo metadata and the object metadata
             // together hold at least one entry.
             if ((ndo.HoloMetadata.Value?.Metadata?.Count ?? 0) +
-                ndo.Metadata?.Count > 0)
+                (ndo.Metadata?.Count ?? 0) > 0)
             {
                 ObjectPropertiesContainer.DefineJsonProperty(
                     "metadata",
@@ -158,6 +158,7 @@ namespace Assets.Scripts.ObjectsSystem
             LogForMobileDebugging("HoloObjectManager SwitchToAndLoad call 1: " + (ndo == null ? "_N_" : ndo.Name.Value));
             IProcessTaskHandle<GameObject> newModelHandle = null;
             GameObject modelSource = null;
+            bool switched = false;
             try
             {
                 LogForMobileDebugging("HoloObjectManager SwitchToAndLoad call 2: " + (ndo == null ? "_N_" : ndo.Name.Value));
@@ -166,7 +167,7 @@ namespace Assets.Scripts.ObjectsSystem
                 var modelSnapbackPersister = liveModelHandle;
 
                 status.Value = ObjectLoadStatusEnum.Loading;
-                initializationProgress?.Setup(pf.Progress);
+                if (pf != null) initializationProgress?.Setup(pf.Progress);
                 using (pf?.Progress?.Push(new ProgressStep("Acquire Content", "Model Loader System Task Load Holo", new Span(0f, 0.4f))))
                 {
 #pragma warning disable CS0618 // Type or member is obsolete
@@ -254,20 +255,25 @@ namespace Assets.Scripts.ObjectsSystem
                         await DoPostCreationInitialization(pf); //don't call this for prop-switch case
                     }
                 }
+
+                switched = true;
             }
             catch (OperationCanceledException)
             {
-                // On cancellation both the handle held before this switch and the newly requested
-                // one are released, so a cancelled switch keeps no model handle alive.
-                liveModelHandle?.Release();
-                newModelHandle?.Release();
+                // On cancellation only the newly requested handle is released, unless it already
+                // became the live one; the model currently shown keeps its handle.
+                if (newModelHandle != liveModelHandle)
+                    newModelHandle?.Release();
+                return false;
             }
             catch(Exception e)
             {
-                // On other failures only the new handle is released; the previously held model
-                // stays referenced by liveModelHandle.
-                newModelHandle?.Release();
+                // On other failures only the new handle is released, unless it is already the live
+                // one; the previously held model stays referenced by liveModelHandle.
+                if (newModelHandle != liveModelHandle)
+                    newModelHandle?.Release();
                 pf?.Messages?.Error($"Failure while acquiring holo {ndo.Id}:{cap.AssetCategory} for HoloObjectManager: {e.Message}", e);
+                return false;
             }
             finally
             {
@@ -279,9 +285,10 @@ namespace Assets.Scripts.ObjectsSystem
                 }
                 initializationProgress?.Shutdown();
                 initializationProgress = null;
-                // lodstatus starts at -1 until the first switch finishes, which lets observers
+                // lodstatus starts at -1 until the first switch succeeds, which lets observers
                 // tell "never loaded" from any real level.
-                lodStatusPropertyValue.Value = (double)cap.LodPropertyValue;
+                if (switched)
+                    lodStatusPropertyValue.Value = (double)cap.LodPropertyValue;
                 status.Value = ObjectLoadStatusEnum.Complete;
             }
 
@@ -659,6 +666,8 @@ namespace Assets.Scripts.ObjectsSystem
             GameObject.Destroy(ImportTransform);
 
             modelSourceHandle?.Release();
+            liveModelHandle?.Release();
+            liveModelHandle = null;
         }
         private void LogForMobileDebugging(string msg)
         {
