@@ -56,7 +56,7 @@ namespace Assets.Scripts.ObjectsSystem
             ObjectPropertiesContainer.GetStringProperty("objecttype").UpdateValue(WellKnownAssignmentIds.ContentAssigned, WellKnownAssignmentIds.ContentAssignedPriority, new StringGeneratorConst("image"));
 
             // lodstatus reads from lodStatusPropertyValue, which starts at -1 until the first load
-            // attempt finishes.
+            // succeeds.
             ObjectPropertiesContainer.DefineScalarPropertyDynamic("lodstatus", lodStatusPropertyValue, PropertyDefs.Objects_LodStatus_Meta);
 
             // Registration comes last so the controller never queries capabilities or bounds
@@ -65,7 +65,7 @@ namespace Assets.Scripts.ObjectsSystem
         }
 
         /// <summary>
-        /// -1 is the value published before any load attempt has finished.
+        /// -1 is the value published before any load has succeeded.
         /// </summary>
         private Setting<double> lodStatusPropertyValue = new Setting<double>(-1);
 
@@ -101,7 +101,7 @@ namespace Assets.Scripts.ObjectsSystem
             try
             {
                 status.Value = ObjectLoadStatusEnum.Loading;
-                initializationProgress?.Setup(pf.Progress);
+                if (pf != null) initializationProgress?.Setup(pf.Progress);
                 using (pf?.Progress?.Push(new ProgressStep("Fetch Content", "Acquiring Texture Image", new Velletra.Base.Math.Span(0f, .8f))))
                 {
                     // The handle is assigned before awaiting so the catch blocks can release it if
@@ -132,11 +132,13 @@ namespace Assets.Scripts.ObjectsSystem
             catch (OperationCanceledException)
             {
                 newTexHandle?.Release();
+                return false;
             }
             catch (Exception e)
             {
                 newTexHandle?.Release();
                 pf?.Messages?.Error($"Failure while acquiring image {ndo.Id}:{cap.AssetCategory} for ImageObjectManager: {e.Message}", e);
+                return false;
             }
             finally
             {
@@ -145,11 +147,11 @@ namespace Assets.Scripts.ObjectsSystem
                 initializationProgress?.Shutdown();
                 initializationProgress = null;
 
-                // This runs even after a failure or cancellation, so lodstatus reports the
-                // requested level whether or not it was loaded.
-                lodStatusPropertyValue.Value = (double)cap.LodPropertyValue;
                 status.Value = ObjectLoadStatusEnum.Complete;
             }
+            // Reached only after a successful load, so lodstatus never reports a level that
+            // failed or was cancelled.
+            lodStatusPropertyValue.Value = (double)cap.LodPropertyValue;
             return true;
         }
 
