@@ -153,13 +153,19 @@ namespace Assets.Scripts.ObjectsSystem
 		}
 
 		/// <summary>
-		/// Only raises Disposed; content teardown happens in whoever listens to it.
+		/// Disposes the registered items, raises Disposed and releases the model source handle;
+		/// other content teardown happens in whoever listens to it.
 		/// </summary>
 		public override void Shutdown()
 		{
+			CommonShutdown(null);
+
 			status.Value = ObjectLoadStatusEnum.Destroyed;
 
 			Disposed?.Invoke();
+
+			modelSourceHandle?.Release();
+			modelSourceHandle = null;
 		}
 	}
 }
