@@ -85,9 +85,10 @@ namespace Assets.Scripts.ObjectsSystem
 			{
 				// Do nothing.. expected.
 			}
-			catch (System.Exception)
+			catch (System.Exception e)
 			{
 				// Unknown error.
+				pf?.Messages?.Error($"Failure while acquiring pdf {ndo.Id} for PdfObjectManager: {e.Message}", e);
 			}
 			finally
 			{
