@@ -66,7 +66,7 @@ namespace Assets.Scripts.ObjectsSystem
 
                                 // Without server metadata, the object id is used as the module
                                 // name with version 1.0.0.
-                                await ScriptObjectRoot.GetComponentInChildren<ScriptObjectController>().SetupContent(stream, len, ndo,
+                                await ScriptObjectRoot.GetComponentInChildren<ScriptObjectController>(true).SetupContent(stream, len, ndo,
                                     ndo.ScriptMetadata.Value ?? new NotifyScriptMetadata()
                                     {
                                         ModuleName = ndo.Id,
