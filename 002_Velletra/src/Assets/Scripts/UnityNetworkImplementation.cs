@@ -262,6 +262,7 @@ namespace Assets.Scripts
                 }
             }
 
+            req.SendWebRequest();
             return req;
         }
 
