@@ -86,6 +86,7 @@ public class AvatarTransparencyController : MonoBehaviour {
             return;
         
         isEnabled = false;
+        isFading.Value = false;
         SetOpacity(1);
     }
 
@@ -260,13 +261,13 @@ public class AvatarTransparencyController : MonoBehaviour {
                         mat.SetFloat("_Transparency", 1 - opacity);
                         if (opacity < 0.999f)
                         {
-                            rend.material.EnableKeyword("_FADE");
-                            rend.material.renderQueue = 3000;
+                            mat.EnableKeyword("_FADE");
+                            mat.renderQueue = 3000;
                         }
                         else
                         {
-                            rend.material.DisableKeyword("_FADE");
-                            rend.material.renderQueue = 2000;
+                            mat.DisableKeyword("_FADE");
+                            mat.renderQueue = 2000;
                         }
                         break;
                     case "Velletra/Internal/Chroma":
@@ -276,15 +277,14 @@ public class AvatarTransparencyController : MonoBehaviour {
                         mat.SetFloat("_Transparency", 1 - opacity);
                         if (opacity < 0.999f)
                         {
-                            // This keyword goes on the shared material, so it affects every
-                            // renderer that uses that asset.
-                            rend.sharedMaterial.EnableKeyword("_FADE");
-                            rend.material.renderQueue = 3000;
+                            // This keyword goes on this renderer's own material instance.
+                            mat.EnableKeyword("_FADE");
+                            mat.renderQueue = 3000;
                         }
                         else
                         {
-                            rend.material.renderQueue = 2000;
-                            rend.sharedMaterial.DisableKeyword("_FADE");
+                            mat.renderQueue = 2000;
+                            mat.DisableKeyword("_FADE");
                         }
                         break;
                     case "Velletra/Glass":
