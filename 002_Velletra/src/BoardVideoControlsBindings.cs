@@ -27,6 +27,7 @@ public class BoardVideoControlsBindings : MenuBindingsAttachment
     private PropertyId surfaceId;
 
     private LiveOpHandler<OpPropertyUpdateLive> _liveVolumeOp;
+    private bool _applyingVolume;
 
     public void Setup(PropertyId id)
     {
@@ -109,9 +110,10 @@ public class BoardVideoControlsBindings : MenuBindingsAttachment
         });
         volumeSlider.onValueChanged.AddListener(v =>
         {
-            SetVideoVolume(surfaceId, v, false);
+            if (!_applyingVolume)
+                SetVideoVolume(surfaceId, v, false);
         });
-        volumeSlider.OnChangePointerData.AddListener((VelletraPointerEvent cpe, float v) =>
+        volumeSlider.OnStopPointerData.AddListener((VelletraPointerEvent cpe, float v) =>
         {
             SetVideoVolume(surfaceId, v, true);
         });
@@ -156,7 +158,9 @@ public class BoardVideoControlsBindings : MenuBindingsAttachment
 
     private void VolumeOnChangedEvent(double newvalue, double oldvalue)
     {
+        _applyingVolume = true;
         volumeSlider.value = (float)newvalue;
+        _applyingVolume = false;
     }
 
     private void SetVideoMuted(PropertyId id, bool muted)
