@@ -144,6 +144,13 @@ public class KeyCodeIdentifier : ButtonIdentifier
         }
     }
 
+    public override int GetHashCode()
+    {
+        int hash = 27;
+        hash = 13 * hash + PressKey.GetHashCode();
+        return hash;
+    }
+
     /// <summary>
     /// The output includes Category, although Equals ignores it.
     /// </summary>
