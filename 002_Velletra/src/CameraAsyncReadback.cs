@@ -89,6 +89,16 @@ public class CameraAsyncReadback : MonoBehaviour, ICameraReadback, ITextureReadb
 
     public void Shutdown()
     {
-        readbuffer.Dispose();
+        if (readbackLive)
+        {
+            readbackReq.WaitForCompletion();
+            readbackLive = false;
+            readbackReq = new AsyncGPUReadbackRequest();
+        }
+        if (nativePtr != IntPtr.Zero)
+        {
+            readbuffer.Dispose();
+            nativePtr = IntPtr.Zero;
+        }
     }
 }

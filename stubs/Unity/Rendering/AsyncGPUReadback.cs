@@ -48,6 +48,11 @@ namespace UnityEngine.Rendering
             get { return state == null ? 0 : state.Height; }
         }
 
+        /// <summary>Blocks until the readback has ended; the stand-in copies when the request is issued, so it has ended by then.</summary>
+        public void WaitForCompletion()
+        {
+        }
+
         /// <summary>The read pixels, bottom row first, RGBA 8 bits each.</summary>
         public NativeArray<T> GetData<T>(int layer = 0) where T : struct
         {
