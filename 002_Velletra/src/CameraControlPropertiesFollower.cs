@@ -132,6 +132,17 @@ public class CameraControlPropertiesFollower : UnityEngine.MonoBehaviour
 
     void StopFollowing()
     {
-        camDataManager.RemoveStrategy(viewFollowerStrat);
+        if (viewFollowerStrat != null)
+        {
+            viewFollowerStrat.Continue = false;
+            camDataManager.RemoveStrategy(viewFollowerStrat);
+            viewFollowerStrat = null;
+        }
+        if (bodyFollowerStrat != null)
+        {
+            bodyFollowerStrat.Continue = false;
+            camDataManager.RemoveStrategy(bodyFollowerStrat);
+            bodyFollowerStrat = null;
+        }
     }
 }
