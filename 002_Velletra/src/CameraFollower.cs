@@ -39,8 +39,13 @@ public class CameraFollower : MonoBehaviour {
         Singletons.GlobalDataContainer().Get<SpectatorCameraData>().ConnectionIdToFollow.Value = connectionId;
 
         userToFollow = Singletons.SessionController().UsersController.FindUserByConnectionId(connectionId);
-        // Dereferences userToFollow without a null check, unlike the display test below, so the
-        // connection id must resolve to a user.
+        // A connection id that resolves to no user leaves nothing to follow, so the shared follow
+        // id is cleared again.
+        if (userToFollow == null)
+        {
+            Singletons.GlobalDataContainer().Get<SpectatorCameraData>().ConnectionIdToFollow.Value = "";
+            return;
+        }
         FollowingUserId = userToFollow.User.ConnectionId;
 
         if (userToFollow?.display != null)
