@@ -119,9 +119,9 @@ public static class CameraMovementHelpers
             var eyeAndFocus = GetEyeAndFocusForBoard(obj, true);
             eye = eyeAndFocus.A;
             focus = eyeAndFocus.B;
-            // This Bounds is made with eye as its size argument; only its extents are used, and
-            // only by the orthographic branch.
-            bounds = new Bounds(focus, eye);
+            // This Bounds is made with the board's world scale as its size argument; only its
+            // extents are used, and only by the orthographic branch.
+            bounds = new Bounds(focus, obj.transform.lossyScale);
         } 
         else
         {
