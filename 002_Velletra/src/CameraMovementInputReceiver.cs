@@ -476,9 +476,9 @@ public class CameraMovementInputReceiver : IInputReceiver
                 }
             }
 
-            // This check also runs in ortho views, so ortho right-drag can add both an ortho
-            // strategy and this dolly or rotation.
-            if (state.AltDown && !isThirdPerson)
+            // This check runs only outside ortho views, so ortho right-drag adds just the ortho
+            // strategy above.
+            else if (state.AltDown && !isThirdPerson)
             {
                 var strat = new DollyMultiplyDistanceCameraMovement
                 {
