@@ -30,6 +30,14 @@ public class CameraSingleCapturer : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.1f);
         }
 
+        // The source was destroyed while this request waited, so the capture fails instead of
+        // starting.
+        if (fromTransform == null)
+        {
+            error?.Invoke(new ErrorInfo("The capture source no longer exists."));
+            yield break;
+        }
+
         liveCapture = StartCoroutine(DoCapture(fromTransform, whenRead, error));
     }
 
@@ -82,13 +90,13 @@ public class CameraSingleCapturer : MonoBehaviour
 		// JPG encoded at Unity's default quality.
 		var bytes = readbackTex.EncodeToJPG();
 		
-        whenRead?.Invoke(bytes);
-
 		Destroy(readbackTex);
         cam.targetTexture = null;
 
         // Clearing liveCapture lets the next waiting capture start.
         liveCapture = null;
         cam.enabled = false;
+
+        whenRead?.Invoke(bytes);
     }
 }
