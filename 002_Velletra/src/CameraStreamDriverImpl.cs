@@ -50,6 +50,8 @@ public class CameraStreamDriverImpl : MonoBehaviour
     }
 
     private Coroutine liveDriverRoutine;
+    // Bumped whenever driving stops, so a drive loop started earlier ends on its next pass.
+    private int driveGeneration;
 
     public CameraStreamVisibilityEnum StreamVisibility = CameraStreamVisibilityEnum.Spectator;
     public AspectRatioSelectionEnum AspectRatioSelection = AspectRatioSelectionEnum.Constant;
@@ -64,6 +66,9 @@ public class CameraStreamDriverImpl : MonoBehaviour
         {
             StopCoroutine(liveDriverRoutine);
             liveDriverRoutine = null;
+            driveGeneration++;
+
+            FinishDriving();
         }
     }
 
@@ -158,6 +163,7 @@ public class CameraStreamDriverImpl : MonoBehaviour
         {
             StopCoroutine(liveDriverRoutine);
             liveDriverRoutine = null;
+            driveGeneration++;
 
             FinishDriving();
         }
@@ -264,6 +270,7 @@ public class CameraStreamDriverImpl : MonoBehaviour
     /// </summary>
     private IEnumerator DoCameraDrive()
     {
+        int generation = driveGeneration;
         Camera cam = GetComponent<Camera>();
         if (cam == null)
         {
@@ -278,6 +285,9 @@ public class CameraStreamDriverImpl : MonoBehaviour
 
         while (true)
         {
+            if (generation != driveGeneration)
+                yield break;
+
             if (!streamOptionEnabled.Value)
                 yield break;
 
@@ -328,10 +338,11 @@ public class CameraStreamDriverImpl : MonoBehaviour
     /// </summary>
     private IEnumerator DoScreenDrive() //Driver for screen stream
     {
+        int generation = driveGeneration;
         IScreenReadback readback = GetComponent<IScreenReadback>();
         while (true)
         {
-            if (!streamOptionEnabled.Value)
+            if (generation != driveGeneration || !streamOptionEnabled.Value)
                 break;
 
             //Wait for capture to fold
