@@ -466,7 +466,7 @@ public class CoPresenceSender : MonoBehaviour
             bool beamActive = UserSettings.Instance.PointerHandedness.Value == left && scenePointer != null && scenePointer.BeamEnabled.Value && scenePointer.BeamLength > 0.01f;
             var mouseControllerTransform = BuildActiveMouseControllerTransform(cpl, pointerActive || beamActive, left);
 
-            if (beamActive)
+            if (beamActive && mouseControllerTransform != null)
             {
                 mouseControllerTransform.beamTarget = TypeConverters.ToFloat3(scenePointer.HitPos);
             }
