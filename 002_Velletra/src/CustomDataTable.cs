@@ -53,7 +53,7 @@ public static class CustomDataTable {
   };
 
   /// <summary>
-  /// The first five widths sum to 1.0 (.08 + .52 + .1 + .2 + .1), which reads as fractions of the
+  /// The five widths sum to 1.0 (.08 + .52 + .1 + .2 + .1), which reads as fractions of the
   /// row width.
   /// </summary>
   public static CustomDataObjectLibraryColumnInfo[] ObjectLibraryColumns = {
@@ -62,8 +62,6 @@ public static class CustomDataTable {
     new() { WellKnownKeyId = "fileSize", Name = "File Size", ColumnWidth = .1f },
     new() { WellKnownKeyId = "uploadDate", Name = "Upload Date", ColumnWidth = .2f },
     new() { WellKnownKeyId = "rarity", Name = "Rarity", ColumnWidth = .1f },
-    new() { WellKnownKeyId = "icon", Name = "", ColumnWidth = .08f },
-    new() { WellKnownKeyId = "fileSize", Name = "File Size", ColumnWidth = .3f },
   };
 
   public static string[] ObjectLibrarySorters = {
