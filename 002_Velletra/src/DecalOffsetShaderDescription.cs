@@ -109,7 +109,7 @@ public class DecalOffsetShaderDescription : IShaderDescription
                 {
                     Name = "Base Map (RGB) Smoothness / Alpha (A)",
                     Category = WellKnownPropertyCategories.Material,
-                    Edit = new LinkEditingMetadata { ContentType = new TextureContentType { Usage = TextureContentType.TextureType.Data } }
+                    Edit = new LinkEditingMetadata { ContentType = new TextureContentType { Usage = TextureContentType.TextureType.Color } }
                 }),
             new TextureMatPropInfo(propName: "Specular Map", shaderKey: "_SpecGlossMap", defaultVal: PropertyId.Empty,
                 new LinkPropertyMetadata
