@@ -314,10 +314,21 @@ public class DefaultTouchMode : AMode
             }
             else
             {
+                Vector2 delta = Vector2.zero;
+
+                if (button.StateData is TouchStateData singlestate)
+                {
+                    delta = singlestate.Delta;
+                }
+                else if (button.StateData is AxisStateData axis)
+                {
+                    delta = axis.Change * 10;
+                }
+
                 RotateAroundFocusCameraMovement strat = new RotateAroundFocusCameraMovement()
                 {
-                    AzimuthRadians = -Angle.DegreesToRadians((button.StateData as TouchStateData).Delta.x * .5f),
-                    InclineRadians = -Angle.DegreesToRadians((button.StateData as TouchStateData).Delta.y * .5f),
+                    AzimuthRadians = -Angle.DegreesToRadians(delta.x * .5f),
+                    InclineRadians = -Angle.DegreesToRadians(delta.y * .5f),
                 };
 
                 Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(strat);
@@ -362,9 +373,8 @@ public class DefaultTouchMode : AMode
                 {
                     Vector2 spanDiff = state2.PositionA - lastTouchPosition;
 
-                    // In ortho the pan uses the span between the two fingers in viewport units,
-                    // not the frame-to-frame movement.
-                    Vector3 diffPos = camera.ScreenToViewportPoint(new Vector3(Mathf.Abs(state2.PositionA.x - state2.PositionB.x), Mathf.Abs(state2.PositionA.y - state2.PositionB.y), 0));
+                    // In ortho the pan uses the frame-to-frame finger movement in viewport units.
+                    Vector3 diffPos = new Vector3(spanDiff.x / camera.pixelWidth, spanDiff.y / camera.pixelHeight, 0);
 
                     if (current.CamType == CameraType.Orthographic)
                     {
