@@ -9,6 +9,11 @@ public class DeferredSkinnedMeshCollider : MonoBehaviour, IContentPostLoadSetup
 {
     private bool isPostLoad;
 
+    private void OnEnable()
+    {
+        OnAwake();
+    }
+
     private void OnAwake()
     {
         if (isActiveAndEnabled && isPostLoad)
