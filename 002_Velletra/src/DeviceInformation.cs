@@ -9,8 +9,8 @@ using Velletra.EngineConnector;
 public class DeviceInformation
 {
     /// <summary>
-    /// Shared by all calls and never cleared, so each call appends to the text of earlier calls and
-    /// returns everything gathered so far.
+    /// Shared by all calls; each report clears it first, so a report returns only the text it
+    /// gathered itself.
     /// </summary>
     public static StringBuilder sb = new StringBuilder();
 
@@ -70,6 +70,7 @@ public class DeviceInformation
     public static string DeviceInfoVerbose()
     {
         //Retrieves all device information and returns stringbuilder as a string type
+        sb.Clear();
         try
         {
             SystemInfo();
@@ -92,6 +93,7 @@ public class DeviceInformation
     public static string DeviceInfoImportant()
     {
         //Limits/eliminates retrieval of non-imperative device information 
+        sb.Clear();
         try
         {
             //Device Info
