@@ -70,8 +70,8 @@ public class DynamicToggleList : MonoBehaviour
         {
             return;
         }
-        // Keeps the caller's list by reference, so later edits to it are seen by the next refresh.
-        cache = opts;
+        // Keeps a copy of the caller's list, so later edits to it are compared on the next call.
+        cache = new List<string>(opts);
 
         // While disabled, the rebuild is put off and OnEnable raises onRefreshed later.
         if (!isActiveAndEnabled)
