@@ -145,6 +145,7 @@ public class EyeDropperMode : AMode
                     col = tex.GetPixel(0,0);
                     colorDetected?.Invoke(col);
                 }
+                RenderTexture.active = previousActive;
             }
             else
             {
