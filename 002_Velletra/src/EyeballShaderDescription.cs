@@ -66,7 +66,7 @@ public class EyeballShaderDescription : IShaderDescription
                  {
                      ContentType = new TextureContentType
                      {
-                         Usage = TextureContentType.TextureType.Texture2D
+                         Usage = TextureContentType.TextureType.Cubemap
                      }
                  }
              })
