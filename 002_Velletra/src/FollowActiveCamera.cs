@@ -69,7 +69,8 @@ public class FollowActiveCamera : MonoBehaviour, ICameraStreamComponent
         // An exponential blend that is independent of frame rate: with rate 1 and a 0.02 s step
         // the blend is about 0.0198 per step.
         float blendFactor = 1 - Mathf.Exp(-InterpRateEyeConstant * timediff);
-        Transform cameraTransform = Singletons.ActiveCameraTracker().ActiveCamera.Value.transform;
+        var activeCamera = Singletons.ActiveCameraTracker().ActiveCamera.Value;
+        Transform cameraTransform = activeCamera != null ? activeCamera.transform : null;
         if (cameraTransform != null)
         {
             // Small camera moves under the threshold are ignored so the view does not jitter.
