@@ -84,18 +84,18 @@ public class GenericBoard
 
         heightOffset.transform.localPosition = new Vector3(0, BoardHeight / 2, 0);
 
-        // Left inactive as a template; later GetComponentInChildren calls still succeed because
-        // nothing is marked inactive below the root.
+        // Left inactive as a template; later GetComponentInChildren calls include inactive
+        // objects so they still find the children.
         rootObj.SetActive(false);
 
         // Null when no surface added writing scripts.
-        SizeController.SurfaceController = rootObj.GetComponentInChildren<AnnotationSurfaceController>();
+        SizeController.SurfaceController = rootObj.GetComponentInChildren<AnnotationSurfaceController>(true);
 
-        rootObj.GetComponentInChildren<Board>()
+        rootObj.GetComponentInChildren<Board>(true)
                .gameObject
                .AddComponent<CommonObjectProperties>();
 
-        rootObj.GetComponentInChildren<Board>()
+        rootObj.GetComponentInChildren<Board>(true)
                .gameObject
                .AddComponent<GrabbableObject>();
 
