@@ -69,7 +69,7 @@ public class GizmoRotatorStratVisuals : IMovementStrategyVisuals
     private void TotalRotationChangeOnChangedEvent(float newValue, float oldValue)
     {
         movingGizmoRotator.transform.eulerAngles = startingRotatorEulers;
-        movingGizmoRotator.transform.Rotate(strat.RotationAxis.direction, newValue);
+        movingGizmoRotator.transform.Rotate(strat.RotationAxis.direction, newValue, Space.World);
     }
 
     public void Shutdown()
