@@ -191,7 +191,11 @@ public static partial class HelperFunctions
         foreach (var mfilter in mfilters)
         {
             if (mfilter != null)
+            {
+                if (mfilter.sharedMesh != null)
+                    UnityEngine.Object.Destroy(mfilter.sharedMesh);
                 UnityEngine.Object.Destroy(mfilter);
+            }
         }
 
         go?.transform?.SetParent(null);
