@@ -150,6 +150,7 @@ namespace Holo.Avatar
 						targetMovementVelocity = Vector3.ProjectOnPlane(targetMovementVelocity, perpSurface);
 					}
 
+					airAccel = Vector3.ProjectOnPlane(targetMovementVelocity - currentVelocity, Gravity);
 					currentVelocity += airAccel * airAccelSpeed * deltaTime;
 				}
 
@@ -162,9 +163,9 @@ namespace Holo.Avatar
 			timeSinceJump += deltaTime;
 			if (jumpRequested)
 			{
-				// && binds tighter: a jump happens when grounded and not yet jumped, or within
+				// A jump happens when not yet jumped and either grounded or within
 				// jumpPostTime of last being grounded.
-				if (!jumpDone && km.groundInfo.isStable || (timeSinceLastAbleToJump <= jumpPostTime))
+				if (!jumpDone && (km.groundInfo.isStable || (timeSinceLastAbleToJump <= jumpPostTime)))
 				{
 					Vector3 jumpDirection = km.up + transform.forward;
 					if (km.groundInfo.found && !km.groundInfo.isStable)
