@@ -205,9 +205,9 @@ public class Image2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
         try
         {
             TextureLoader.TextureLoadedEntry asset = await texHandle.Task;
-            // The object may have been removed while the load was pending; in that case nothing is
-            // drawn.
-            if (!builtAnnotationsLookup.TryGetValue(itemId, out var obj))
+            // The object may have been removed or given a newer load while this one was pending; in
+            // that case nothing is drawn.
+            if (!builtAnnotationsLookup.TryGetValue(itemId, out var obj) || !localTexHandlesLookup.TryGetValue(itemId, out var cur) || !ReferenceEquals(cur, texHandle))
                 return; // disposed or cancel before awaited value completion
 
             // asset.texture can be null here, and ImageArrived then fails on newTex.width.
@@ -215,7 +215,7 @@ public class Image2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
         }
         catch (OperationCanceledException) // task has been shutdown because the annotation was removed
         {
-            if (!builtAnnotationsLookup.TryGetValue(itemId, out var obj))
+            if (!builtAnnotationsLookup.TryGetValue(itemId, out var obj) || !localTexHandlesLookup.TryGetValue(itemId, out var cur) || !ReferenceEquals(cur, texHandle))
                 return; // disposed or cancel before awaited value completion
            
             // On cancellation or any other failure a transparent texture is shown, so the quad
@@ -224,7 +224,7 @@ public class Image2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
         }
         catch (Exception e)
         {
-            if (!builtAnnotationsLookup.TryGetValue(itemId, out var obj))
+            if (!builtAnnotationsLookup.TryGetValue(itemId, out var obj) || !localTexHandlesLookup.TryGetValue(itemId, out var cur) || !ReferenceEquals(cur, texHandle))
                 return; // disposed or cancel before awaited value completion
             ImageArrived(AssetsAccessor.Images.Instance.StringToTexture("transparent") as Texture2D, op.Height, obj.GetComponent<MeshFilter>());
         }
