@@ -117,9 +117,10 @@ public class Image3DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
 
     private async Task AwaitTextureHandle(Image3DRecord tagRoot)
     {
+        IProcessTaskHandle<TextureLoader.TextureLoadedEntry> handle = tagRoot.texHandle;
         try
         {
-            TextureLoader.TextureLoadedEntry asset = await tagRoot.texHandle.Task;
+            TextureLoader.TextureLoadedEntry asset = await handle.Task;
             // ob is set to null at shutdown, so a load that finishes after destruction does
             // nothing.
             if (tagRoot.ob != null)
@@ -127,6 +128,9 @@ public class Image3DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
         }
         catch (OperationCanceledException) // task has been shutdown because the annotation was removed
         {
+            // A replaced handle was already released by the update that replaced it.
+            if (tagRoot.texHandle != handle)
+                return;
             // On failure the handle is released and cleared here, so Shutdown won't release it a
             // second time.
             tagRoot.texHandle.Release();
@@ -136,6 +140,8 @@ public class Image3DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
         }
         catch (Exception e)
         {
+            if (tagRoot.texHandle != handle)
+                return;
             tagRoot.texHandle.Release();
             tagRoot.texHandle = null;
             if (tagRoot.ob != null)
