@@ -47,8 +47,11 @@ public class ImageBoardController : MonoBehaviour, ITextureContentReciever
             if (image.width > 0 && image.height > 0)
             {
                 // The texture is copied through a render texture so its pixels can be read even
-                // when the source is not CPU-readable. The copy is never destroyed.
-                if (duplicateTexture(image).GetPixels().Any(pixel => pixel.a < 1))
+                // when the source is not CPU-readable. The copy is destroyed after the check.
+                Texture2D readableCopy = duplicateTexture(image);
+                bool hasTransparency = readableCopy.GetPixels().Any(pixel => pixel.a < 1);
+                Destroy(readableCopy);
+                if (hasTransparency)
                 {
                     ImageDisplay.sharedMaterial.EnableKeyword("_CUTOUT");
                     SizeController.TwoSidedBoard = true;
