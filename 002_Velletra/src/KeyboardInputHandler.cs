@@ -26,7 +26,7 @@ public class KeyboardInputHandler : ControllerAttachment
     Dictionary<KeyCode, ButtonState> DownKeyCodes = new Dictionary<KeyCode, ButtonState>();
     /// <summary>
     /// Characters seen as Pressed; a repeat of the same char is sent as Changed. Nothing in OnGUI
-    /// ever sends a char release, so entries stay until removed by a non-Pressed state.
+    /// ever sends a char release, so entries are cleared when HandleKey sees a key released.
     /// </summary>
     Dictionary<char, ButtonState> DownChars = new Dictionary<char, ButtonState>();
     
@@ -232,6 +232,7 @@ public class KeyboardInputHandler : ControllerAttachment
             else
             {
                 DownKeyCodes.Remove(key);
+                DownChars.Clear();
             }
         }
         
