@@ -10,12 +10,12 @@ using System.Collections.Generic;
 public class LANRIRIXTransparentBalloonsShaderDescription : IShaderDescription
 {
 	/// <summary>
-	/// Always 2000, Unity's geometry queue, regardless of keywords, so these materials draw with
-	/// opaque geometry, before queue 3000.
+	/// Always 3000, Unity's transparent queue, regardless of keywords, so these materials draw after
+	/// opaque geometry in queue 2000.
 	/// </summary>
 	public int CalculateRenderOrder(string[] currKeywords)
 	{
-		return 2000;
+		return 3000;
 	}
 	
 	public void UpgradeOldShaderKeywords(GenericMaterialAssetHoloStreamComponent gma)
