@@ -164,14 +164,14 @@ public static class Layers
                       1 << VrUI |
                       1 << ReflectionProbeVisible;
 
-        // Adds InvisibleAvatarLayer to show the user's own avatar; unlike VrLayerMask it does not
-        // include ExportLayer.
+        // Adds InvisibleAvatarLayer to show the user's own avatar.
         VrLayerMaskWithSelf = 1 << Default |
                               1 << IgnoreRaycast |
                               1 << StaticObjects |
                               1 << SessionObjects |
                               1 << NotInSpectator |
                               1 << VrAvatarPointer|
+                              1 << ExportLayer |
                               1 << AvatarLayer |
                               1 << HiddenInArLayer |
                               1 << InvisibleAvatarLayer |
