@@ -53,7 +53,7 @@ public class LinkConstEditor : AGeneratorEditor<PropertyId, LinkGeneratorMetadat
     public void CloneMaterial(VelletraPointerEvent ev)
     {
         // Search property set manager for this container
-        if (input.Value.IsEmptyId() || dnh.SearchForContainer(input.Value).ContainerContexts.Count == 0)
+        if (input.Value.IsEmptyId() || (dnh.SearchForContainer(input.Value)?.ContainerContexts.Count ?? 0) == 0)
             return;
 
         // Cloning and export both depend on the edit content type, so a missing one throws rather
@@ -79,7 +79,7 @@ public class LinkConstEditor : AGeneratorEditor<PropertyId, LinkGeneratorMetadat
 
     public async void ExportToFile(VelletraPointerEvent ev)
     {
-        if (input.Value.IsEmptyId() || dnh.SearchForContainer(input.Value).ContainerContexts.Count == 0)
+        if (input.Value.IsEmptyId() || (dnh.SearchForContainer(input.Value)?.ContainerContexts.Count ?? 0) == 0)
             return;
 
         //perms check
@@ -131,7 +131,7 @@ public class LinkConstEditor : AGeneratorEditor<PropertyId, LinkGeneratorMetadat
                             {
                                 Debug.LogError(e);
                                 // The error is logged and rethrown so the task still faults; the
-                                // flag reset and dialog below are then skipped.
+                                // dialog below is then skipped.
                                 throw;
                             }
                         },
@@ -149,11 +149,16 @@ public class LinkConstEditor : AGeneratorEditor<PropertyId, LinkGeneratorMetadat
                 
                 // The binding is created before Execute, so no early progress update is lost.
                 uploadProc.Execute();
-                await uploadHandle.Task;
-
-                progBind.Dispose();
-                
-                isExporting.Value = false;
+                try
+                {
+                    await uploadHandle.Task;
+                }
+                finally
+                {
+                    progBind.Dispose();
+                    
+                    isExporting.Value = false;
+                }
                 
                 DialogHelper.Create.OkMessage(ev.Context, "okmsg", "Export Complete", strings["CurrentSelection"].Value + ".holomat uploaded to Library.");
                 
@@ -227,6 +232,8 @@ public class LinkConstEditor : AGeneratorEditor<PropertyId, LinkGeneratorMetadat
                 return new Setting<string>("None");
 
             var sc = dnh.SearchForContainer(i);
+            if (sc == null)
+                return new Setting<string>("Missing");
             // The label follows both context count and name, so it changes to "Missing" when the
             // container leaves the room or loses its name.
             return new MultiTranslatingSetting<int, string, string>(
