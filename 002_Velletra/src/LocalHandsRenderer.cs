@@ -244,7 +244,7 @@ public class LocalHandsRenderer : MonoBehaviour
     {
         // The tagged anchors leftCtrl and rightCtrl are made to follow each controller's pointing
         // pose every frame and are hidden when that controller is absent.
-        var root = handsRoot.GetComponentInChildren<HoloComponentAccessor>()?.TaggedComponents;
+        var root = handsRoot.GetComponentInChildren<HoloComponentAccessor>(true)?.TaggedComponents;
 
         var leftCtrl = root?.GetFirstByKey("leftCtrl") as GameObject;
         var rightCtrl = root?.GetFirstByKey("rightCtrl") as GameObject;
