@@ -12,10 +12,23 @@ public class MaterialCuttingVolumeApplier : MonoBehaviour
     /// </summary>
     public void Setup(Material material, CrudeNotifyList<CuttingPlaneComponent> cuttingVolumesState) 
     {
+        if (this.cuttingVolumesState != null)
+        {
+            this.cuttingVolumesState.ChangesOccured -= UpdateCuttingVolumesState;
+        }
+
         this.material = material;
         this.cuttingVolumesState = cuttingVolumesState;
         
         cuttingVolumesState.ChangesOccured += UpdateCuttingVolumesState;
+    }
+
+    private void OnDestroy()
+    {
+        if (cuttingVolumesState != null)
+        {
+            cuttingVolumesState.ChangesOccured -= UpdateCuttingVolumesState;
+        }
     }
 
     private void UpdateCuttingVolumesState()
