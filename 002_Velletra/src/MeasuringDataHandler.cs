@@ -137,6 +137,7 @@ public class MeasuringDataHandler
             if (currentPoints.Count >= 2)
             {
               currentPoints.Clear();
+              relativeObject.Value = relativeOb;
               // Outside path mode the stored point is the current active point, not the point
               // argument.
               currentPoints.Add(activePoint.Value);
