@@ -107,7 +107,8 @@ public class ModeInteractor : ControllerAttachment
                 Context.Get<ControllerDataContainer>().Get<LocalBeamData>().BeamLength.Value = 0;
             }
             Context.Get<ControllerDataContainer>().Get<LocalBeamData>().BeamHitPoint.Value = pointingState.HitPos;
-            Context.Get<ControllerDataContainer>().Get<LocalBeamData>().BeamAcceleration.Value = pointingState.InputState.BeamAcceleration;
+            if (pointingState.InputState != null)
+                Context.Get<ControllerDataContainer>().Get<LocalBeamData>().BeamAcceleration.Value = pointingState.InputState.BeamAcceleration;
         }
 
         // The overriding mode always sees pointing first and cannot block the others.
