@@ -136,7 +136,7 @@ public class ModelConverterSystem
             importerPath = await ImporterHelper.AcquireAndUnpackImporter(Singletons.DeviceInitManager().Device.NetworkImplementation, product, pf);
         }
 
-        using var _2 = pf?.Progress.Push(new ProgressStep("Import File", $"Translate {filePaths[0]}{(filePaths.Length > 1?$" and {filePaths.Length-1} other files ":"")} to Holo.", new Velletra.Base.Math.Span(1f - progAfterDownload,1f)));
+        using var _2 = pf?.Progress.Push(new ProgressStep("Import File", $"Translate {filePaths[0]}{(filePaths.Length > 1?$" and {filePaths.Length-1} other files ":"")} to Holo.", new Velletra.Base.Math.Span(progAfterDownload,1f)));
         
         var importerProxy = new ImporterProxy(importerPath);
         var logsDir = System.IO.Path.Combine(CollabPaths.ProgramDataPath, "ImportLogs");
