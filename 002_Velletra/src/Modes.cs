@@ -505,9 +505,9 @@ public class Splat2DMode : AMode
         lastMousePlacementState = state;
         PlaceOnPointingState(lastMousePlacementState);
         // This posts again even when PlaceOnPointingState returned early, which keeps the
-        // transient op alive. It also assumes liveOp is still set, so it is not null-safe after
-        // completion.
-        liveOp.PostAsTransient();
+        // transient op alive. It is skipped once liveOp has been cleared on completion or
+        // cancellation.
+        liveOp?.PostAsTransient();
     }
 
 
@@ -544,7 +544,7 @@ public class Splat2DMode : AMode
             op.Rotation = angle;
             op.Point = intersection.pagePos;
 
-            liveOp.PostAsTransient();
+            liveOp?.PostAsTransient();
             
             visualizer?.UpdatePosition(state.HitPos, Vector3.zero, Vector3.one);
         }
@@ -622,7 +622,7 @@ public class Splat2DMode : AMode
         // exp(0.13) ≈ 1.139, and 120 becomes about 136.7.
         var scaleFactor = Mathf.Exp(diff * scaleTo);
         op.Height *= scaleFactor;
-        liveOp.PostAsTransient();
+        liveOp?.PostAsTransient();
     }
 
     private const float scaleTo = 1.3f;
