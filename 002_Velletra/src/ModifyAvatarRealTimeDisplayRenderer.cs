@@ -149,6 +149,7 @@ public class ModifyAvatarRealTimeDisplayRenderer : MonoBehaviour
         RenderTexture?.ReleaseAndDestroy();
 
         avatarDisplay.AvatarUploading.ChangedEvent -= OnAvatarLoadedChangedEvent;
+        UserSettings.Instance.Scheme.ChangedEvent -= OnColorSchemeChange;
     }
 
     /// <summary>
