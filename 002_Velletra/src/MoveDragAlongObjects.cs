@@ -119,6 +119,10 @@ public class MoveDragAlongObjects : IManipulateObjectByRay
 
 
         var hitPos = SessionActions.ConstrainPos(intersection.raycastResult.HitPos);
+        if (keepAtFixedHeight)
+        {
+            hitPos.y += pointOffsetFromInitialRay.y;
+        }
         // Off flat ground the object is pushed 0.1 units out along the surface normal so it sits
         // off walls and slopes.
         if (!HelperFunctions.NormalIsFlatGroundSurface(intersection.raycastResult.HitNormal))
