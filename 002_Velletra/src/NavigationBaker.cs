@@ -19,7 +19,8 @@ public class NavigationBaker : MonoBehaviour
         foreach (MeshRenderer r in root.GetComponentsInChildren<MeshRenderer>())
         {
             NavMeshSurface navSurface = r.GetComponent<NavMeshSurface>();
-            surfaces.Add(navSurface);
+            if (navSurface != null)
+                surfaces.Add(navSurface);
         }
 
         BuildNavMesh();
