@@ -24,6 +24,7 @@ public class NotifyController
 
     private SessionStateData stateData;
     private readonly INotifyCommunication notify;
+    private Task pendingInitialize;
 
     public Velletra.Comm.LivePolicyEvaluator PolicyEvaluator;
 
@@ -110,11 +111,11 @@ public class NotifyController
         }
         else if (newvalue is SessionStateData.State.LoggingIn or SessionStateData.State.LoggedIn)
         {
-            // Starts only from Disconnected, so a LoggingIn then LoggedIn pair doesn't initialize
-            // twice.
-            if (notify.ServerConnectionStatus.Value == ConnectionStatusEnum.Disconnected)
+            // Starts only from Disconnected and with no start pending, so a LoggingIn then LoggedIn
+            // pair doesn't initialize twice.
+            if (notify.ServerConnectionStatus.Value == ConnectionStatusEnum.Disconnected && (pendingInitialize == null || pendingInitialize.IsCompleted))
             {
-                _ = DoInitializeNotifyIfValidVersion();
+                pendingInitialize = DoInitializeNotifyIfValidVersion();
             }
         }
     }
