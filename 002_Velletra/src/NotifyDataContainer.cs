@@ -29,6 +29,7 @@ public class NotifyDataContainer
 	public NotifyDataContainer()
 	{
 		AllObjects = notifyObsSource.Result;
+		CustomerProfileInfo = customerProfileInfo;
 		// Default rooms merge the system, customer and user template sets.
 		AllDefaultRooms = new NotifyDictionaryCombiner<string, INotifyDataRoom>(systemRoomTemplates.Result, customerRoomTemplates.Result, userRoomTemplates.Result).Result;
 	}
