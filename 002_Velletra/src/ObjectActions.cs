@@ -357,7 +357,8 @@ public  class ObjectActions
         foreach (var trans in positionTrackers)
         {
             var propId = Singletons.SessionObjectTracker().FindIdWithGameObject(trans.gameObject);
-            propIdsToClear.Add(propId);
+            if (propId != null)
+                propIdsToClear.Add(propId);
         }
 
         var animPbProps = go.GetComponentsInChildren<AnimationClipPlaybackProperties>(true);
