@@ -29,6 +29,7 @@ public class PDFController : MonoBehaviour, IStreamContentReciever
 	public event System.Action<Texture2D> OnTextureContentReceived;
 
 	private PDFDocument pdfDocument;
+	private Texture2D lastPageTexture;
 	
 	private bool dirty;
 	private bool setupComplete = false;
@@ -86,6 +87,9 @@ public class PDFController : MonoBehaviour, IStreamContentReciever
 	{
 		pdfDocument?.Dispose();
 		pdfDocument = null;
+		if (lastPageTexture != null)
+			Destroy(lastPageTexture);
+		lastPageTexture = null;
 	}
 
 	private void EstablishPage()
@@ -179,6 +183,9 @@ public class PDFController : MonoBehaviour, IStreamContentReciever
 
 		// The shared material is changed, so every renderer using it shows this page.
 		GetComponent<MeshRenderer>().sharedMaterial.mainTexture = pageTexture;
+		if (lastPageTexture != null && lastPageTexture != pageTexture)
+			Destroy(lastPageTexture);
+		lastPageTexture = pageTexture;
 
 		dirty = false;
 	}
