@@ -91,6 +91,8 @@ public class PaintStateData
     private static async Task<PropertyId> WaitForMaterialToLoad(PropertyId holoPropId)
     {
         PropertyId res = null;
+        if (holoPropId is null)
+            return res;
         float startTime = Time.time;
         // Returns null when the material never appears within the window; Time.time does not
         // advance while the game is paused, so the wait stretches too.
