@@ -110,14 +110,13 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
 
             if (main.startColor.mode == ParticleSystemGradientMode.TwoColors)
             {
-                // This uses the same key "systemStartColor" as the single colour above, only with
-                // the max colour's meta.
-                var col2 = container.DefineColorProperty("systemStartColor",   main.startColor.colorMax.ToColor4F(),   PropertyDefs.Objects_ParticleSystemStartColorMax_Meta);
+                // This uses its own key for the max colour, with the max colour's meta.
+                var col2 = container.DefineColorProperty("systemStartColorMax",   main.startColor.colorMax.ToColor4F(),   PropertyDefs.Objects_ParticleSystemStartColorMax_Meta);
                 Reg(col2);
 
                 // The bound value becomes the max colour. The min colour is read back from the
-                // same property's current value.
-                container.GetColorProperty("systemStartColor").Bind((s) => main.startColor = new ParticleSystem.MinMaxGradient(container.GetColorProperty("systemStartColor").Current.Value.Value.ToColor() , s.ToColor()));
+                // single colour property's current value.
+                container.GetColorProperty("systemStartColorMax").Bind((s) => main.startColor = new ParticleSystem.MinMaxGradient(container.GetColorProperty("systemStartColor").Current.Value.Value.ToColor() , s.ToColor()));
             }
         }
         #endregion
@@ -150,11 +149,11 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
                 startSizeMaxBndX = container.GetScalarProperty("systemStartSizeMaxX").Bind((b) => {
                     // Each axis setter reads the other bound's current value, so a change to
                     // either min or max rebuilds the full curve for that axis.
-                    main.startSizeX = BindSize(main.startSizeX, (float)container.GetScalarProperty("systemStartSizeMinX").Current.Value.Value, (float)b);});       
+                    main.startSizeX = BindSize(main.startSizeX, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinX").Current.Value.Value : (float)b, (float)b);});       
                 startSizeMaxBndY = container.GetScalarProperty("systemStartSizeMaxY").Bind((w) => {
-                    main.startSizeY = BindSize(main.startSizeY, (float)container.GetScalarProperty("systemStartSizeMinY").Current.Value.Value, (float)w);});
+                    main.startSizeY = BindSize(main.startSizeY, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinY").Current.Value.Value : (float)w, (float)w);});
                 startSizeMaxBndZ = container.GetScalarProperty("systemStartSizeMaxZ").Bind((x) => {
-                    main.startSizeZ = BindSize(main.startSizeZ, (float)container.GetScalarProperty("systemStartSizeMinZ").Current.Value.Value, (float)x);});
+                    main.startSizeZ = BindSize(main.startSizeZ, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinZ").Current.Value.Value : (float)x, (float)x);});
 
                 if (main.startSize.mode == ParticleSystemCurveMode.TwoConstants)
                 {
@@ -185,9 +184,9 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
                     main.startSize = BindSize(main.startSize, (float)ac, (float)container.GetScalarProperty("systemStartSizeMax").Current.Value.Value);});
             }
             startSizeMaxBnd = container.GetScalarProperty("systemStartSizeMax").Bind((ad) => {
-                // This reads "systemStartSizeMin" even when it was never defined because the mode
-                // is not TwoConstants. BindSize ignores min in Constant mode.
-                main.startSize = BindSize(main.startSize, (float)container.GetScalarProperty("systemStartSizeMin").Current.Value.Value, (float)ad);});
+                // This reads "systemStartSizeMin" only in TwoConstants mode, where it is defined.
+                // BindSize ignores min in Constant mode.
+                main.startSize = BindSize(main.startSize, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMin").Current.Value.Value : (float)ad, (float)ad);});
         });
         
         Reg(bind3d);
@@ -216,10 +215,10 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
                 // idProvider is the same accessor looked up again at the earlier material lookup.
                 // A mesh with no registered id falls back to an empty link.
                 var fp2 = idProvider.IdComponents.GetByObject(system.shape.mesh).FirstOrDefault();
-                // Push runs before the empty check and does not check t for null.
-                meshProp = t.Push(fp2);
+                // Push runs only when a root id exists; otherwise the link is empty.
+                if (t != null) meshProp = t.Push(fp2);
                 
-                if (string.IsNullOrEmpty(fp2)) meshProp = PropertyId.Empty;
+                if (string.IsNullOrEmpty(fp2) || t == null) meshProp = PropertyId.Empty;
                 
                 if (meshProp != null)
                 {
