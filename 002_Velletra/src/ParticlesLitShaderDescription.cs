@@ -371,7 +371,7 @@ public class ParticlesLitShaderDescription : IShaderDescription
             .WithAttachedData(new Span(-0.5f, 0.5f), null, new[] { "_ALPHAPREMULTIPLY_ON", "_ALPHAMODULATE_ON" }, colorModifications: null, floatModifications: new [] { System.Tuple.Create("_SrcBlend", (float)BlendMode.SrcAlpha), System.Tuple.Create("_DstBlend", (float)BlendMode.OneMinusSrcAlpha) }, vectorModifications: null)
             .WithAttachedData(new Span(0.5f, 1.5f), new[] { "_ALPHAPREMULTIPLY_ON" }, new[] { "_ALPHAMODULATE_ON" }, colorModifications: null, floatModifications: new [] { System.Tuple.Create("_SrcBlend", (float)BlendMode.One), System.Tuple.Create("_DstBlend", (float)BlendMode.OneMinusSrcAlpha) }, vectorModifications: null)
             .WithAttachedData(new Span(1.5f, 2.5f), null, new[] { "_ALPHAPREMULTIPLY_ON", "_ALPHAMODULATE_ON" }, colorModifications: null, floatModifications: new [] { System.Tuple.Create("_SrcBlend", (float)BlendMode.SrcAlpha), System.Tuple.Create("_DstBlend", (float)BlendMode.One) }, vectorModifications: null)
-            .WithAttachedData(new Span(2.5f, 3.5f), new[] { "_ALPHAMODULATE_ON" }, new[] { "_ALPHAPREMULTIPLY_ON" }, colorModifications: null, floatModifications: new [] { System.Tuple.Create("_SrcBlend", 25f), System.Tuple.Create("_DstBlend", (float)BlendMode.Zero) }, vectorModifications: null)
+            .WithAttachedData(new Span(2.5f, 3.5f), new[] { "_ALPHAMODULATE_ON" }, new[] { "_ALPHAPREMULTIPLY_ON" }, colorModifications: null, floatModifications: new [] { System.Tuple.Create("_SrcBlend", (float)BlendMode.DstColor), System.Tuple.Create("_DstBlend", (float)BlendMode.Zero) }, vectorModifications: null)
             ,
             new ScalarMatPropInfo("__cull", "_Cull", 2, new ScalarPropertyMetadata()
             {
