@@ -145,7 +145,12 @@ public class PointerIntersection
                         var interiorIntersection = Velletra.EngineConnector.HelperFunctions.IntersectOBBFromInterior(new Ray(result.worldHitPosition, ray.direction), planes);
 
                         //do another ray intersection check to bounce through the other side of the volume
-                        return PointerRaycastIterate(new Ray(interiorIntersection, ray.direction), sanity + 1, originalStartPoint, cull, maxDistance, context, ignoreFunc);
+                        float remainingDistance = maxDistance - Vector3.Distance(ray.origin, interiorIntersection);
+                        if (remainingDistance <= 0)
+                        {
+                            return null;
+                        }
+                        return PointerRaycastIterate(new Ray(interiorIntersection, ray.direction), sanity + 1, originalStartPoint, cull, remainingDistance, context, ignoreFunc);
                     }
                 }
             }
