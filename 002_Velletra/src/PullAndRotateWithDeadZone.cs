@@ -26,6 +26,7 @@ public class PullAndRotateWithDeadZone : IManipulateObjectByAxis, IManipulatePoi
     {
         this.movementMask = movementMask;
         fixedRotationAxis = rotationAxis;
+        rotationEnabled = true;
     }
 
     public PullAndRotateWithDeadZone(Vector3 movementMask, Transform rotateAroundTransform, bool rotationEnabled)
