@@ -55,10 +55,11 @@ public class RemoteContentSplattable : ASplattableObject
             uoi.category == UploadObjectInfoCategory.Uvc ||
             uoi.category == UploadObjectInfoCategory.Share)
         {
-            _ = (Content.Metadata.TryGetValue("HideFrameByDefault", out var hideFrameString) &&
+            var hideFrameByDefault = (Content.Metadata.TryGetValue("HideFrameByDefault", out var hideFrameString) &&
                 bool.TryParse(hideFrameString, out var hideFrame)) && hideFrame;
 
-            objectProcessData.HideFrameByDefault();
+            if (hideFrameByDefault)
+                objectProcessData.HideFrameByDefault();
             objectProcessData.SetEnablePlaceOnFloor(false);
             objectProcessData.SetEnableScaleToFit(false);
             objectProcessData.SetEstimatedBounds(SplatConstants.BoardSizeBoundingBox);
