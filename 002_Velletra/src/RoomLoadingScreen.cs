@@ -21,7 +21,7 @@ public class RoomLoadingData
     public IReadonlySetting<bool> TrackedLoadsStarted => trackedLoadsStarted;
 
     private ISetting<int> trackedTasksCount = new Setting<int>(0);
-    public IReadonlySetting<int> TotalTasksCount => trackedTasksCount;
+    public IReadonlySetting<int> TotalTasksCount => totalTasksAggregate;
     private IReadonlySetting<int> totalTasksAggregate;
 
     private IReadonlySetting<int> totalRemainingAggregate;
@@ -47,7 +47,7 @@ public class RoomLoadingData
 
         // Every non-null load adds to the total, even one already complete, so finished loads
         // still count toward progress.
-        trackedTasksCount.Value = TotalTasksCount.Value + 1;
+        trackedTasksCount.Value = trackedTasksCount.Value + 1;
 
         if (load.IsComplete) return;
 
