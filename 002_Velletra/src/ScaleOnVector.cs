@@ -47,7 +47,7 @@ public class ScaleOnVector : IManipulateObjectByRay
             // positions away from it, or scale in place versus scale about the focus point.
             if (defaultToScalePositionsOnly)
             {
-                if (!inpState.ShiftDown)
+                if (inpState.ShiftDown)
                 {
                     outManips.manips.Add(new TransformManipulationScaleByFrom()
                     {
