@@ -91,7 +91,10 @@ public class ScreenAsyncReadback : MonoBehaviour, IScreenReadback, ITextureReadb
                     currentTemporaryTarget = RenderTexture.GetTemporary(captureWidth, captureHeight, 0, RenderTextureFormat.ARGB32);
                 }
 
-                ScreenCapture.CaptureScreenshotIntoRenderTexture(currentTemporaryTarget);
+                RenderTexture tempTexture = RenderTexture.GetTemporary(Screen.width, Screen.height, 0, RenderTextureFormat.ARGB32);
+                ScreenCapture.CaptureScreenshotIntoRenderTexture(tempTexture);
+                Graphics.Blit(tempTexture, currentTemporaryTarget, clipInfo, clipOffset);
+                RenderTexture.ReleaseTemporary(tempTexture);
                 readbackQueue.Enqueue(AsyncGPUReadback.Request(currentTemporaryTarget));
             }
         }
