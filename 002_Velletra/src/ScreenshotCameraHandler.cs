@@ -45,9 +45,11 @@ public class ScreenshotCameraHandler : MonoBehaviour
 
     IEnumerator TakeCameraScreenshot(Camera cam, Action<Texture2D> onComplete, float xPos = -1, float yPos = -1, int width = -1, int height = -1)
     {
-        // Passing -1 uses the camera's pixel width or height as the read origin.
-        var xPosition = xPos == -1 ? cam.pixelWidth : xPos;
-        var yPosition = yPos == -1 ? cam.pixelHeight : yPos;
+        // Passing -1 reads from the origin, or uses the camera's pixel width or height as the size.
+        var xPosition = xPos == -1 ? 0 : xPos;
+        var yPosition = yPos == -1 ? 0 : yPos;
+        width = width == -1 ? cam.pixelWidth : width;
+        height = height == -1 ? cam.pixelHeight : height;
 
         cam.forceIntoRenderTexture = true;
         RenderTexture rt = RenderTexture.GetTemporary(cam.pixelWidth, cam.pixelHeight, 16);
@@ -68,7 +70,7 @@ public class ScreenshotCameraHandler : MonoBehaviour
         var currentRenderTexture = RenderTexture.active;
         RenderTexture.active = rt;
 
-        passedInCamTex.ReadPixels(new Rect(xPosition, rt.height - yPosition, width, height), 0, 0);
+        passedInCamTex.ReadPixels(new Rect(xPosition, rt.height - yPosition - height, width, height), 0, 0);
 
         passedInCamTex.Apply();
 
