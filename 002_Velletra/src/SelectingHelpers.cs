@@ -57,9 +57,8 @@ public static class SelectingHelpers
                 else
                     hitObj = selectReDat.materialSelection ?? hitObj;
             }
-            // The redirected hitObj is computed but the context menu is built from the raw raycast
-            // object.
-            c.Get<IContextMenuPlacer>().PlaceContextMenu(ContextMenuHelpers.GetObjectContextMenu(c, state.ObjectRaycastedTo));
+            // The context menu is built from the redirected hitObj.
+            c.Get<IContextMenuPlacer>().PlaceContextMenu(ContextMenuHelpers.GetObjectContextMenu(c, hitObj));
         }
     }
 
