@@ -51,9 +51,9 @@ public class SelectionData : DataContainerData, IInitializedData
 	/// </summary>
 	public void SelectObjects(System.Collections.Generic.IEnumerable<PropertyId> ids)
 	{
-		// Locked ids map to null and are not removed, so a null entry can survive Distinct and
-		// count toward the total.
+		// Locked ids map to null and are removed, so they never count toward the total.
 		var mapped = ids.Select(FilterMapSelection)
+				.Where(pid => pid != null)
 				.Distinct()
 				.ToList();
 
