@@ -482,11 +482,14 @@ public class SessionSelectionController : MonoBehaviour
 				// The desktop menus go back to their defaults: tools and users open, the rest
 				// closed.
 				DesktopPersistentMenusData menusData = desktopContext.Get<DisplaySpaceDataContainer>().GetIfExists<DesktopPersistentMenusData>();
-				menusData.StreamMenuOpen.Value = false;
-				menusData.ObjectExplorerOpen.Value = false;
-				menusData.ToolsMenuOpen.Value = true;
-				menusData.UsersOpen.Value = true;
-				menusData.ChatOpen.Value = false;
+				if (menusData != null)
+				{
+					menusData.StreamMenuOpen.Value = false;
+					menusData.ObjectExplorerOpen.Value = false;
+					menusData.ToolsMenuOpen.Value = true;
+					menusData.UsersOpen.Value = true;
+					menusData.ChatOpen.Value = false;
+				}
 			}
 
 			Singletons.GlobalSoundPlayer().PlayClip(AssetsAccessor.Sounds.Instance.StringToAudioClip("exitSpace"));
