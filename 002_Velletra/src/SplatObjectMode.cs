@@ -181,14 +181,14 @@ public class SplatObjectMode : AMode
 		{
 			liveCreateOp.State.ChangedEvent -= new SettingChangeEvent<LiveOpHandler.OperationState>(CreateStateChanged);
 			liveCreateOp = null;
+			// This cancels the splattable only on completion or failure.
+			splattable.Cancel();
 		}
-		// This cancels the splattable on every state change, not only on completion or failure.
-		splattable.Cancel();
 	}
 
 	private void Cancel()
 	{
-		liveCreateOp.Cancel();
+		liveCreateOp?.Cancel();
 		liveImportanceOp.Cancel();
 		liveNameOp.Cancel();
 		liveTransformOp.Cancel();
