@@ -90,6 +90,7 @@ public class SplatTagMode : AMode
     /// </summary>
     private async Task ExecuteModeAsync(IContextAccessor c)
     {
+        c.Get<ISplatterVisualizer>().Shutdown();
         c.Get<ISplatterVisualizer>().Display(c, splattable.ProcessData, null);
         ContentTypeLive resObj;
         try
