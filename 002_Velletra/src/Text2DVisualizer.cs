@@ -230,7 +230,7 @@ public class Text2DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
 		TMP_TextInfo textInfo = text.GetTextInfo(text.text);
 		// Width runs from the text's x to the board ratio, height from its y down to 1/ratio; with
 		// ratio 2 and point (0.5, 1), size is (1.5, 0.5).
-		text.rectTransform.sizeDelta = new Vector2(billboardSurface.BoardRatio.Value - text2dOp.Point.x,
+		text.rectTransform.sizeDelta = new Vector2(billboardSurface.BoardRatio.Value - text2dOp.Point.X,
 		                                           text2dOp.Point.Y - 1f / billboardSurface.BoardRatio.Value);
 
 		// Position everything
