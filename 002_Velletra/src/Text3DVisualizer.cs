@@ -96,6 +96,12 @@ public class Text3DVisualizer : MonoBehaviour, ILiveJournalObjectVisualizer
 		// A tag hidden by an earlier removal is shown again and refreshed instead of rebuilt.
 		if (built3dAnnos.ContainsKey(opTextId))
 		{
+			built3dAnnos[opTextId].GetComponent<TransformCopierScript>().SetupSources(gameObject,
+			                                                                          true,
+			                                                                          true,
+			                                                                          false,
+			                                                                          gameObject.GetComponentInAllParents<ImportTransformIdentifier>()?.gameObject,
+			                                                                          item.CreationOp.Op.Point.ToVec3());
 			built3dAnnos[opTextId].SetActive(true);
 			UpdateText3dTag(item);
 			return;
