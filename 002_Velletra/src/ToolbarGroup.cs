@@ -156,6 +156,11 @@ public class ToolbarGroup : MonoBehaviour
         // Throws if Show runs before any item was hovered, since selected is still null.
         SetupPanel(selected.panel);
         validPanel?.SetActive(true);
+        if (!validPanel)
+        {
+            Hide();
+            return;
+        }
 
         List<Canvas> canvases = FindObjectsOfType<Canvas>().ToList();
         // The scene-wide list is replaced by the item's parent canvases, nearest first; the first
