@@ -149,6 +149,8 @@ public class TouchUIInputHandler : ControllerAttachment, IInputHandler
                 return null;
             case 2:
                 livePressLocation = new Vector2(touches[0].position.x, touches[0].position.y);
+                initialPressDownTime = Time.time;
+                totalPressedDownMovement = 0;
                 // Only the first finger's position drives the pointer ray; both fingers' positions
                 // and deltas go along for pinch and pan handling.
                 var twoData = new TwoTouchStateData(Input.touches[0].position, Input.touches[0].deltaPosition, Input.touches[1].position, Input.touches[1].deltaPosition);
