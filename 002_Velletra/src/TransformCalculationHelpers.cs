@@ -12,7 +12,7 @@ public class TransformCalculationHelpers
     {
         get
         {
-            if (instance == null)
+            if (instance == null || instance.testTransform == null || instance.testChildTransform == null)
                 instance = new TransformCalculationHelpers();
 
             return instance;
