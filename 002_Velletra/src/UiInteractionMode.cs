@@ -167,7 +167,7 @@ public class UiInteractionMode : AMode
         {
             foreach (IUiInputReceiver rec in t.GetComponents<IUiInputReceiver>().OrderByDescending(inp => inp.PriorityLevel).ToList())
             {
-                if (rec.ReceivePointingAllowed(Context, state))
+                if ((!rec.DependentOnInteractionPermissions || UserSettings.Instance.InteractionsEnabled.Value) && rec.ReceivePointingAllowed(Context, state))
                 {
                     if (rec.ReceiveInteractionAllowed(Context, button, state))
                     {
@@ -298,7 +298,7 @@ public class UiInteractionMode : AMode
 
             foreach (IUiInputReceiver rec in currPointerObj.GetGameObject().GetComponentsInAllParents<IUiInputReceiver>())
             {
-                if (rec.ReceivePointingAllowed(Context, state))
+                if ((!rec.DependentOnInteractionPermissions || UserSettings.Instance.InteractionsEnabled.Value) && rec.ReceivePointingAllowed(Context, state))
                 {
                     if (rec.ReceiveChangeAllowed(Context, button, state))
                     {
