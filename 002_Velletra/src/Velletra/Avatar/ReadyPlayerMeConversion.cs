@@ -98,9 +98,9 @@ namespace Velletra.Avatar
 			avatarMetadata = metadata;
 			var cachedMetadata = metadataDownloader.LoadFromFile(avatarUri.LocalMetadataPath);
 
-			// The cache is used only when LastModified matches. Otherwise the new metadata is
-			// saved before the download, so the next load has something to compare against.
-			if (metadata.LastModified == cachedMetadata.LastModified)
+			// The cache is used only when LastModified matches and the cached entry is marked valid.
+			// Otherwise the new metadata is saved before the download, so the next load has something to compare against.
+			if (metadata.LastModified == cachedMetadata.LastModified && cachedMetadata.IsValid)
 			{
 				LoadModelFromCache();
 			}
@@ -117,11 +117,14 @@ namespace Velletra.Avatar
 		private void LoadModelFromCache()
 		{
 			var data = StreamExtensions.FileToBytes(avatarUri.LocalModelPath);
-			// A null read ends the chain here, and neither a completion nor a failure event is
-			// raised.
+			// A null read falls back to downloading the model again.
 			if (data != null)
 			{
 				ImportModel(data.GetBuffer());
+			}
+			else
+			{
+				DownloadModel();
 			}
 		}
 
@@ -150,7 +153,11 @@ namespace Velletra.Avatar
 			var downloader = new AvatarDownloader()
 			{
 				OnFailed = Failed,
-				OnCompleted = ImportModel,
+				OnCompleted = (bytes) =>
+				{
+					ValidateCacheForAvatar();
+					ImportModel(bytes);
+				},
 			};
 
 			// The model is written to LocalModelPath so that a later load with unchanged
@@ -224,7 +231,7 @@ namespace Velletra.Avatar
 			catch (Exception ex)
 			{
 				string message = "Avatar postprocess failed. " + ex.Message;
-				OnFailed?.Invoke(FailureType.AvatarPostProcessError, message);
+				Failed(FailureType.AvatarPostProcessError, message);
 			}
 
 			// This runs even when post-processing throws, so materials are set opaque either way.
