@@ -474,7 +474,7 @@ namespace Velletra.ClientHolo.HoloStarters.Input
                     .WithAttachedData(new Span(-0.5f, 0.5f), null, new string[] { "_ALPHAPREMULTIPLY_ON", "_ALPHAMODULATE_ON" }, null, new Tuple<string, float>[] { new Tuple<string, float>("_SrcBlend", 5.0f), new Tuple<string, float>("_DstBlend", 10.0f) }, null)
                     .WithAttachedData(new Span( 0.5f, 1.5f), new string[] { "_ALPHAPREMULTIPLY_ON" }, new string[] { "_ALPHAMODULATE_ON" }, null, new Tuple<string, float>[] { new Tuple<string, float>("_SrcBlend", 1.0f), new Tuple<string, float>("_DstBlend", 10.0f) }, null)
                     .WithAttachedData(new Span( 1.5f, 2.5f), null, new string[] { "_ALPHAPREMULTIPLY_ON", "_ALPHAMODULATE_ON" }, null, new Tuple<string, float>[] { new Tuple<string, float>("_SrcBlend", 5.0f), new Tuple<string, float>("_DstBlend", 1.0f) }, null)
-                    .WithAttachedData(new Span( 2.5f, 3.5f), new string[] { "_ALPHAMODULATE_ON" }, new string[] { "_ALPHAPREMULTIPLY_ON" }, null, new Tuple<string, float>[] { new Tuple<string, float>("_SrcBlend", 25.0f), new Tuple<string, float>("_DstBlend", 0.0f) }, null),
+                    .WithAttachedData(new Span( 2.5f, 3.5f), new string[] { "_ALPHAMODULATE_ON" }, new string[] { "_ALPHAPREMULTIPLY_ON" }, null, new Tuple<string, float>[] { new Tuple<string, float>("_SrcBlend", 2.0f), new Tuple<string, float>("_DstBlend", 0.0f) }, null),
                 new ScalarMatPropInfo(
                     "__cull",
                     "_Cull",
