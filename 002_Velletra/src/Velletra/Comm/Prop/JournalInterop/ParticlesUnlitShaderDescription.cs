@@ -87,7 +87,7 @@ namespace Velletra.Comm.Prop.JournalInterop
 					.WithAttachedData(new Span(-0.5f, 0.5f), null, new[] { "_ALPHAPREMULTIPLY_ON", "_ALPHAMODULATE_ON" }, null, new[] { Tuple.Create("_SrcBlend", 5f), Tuple.Create("_DstBlend", 10f) }, null)
 					.WithAttachedData(new Span(0.5f, 1.5f), new[] { "_ALPHAPREMULTIPLY_ON" }, new[] { "_ALPHAMODULATE_ON" }, null, new[] { Tuple.Create("_SrcBlend", 1f), Tuple.Create("_DstBlend", 10f) }, null)
 					.WithAttachedData(new Span(1.5f, 2.5f), null, new[] { "_ALPHAPREMULTIPLY_ON", "_ALPHAMODULATE_ON" }, null, new[] { Tuple.Create("_SrcBlend", 5f), Tuple.Create("_DstBlend", 1f) }, null)
-					.WithAttachedData(new Span(2.5f, 3.5f), new[] { "_ALPHAMODULATE_ON" }, new[] { "_ALPHAPREMULTIPLY_ON" }, null, new[] { Tuple.Create("_SrcBlend", 25f), Tuple.Create("_DstBlend", 0f) }, null),
+					.WithAttachedData(new Span(2.5f, 3.5f), new[] { "_ALPHAMODULATE_ON" }, new[] { "_ALPHAPREMULTIPLY_ON" }, null, new[] { Tuple.Create("_SrcBlend", 2f), Tuple.Create("_DstBlend", 0f) }, null),
 				new ScalarMatPropInfo("__cull", "_Cull", 2d, ScalarMeta("__cull")),
 				new ScalarMatPropInfo("_ColorMode", "_ColorMode", 0d, ScalarMeta("_ColorMode"))
 					.WithAttachedData(new Span(-0.5f, 0.5f), null, new[] { "_COLORADDSUBDIFF_ON", "_COLOROVERLAY_ON", "_COLORCOLOR_ON" }, null, null, null)
