@@ -31,9 +31,9 @@
         {
             if (id == null) return false;
             // Looks up the root object for the id; if the tracker finds nothing,
-            // GetComponentInChildren is called on that result without a null check.
+            // the lookup yields null and the flag is treated as absent.
             var r = Singletons.SessionObjectTracker().FindGameObjectWithId(id.ToRootId())
-                .GetComponentInChildren<MetaDataComponent>()?.MetaData;
+                ?.GetComponentInChildren<MetaDataComponent>()?.MetaData;
 
             // A null component or null metadata collection both count as the flag being absent.
             return r?.Any(s => s.Key == key) ?? false;
