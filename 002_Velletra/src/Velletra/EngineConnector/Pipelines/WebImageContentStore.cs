@@ -38,7 +38,7 @@ namespace Velletra.EngineConnector.Pipelines
 				// Local files are decoded through the main-thread scheduler because Unity texture
 				// creation has to run there.
 				if (u.IsFile)
-					return await Singletons.Scheduler().ExecInMainThreadTask(() => DoLocalFileTexture(k, pf));
+					return await Singletons.Scheduler().ExecInMainThreadTask(() => DoLocalFileTexture(u.LocalPath, pf));
 				else
 					return await DoDownloadedTexture(k, pf);
 			}
