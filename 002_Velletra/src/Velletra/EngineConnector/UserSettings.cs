@@ -648,6 +648,18 @@ namespace Velletra.EngineConnector
             {
                 ResavePlayerPrefs();
             };
+            TranscriptionShowOriginalText.ChangedEvent += (n, o) =>
+            {
+                ResavePlayerPrefs();
+            };
+            TranscriptionVrHudDistanceFromEyes.ChangedEvent += (n, o) =>
+            {
+                ResavePlayerPrefs();
+            };
+            TranscriptionMobileUIFontSize.ChangedEvent += (n, o) =>
+            {
+                ResavePlayerPrefs();
+            };
             #endregion
         }
 
@@ -952,6 +964,9 @@ namespace Velletra.EngineConnector
             data.SetInt("TranscriptionLineCountDesktop", TranscriptionLineCountDesktop.Value);
             data.SetInt("TranscriptionLineCountSpatial", TranscriptionLineCountSpatial.Value);
             data.SetColor("TranscriptionBackgroundColor", TranscriptionBackgroundColor.Value);
+            data.SetBool("TranscriptionShowOriginalText", TranscriptionShowOriginalText.Value);
+            data.SetFloat("TranscriptionVrHudDistanceFromEyes", TranscriptionVrHudDistanceFromEyes.Value);
+            data.SetInt("TranscriptionMobileUIFontSize", TranscriptionMobileUIFontSize.Value);
 
             data.Save();
         }
