@@ -154,7 +154,7 @@ namespace Velletra.PropertyImplementations
                     gameObject.transform);
             }
 
-            if (transformPropDiags.LiveGenerator.Value != null)
+            if (transformPropDiags == null || transformPropDiags.LiveGenerator.Value != null)
             {
                 // With no root policy or no live value, non-uniform scale is allowed; only an
                 // explicit false forces uniform scale. The x component wins, e.g. scale (2, 3, 4)
