@@ -307,7 +307,7 @@ namespace Velletra.PropertyImplementations
             // While a stream display has no assigned stream material yet, or there is no stream
             // display at all, the renderer gets the material. Once a stream material is assigned,
             // the slot is left to the stream display.
-            if (GetComponent<StreamDisplayComponent>() == null || GetComponent<StreamDisplayComponent>()?.assignedStreamMaterial != null)
+            if (GetComponent<StreamDisplayComponent>() == null || GetComponent<StreamDisplayComponent>()?.streamMaterial == null)
             {
                 var mats = GetComponent<Renderer>().sharedMaterials;
                 // sharedMaterials returns a copy, so the array has to be assigned back for the
