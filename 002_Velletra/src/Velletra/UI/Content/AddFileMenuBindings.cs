@@ -32,9 +32,8 @@ namespace Velletra.UI.Content
         private Action<IContextAccessor> addToLibrary;
         private Action<IContextAccessor> selectFile;
         /// <summary>
-        /// Shared by every upload this menu starts. The upload callbacks read this field when they
-        /// finish, not when they are created, so a later upload from the same menu replaces the
-        /// entry an earlier one reports against.
+        /// Holds the entry of the most recent upload this menu started. Each upload's callbacks
+        /// report against the entry created for that upload.
         /// </summary>
         private ProgressLibraryEntry progressEntry;
 
@@ -314,6 +313,7 @@ namespace Velletra.UI.Content
                 }
 
                 IProcessTaskHandle<string> conversionTask = null;
+                ProgressLibraryEntry entry = null;
 
                 IProcessTaskHandle<string> uploadProcessHandle = null;
                 if (importRequired.Value)
@@ -361,14 +361,14 @@ namespace Velletra.UI.Content
                                 }
 
                                 var uploadedAssetId = await ServerContentSystem.Instance.ContentManager.UploadPotentiallyNewObject(outputFilePath, Singletons.SessionController().LocalUserId, ObjectUsageEnumRest.Generic, pf);
-                                addFileComplete(uploadedAssetId, progressEntry);
+                                addFileComplete(uploadedAssetId, entry);
                                 return uploadedAssetId;
                             }
                             catch (Exception)
                             {
                                 // Removes the progress entry when an upload fails, then rethrows
                                 // so the process task still sees the failure.
-                                removeProgressOb(progressEntry);
+                                removeProgressOb(entry);
                                 throw;
                             }
                         }, new ProgressStep("Upload", "Upload converted " + selectedFileInputField.text));
@@ -397,12 +397,12 @@ namespace Velletra.UI.Content
                             try
                             {
                                 var r = await RestCommunicationHelpers.ContentComm.PostRequestObjectImport(req, pf);
-                                addFileComplete(r._id, progressEntry);
+                                addFileComplete(r._id, entry);
                                 return r._id;
                             }
                             catch (Exception)
                             {
-                                removeProgressOb(progressEntry);
+                                removeProgressOb(entry);
                                 throw;
                             }
                         }, new ProgressStep("Upload for Import", "Uploading " + selectedFileInputField.text + " for cloud import"));
@@ -430,12 +430,12 @@ namespace Velletra.UI.Content
 
                             var uploadedAssetId = await ServerContentSystem.Instance.ContentManager.UploadPotentiallyNewObject(file, Singletons.SessionController().LocalUserId, usageToUpload,
                                 pf);
-                            addFileComplete(uploadedAssetId, progressEntry);
+                            addFileComplete(uploadedAssetId, entry);
                             return uploadedAssetId;
                         }
                         catch (Exception)
                         {
-                            removeProgressOb(progressEntry);
+                            removeProgressOb(entry);
                             throw;
                         }
                     }, new ProgressStep("Upload File", "Uploading " + selectedFileInputField.text + "."));
@@ -446,7 +446,7 @@ namespace Velletra.UI.Content
 
                 // The conversion handle is passed only on the local-convert path and is null
                 // otherwise.
-                progressEntry = new ProgressLibraryEntry(uploadProcessHandle, conversionTask, selectedFileInputField.text);
+                progressEntry = entry = new ProgressLibraryEntry(uploadProcessHandle, conversionTask, selectedFileInputField.text);
                 addProgressOb(progressEntry);
             };
 
@@ -481,6 +481,7 @@ namespace Velletra.UI.Content
             }
 
             IProcessTaskHandle<string> uploadProcessHandle = null;
+            ProgressLibraryEntry entry = null;
             var uploadProcess = new ProcessTask<string>("Upload new Content");
 
             uploadProcess.Setup(async (pf) =>
@@ -494,12 +495,12 @@ namespace Velletra.UI.Content
                     }
 
                     var uploadedAssetId = await ServerContentSystem.Instance.ContentManager.UploadPotentiallyNewObject(file, Singletons.SessionController().LocalUserId, usageToUpload, pf);
-                    addFileComplete(uploadedAssetId, progressEntry);
+                    addFileComplete(uploadedAssetId, entry);
                     return uploadedAssetId;
                 }
                 catch (Exception)
                 {
-                    removeProgressOb(progressEntry);
+                    removeProgressOb(entry);
                     throw;
                 }
             }, new ProgressStep("Upload File", "Uploading " + file + "."));
@@ -507,9 +508,9 @@ namespace Velletra.UI.Content
             uploadProcessHandle = uploadProcess.GenerateHandle();
             Singletons.Scheduler().ExecInMainThread(() => uploadProcess.Execute(), "AddFileDirectly");
 
-            // Replaces the shared progressEntry, so any earlier upload from this menu will report
-            // its result against this new entry.
-            progressEntry = new ProgressLibraryEntry(uploadProcessHandle, null, file);
+            // Replaces the shared progressEntry; this upload still reports its result against
+            // its own entry.
+            progressEntry = entry = new ProgressLibraryEntry(uploadProcessHandle, null, file);
             addProgressOb(progressEntry);
         }
     }
