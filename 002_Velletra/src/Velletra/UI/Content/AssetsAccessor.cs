@@ -93,7 +93,7 @@ namespace Velletra.UI.Content
             /// <summary>
             /// Values are web hex strings, some with an alpha pair and some without.
             /// </summary>
-            private static readonly Dictionary<string, string> colors = new()
+            private static readonly Dictionary<string, string> colors = new(StringComparer.OrdinalIgnoreCase)
             {
                 { "trans", "#00000000" },
                 { "white", "#FFFFFFFF" },
