@@ -34,7 +34,7 @@ namespace Velletra.UI.Content
             inputOptions.Add(new DropdownOption(null, "Use Default"));
             // The list is bound below before this callback fills it, and entries added later show
             // up through the NotifyList.
-            Singletons.SessionController().RtcContext.FetchAudioInputOptions((opts) =>
+            Singletons.SessionController().RtcContext?.FetchAudioInputOptions((opts) =>
             {
                 foreach (var o in opts)
                 {
