@@ -44,13 +44,11 @@ namespace Velletra.UI.Content.Capture_Menu
         }
 
         /// <summary>
-        /// The tile list is cleared right away; the first old tile object is reused as the first
-        /// new entry so the list keeps at least one element built while awaiting.
+        /// The tile list is cleared right away and rebuilt from the fetched options once they
+        /// arrive.
         /// </summary>
         private async void RefreshMenu(IMultiCapturer capturer)
         {
-            var firstTile = captureTiles.FirstOrDefault(); //Keep at least this tile during the entire menu building process
-            
             captureTiles.Clear();
             loading.Value = true;
             
@@ -68,18 +66,8 @@ namespace Velletra.UI.Content.Capture_Menu
             foreach (var option in result.Options)
             {
                 DebugOutput.Info("Adding capture option " + option.Id + " with availability " + option.Availability);
-                // The reused tile keeps its old capture option, so the first entry does not take
-                // the first fetched option's data.
-                if (firstTile != null)
-                {
-                    captureTiles.Add(firstTile);
-                    firstTile = null;
-                }
-                else
-                {
-                    var containerOption = new CaptureMenuOption(option, capturer, handleSuccessfulCapture);
-                    captureTiles.Add(containerOption);
-                }
+                var containerOption = new CaptureMenuOption(option, capturer, handleSuccessfulCapture);
+                captureTiles.Add(containerOption);
             }
         }
         
