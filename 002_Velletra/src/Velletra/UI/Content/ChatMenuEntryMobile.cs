@@ -25,6 +25,7 @@ namespace Velletra.UI.Content
         [SerializeField] private GameObject bg_others;
         private MessageEntryObject message;
         private Action clearNewNotifications;
+        private Vector2? photoBasePosition;
 
         public void Setup(MessageEntryObject message, Action clearNewNotifications)
         {
@@ -54,9 +55,15 @@ namespace Velletra.UI.Content
                     .SubSettingReadonly((ndu) => ndu?.ResolvedDisplayName(), default);
                 bg_user.SetActive(false);
                 bg_others.SetActive(true);
-                // Moves the photo sideways for other users' messages. This adds to the current
-                // position, so calling Setup twice on the same row shifts it twice.
-                userPhoto.gameObject.GetComponent<RectTransform>().anchoredPosition += new Vector2(700, 0);
+                // Moves the photo sideways for other users' messages. The offset is applied to the
+                // first recorded position, so calling Setup again on the same row does not add up.
+                if (userPhoto != null)
+                {
+                    var photoRect = userPhoto.gameObject.GetComponent<RectTransform>();
+                    if (photoBasePosition == null)
+                        photoBasePosition = photoRect.anchoredPosition;
+                    photoRect.anchoredPosition = photoBasePosition.Value + new Vector2(700, 0);
+                }
             }
 
             strings["CreationTime"] = new Setting<string>(message.TimeCreated.ToLocalTime().ToString("h:mm tt"));
