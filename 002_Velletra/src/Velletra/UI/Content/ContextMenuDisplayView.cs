@@ -12,7 +12,9 @@ namespace Velletra.UI.Content
 
         void Awake()
         {
-            viewingXrCam = Singletons.DeviceInitManager().Device.Spectator.SpectatorViewingXrCamera;
+            var device = Singletons.DeviceInitManager().Device;
+            if (device != null && device.Spectator != null)
+                viewingXrCam = device.Spectator.SpectatorViewingXrCamera;
             
             // The view options only exist on a device that has both a screen and spatial output;
             // the value is fixed when the component wakes.
