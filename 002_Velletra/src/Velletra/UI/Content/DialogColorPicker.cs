@@ -22,6 +22,7 @@ namespace Velletra.UI.Content
         IContextAccessor context;
 
         Action onCloseDialog;
+        Action unsubscribeColorChanged;
 
         /// <summary>
         /// Replaces the field default, so the dialog edits the caller's setting in place and
@@ -173,11 +174,13 @@ namespace Velletra.UI.Content
 
             // Keeps the cached hue in step with changes from any widget or the eyedropper, and
             // forwards each change to the progress callback.
-            currentColor.ChangedEvent += (value, oldValue) =>
+            void OnColorChanged(Color value, Color oldValue)
             {
                 cachedHValue.Value = ColorHValue.Value;
                 onProgress?.Invoke(value);
-            };
+            }
+            currentColor.ChangedEvent += OnColorChanged;
+            unsubscribeColorChanged = () => currentColor.ChangedEvent -= OnColorChanged;
         }
 
         /// <summary>
@@ -217,6 +220,7 @@ namespace Velletra.UI.Content
         {
             base.OnDestroy();
             context?.Get<ModeController>().ReturnToExplicitMode();
+            unsubscribeColorChanged?.Invoke();
             onClose?.Invoke(currentColor.Value);
         }
 
