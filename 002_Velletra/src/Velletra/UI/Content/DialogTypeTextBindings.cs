@@ -66,6 +66,10 @@ namespace Velletra.UI.Content
             this.ExecOnDestroy(() =>
             {
                 dictating.ChangedEvent -= DictatingOnChangedEvent;
+                if (dictating.Value)
+                {
+                    Singletons.WrappedDictationHandler().StopListeningForDictation();
+                }
                 if (!submitted)
                 {
                     onCancelled?.Invoke();
