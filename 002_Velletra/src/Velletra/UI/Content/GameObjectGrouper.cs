@@ -18,7 +18,7 @@ namespace Velletra.UI.Content
             GameObject groupObj;
             // Group names share one dictionary, so a string group named like an enum value reuses
             // that canvas group.
-            if (GameObjectGroups.ContainsKey(group.ToString()))
+            if (GameObjectGroups.ContainsKey(group.ToString()) && GameObjectGroups[group.ToString()] != null)
             {
                 groupObj = GameObjectGroups[group.ToString()];
             }
@@ -27,7 +27,7 @@ namespace Velletra.UI.Content
                 groupObj = new GameObject(group.ToString());
                 // Canvas groups sit under a single root; plain object groups stay at scene root.
                 groupObj.transform.SetParent(canvasGroupsParent.transform);
-                GameObjectGroups.Add(group.ToString(), groupObj);
+                GameObjectGroups[group.ToString()] = groupObj;
             }
 
             //Send canvas to this parent go
@@ -37,12 +37,12 @@ namespace Velletra.UI.Content
         public static void AddGameObjectToGroup(GameObject go, string group)
         {
             GameObject groupObj;
-            if (GameObjectGroups.TryGetValue(group, out var obj))
+            if (GameObjectGroups.TryGetValue(group, out var obj) && obj != null)
                 groupObj = obj;
             else
             {
                 groupObj = new GameObject(group);
-                GameObjectGroups.Add(group, groupObj);
+                GameObjectGroups[group] = groupObj;
             }
 
             go.transform.SetParent(groupObj.transform);
@@ -56,7 +56,8 @@ namespace Velletra.UI.Content
         }
         
         /// <summary>
-        /// Static entries are kept even after a group object is destroyed.
+        /// Static entries are kept even after a group object is destroyed; the next use of that
+        /// name makes a new group object.
         /// </summary>
         private static readonly Dictionary<string, GameObject> GameObjectGroups = new();
     }
