@@ -81,10 +81,9 @@ namespace Velletra.UI.Content
                 // The link uses the hyphenated code, so it matches what is shown to the user.
                 guestLink.Value = UserSettings.Instance.UserPortalServerEndpointRoot + "/join/" +
                                   guestCode.Value;
-                // The date is formatted from expiresAt as returned, but the time is converted to
-                // local time first.
+                // The date and the time are both formatted from expiresAt converted to local time.
                 codeExpiration.Value =
-                    $"Expires: {resp.expiresAt:MMMM dd, yyyy} at {resp.expiresAt.ToLocalTime():h:mm tt}";
+                    $"Expires: {resp.expiresAt.ToLocalTime():MMMM dd, yyyy} at {resp.expiresAt.ToLocalTime():h:mm tt}";
             }
             catch (Exception e)
             {
