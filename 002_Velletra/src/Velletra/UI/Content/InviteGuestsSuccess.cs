@@ -66,9 +66,8 @@ namespace Velletra.UI.Content
                 // The link reuses the hyphenated code as shown, not the raw id.
                 guestLink.Value =
                     $"{UserSettings.Instance.UserPortalServerEndpointRoot}/join/{guestCode.Value}";
-                // The date is formatted from expiresAt unconverted, while the time is converted to
-                // local, so near midnight the two can fall on different days.
-                codeExpiration.Value = $"Expires: {codeData.expiresAt:MMMM dd, yyyy} at {codeData.expiresAt.ToLocalTime():h:mm tt}";
+                // Both the date and the time are formatted from expiresAt converted to local.
+                codeExpiration.Value = $"Expires: {codeData.expiresAt.ToLocalTime():MMMM dd, yyyy} at {codeData.expiresAt.ToLocalTime():h:mm tt}";
             }
             catch (Exception e)
             {
