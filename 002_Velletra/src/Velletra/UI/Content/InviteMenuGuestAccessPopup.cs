@@ -122,9 +122,8 @@ namespace Velletra.UI.Content
                 linkText.Value = joinLink;
                 webOnlyLinkText.Value = webOnlyLink;
                 keyText.Value = joinKey;
-                // The date is formatted from the value as returned, while the time uses local
-                // time. Near midnight the two can disagree by a day.
-                keyExpiration = $"Code expires on {res.expiresAt:MMMM dd, yyyy} at {res.expiresAt.ToLocalTime():h:mm tt}";
+                // The date and the time are both formatted in local time.
+                keyExpiration = $"Code expires on {res.expiresAt.ToLocalTime():MMMM dd, yyyy} at {res.expiresAt.ToLocalTime():h:mm tt}";
                 codeExpirationString.Value = keyExpiration;
             }
             catch (Exception e)
