@@ -678,10 +678,15 @@ namespace Velletra.UI.Content
                 {
                     try
                     {
-                        // Returning null on a refused file type leaves the placeholder and
-                        // inProgFlag untouched.
+                        // A refused file type drops the placeholder, clears inProgFlag and
+                        // returns null.
                         if (!HelperFunctions.CheckAndWarnFileTypeUploadPermissions(selectedFile))
+                        {
+                            TryRemoveProgressEntry(progressEntry, null);
+                            if (inProgFlag != null)
+                                inProgFlag.Value = false;
                             return null;
+                        }
 
                         string objectId = await ServerContentSystem.Instance.ContentManager.UploadPotentiallyNewObject(selectedFile, Singletons.SessionController().LocalUserId, default(ObjectUsageEnumRest), pf);
 
@@ -869,8 +874,8 @@ namespace Velletra.UI.Content
             {
                 if (libraryType != LibraryType.Skyboxes)
                 {
-                    // Don't include internal libraries
-                    if (entry is DefaultLibraryEntry lib && lib.LibraryUsage.Value != ObjectUsageEnum.Lighting)
+                    // Don't include internal libraries: built-in skyboxes (lighting or world-settings usage)
+                    if (entry is DefaultLibraryEntry lib && (lib.LibraryUsage.Value == ObjectUsageEnum.Lighting || lib.LibraryUsage.Value == ObjectUsageEnum.WorldSettings))
                         return false;
                 }
                 
