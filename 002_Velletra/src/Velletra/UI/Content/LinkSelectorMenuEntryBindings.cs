@@ -32,10 +32,12 @@ namespace Velletra.UI.Content
             this.psm = psm;
             
             // The entry shows as selected when the current fill points at this asset; with a null
-            // psm this matches a fill whose asset id is null.
+            // psm this matches a fill with no library item and an empty or missing asset id.
             bools["IsSelected"] = selectedMaterialFill == null
                 ? new Setting<bool>(false)
-                : selectedMaterialFill.Translating(id => id?.FromAsset == psm?.AbsoluteId);
+                : selectedMaterialFill.Translating(id => psm == null
+                    ? id?.FromLibrary == null && (id?.FromAsset == null || id.FromAsset == PropertyId.Empty)
+                    : id?.FromAsset == psm.AbsoluteId);
             
             // A null psm means the "None" entry, which has no thumbnail or name properties to
             // read.
