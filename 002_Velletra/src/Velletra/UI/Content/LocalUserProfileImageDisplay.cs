@@ -55,8 +55,8 @@ namespace Velletra.UI.Content
 
         public async Task SavePhotoDataToServer()
         {
-            // Only a local file path is uploaded; a remote URL left by ResetProfilePic or by the
-            // server is skipped.
+            // Only a local file path is uploaded; an empty path left by ResetProfilePic or a remote
+            // URL left by the server is skipped.
             if (!string.IsNullOrWhiteSpace(picturePath) && new Uri(picturePath).IsFile)
             { 
                 //Do link to our endpoint and save there
@@ -103,6 +103,7 @@ namespace Velletra.UI.Content
             // none.
             picTextureHandle = ServerContentSystem.Instance.WebImageStore.Request(picPath, "ProfileMenu Picture Url Update",
                 new Setting<int>(0));
+            var handle = picTextureHandle;
 
             try
             {
@@ -114,11 +115,16 @@ namespace Velletra.UI.Content
             catch (OperationCanceledException)
             {
                 PhotoTexture.Value = AssetsAccessor.Images.Instance.StringToTexture("profile_unset_image");
+                // A newer selection that released this request manages the indicator itself.
+                if (handle == picTextureHandle)
+                    LoadingTextureVisible.Value = false;
             }
             catch (Exception e)
             {
                 Velletra.Base.Core.DebugOutput.Warning($"Error in UpdateLocalProfilePicView: {e}");
                 PhotoTexture.Value = AssetsAccessor.Images.Instance.StringToTexture("profile_unset_image");
+                if (handle == picTextureHandle)
+                    LoadingTextureVisible.Value = false;
             }
         }
         public void RemoveProfilePic()
@@ -134,6 +140,7 @@ namespace Velletra.UI.Content
         {
             // Not awaited; this reloads from the server URL and drops the local selection from the
             // view.
+            picturePath = null;
             UpdateLocalProfilePicView(Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.Value?.PictureUrl?.Value);
         }
         
