@@ -72,6 +72,7 @@ namespace Velletra.UI.Content
                     guestMenu.UpdateCode(s);
 
                 viewingDevServerSwitcher.Value = false;
+                viewingMemberLogin.Value = !guest;
                 viewingGuestLogin.Value = guest;
             });
 
