@@ -207,6 +207,7 @@ namespace Velletra.UI.Content
             {
                 entry.ApplyIfUpdated();
             }
+            menuDirty.Value = false;
             
             context.Get<IPopupPlacer>().CloseAllPopups();
         }
