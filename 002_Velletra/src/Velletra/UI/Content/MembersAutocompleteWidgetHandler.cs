@@ -79,6 +79,7 @@ namespace Velletra.UI.Content
         private void HandleTabInput()
         {
             currentSelectedUserEntry?.DeselectUser();
+            currentSelectedUserEntry = null;
             EventSystem.current.SetSelectedGameObject(InputField.gameObject);
         }
 
