@@ -87,7 +87,7 @@ namespace Velletra.UI.Content.MenuManagement
 
             target.rotation = Quaternion.Euler(0f, eyesRotation.y, 0f);
 
-            var position = eyesPosition + eyes.forward * spatialCanvasPreferences.DistanceFromEyes;
+            var position = eyesPosition + Quaternion.Euler(0f, eyesRotation.y, 0f) * Vector3.forward * spatialCanvasPreferences.DistanceFromEyes;
             // Height comes from the eyes minus the offset rather than the forward point, so
             // looking down does not lower the panel further.
             var heightPosition = new Vector3(position.x, eyesPosition.y - spatialCanvasPreferences.HeightOffsetFromEyes, position.z);
