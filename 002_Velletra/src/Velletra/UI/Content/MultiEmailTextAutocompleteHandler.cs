@@ -107,13 +107,13 @@ namespace Velletra.UI.Content
             // Known users already selected are excluded, so they are not added twice.
             var nonDupeAlls = AllUsers.Where(u => SelectedUsers.All(u2 => u.Id != u2.Id));
             
-            // Matching is exact against the public identifier, which is compared without
-            // lower-casing while the input is lower-cased.
-            var nonDupeAllsFiltered = nonDupeAlls.Where(u => idents.Any(au => au == u.ResolvePublicIdentifier())).ToList();
+            // Matching is against the public identifier, compared ignoring case since the
+            // input is lower-cased.
+            var nonDupeAllsFiltered = nonDupeAlls.Where(u => idents.Any(au => string.Equals(au, u.ResolvePublicIdentifier(), System.StringComparison.OrdinalIgnoreCase))).ToList();
             
             // Unmatched input containing "@" becomes a guest user; other unmatched text is
             // silently ignored.
-            var relevantEmails = idents.Where(s => nonDupeAllsFiltered.All(up => s != up.ResolvePublicIdentifier())).Where(ident => ident.Contains("@")).Select(email => new NotifyDataUser(email, email, true, "guest")).ToList();
+            var relevantEmails = idents.Where(s => nonDupeAllsFiltered.All(up => !string.Equals(s, up.ResolvePublicIdentifier(), System.StringComparison.OrdinalIgnoreCase))).Where(ident => ident.Contains("@")).Select(email => new NotifyDataUser(email, email, true, "guest")).ToList();
 
             foreach (var dpUser in nonDupeAllsFiltered)
             {
