@@ -85,7 +85,7 @@ namespace Velletra.UI.Content
                 pageValue = 1;
             }
             
-            // maxPages is the floored total divided by entriesPerPage, so pages run 1..maxPages+1.
+            // maxPages is the floored (total - 1) divided by entriesPerPage, so pages run 1..maxPages+1.
             // For example, 12 items at 5 per page give maxPages 2 and pages 1 to 3.
             if (pageValue > maxPages + 1)
             {
@@ -110,7 +110,7 @@ namespace Velletra.UI.Content
 
             // The value is read once, so later count changes only apply through the add and remove
             // handlers.
-            maxPages = mapper.CountSetting.Translating(total => total / entriesPerPage).Value;
+            maxPages = mapper.CountSetting.Translating(total => (total - 1) / entriesPerPage).Value;
 
 
             // The default view lists every page. Otherwise the selection view is used away from
