@@ -82,6 +82,7 @@ namespace Velletra.UI.Content
             if (string.IsNullOrWhiteSpace(url))
             {
                 PhotoTexture.Value = AssetsAccessor.Images.Instance.StringToTexture("profile_unset_image");
+                LoadingTextureVisible.Value = false;
                 return;
             }
 
@@ -113,11 +114,12 @@ namespace Velletra.UI.Content
         }
         private async Task DoAwaitPicTexture()
         {
+            var handle = picTextureHandle;
             try
             {
                 // Reads the field at call time; a newer request releases this one, which arrives
                 // here as a cancellation.
-                var entry = await picTextureHandle.Task;
+                var entry = await handle.Task;
                 LoadingTextureVisible.Value = false;
                 PhotoTexture.Value = entry?.texture;
                 SetSizeAndRatio(entry?.texture);
@@ -125,11 +127,15 @@ namespace Velletra.UI.Content
             catch (OperationCanceledException)
             {
                 PhotoTexture.Value = AssetsAccessor.Images.Instance.StringToTexture("profile_unset_image");
+                if (handle == picTextureHandle)
+                    LoadingTextureVisible.Value = false;
             }
             catch (Exception e)
             {
                 Velletra.Base.Core.DebugOutput.Warning($"Error in ProfileImageDisplay.DoAwaitPicTexture: {e}");
                 PhotoTexture.Value = AssetsAccessor.Images.Instance.StringToTexture("profile_unset_image");
+                if (handle == picTextureHandle)
+                    LoadingTextureVisible.Value = false;
             }
         }
     }
