@@ -66,10 +66,15 @@ namespace Velletra.UI.Content
 
         public void Setup()
         {
+            if (localUser != null)
+            {
+                localUser.ChangedEvent -= LocalUserOnChangedEvent;
+            }
+
             localUser = Singletons.NotifyController().Notify.UsersSystem.ConnectedUser;
 
-            // Setup subscribes again on top of Awake's subscription, with no unsubscribe in
-            // between, so the handler can be attached more than once.
+            // Setup drops any earlier subscription before subscribing, so the handler is
+            // attached once.
             localUser.ChangedEvent += LocalUserOnChangedEvent;
 
             LocalUserOnChangedEvent(localUser.Value, null);
