@@ -280,9 +280,9 @@ namespace Velletra.UI.Content
 
         void OpenAvatarMenu()
         {
-            // Reloads from the connected user's data, discarding local avatar edits. Unlike Awake,
-            // this expects a connected user with avatar data to be present.
-            liveAvatarData = localUser.Value.AvatarData.Value?.Clone() ?? new AvatarDataLive();
+            // Reloads from the connected user's data, discarding local avatar edits. Like Awake,
+            // it falls back to an empty AvatarDataLive with no user or no avatar data.
+            liveAvatarData = localUser.Value?.AvatarData?.Value?.Clone() ?? new AvatarDataLive();
             // Opening the avatar tab discards any unsaved profile edits that were not saved in the
             // dialog.
             profileDirty.Value = false;
