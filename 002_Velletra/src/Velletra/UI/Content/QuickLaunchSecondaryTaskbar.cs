@@ -27,7 +27,7 @@ namespace Velletra.UI.Content
 
 		public void Setup(IContextAccessor ctx, System.Action onClose)
 		{
-			selection = ContextHelpers.ControllerDataContainer(ctx).GetIfExists<SelectionData>().SelectedObject;
+			selection = ContextHelpers.ControllerDataContainer(ctx).GetIfExists<SelectionData>()?.SelectedObject;
 		
 			// Drops the binding from an earlier Setup so repeated opens do not stack handlers on
 			// old selection settings.
