@@ -18,6 +18,7 @@ namespace Velletra.UI.Content
         private readonly Canvas canvas;
 
         private readonly Dictionary<GameObject, bool> scrimBehaviors = new();
+        private readonly Dictionary<GameObject, Action<GameObject>> closeCallbacks = new();
         private readonly Transform uiContainer;
 
         public NotifyList<GameObject> PopupsList { get; }
@@ -50,7 +51,18 @@ namespace Velletra.UI.Content
             screenspaceMenusVisible.ChangedEvent += (value, oldValue) => { canvas.gameObject.SetActive(value); };
         }
 
-        private void ScrimClicked() => TryClosingTopPopup();
+        private void ScrimClicked()
+        {
+            if (PopupsList.Count > 0 && scrimBehaviors.TryGetValue(PopupsList.Last(), out var closes) && !closes) return;
+            TryClosingTopPopup();
+        }
+
+        private void InvokeOnClose(GameObject p)
+        {
+            if (!closeCallbacks.TryGetValue(p, out var cb)) return;
+            closeCallbacks.Remove(p);
+            cb(p);
+        }
 
         public void CreatePopup(GameObject popup, bool stacking = false, bool scrimClosesPopup = true,
             Action<GameObject> onCreate = null, Action<GameObject> onClose = null)
@@ -72,6 +84,8 @@ namespace Velletra.UI.Content
 
             // Stored per popup; entries are never removed when popups close.
             scrimBehaviors[p] = scrimClosesPopup;
+            if (onClose != null)
+                closeCallbacks[p] = onClose;
 
             PopupsList.Add(p);
             
@@ -90,6 +104,7 @@ namespace Velletra.UI.Content
             // Reactivates the popup below so the stack always shows its top.
             if (PopupsList.Count > 0)
                 PopupsList.Last().SetActive(true);
+            InvokeOnClose(p);
         }
 
         public void CloseAllPopups()
@@ -97,8 +112,10 @@ namespace Velletra.UI.Content
             // Walks from the end so removing entries does not shift indices not yet visited.
             for (var i = PopupsList.Count - 1; i >= 0; i--)
             {
-                UnityEngine.Object.Destroy(PopupsList[i]);
-                PopupsList.Remove(PopupsList[i]);
+                var p = PopupsList[i];
+                UnityEngine.Object.Destroy(p);
+                PopupsList.Remove(p);
+                InvokeOnClose(p);
             }
         }
 
