@@ -67,7 +67,7 @@ namespace Velletra.UI.Content
             // Anchor and pivot are set to the nearer corner so the tooltip grows toward the screen
             // centre and stays on screen.
             var alignmentData = new AlignmentData(placeRight ? HorizontalAlignment.Right : HorizontalAlignment.Left,
-                placeTop ? VerticalAlignment.Bottom : VerticalAlignment.Top, false, false);
+                placeTop ? VerticalAlignment.Top : VerticalAlignment.Bottom, false, false);
             alignmentData.SetAnchorAndPivot(rect);
 
             // With a 1920x1080 canvas, (-0.25, -0.25) places it 480 left and 270 minus 15 down
