@@ -158,11 +158,11 @@ namespace Velletra.UI.Content
 
 		private void UserRemovedFromSelection(INotifyDataUser user)
 		{
-			// Removing one of several users clears the dirty flag; removing the last one returns
+			// Removing one of several users keeps the menu dirty; removing the last one returns
 			// to the access menu.
 			if (userSelectionHandler.HasSelectedUsers)
 			{
-				menuDirty.Value = false;
+				menuDirty.Value = true;
 				return;
 			}
 			else
