@@ -52,7 +52,7 @@ namespace Velletra.UI.Content
 
             // An unparsable local version becomes 0.0, so any readable server version counts as
             // newer.
-            var localVersion = "2025.1.22".ParseVersion() ?? new Version(0, 0);
+            var localVersion = Application.version.ParseVersion() ?? new Version(0, 0);
             
             var hasAppDownloadLink = new Setting<bool>(DeviceInfo.Info.HasAppDownloadLinks);
 
