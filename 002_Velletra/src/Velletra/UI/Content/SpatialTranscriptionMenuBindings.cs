@@ -40,9 +40,9 @@ namespace Velletra.UI.Content
 				}
 			}).DisposeOnDestroy(this);
 			
-			// Binds whatever existsSetting holds now; a later assignment in the state callback
-			// does not rebind this entry.
-			bools["TranscriptionExists"] = existsSetting;
+			// Binds CanBeOpened, which the state callback later binds to the exists setting,
+			// so this entry follows it once the session reaches InRoom.
+			bools["TranscriptionExists"] = CanBeOpened;
 
 			bools["TranscriptionHudOpen"] = hudVisible;
 			bools["TranscriptionSettingsOpen"] = settingsVisible; 
