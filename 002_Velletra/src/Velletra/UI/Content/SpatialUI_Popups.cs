@@ -55,6 +55,9 @@ namespace Velletra.UI.Content
             if (popupsList.Count == 0) return;
             SpatialUi_Base.MenuManager.CloseMenu(popupsList.Last());
             popupsList.Remove(popupsList.Last());
+            foreach (var p in popupsList.ToList())
+                if (p.NullOrDestroyed())
+                    popupsList.Remove(p);
             if (popupsList.Count > 0)
                 popupsList.Last().gameObject.SetActive(true);
         }
