@@ -45,9 +45,9 @@ namespace Velletra.UI.Content.ToolsMenu
 
         public void ColorPicker(VelletraPointerEvent ev)
         {
-            // This opens the picker on the Draw2D marker colour, not the Draw3D colour passed to
+            // This opens the picker on the Draw3D marker colour, the same colour passed to
             // colorPickerCommon in Awake.
-            DialogHelper.Create.ColorPicker(ev.Context, "colorPicker", context.Get<DisplaySpaceDataContainer>().Get<PenStateData>().Draw2D.MarkerColor, false);
+            DialogHelper.Create.ColorPicker(ev.Context, "colorPicker", context.Get<DisplaySpaceDataContainer>().Get<PenStateData>().Draw3D.MarkerColor, false);
         }
 
         public void Pen(VelletraPointerEvent pointerEvent)
