@@ -48,8 +48,8 @@ namespace Velletra.UI.Content.ToolsMenu
         
         public void ColorPicker(VelletraPointerEvent ev)
         {
-            // This edits the Draw2D marker colour, not the TextColor that is bound in Awake.
-            DialogHelper.Create.ColorPicker(ev.Context, "colorPicker", context.Get<DisplaySpaceDataContainer>().Get<PenStateData>().Draw2D.MarkerColor, false);
+            // This edits the TextColor that is bound in Awake.
+            DialogHelper.Create.ColorPicker(ev.Context, "colorPicker", context.Get<DisplaySpaceDataContainer>().Get<PenStateData>().TextColor, false);
         }
         
         public void Type(VelletraPointerEvent pointerEvent)
