@@ -317,9 +317,9 @@ namespace Velletra.UI.Content.ToolsMenu
 
 		public void Draw3dMode()
 		{
-            // The drawing eraser also counts as the current 3D draw tool here, unlike the
-            // InDraw3dMode flag, which matches only Draw3DMode.
-            if (modeController.ExplicitMode.Value is Draw3DMode || modeController.ExplicitMode.Value is DrawingEraserMode)
+            // Only Draw3DMode counts as the current 3D draw tool here, matching the
+            // InDraw3dMode flag.
+            if (modeController.ExplicitMode.Value is Draw3DMode)
             {
                 expanded.Value = !expanded.Value;
             }
