@@ -26,6 +26,7 @@ namespace Velletra.UI.Content.TopRibbon
             var context = Singletons.DesktopScenePointerContext();
             menusData = context.Get<DisplaySpaceDataContainer>().GetIfExists<DesktopPersistentMenusData>();
             menusData.PropertiesMenuOpen.ChangedEvent += PropertiesMenuOpenOnChangedEvent;
+            this.ExecOnDestroy(() => menusData.PropertiesMenuOpen.ChangedEvent -= PropertiesMenuOpenOnChangedEvent);
             // A ratio above 1.7 counts as wide, e.g. 1920x1080 is about 1.78 and passes, while
             // 1024x768 at 1.33 shows the tablet layout instead.
             var wideScreen = MenuBindingHelpers.CurrScreenAspectRatio().Translating(ratio => ratio > 1.7f);
@@ -242,9 +243,10 @@ namespace Velletra.UI.Content.TopRibbon
                 .SelectedObject?.Value;
                 
                 
-            // A fresh policy evaluation is read once here and not kept, unlike the ones bound in
-            // Start.
-            var check = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:spaceProperties").LiveValue;
+            // A fresh policy evaluation is read once here and disposed below, unlike the ones bound
+            // in Start.
+            var evaluation = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:spaceProperties");
+            var check = evaluation.LiveValue;
             
             
             // Only open the properties if we have something selected in the scene, or if we have a permission to open them
@@ -260,6 +262,7 @@ namespace Velletra.UI.Content.TopRibbon
                     RoomMenuInitializer.SpatialDesktopPropertiesMenuController.SetPropertiesMenuState(context, true, selection ?? new NodeSelection(PropertyDefs.RoomGlobals), StackAction.Replace);
                 }
             }
+            evaluation.Dispose();
         }
 
         private static Texture GetCameraIcon()
