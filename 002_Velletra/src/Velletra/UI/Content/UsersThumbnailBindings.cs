@@ -55,11 +55,11 @@ namespace Velletra.UI.Content
             muteWidget.Setup(user);
             
             var upData = user.User.User.UserData;
-            strings["DisplayName"] = upData.Translating(data => data.GetVisibleName());
-            strings["UserLocation"] = upData.Translating(data => data.UserLocation);
+            strings["DisplayName"] = upData.Translating(data => data?.GetVisibleName());
+            strings["UserLocation"] = upData.Translating(data => data?.UserLocation);
             // Shows the screen name alone when it matches the visible name; otherwise screen name
             // with the visible name below in brackets.
-            strings["FullNameAndDisplayName"] = upData.Translating(data => data.GetVisibleName() != data.ScreenName ? $"{data.ScreenName}\n({data.GetVisibleName()})" : $"{data.ScreenName}");
+            strings["FullNameAndDisplayName"] = upData.Translating(data => data == null ? null : data.GetVisibleName() != data.ScreenName ? $"{data.ScreenName}\n({data.GetVisibleName()})" : $"{data.ScreenName}");
 
             // Order matters: the named device ids win first, then the ar/vr mode checks, so
             // "macos" or "windows" only match when the mode is neither ar nor vr. A null device
