@@ -137,9 +137,9 @@ namespace Velletra.UI.Content
 
       selectedBody.ChangedEvent += SelectedBodyChanged;
       
-      // These read localUser.Value with no null guard, unlike the two lines above.
-      primaryColor = new Setting<Color>(localUser.Value.AvatarData.Value?.PrimaryColor.ToColor() ?? default);
-      secondaryColor = new Setting<Color>(localUser.Value.AvatarData.Value?.SecondaryColor.ToColor() ?? default);
+      // These read localUser.Value with the same null guard as the two lines above.
+      primaryColor = new Setting<Color>(localUser.Value?.AvatarData?.Value?.PrimaryColor.ToColor() ?? default);
+      secondaryColor = new Setting<Color>(localUser.Value?.AvatarData?.Value?.SecondaryColor.ToColor() ?? default);
       
       // hook up all the colors
       currentColor = new Setting<Color>(DeAlpha(primaryColor.Value));
