@@ -19,6 +19,7 @@ namespace Velletra.UI.Content
         
         private VideoConferenceStreaming streamer;
         private MuteUserWidget currentWidget;
+        private SessionUserWrapper shownUser;
 
         public void Setup(ISetting<SessionUserWrapper> user, VideoConferenceStreaming currentStreamer, bool pinUserByDefault)
         {
@@ -84,17 +85,18 @@ namespace Velletra.UI.Content
 
         private void CurrentSelectedUserChanged(SessionUserWrapper newUser, SessionUserWrapper oldUser)
         {
-            if (oldUser != null)
-            {
-                oldUser.UserExited -= UserExited;
-            }
-            
             // The exit handler and widget change only when the feed accepted the user, so a
-            // rejected user leaves the old state and its exit handler unattached.
+            // rejected user leaves the old state with its exit handler still attached.
             if (streamer.TryUpdateFeed(newUser))
             {
+                if (shownUser != null)
+                {
+                    shownUser.UserExited -= UserExited;
+                }
+                
                 muteUserWidgetPrefab.User.Value = newUser;
                 newUser.UserExited += UserExited;
+                shownUser = newUser;
 
                 UpdateCurrentPinnedSpeaker(newUser);
             }
