@@ -269,7 +269,7 @@ namespace Velletra.UI.Content
                     me.ConnectedMember?.Value?.LastAccess?.Value != null,
                     other.ConnectedMember?.Value?.LastAccess?.Value != null);
 
-                var comp = Comparer<bool>.Default.Compare(a, b);
+                var comp = Comparer<bool>.Default.Compare(b, a);
 
                 // The reversed flag passed to OrderFunc would flip this tie-break too, so it is
                 // pre-negated here to cancel that and keep rooms without last access at the end in
