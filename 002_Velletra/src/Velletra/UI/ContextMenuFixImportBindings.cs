@@ -22,12 +22,12 @@ namespace Velletra.UI
             var scale = new PolledSetting<float>(Singletons.Scheduler().BaseScheduler, 0.1f, () => Singletons.SessionObjectTracker().FindGameObjectWithId(HelperFunctions.ImportTransform(id))?.transform.localScale.x ?? 1);
 
             // The unit is inferred from 1/scale, which must match that unit's units-per-meter.
-            // Millimeters allow a 0.1 tolerance; the other units need a near-exact match.
+            // Each unit allows a 0.1 tolerance.
             bools["UsingMillimeters"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Millimeters), 0.1f));
-            bools["UsingCentimeters"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Centimeters), float.Epsilon));
-            bools["UsingInches"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Inches), float.Epsilon));
-            bools["UsingFeet"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Feet), float.Epsilon));
-            bools["UsingMeters"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Meters), float.Epsilon));
+            bools["UsingCentimeters"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Centimeters), 0.1f));
+            bools["UsingInches"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Inches), 0.1f));
+            bools["UsingFeet"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Feet), 0.1f));
+            bools["UsingMeters"] = scale.Translating(scl => HelperFunctions.AlmostEquals(1/scl, UnitConversion.UnitsPerMeter(ScaleUnits.Meters), 0.1f));
 
             // Stops the polling when this menu is destroyed.
             scale.DisposeOnDestroy(this);
