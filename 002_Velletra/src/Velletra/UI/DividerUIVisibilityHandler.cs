@@ -61,6 +61,7 @@ namespace Velletra.UI
 
             // Only after this point does ReallowAssignment restore the computed visibility instead
             // of forcing the divider on.
+            VisChanged();
             visSetUp = true;
         }
 
