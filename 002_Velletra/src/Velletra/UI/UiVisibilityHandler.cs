@@ -43,8 +43,15 @@ namespace Velletra.UI
 
             // In the white label branch, changes to the bound setting only trigger a
             // re-evaluation. Visibility itself comes from the table lookup for
-            // WhiteLabelElementId.
-            if (!WhiteLabelElementId.IsNullOrWhitespace())
+            // WhiteLabelElementId. Without source bindings the lookup is applied once and is also
+            // what VisSetting reports.
+            if (!WhiteLabelElementId.IsNullOrWhitespace() && SrcBindings == null)
+            {
+                visSetting.Value = CustomDataTable.GetUiElementVisible(WhiteLabelElementId);
+                if (!blockAssignment)
+                    gameObject.SetActive(visSetting.Value);
+            }
+            else if (!WhiteLabelElementId.IsNullOrWhitespace())
             {
                 IReadonlySetting<bool> visSettingSrc = SrcBindings.bools[VisibilitySetting];
                 visSetting.BindTo(visSettingSrc);
@@ -81,11 +88,13 @@ namespace Velletra.UI
 
                 // Each configured source calls BindTo in turn. If more than one source is set, the
                 // one bound last decides VisSetting.
-                visSetting.BindTo(permHandle.LiveValue);
+                IReadonlySetting<bool> permVis = permHandle.LiveValue;
+                if (Inverse) permVis = permVis.Inverse();
+                visSetting.BindTo(permVis);
                 permHandle.LiveValue.Bind(v =>
                 {
-                    // Inverse affects only the active state here. VisSetting is bound to the raw
-                    // permission value.
+                    // Inverse applies to the active state here, matching the value bound to
+                    // VisSetting.
                     var visTo = Inverse ? !v : v;
 
                     if (!blockAssignment)
