@@ -41,6 +41,11 @@ namespace Velletra.UI
 
 			onEndEdit.AddListener(OnEndEdit);
 			onValueChanged.AddListener(ValueChanged);
+
+			if (SrcBindings != null && ValueSetting != null)
+			{
+				SrcBindings.changeableStrings[ValueSetting].ChangedEvent += OnChangedEvent;
+			}
 		}
 
 		void ValueChanged(string newVal)
