@@ -36,6 +36,7 @@ namespace Velletra.UI
         protected bool IsScreen;
         private IDisposable notifyMapper;
         private bool selected;
+        private bool noMatches;
 
         //Called by menu bindings
         public void Setup(IReadonlyNotifyList<INotifyDataUser> allUsers)
@@ -87,11 +88,13 @@ namespace Velletra.UI
 
         private void Update()
         {
-            // Text with no matches goes to the subclass hook instead of the dropdown handling.
-            if (!string.IsNullOrEmpty(InputField.text) && (options == null || options.Count == 0))
+            // Text with no matches goes to the subclass hook. The "no match" row is still an open
+            // dropdown, so it keeps the dropdown handling below.
+            if (!string.IsNullOrEmpty(InputField.text) && (options == null || options.Count == 0 || noMatches))
             {
                 HandleInputFieldOnlyActions();
-                return;
+                if (!noMatches)
+                    return;
             }
             
             if (options != null && options.Count > 0)
@@ -214,6 +217,7 @@ namespace Velletra.UI
         private List<AutocompleteUserOption> AutocompleteUsersFunc(string searchString)
         {
             List<AutocompleteUserOption> autocompleteItems = new();
+            noMatches = false;
             // Empty text yields no options, which closes the dropdown content instead of listing
             // everyone.
             if (searchString.Length == 0)
@@ -237,6 +241,7 @@ namespace Velletra.UI
             if (filteredResults.Count == 0 && !string.IsNullOrEmpty(InputField.text))
             {
                 autocompleteItems.Add(new(null));
+                noMatches = true;
             }
 
             return autocompleteItems;
