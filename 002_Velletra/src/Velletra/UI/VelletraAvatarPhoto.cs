@@ -217,10 +217,17 @@ namespace Velletra.UI
                         return null;
                     });
             
-            // The current strategy is set up before subscribing. Later changes go through
-            // PhotoStratUpdated, which disposes the old strategy before setting up the new one.
-            combinedSetting.Value?.Setup(this);
+            if (photoGetStrat != null)
+            {
+                photoGetStrat.ChangedEvent -= PhotoStratUpdated;
+                photoGetStrat.Value?.Dispose();
+            }
+
+            // Subscribing first caches the current strategy, so the one set up here is the one
+            // later disposed. Later changes go through PhotoStratUpdated, which disposes the old
+            // strategy before setting up the new one.
             combinedSetting.ChangedEvent += PhotoStratUpdated;
+            combinedSetting.Value?.Setup(this);
             
             photoGetStrat = combinedSetting;
         }
