@@ -47,17 +47,16 @@ namespace Velletra.UI
 
             pointerDown = true;
             // Starts the long-hold timer; a click before 0.75 seconds cancels it.
-            delayedHoldRoutine = Singletons.Scheduler().ExecCoRoutine(DelayedHoldRoutine(((VelletraPointerEvent)eventData).Context));
+            delayedHoldRoutine = Singletons.Scheduler().ExecCoRoutine(DelayedHoldRoutine((VelletraPointerEvent)eventData));
         }
 
-        private IEnumerator DelayedHoldRoutine(IContextAccessor ctx)
+        private IEnumerator DelayedHoldRoutine(VelletraPointerEvent holdEventData)
         {
             yield return new WaitForSeconds(0.75f);
 
-            // Invokes with the context cast to VelletraPointerEvent, which yields null if the
-            // context is not one.
+            // Invokes with the pointer event that started the hold.
             if (pointerDown)
-                OnLongHoldPointerData?.Invoke(ctx as VelletraPointerEvent);
+                OnLongHoldPointerData?.Invoke(holdEventData);
 
             yield break;
         }
