@@ -69,13 +69,18 @@ namespace Velletra.UI
             // only runs at the end of the frame and the new item would otherwise land at the wrong
             // index.
             childTrans.transform.SetParent(null);
-            Destroy(childTrans.gameObject);
+            var oldGo = childTrans.gameObject;
+            Children.Remove(oldGo);
+            var oldKey = listElements.FirstOrDefault(kv => kv.Value == oldGo).Key;
+            if (oldKey != null)
+                listElements.Remove(oldKey);
+            Destroy(oldGo);
             
             //build back up new item
             var item = list[index];
-            // The replaced element is not added to Children, so Children and the visible children
-            // can drift apart after a change.
+            // The replacement is added to Children in place of the destroyed child.
             listElements[item] = Instantiate(ElementPrefab, transform);
+            Children.Add(listElements[item]);
             listElements[item].SetLayerRecursive(this.gameObject.layer);
             
             listElements[item].transform.SetSiblingIndex(index);
