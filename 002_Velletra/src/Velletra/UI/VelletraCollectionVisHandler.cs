@@ -49,6 +49,9 @@ namespace Velletra.UI
             {
                 nonVisHandledChildren.Set();
             }
+
+            if (visSetUp)
+                VisChanged();
         }
 
         private void ItemRemoved(GameObject item)
@@ -63,6 +66,9 @@ namespace Velletra.UI
             {
                 nonVisHandledChildren.Unset();
             }
+
+            if (visSetUp)
+                VisChanged();
         }
 
         private void VisChanged(bool newValue, bool oldValue) => VisChanged();
