@@ -45,6 +45,13 @@ namespace Velletra.UI
             }
         }
         
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (Application.isPlaying && SrcBindings != null && SrcBindings.changeableFloats.ContainsKey(ValueSetting))
+                SrcBindings.changeableFloats[ValueSetting].ChangedEvent -= OnChangedEvent;
+        }
+
         void ValueChanged(float f)
         {
             if (debounce) return;
