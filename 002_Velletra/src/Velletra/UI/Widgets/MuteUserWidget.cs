@@ -28,7 +28,7 @@ namespace Velletra.UI.Widgets
             // Users that are not remote (including the local user) fall back to a fixed
             // Established status, so they never show a connecting spinner; Started applies only
             // while the user wrapper itself is null.
-            var connectionStatus = User.SubSettingReadonly(u => (u?.User as ISessionCommunicationRemoteUser)?.Rtc.ConnectionStatus ?? new Setting<Velletra.RtcCommon.RtcConnectionStatus>(Velletra.RtcCommon.RtcConnectionStatus.Established), Velletra.RtcCommon.RtcConnectionStatus.Started); 
+            var connectionStatus = User.SubSettingReadonly(u => (u?.User as ISessionCommunicationRemoteUser)?.Rtc?.ConnectionStatus ?? new Setting<Velletra.RtcCommon.RtcConnectionStatus>(Velletra.RtcCommon.RtcConnectionStatus.Established), Velletra.RtcCommon.RtcConnectionStatus.Started); 
             bools["Connected"] = connectionStatus.Translating(s => s == Velletra.RtcCommon.RtcConnectionStatus.Established);
             bools["Connecting"] = connectionStatus.Translating(s => s == Velletra.RtcCommon.RtcConnectionStatus.Establishing || s == Velletra.RtcCommon.RtcConnectionStatus.Negotiating);
             bools["NoConnection"] = connectionStatus.Translating(s => s == Velletra.RtcCommon.RtcConnectionStatus.Terminated || s == Velletra.RtcCommon.RtcConnectionStatus.Failed || s == Velletra.RtcCommon.RtcConnectionStatus.Unavailable);
