@@ -86,7 +86,7 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerDownHandler,
 				Singletons.DeviceInitManager().Device.Spectator.CameraManager.AddStrategy(currStrat);
 			}
 			
-			CameraMovementHelpers.UpdatePanCameraMovementBehavior(currStrat, z, x);
+			CameraMovementHelpers.UpdatePanCameraMovementBehavior(currStrat, inputDirection.z, inputDirection.x);
 		}
 
 	}
