@@ -60,7 +60,11 @@ public class VoiceDetectorWindows : MonoBehaviour, IDictationWrapper
             // Each branch waits for Status to confirm a change before moving on, so Start and Stop
             // are never issued twice.
             if (currState == WindowsDictationState.Running)
+            {
+                if (dictationRecog.Status == SpeechSystemStatus.Stopped)
+                    currState = WindowsDictationState.Stopped;
                 return;
+            }
 
             if (currState == WindowsDictationState.Starting)
             {
