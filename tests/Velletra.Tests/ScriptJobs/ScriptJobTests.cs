@@ -58,6 +58,24 @@ holo.on({ type: 'property', property: 'name' }, () => {
             }
         }
 
+        /// <summary>A script's point trigger fires when the pointer moves onto its target in Interact, with no button pressed.</summary>
+        [Fact]
+        public void PointTriggerFiresWhenThePointerMovesOntoTheObject()
+        {
+            using var program = Editing.Join();
+            var cube = Model.DropCube(program, new Vector2(Screen.width * 0.6f, Screen.height * 0.25f));
+            Drop("pointer.js", @"
+holo.on({ type: 'timer', seconds: 0.2 }, () => holo.set('name', 'Pointer ready'));
+holo.on({ type: 'interaction', target: '../*', interactionType: 'point', enable2dInteractions: true }, () => holo.set('name', 'Pointed at'));", new Vector2(Screen.width * 0.3f, Screen.height * 0.25f));
+            Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.ToOp().ToString().Contains("Pointer ready"), 60), program.Screen);
+
+            Assert.True(ScreenReader.Click("Interact"));
+            HostInput.SetMousePosition(Editing.OnScreen(cube));
+            Player.Frame();
+            Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.ToOp().ToString().Contains("Pointed at")), program.Screen);
+            program.Quit();
+        }
+
         private static void Drop(string name, string text, Vector2 at)
         {
             var dir = Directory.CreateTempSubdirectory("velletra-script").FullName;
