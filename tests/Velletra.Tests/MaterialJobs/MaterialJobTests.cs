@@ -24,6 +24,7 @@ namespace Velletra.Tests.MaterialJobs
             var part = cube.GetComponentInChildren<MeshRenderer>();
             var (red, texture) = (part.sharedMaterial, part.sharedMaterial.mainTexture);
             Assert.NotNull(texture);
+            var (textureName, pixels) = (texture.name, Assert.IsType<Texture2D>(texture).GetPixels32());
             void EditPartProperties()
             {
                 EditRoom.OpenTool(program, "Explore", "[button Select Parts]");
@@ -60,8 +61,11 @@ namespace Velletra.Tests.MaterialJobs
             part = cube.GetComponentInChildren<MeshRenderer>();
             EditPartProperties();
             Assert.True(program.RunUntil(() => MaterialRow(program) == "Red (Copy)"), program.Screen);
-            Assert.True(program.RunUntil(() => part.sharedMaterial.name != red.name && part.sharedMaterial.color == Color.red && part.sharedMaterial.mainTexture == texture),
+            // Leaving released the model, so joining again loaded its texture anew: the same picture, which the later checks compare with.
+            Assert.True(program.RunUntil(() => part.sharedMaterial.name != red.name && part.sharedMaterial.color == Color.red
+                    && part.sharedMaterial.mainTexture is Texture2D shown && shown.name == textureName && shown.GetPixels32().SequenceEqual(pixels)),
                 $"{part.sharedMaterial.color} {part.sharedMaterial.mainTexture}\n{program.Screen}");
+            texture = part.sharedMaterial.mainTexture;
 
             // Export writes the material to a file and puts it in the library.
             Assert.True(ScreenReader.Click("Export"));
