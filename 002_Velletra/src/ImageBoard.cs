@@ -19,7 +19,7 @@ public class ImageBoard : GenericBoard
         var rootObj = base.BuildPrefab();
 
         // Requires ImageBoardDisplaySurface to be present, or this throws on null.
-        rootObj.GetComponentInChildren<ImageBoardController>().SizeController = SizeController;
+        rootObj.GetComponentInChildren<ImageBoardController>(true).SizeController = SizeController;
         SizeController.TwoSidedBoard = true;
         return rootObj;
     }
