@@ -30,7 +30,7 @@ public class StreamBoard : GenericBoard {
 		}
 		// This needs the display surface built by base.BuildPrefab, which adds
 		// StreamBoardUiController.
-		prefab.GetComponentInChildren<StreamBoardUiController>().StreamOverlayText = statusSurface.OverlayText;
+		prefab.GetComponentInChildren<StreamBoardUiController>(true).StreamOverlayText = statusSurface.OverlayText;
 		
 		return prefab;
 	}
