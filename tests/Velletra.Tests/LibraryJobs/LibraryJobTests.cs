@@ -137,6 +137,20 @@ namespace Velletra.Tests.LibraryJobs
             program.Quit();
         }
 
+        [Fact]
+        public void TheListViewShowsEachColumnHeaderOnce()
+        {
+            using var uploads = new Uploads();
+            using var program = new RunningProgram();
+            JoinWithUpload(program, uploads);
+            OpenLibrary(program);
+            Assert.True(ScreenReader.Click("List View"), program.Screen);
+            Assert.True(program.RunUntilShown("[button Rarity]"), program.Screen);
+            foreach (var header in new[] { "Name", "File Size", "Upload Date", "Rarity" })
+                Assert.True(program.Screen.Split("[button " + header + "]").Length == 2, program.Screen);
+            program.Quit();
+        }
+
         /// <summary>
         /// A right click on the library tile where it comes to rest: the first selection opens the
         /// details panel, which scrolls the list, and the list springs back into place over a few
