@@ -142,6 +142,38 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
+        /// Job 43: in the top view a right-drag pans the view and leaves it looking straight down.
+        /// </summary>
+        [Fact]
+        public void RightDragInTheTopViewPansWithoutTurning()
+        {
+            using var program = InSpace();
+            var camera = Camera.main.transform;
+            Pick(program, "Camera", "Top");
+            Assert.True(program.RunUntil(() => Camera.main.orthographic && Mathf.Abs(Mathf.DeltaAngle(camera.eulerAngles.y, 180f)) < 1f
+                && Mathf.Abs(Mathf.DeltaAngle(camera.eulerAngles.x, 90f)) < 2f, 5), camera.eulerAngles.ToString());
+            var start = camera.position;
+            var at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            HostInput.SetMousePosition(at);
+            Player.Frame();
+            HostInput.SetMouseButton(1, true);
+            Player.Frame();
+            var turned = Vector3.zero;
+            Assert.True(program.RunUntil(() =>
+            {
+                if (Mathf.Abs(Mathf.DeltaAngle(camera.eulerAngles.y, 180f)) >= 1f || Mathf.Abs(Mathf.DeltaAngle(camera.eulerAngles.x, 90f)) >= 2f)
+                    turned = camera.eulerAngles;
+                at += new Vector2(5, 0);
+                HostInput.SetMousePosition(at);
+                return Vector3.Distance(camera.position, start) > 0.5f;
+            }, 5), camera.position + " vs " + start);
+            HostInput.SetMouseButton(1, false);
+            Player.Frame();
+            Assert.True(turned == Vector3.zero, turned.ToString());
+            program.Quit();
+        }
+
+        /// <summary>
         /// Job 43: modes the space's policies forbid are refused: the default walk falls back to the
         /// next allowed mode on joining, and neither it nor flying is offered in the Camera menu.
         /// </summary>
