@@ -38,6 +38,27 @@ namespace Velletra.Tests.MeasureJobs
             program.Quit();
         }
 
+        /// <summary>Two points on a model measure relative to it; a third click, on a board, starts a new measurement that is not.</summary>
+        [Fact]
+        public void ANewMeasurementOnAnotherObjectDropsTheFirstObjectsFrame()
+        {
+            using var program = Editing.Join();
+            var cube = MaterialJobs.Model.DropCube(program, new Vector2(Screen.width * 0.3f, Screen.height * 0.25f));
+            var board = Editing.PlaceWhiteboard(program);
+            Assert.True(ScreenReader.Click("Measure"));
+            Assert.True(ScreenReader.Click("Measure"));
+            Assert.True(program.RunUntilShown("[button Meters]"), program.Screen);
+            var onCube = Editing.OnScreen(cube);
+            Editing.Click(onCube);
+            Editing.Click(onCube - new Vector2(0, 4));
+            Physics.Raycast(Camera.main.ScreenPointToRay(onCube), out var hit);
+            var relative = "Relative to " + hit.collider.gameObject.name;
+            Assert.True(program.RunUntilShown(relative), program.Screen);
+            Editing.Click(Editing.OnScreen(board));
+            Assert.True(program.RunUntil(() => !program.Screen.Contains(relative)), program.Screen);
+            program.Quit();
+        }
+
         /// <summary>The first distance the screen shows in the unit, e.g. "0.123 m".</summary>
         private static float? Distance(Velletra.Tests.Start.RunningProgram program, string unit)
         {
