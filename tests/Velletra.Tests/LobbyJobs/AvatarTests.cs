@@ -100,6 +100,35 @@ namespace Velletra.Tests.LobbyJobs
             program.Quit();
         }
 
+        [Fact]
+        public void AReadyPlayerMeAvatarWhoseDownloadFailedLoadsWhenShownAgain()
+        {
+            using var served = new AvatarService { ModelFailures = 1 };
+            using var program = new RunningProgram();
+            program.Data.customer.readyPlayerMeEnabled = true;
+            program.LogIn();
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
+            ScreenReader.Click("Profile");
+            Assert.True(program.RunUntilShown("[button Pick Body]"), program.Screen);
+            ScreenReader.Click("Ready Player Me");
+            // The first download of the model fails after its metadata was fetched.
+            ScreenReader.Type("Avatar address (.glb)", served.Root + "avatars/6512.glb");
+            Assert.True(program.RunUntilShown("[button Use Avatar]"), program.Screen);
+            ScreenReader.Click("Use Avatar");
+            Assert.True(program.RunUntil(() => served.ModelFailures == 0 && !Singletons.AvatarRealTimeDisplayHelper().AvatarUploading.Value), program.Screen);
+            ScreenReader.Click("Save");
+            Assert.True(program.RunUntil(() => Saved(program)?.AvatarBody?.ReadyPlayerMeId == served.Root + "avatars/6512.glb"), program.Data.User("u-alice").avatarData);
+            ScreenReader.Click("Close");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[input Address]")), program.Screen);
+            // Opened again, the menu shows the saved avatar: its model is downloaded again.
+            ScreenReader.Click("Profile");
+            Assert.True(program.RunUntilShown("[input Address]"), program.Screen);
+            Assert.True(program.RunUntil(() => Singletons.AvatarRealTimeDisplayHelper().GetComponentsInChildren<MeshRenderer>().Any(r => r.name == "Wolf3D_Body")), program.Screen);
+            ScreenReader.Click("Close");
+            Assert.True(program.RunUntil(() => !program.Screen.Contains("[input Address]")), program.Screen);
+            program.Quit();
+        }
+
         private static NotifyObjectData Library(string id, string name, ObjectUsageEnumRest usage) => new NotifyObjectData
         {
             _id = id, name = name, filename = id + ".holo", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Holo, usage = usage,
@@ -156,6 +185,8 @@ namespace Velletra.Tests.LobbyJobs
         {
             private readonly HttpListener listener = new HttpListener();
             public readonly string Root;
+            /// <summary>How many of the next model requests fail.</summary>
+            public int ModelFailures;
 
             public AvatarService()
             {
@@ -173,6 +204,11 @@ namespace Velletra.Tests.LobbyJobs
                         var ctx = await listener.GetContextAsync();
                         var path = ctx.Request.Url.AbsolutePath;
                         var body = path == "/avatars/6512.json" ? System.Text.Encoding.UTF8.GetBytes("{\"bodyType\":\"halfbody\",\"outfitGender\":\"feminine\"}") : path == "/avatars/6512.glb" ? glb : null;
+                        if (path == "/avatars/6512.glb" && ModelFailures > 0)
+                        {
+                            body = null;
+                            ModelFailures--;
+                        }
                         ctx.Response.StatusCode = body == null ? 404 : 200;
                         ctx.Response.Headers["Last-Modified"] = "Tue, 02 Jan 2024 10:00:00 GMT";
                         if (body != null)
