@@ -217,6 +217,21 @@ namespace Velletra.Tests.AccountJobs
         }
 
         [Fact]
+        public void AJoinCodeFromTheServerSwitcherShowsTheGuestJoinAlone()
+        {
+            using var program = new RunningProgram();
+            program.Data.joinCodes.Add(new RestRoomCommunication.JoinCodeData { id = "123456789", roomId = "r-demo", expiresAt = DateTime.UtcNow.AddDays(1) });
+            Assert.True(program.RunUntilShown("[button Change Server]"), program.Screen);
+            ScreenReader.Click("Change Server");
+            ScreenReader.Type("Meeting code", "123456789");
+            ScreenReader.Click("Join with Code");
+            // The guest join shows with the code, and the member login it replaces is gone.
+            Assert.True(program.RunUntilShown("[button Member Login]"), program.Screen);
+            Assert.DoesNotContain("[button Sign In]", program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
         public void GuestJoinsASpaceByAnInstantLink()
         {
             // Another user's sign-in does not open Ivy's link.
