@@ -66,6 +66,20 @@ namespace Velletra.Tests.EditJobs
             program.Quit();
         }
 
+        /// <summary>From the 2D eraser, the Draw 3D button switches to 3D drawing.</summary>
+        [Fact]
+        public void Draw3dFromTheEraserSwitchesTo3dDrawing()
+        {
+            using var program = Join();
+            var modes = Singletons.DesktopScenePointerContext().Get<ModeController>();
+            OpenTool(program, "Draw", "Eraser");
+            Assert.True(ScreenReader.Click("Eraser"));
+            Assert.True(program.RunUntil(() => modes.ExplicitMode.Value is DrawingEraserMode), program.Screen);
+            Assert.True(ScreenReader.Click("Draw 3D"), program.Screen);
+            Assert.True(program.RunUntil(() => modes.ExplicitMode.Value is Draw3DMode), program.Screen);
+            program.Quit();
+        }
+
         /// <summary>
         /// On the headset (Draw 3D draws from the controller; a desktop press draws nothing in it), a
         /// stroke drawn in the air with the trigger held is posted as one 3D line along the hand's path
