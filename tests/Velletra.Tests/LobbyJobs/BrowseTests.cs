@@ -72,6 +72,23 @@ namespace Velletra.Tests.LobbyJobs
             program.Quit();
         }
 
+        /// <summary>In View All Spaces a space the user has been in ranks ahead of one never entered.</summary>
+        [Fact]
+        public void ViewAllSpacesRanksVisitedSpacesFirst()
+        {
+            using var program = new RunningProgram();
+            program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-zeppelin", name = "Zeppelin", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, inviteDate = new System.DateTime(2024, 1, 1), lastAccess = new System.DateTime(2024, 2, 1) } } });
+            program.LogIn();
+            program.JoinSpace();
+            program.CloseControls();
+            ScreenReader.Click("Menu");
+            Assert.True(program.RunUntilShown("[button View All Spaces]"), program.Screen);
+            ScreenReader.Click("View All Spaces");
+            Assert.True(program.RunUntilShown("[button Workshop]"), program.Screen);
+            Assert.True(program.RunUntil(() => Lobby.Before(program, "Zeppelin", "Workshop")), program.Screen);
+            program.Quit();
+        }
+
         /// <summary>What the autocomplete dropdown shows.</summary>
         private static string Suggestions(RunningProgram program) => program.Screen.Split("== ").Single(c => c.StartsWith("Autocomplete Dropdown Canvas"));
 
