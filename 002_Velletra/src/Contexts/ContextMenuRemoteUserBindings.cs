@@ -80,7 +80,7 @@ namespace Contexts
             changeableFloats["UserVolumeSlider"] = sliderValueSetting;
             sliderValueSetting.ChangedEvent += SliderValueChanged;
 
-            var _userName = user.User.User.UserData.Translating(data => data.GetVisibleName());
+            var _userName = user.User.User.UserData.Translating(data => data?.GetVisibleName());
 
             // Tooltip texts use the name as it is now, so a later rename does not update them.
             var localUnMuteUserToolTip = _userName.Translating(s => $"Unmute {s} for you").Value;
