@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityHost;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Example;
 using Velletra.Server;
@@ -46,6 +47,26 @@ namespace Velletra.Tests.LobbyJobs
             Assert.EndsWith("/join/" + code, GUIUtility.systemCopyBuffer);
             ScreenReader.Click("Done");
             Assert.True(program.RunUntil(() => !program.Screen.Contains(code) && !program.Screen.Contains("[button Rename]")), program.Screen);
+            program.Quit();
+        }
+
+        [Fact]
+        public void AGuestEmailThatMatchesNoUserIsAddedWithReturn()
+        {
+            using var program = new RunningProgram();
+            program.LogIn();
+            Assert.True(ScreenReader.Click("Close"), program.Screen);
+            OpenTileMenu(program, "Demo Space", "Invite Guests");
+            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+            ScreenReader.Type("Guest emails", "gus@example.com");
+            Assert.True(program.RunUntilShown("No matches found"), program.Screen);
+            HostInput.SetKey(KeyCode.Return, true);
+            Player.Frame();
+            HostInput.SetKey(KeyCode.Return, false);
+            Assert.True(program.RunUntil(() => program.Screen.Contains("gus@example.com") && !program.Screen.Contains("No matches found")), program.Screen);
+            ScreenReader.Click("Send");
+            Assert.True(program.RunUntilShown("Your guests have been invited."), program.Screen);
+            Assert.Equal(new[] { "editor" }, program.Data.joinCodes.Single(c => c.roles != null).roles);
             program.Quit();
         }
 
