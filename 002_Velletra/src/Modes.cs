@@ -438,6 +438,7 @@ public class Splat2DMode : AMode
 
     async Task ExecuteModeAsync(IContextAccessor c)
     {
+        c.Get<ISplatterVisualizer>().Shutdown();
         c.Get<ISplatterVisualizer>().Display(c, splattable.ProcessData);
 
         try
