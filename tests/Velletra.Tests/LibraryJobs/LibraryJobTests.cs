@@ -96,10 +96,10 @@ namespace Velletra.Tests.LibraryJobs
                 program.Data.objects.Add(new NotifyObjectData { _id = "o-blue-" + i, name = "blue " + i, filename = "blue" + i + ".png", creatorId = "u-alice", objectCategory = (int)ObjectCategoryEnum.Image2d_2, members = { new NotifyObjectMemberData { entityId = "u-alice", entityType = "User", access = "Owner" } } });
             JoinWithUpload(program, uploads);
             var menu = OpenLibrary(program);
-            // With 16 more of the user's objects, more tiles than the grid's two rows of eight hold: the wheel brings the last into the list.
+            // With 16 more of the user's objects, more tiles than the grid's two rows of eight hold: the wheel brings the last of them into the list (the built-in boards come after it).
             var list = (RectTransform)menu.GetComponentInChildren<UnityEngine.UI.ScrollRect>().transform;
             var grid = menu.GetComponentInChildren<Velletra.UI.FlexibleGridLayout>().transform;
-            var last = grid.GetChild(grid.childCount - 1).GetComponentInChildren<TMPro.TMP_Text>().text;
+            var last = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).GetComponentInChildren<TMPro.TMP_Text>().text).Last(t => t.StartsWith("blue"));
             // The last tile starts below the list: its top is outside it.
             Assert.False(RectTransformUtility.RectangleContainsScreenPoint(list, RunningProgram.Corners(Tile(last))[1], null), program.Screen);
             // The user turns the wheel down (toward them), and a few notches bring it in.
