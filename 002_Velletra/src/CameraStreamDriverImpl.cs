@@ -62,14 +62,7 @@ public class CameraStreamDriverImpl : MonoBehaviour
     {
         DoOnDestroy();
 
-        if (liveDriverRoutine != null)
-        {
-            StopCoroutine(liveDriverRoutine);
-            liveDriverRoutine = null;
-            driveGeneration++;
-
-            FinishDriving();
-        }
+        Shutdown();
     }
 
     protected virtual IReadonlySetting<string> BuildNameSetting() { return new Setting<string>(gameObject.name); }

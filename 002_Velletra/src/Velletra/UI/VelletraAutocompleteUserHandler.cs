@@ -36,7 +36,6 @@ namespace Velletra.UI
         protected bool IsScreen;
         private IDisposable notifyMapper;
         private bool selected;
-        private bool noMatches;
 
         //Called by menu bindings
         public void Setup(IReadonlyNotifyList<INotifyDataUser> allUsers)
@@ -90,6 +89,7 @@ namespace Velletra.UI
         {
             // Text with no matches goes to the subclass hook. The "no match" row is still an open
             // dropdown, so it keeps the dropdown handling below.
+            bool noMatches = options != null && options.Count == 1 && options[0].User == null;
             if (!string.IsNullOrEmpty(InputField.text) && (options == null || options.Count == 0 || noMatches))
             {
                 HandleInputFieldOnlyActions();
@@ -217,7 +217,6 @@ namespace Velletra.UI
         private List<AutocompleteUserOption> AutocompleteUsersFunc(string searchString)
         {
             List<AutocompleteUserOption> autocompleteItems = new();
-            noMatches = false;
             // Empty text yields no options, which closes the dropdown content instead of listing
             // everyone.
             if (searchString.Length == 0)
@@ -241,7 +240,6 @@ namespace Velletra.UI
             if (filteredResults.Count == 0 && !string.IsNullOrEmpty(InputField.text))
             {
                 autocompleteItems.Add(new(null));
-                noMatches = true;
             }
 
             return autocompleteItems;

@@ -243,14 +243,12 @@ namespace Velletra.UI.Content.TopRibbon
                 .SelectedObject?.Value;
                 
                 
-            // A fresh policy evaluation is read once here and disposed below, unlike the ones bound
-            // in Start.
-            var evaluation = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:spaceProperties");
-            var check = evaluation.LiveValue;
+            // The policy is resolved once here, unlike the evaluations bound in Start.
+            var check = RoleAndPermissionHelpers.QuickEvaluateRoomPolicy("space:spaceProperties");
             
             
             // Only open the properties if we have something selected in the scene, or if we have a permission to open them
-            if (selection != null || check.Value)
+            if (selection != null || check)
             {
                 if (context.IsDesktop())
                 {
@@ -262,7 +260,6 @@ namespace Velletra.UI.Content.TopRibbon
                     RoomMenuInitializer.SpatialDesktopPropertiesMenuController.SetPropertiesMenuState(context, true, selection ?? new NodeSelection(PropertyDefs.RoomGlobals), StackAction.Replace);
                 }
             }
-            evaluation.Dispose();
         }
 
         private static Texture GetCameraIcon()
