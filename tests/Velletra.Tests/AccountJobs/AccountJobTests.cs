@@ -211,23 +211,10 @@ namespace Velletra.Tests.AccountJobs
             Assert.True(program.RunUntilShown("This code is not valid."), program.Screen);
             ScreenReader.Type("Meeting code", "123456789");
             ScreenReader.Click("Join with Code");
-            Assert.True(program.RunUntilShown("[button Member Login]"), program.Screen);
-            Assert.Contains("[input Code] 123", program.Screen);
-            program.Quit();
-        }
-
-        [Fact]
-        public void AJoinCodeFromTheServerSwitcherShowsTheGuestJoinAlone()
-        {
-            using var program = new RunningProgram();
-            program.Data.joinCodes.Add(new RestRoomCommunication.JoinCodeData { id = "123456789", roomId = "r-demo", expiresAt = DateTime.UtcNow.AddDays(1) });
-            Assert.True(program.RunUntilShown("[button Change Server]"), program.Screen);
-            ScreenReader.Click("Change Server");
-            ScreenReader.Type("Meeting code", "123456789");
-            ScreenReader.Click("Join with Code");
             // The guest join shows with the code, and the member login it replaces is gone.
             Assert.True(program.RunUntilShown("[button Member Login]"), program.Screen);
             Assert.DoesNotContain("[button Sign In]", program.Screen);
+            Assert.Contains("[input Code] 123", program.Screen);
             program.Quit();
         }
 

@@ -50,12 +50,7 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.Data.Room("r-workshop").members["u-alice"].hidden = true;
-            program.LogIn();
-            program.JoinSpace();
-            program.CloseControls();
-            ScreenReader.Click("Menu");
-            Assert.True(program.RunUntilShown("[button View All Spaces]"), program.Screen);
-            ScreenReader.Click("View All Spaces");
+            OpenViewAllSpaces(program);
             Assert.True(program.RunUntilShown("All (1)"), program.Screen);
             Assert.DoesNotContain("[button Workshop]", program.Screen);
             // The search suggests the names it would find.
@@ -78,15 +73,21 @@ namespace Velletra.Tests.LobbyJobs
         {
             using var program = new RunningProgram();
             program.Data.rooms.Add(new Velletra.Server.ServerRoom { _id = "r-zeppelin", name = "Zeppelin", ownerId = "u-alice", access = "Public", members = { ["u-alice"] = new Velletra.Comm.Comm.NotifyApi.NotifyRoomMemberData { userId = "u-alice", roles = new[] { "owner" }, inviteDate = new System.DateTime(2024, 1, 1), lastAccess = new System.DateTime(2024, 2, 1) } } });
+            OpenViewAllSpaces(program);
+            Assert.True(program.RunUntilShown("[button Workshop]"), program.Screen);
+            Assert.True(program.RunUntil(() => Lobby.Before(program, "Zeppelin", "Workshop")), program.Screen);
+            program.Quit();
+        }
+
+        /// <summary>Signs in, joins the space and opens View All Spaces from its menu.</summary>
+        private static void OpenViewAllSpaces(RunningProgram program)
+        {
             program.LogIn();
             program.JoinSpace();
             program.CloseControls();
             ScreenReader.Click("Menu");
             Assert.True(program.RunUntilShown("[button View All Spaces]"), program.Screen);
             ScreenReader.Click("View All Spaces");
-            Assert.True(program.RunUntilShown("[button Workshop]"), program.Screen);
-            Assert.True(program.RunUntil(() => Lobby.Before(program, "Zeppelin", "Workshop")), program.Screen);
-            program.Quit();
         }
 
         /// <summary>What the autocomplete dropdown shows.</summary>
