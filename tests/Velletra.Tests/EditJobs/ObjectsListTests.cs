@@ -76,6 +76,10 @@ namespace Velletra.Tests.EditJobs
             Player.Frame();
             Assert.StartsWith("dropped", Program.Execute("drop " + string.Join(' ', files)));
             Assert.True(program.RunUntil(() => Journal(program).Select(OpLive.FromOp).OfType<OpCreateObjectLive>().Count(op => op.ObjectType is ContentTypeId) == 14, 60), program.Screen);
+            // The room holds all 14 before the list opens: its window takes in objects that arrive
+            // while it is open only as it is scrolled to its end.
+            var created = Journal(program).Select(OpLive.FromOp).OfType<OpCreateObjectLive>().Where(op => op.ObjectType is ContentTypeId).ToList();
+            Assert.True(program.RunUntil(() => created.All(op => Singletons.SessionObjectTracker().FindGameObjectWithId(op.ObjectContextPath) != null), 30), program.Screen);
             Assert.True(ScreenReader.Click("Space Options"), program.Screen);
             ClickShown(program, "Objects List");
             Assert.True(program.RunUntilShown("[button tile01]", 10), program.Screen);
