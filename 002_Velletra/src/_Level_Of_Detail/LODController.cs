@@ -339,7 +339,7 @@ namespace _Level_Of_Detail
                 // The old stretched packing seems to be way less problematic on mobile, than the old original-scale on mobile
                 //     and the old original-scaled is the default for all platforms we don't match the phone.
                 e.highestTracked = e.lowestTracked;
-                Debug.LogError($"UpdateLoDOptionSelection: {preferLoD0} : {devicePrefersLod0} : {e.highestTracked.AssetCategory} : {e.lowestTracked.AssetCategory}");
+                Debug.Log($"UpdateLoDOptionSelection: {preferLoD0} : {devicePrefersLod0} : {e.highestTracked?.AssetCategory} : {e.lowestTracked?.AssetCategory}");
             }
 
             if (e.highestTracked != null)
