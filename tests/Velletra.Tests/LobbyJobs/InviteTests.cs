@@ -19,8 +19,7 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.LogIn();
             Assert.True(ScreenReader.Click("Close"), program.Screen);
-            OpenTileMenu(program, "Demo Space", "Invite Guests");
-            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+            OpenInviteGuests(program);
             Assert.DoesNotContain("[button Rename]", program.Screen);
             ScreenReader.Click("Send");
             Assert.True(program.RunUntilShown("Enter guest email."), program.Screen);
@@ -37,8 +36,7 @@ namespace Velletra.Tests.LobbyJobs
             ScreenReader.Click("Close");
             Assert.True(program.RunUntil(() => !program.Screen.Contains("invited")), program.Screen);
 
-            OpenTileMenu(program, "Demo Space", "Invite Guests");
-            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+            OpenInviteGuests(program);
             ScreenReader.Click("Create Guest Link");
             Assert.True(program.RunUntil(() => program.Data.joinCodes.Count == 3), program.Screen);
             var code = Hyphenated(program.Data.joinCodes[2].id);
@@ -56,8 +54,7 @@ namespace Velletra.Tests.LobbyJobs
             using var program = new RunningProgram();
             program.LogIn();
             Assert.True(ScreenReader.Click("Close"), program.Screen);
-            OpenTileMenu(program, "Demo Space", "Invite Guests");
-            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
+            OpenInviteGuests(program);
             ScreenReader.Type("Guest emails", "gus@example.com");
             Assert.True(program.RunUntilShown("No matches found"), program.Screen);
             HostInput.SetKey(KeyCode.Return, true);
@@ -109,6 +106,13 @@ namespace Velletra.Tests.LobbyJobs
             Assert.True(program.RunUntilShown($"[button {entry}]"), program.Screen);
             // The menu is placed at the pointer a few frames after it opens: its entry is clicked once it is on the screen.
             Assert.True(program.RunUntil(() => ScreenReader.Click(entry)), program.Screen);
+        }
+
+        /// <summary>Opens Invite Guests from the Demo Space tile and waits for its menu.</summary>
+        private static void OpenInviteGuests(RunningProgram program)
+        {
+            OpenTileMenu(program, "Demo Space", "Invite Guests");
+            Assert.True(program.RunUntilShown("[button Create Guest Link]"), program.Screen);
         }
 
         private static string Hyphenated(string code) => $"{code.Substring(0, 3)}-{code.Substring(3, 3)}-{code.Substring(6)}";
