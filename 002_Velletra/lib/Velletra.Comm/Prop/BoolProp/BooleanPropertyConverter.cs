@@ -4,7 +4,7 @@ using Velletra.Comm.Prop.Gen;
 
 namespace Velletra.Comm.Prop.BoolProp
 {
-    /// <summary>Turns {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} generators into the form they travel in inside operations, and back.</summary>
+    /// <summary>Turns true/false generators into the form they travel in inside operations, and back.</summary>
     public static class BooleanPropertyConverter
     {
         /// <summary>

@@ -5,7 +5,7 @@ using Velletra.Comm.Prop.Gen;
 
 namespace Velletra.Comm.Prop.StringProp
 {
-    /// <summary>Turns {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} generators into the form they travel in inside operations, and back.</summary>
+    /// <summary>Turns text generators into the form they travel in inside operations, and back.</summary>
     public static class StringPropertyConverter
     {
         /// <summary>

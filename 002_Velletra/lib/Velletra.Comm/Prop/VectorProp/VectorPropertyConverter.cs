@@ -7,7 +7,7 @@ using Float4 = Velletra.Base.Math.Float4;
 
 namespace Velletra.Comm.Prop.VectorProp
 {
-    /// <summary>Turns {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} generators into the form they travel in inside operations, and back.</summary>
+    /// <summary>Turns vector generators into the form they travel in inside operations, and back.</summary>
     public static class VectorPropertyConverter
     {
         /// <summary>
