@@ -49,8 +49,8 @@ namespace Velletra.Comm.Comm
             {
                 await s.ConnectAsync(uri, st.Token);
                 status(true);
-                var text = !binary;
-                _ = Task.Run(() => SendLoop(s, st.Token, queue, !text));
+                var binaryMessages = binary;
+                _ = Task.Run(() => SendLoop(s, st.Token, queue, binaryMessages));
                 var buffer = new byte[64 * 1024];
                 while (true)
                 {
