@@ -156,7 +156,7 @@ namespace Velletra.Comm.Comm.RestApi
         public Task<CommIdResult> PostUnhideRoomAsync(string roomId) => PostJson<CommIdResult>($"{R(roomId)}/unhide", null);
 
         /// <summary>Uploads an image (the camera capture's JPEG) as the room's thumbnail; <paramref name="replace"/> false keeps an existing one.</summary>
-        public Task<CommIdResult> PostUploadRoomThumbnail(string roomId, Stream png, bool replace = true, Velletra.Base.ProcessSys.IProcessFeedback pf = null) =>
-            PostBinary<CommIdResult>($"{R(roomId)}/thumbnail?replace={(replace ? "true" : "false")}", png, pf);
+        public Task<CommIdResult> PostUploadRoomThumbnail(string roomId, Stream image, bool replace = true, Velletra.Base.ProcessSys.IProcessFeedback pf = null) =>
+            PostBinary<CommIdResult>($"{R(roomId)}/thumbnail?replace={(replace ? "true" : "false")}", image, pf);
     }
 }
