@@ -22,8 +22,8 @@ namespace Velletra.UI.Content
         [SerializeField] private ScrollRect entriesScroller;
         [SerializeField] private ScrollRect libraryEntriesScroller;
 
-        ISetting<Int2> displayRange = new Setting<Int2>(new Int2(0, 2));
-        ISetting<Int2> libraryDisplayRange = new Setting<Int2>(new Int2(0, 2));
+        ISetting<Int2> displayRange = new Setting<Int2>(new Int2(0, StartingNumEntriesToDisplay));
+        ISetting<Int2> libraryDisplayRange = new Setting<Int2>(new Int2(0, StartingNumEntriesToDisplay));
         
         private enum SortTypeEnum
         {
