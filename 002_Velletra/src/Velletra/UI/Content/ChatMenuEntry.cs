@@ -49,8 +49,8 @@ namespace Velletra.UI.Content
             
             // The unread marker shows only on the oldest unread entry, where the older neighbour
             // is not new, so it appears once at the boundary.
-            var hideNew = new MultiTranslatingSetting<bool, bool,bool>(message.IsNew, message.NextChatEntry.SubSettingReadonly(c => c?.IsNew ?? new Setting<bool>(false)),(meNew,nextNew)=>meNew&&!nextNew);
-            bools["ShowNew"] = hideNew;
+            var showNew = new MultiTranslatingSetting<bool, bool,bool>(message.IsNew, message.NextChatEntry.SubSettingReadonly(c => c?.IsNew ?? new Setting<bool>(false)),(meNew,nextNew)=>meNew&&!nextNew);
+            bools["ShowNew"] = showNew;
             
             // NextChatEntry is the older message; a missing one (oldest shown) shows every header.
             var showDay = message.NextChatEntry.Translating(prev => prev == null || message.TimeCreated.ToLocalTime().Day != prev.TimeCreated.ToLocalTime().Day);

@@ -76,34 +76,34 @@ namespace Velletra.UI.Content
             };
 
             // Each flag below is true when there is no next entry, so the last message always
-            // shows its headers. Despite the names, each is true when the next entry differs
+            // shows its headers. Otherwise each is true when the next entry differs
             // (another day, another sender, more than three minutes apart).
-            var sameDay = message.NextChatEntry.Translating<MessageEntryObject, bool>((prev) =>
+            var showDay = message.NextChatEntry.Translating<MessageEntryObject, bool>((prev) =>
             {
                 if (prev == null) return true;
                 return !(message.TimeCreated.ToLocalTime().Day == prev.TimeCreated.ToLocalTime().Day);
             });
 
-            var sameUser = message.NextChatEntry.Translating<MessageEntryObject, bool>((MessageEntryObject prev) =>
+            var userChanged = message.NextChatEntry.Translating<MessageEntryObject, bool>((MessageEntryObject prev) =>
             {
                 if (prev == null) return true;
                 return prev.CreatorId != message.CreatorId;
             });
 
-            var sameTime = message.NextChatEntry.Translating<MessageEntryObject, bool>((MessageEntryObject prev) =>
+            var timeGap = message.NextChatEntry.Translating<MessageEntryObject, bool>((MessageEntryObject prev) =>
             {
                 if (prev == null) return true;
                 // TotalMinutes > 3 means entries 3 minutes 30 seconds apart are split, while
                 // entries exactly 3 minutes apart are not.
                 return message.TimeCreated.Subtract(prev.TimeCreated).TotalMinutes > 3f;
             });
-            var showUser = sameDay.OrSetting(sameUser);
+            var showUser = showDay.OrSetting(userChanged);
 
-            bools["ShowDay"] = sameDay;
+            bools["ShowDay"] = showDay;
             bools["ShowUser"] = showUser;
             // Time shows whenever the day or user header shows, and also after a gap of more than
             // three minutes within one sender's run.
-            bools["ShowTime"] = sameDay.OrSetting(sameUser).OrSetting(sameTime);
+            bools["ShowTime"] = showDay.OrSetting(userChanged).OrSetting(timeGap);
 
             // The photo follows the same visibility as the sender name. Any detail returned here
             // is disposed together with this component.
@@ -114,10 +114,10 @@ namespace Velletra.UI.Content
 
             // Shows the "new" marker only on a new message whose next entry is not new. A missing
             // next entry counts as not new.
-            var nextDifferentOrOld = new MultiTranslatingSetting<bool, bool, bool>(message.NextChatEntry.SubSettingReadonly((c) => c?.IsNew ?? new Setting<bool>(false), false),
+            var showNew = new MultiTranslatingSetting<bool, bool, bool>(message.NextChatEntry.SubSettingReadonly((c) => c?.IsNew ?? new Setting<bool>(false), false),
                 message.IsNew,
                 (nextNew, meNew) => meNew && !nextNew);
-            bools["ShowNew"] = nextDifferentOrOld;
+            bools["ShowNew"] = showNew;
         }
 
         public void Copy()
