@@ -39,8 +39,8 @@ namespace Velletra.UI.Content
             colors["CurrentColor"] = currentColor;
 
             // The eyedropper is hidden only on a device with spatial VR and no screen.
-            bool buttonIsVisible = !DeviceInfo.Info.HasScreen && DeviceInfo.Info.HasSpatialVr;
-            bools["EyeDropperVisibility"] = new Setting<bool>(!buttonIsVisible);
+            bool disableEyeDropper = !DeviceInfo.Info.HasScreen && DeviceInfo.Info.HasSpatialVr;
+            bools["EyeDropperVisibility"] = new Setting<bool>(!disableEyeDropper);
 
 
             // Channels are shown as whole numbers by multiplying by 256 and truncating, and typed

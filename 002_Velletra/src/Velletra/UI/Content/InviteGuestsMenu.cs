@@ -182,10 +182,10 @@ namespace Velletra.UI.Content
                 Singletons.NotifyController().Notify.LocalUserId.Value, roomData.Id);
 
             var userPermLevel = RoleHelpers.ResolvePermissionLevelOfHash(roleHash);
-            var roomRoleHash = RoleHelpers.ResolvePermissionLevelOfHash(currRoomHash);
+            var roomPermLevel = RoleHelpers.ResolvePermissionLevelOfHash(currRoomHash);
                     
             int permlevel =
-                Math.Min(userPermLevel.A.Value, roomRoleHash.A.Value);
+                Math.Min(userPermLevel.A.Value, roomPermLevel.A.Value);
 
             var roles = new NotifyList<DropdownOption>();
 

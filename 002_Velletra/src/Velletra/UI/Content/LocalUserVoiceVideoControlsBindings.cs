@@ -47,11 +47,11 @@ namespace Velletra.UI.Content
             bools["InScreenAr"] = inAr;
 
             bools["HasCameraAccess"] = new Setting<bool>(DeviceInfo.Info.HasCameraAccess);
-            var hasPermissionToCamera = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:communications:streamInput");
+            var hasPermissionToPresent = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:communications:streamInput");
             // The policy evaluations are disposed with this component so their live values stop
             // updating once the menu is gone.
-            this.DisposeOnDestroy(hasPermissionToCamera);
-            bools["PermissionToPresent"] = hasPermissionToCamera.LiveValue;;
+            this.DisposeOnDestroy(hasPermissionToPresent);
+            bools["PermissionToPresent"] = hasPermissionToPresent.LiveValue;;
             var hasPermissionToTurnOnCamera = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:communications:cameraInput");
             this.DisposeOnDestroy(hasPermissionToTurnOnCamera);
             // The camera can never be turned on in VR, even with the permission.
@@ -69,9 +69,9 @@ namespace Velletra.UI.Content
             presentationState = Singletons.SessionController().LocalCommUser.SubSettingReadonly<ISessionCommunicationLocalUser, bool>(comm => comm?.PresentationStreamActive ?? new Setting<bool>(false));
             bools["PresentingOn"] = presentationState;
 
-            var isStreaming = Singletons.GlobalDataContainer().Get<DesiredStreamStateData>().DesiredBoardStream.Translating(bs => bs != null);
-            bools["CanPresent"] = isStreaming;
-            strings["DisabledStreamToolTip"] = isStreaming.Translating(b => b ? string.Empty : "Select a camera to stream");
+            var canPresent = Singletons.GlobalDataContainer().Get<DesiredStreamStateData>().DesiredBoardStream.Translating(bs => bs != null);
+            bools["CanPresent"] = canPresent;
+            strings["DisabledStreamToolTip"] = canPresent.Translating(b => b ? string.Empty : "Select a camera to stream");
             strings["PresentingText"] = presentationState.Translating(b => b ? "Stop Presenting..." : "Present Screen...");
         }
 

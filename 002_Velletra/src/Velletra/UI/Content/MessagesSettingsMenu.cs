@@ -119,13 +119,13 @@ namespace Velletra.UI.Content
 			changeableStrings["MobileTextSize"] = mobileFontSize;
 			
 			ISetting<float> vrHudDistance = UserSettings.Instance.TranscriptionVrHudDistanceFromEyes;
-			ISetting<string> vrHudWidth = vrHudDistance.Translating(s => s.ToString(), s =>
+			ISetting<string> vrHudDistanceText = vrHudDistance.Translating(s => s.ToString(), s =>
 			{
 				// Uses the current culture's float parsing; text that does not parse keeps the
 				// current distance.
 				return float.TryParse(s, out float o) ? o : vrHudDistance.Value;
 			});
-			changeableStrings["VrHudDistance"] = vrHudWidth;
+			changeableStrings["VrHudDistance"] = vrHudDistanceText;
 			
 			colors["FontColor"] = UserSettings.Instance.TranscriptionFontColor;
 			colors["BgColor"] = UserSettings.Instance.TranscriptionBackgroundColor;

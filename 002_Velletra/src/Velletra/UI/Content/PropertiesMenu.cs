@@ -118,8 +118,8 @@ namespace Velletra.UI.Content
             AllGroupedPartDicts.Add(new PartGroupedPropertiesManager(container, propsToInclude: propsToInclude));
 
             // Child parts are expanded only when the caller asks for it and the policy allows it.
-            bool showChildProps2 = RoleAndPermissionHelpers.QuickEvaluateContentPolicy("space:expandChildProperties", container);
-            if (showChildProps && showChildProps2)
+            bool canExpandChildProps = RoleAndPermissionHelpers.QuickEvaluateContentPolicy("space:expandChildProperties", container);
+            if (showChildProps && canExpandChildProps)
                 container.AllChildren.ForEach(c =>
                 {
                     AllGroupedPartDicts.Add(new PartGroupedPropertiesManager(c.Value, c.Value.AbsoluteId));

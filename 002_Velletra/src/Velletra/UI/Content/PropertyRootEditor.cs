@@ -104,12 +104,12 @@ namespace Velletra.UI.Content
 
             // A priority of zero or less counts as the editor's own value, so only a positive
             // priority is treated as coming from elsewhere.
-            var notOverride = (prop as IPropertyDiagnostics).CurrPriority.Translating(cp => cp > 0);
+            var isOverridden = (prop as IPropertyDiagnostics).CurrPriority.Translating(cp => cp > 0);
 
             var isAnimated = (prop as IPropertyDiagnostics).CurrAssignmentId.Translating(cid => cid == "anim");
 
             // An animated value is not shown as overridden, even when its priority is positive.
-            bools["Overridden"] = HelperFunctions.AndSetting(notOverride, isAnimated.Inverse(), null);
+            bools["Overridden"] = HelperFunctions.AndSetting(isOverridden, isAnimated.Inverse(), null);
 
             bools["ShowingAdvancedOptions"] = UserSettings.Instance.ShowAdvancedPropertyOptions;
             bools["IsAdvanced"] = prop.BaseMeta.Translating(m => m?.Advanced ?? false);
@@ -118,7 +118,7 @@ namespace Velletra.UI.Content
             // previous property is null, which always gives a separator.
             bools["HasSectionSeparator"] = prevValue.PrevValueSetting.Translating(p => p?.BaseMeta?.Value?.Category.Id != prop.BaseMeta.Value.Category.Id);
 
-            Setup(gEditor, AlertChange, 0, notOverride, prop.Container);
+            Setup(gEditor, AlertChange, 0, isOverridden, prop.Container);
         }
 
         public void CopyAbsolutePropertyId(VelletraPointerEvent cpe)

@@ -88,14 +88,14 @@ namespace Velletra.UI.Content
                 return sa ? "Hide Archived" : "View Archived";
             });
             
-            var usageDropdownOptions = new NotifyList<DropdownOption>
+            var sortDropdownOptions = new NotifyList<DropdownOption>
             {
                 new (TileSortTypeEnum.Recent.ToString(), "Recent"),
                 new (TileSortTypeEnum.Name.ToString(), "Space Name"),
                 new (TileSortTypeEnum.CreationDate.ToString(), "Creation Date"),
                 new (TileSortTypeEnum.Participants.ToString(), "# of Participants")
             };
-            dropdownItemLists["SortType"] = usageDropdownOptions;
+            dropdownItemLists["SortType"] = sortDropdownOptions;
             dropdownValues["SortType"] = tileSortType.EnumSettingToStringSetting();
             
             var creatorNameEntry = new DropdownOption(TileSortTypeEnum.Creator.ToString(), "Creator Name");
@@ -104,11 +104,11 @@ namespace Velletra.UI.Content
                 if (ci?.DisplaySpaceOwner == true)
                 {
                     //Only add the creator name if displaySpaceOwner is set to true
-                    usageDropdownOptions.Insert(2, creatorNameEntry);
+                    sortDropdownOptions.Insert(2, creatorNameEntry);
                 }
                 else
                 {
-                    usageDropdownOptions.Remove(creatorNameEntry);
+                    sortDropdownOptions.Remove(creatorNameEntry);
                 }
             }).DisposeOnDestroy(this);
 
@@ -224,7 +224,7 @@ namespace Velletra.UI.Content
             displayRange = new Setting<Int2>(new Int2(0, TilesToDisplay));
             
             var roomEditingSelectedRange = new NotifyListRangeGrabberDelayed<ListableRoomData>(sortedRooms.Result, displayRange, Singletons.Scheduler().BaseScheduler);
-            var importableFilesTranslated = new NotifyListTranslator<ListableRoomData, RoomTileOption>(roomEditingSelectedRange.Result, data => new RoomTileOption(data));
+            var roomTileOptions = new NotifyListTranslator<ListableRoomData, RoomTileOption>(roomEditingSelectedRange.Result, data => new RoomTileOption(data));
             
             bools["ActiveHasResults"] = activeMapper.Result.CountSetting.Translating(c => c > 0);
             bools["PendingHasResults"] = pendingMapper.Result.CountSetting.Translating(c => c > 0);
@@ -268,7 +268,7 @@ namespace Velletra.UI.Content
             bools["NewFilterSelected"] = tileFilterType.Translating(t => t == TileFilterTypeEnum.New);
             bools["MySpacesFilterSelected"] = tileFilterType.Translating(t => t == TileFilterTypeEnum.MySpaces);
             
-            elementLists["VisibleRoomTiles"] = importableFilesTranslated.Result;
+            elementLists["VisibleRoomTiles"] = roomTileOptions.Result;
             
             var filterCountText = new Setting<string>();
             // The translated setting is not stored, so filterCountText keeps its initial value.
@@ -280,7 +280,7 @@ namespace Velletra.UI.Content
             StartRoomListen();
             
             filteredRooms.DisposeOnDestroy(this);
-            importableFilesTranslated.DisposeOnDestroy(this);
+            roomTileOptions.DisposeOnDestroy(this);
             roomEditingSelectedRange.DisposeOnDestroy(this);
             roomInfoFilteredByType.DisposeOnDestroy(this);
             roomInfoFilteredBySpacesAndTypeAndIsHidden.DisposeOnDestroy(this);
