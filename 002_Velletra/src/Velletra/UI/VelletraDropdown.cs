@@ -66,16 +66,16 @@ public class VelletraDropdown : TMP_Dropdown {
 					// canvas units.
 					var dropdownPivotTransform = dropdownListRect.position / scale;
 
-					var myCatRoot = myRootCanvas.GetComponent<RectTransform>().rect;
+					var rootCanvasRect = myRootCanvas.GetComponent<RectTransform>().rect;
 
 					// A list taller than the whole root canvas is cut to 30% of the canvas height.
-					if (dropdownListRect.rect.height > myCatRoot.height) {
-						dropdownListRect.sizeDelta = new Vector2(dropdownListRect.rect.width, myCatRoot.height * .3f);
+					if (dropdownListRect.rect.height > rootCanvasRect.height) {
+						dropdownListRect.sizeDelta = new Vector2(dropdownListRect.rect.width, rootCanvasRect.height * .3f);
 					}
 					// A negative heightOverflow means the list would run past the bottom edge. A
 					// positive widthOverflow means it would run past the right edge.
 					var heightOverflow = dropdownPivotTransform.y - dropdownHeaderRectTransform.rect.height - dropdownListRect.rect.height;
-					var widthOverflow = dropdownPivotTransform.x + finalTotalWidth - myCatRoot.width;
+					var widthOverflow = dropdownPivotTransform.x + finalTotalWidth - rootCanvasRect.width;
 
 					// The list sits under the header and is shifted left and up by exactly the
 					// overflow, so it stays on the canvas.

@@ -131,16 +131,16 @@ namespace Velletra.UI
         {
             var hitpos = ev.PointingState.HitPos;
             
-            var rr = transform.InverseTransformPoint(hitpos);
+            var localHitPos = transform.InverseTransformPoint(hitpos);
             var rect = GetComponent<RectTransform>().rect;
 
             var width = rect.width;
             // Adding half the width assumes the pivot is centred: local x of -width/2 maps to 0
             // and +width/2 to 1. With width 200, local x 50 gives 0.75.
-            var xNorm = (rr.x + width / 2) / width;
+            var xNorm = (localHitPos.x + width / 2) / width;
             
             var height = rect.height;
-            var yNorm = (rr.y + height / 2) / height;
+            var yNorm = (localHitPos.y + height / 2) / height;
             
             // Clamped so that dragging past an edge pins the value and handle to that border.
             return new Vector2(Mathf.Clamp(xNorm, 0, 1), Mathf.Clamp(yNorm, 0, 1));

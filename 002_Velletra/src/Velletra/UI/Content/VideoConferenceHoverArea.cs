@@ -31,9 +31,9 @@ namespace Velletra.UI.Content
                 () => Time.time < lastMovedTime + moveHoverTimeout);
 
             // Nothing sets this counter here, so the binding depends only on recent movement.
-            var isPoind = new CountedBool();
+            var isPointed = new CountedBool();
             
-            bools["ShowingUserOptions"] = isPoind.IsSetSetting.OrSetting(recentMouseMovement);
+            bools["ShowingUserOptions"] = isPointed.IsSetSetting.OrSetting(recentMouseMovement);
             
             Singletons.Scheduler().ExecInMainThread(PollContextPointing);
         }

@@ -14,7 +14,7 @@ namespace Velletra.UI.Content
 			var roomImage = new Velletra.Base.Settings.Setting<Texture>(null);
 			// True once a thumbnail has been loaded; the image binding below falls back to the
 			// default skybox until then.
-			var noRoomImages = roomImage.Translating(img => img != null);
+			var roomImageExists = roomImage.Translating(img => img != null);
 
 			// A room counts as new while the connected member has no last access value; with no
 			// member data it reads as new.
@@ -22,7 +22,7 @@ namespace Velletra.UI.Content
 			// Computed once at setup, so a later change of owner or of the logged in user does not
 			// update this flag.
 			bools["IsOwner"] = new Velletra.Base.Settings.Setting<bool>(object.Equals(roomData?.Owner?.Value?.Id, Singletons.NotifyController()?.Notify?.UsersSystem?.ConnectedUser?.Value?.Id));
-			textures["RoomImage"] = noRoomImages.Translating(exists => exists ? roomImage : new Velletra.Base.Settings.Setting<Texture>(AssetsAccessor.Images.Instance.StringToTexture("skybox_default")).Value);
+			textures["RoomImage"] = roomImageExists.Translating(exists => exists ? roomImage : new Velletra.Base.Settings.Setting<Texture>(AssetsAccessor.Images.Instance.StringToTexture("skybox_default")).Value);
 			strings["RoomName"] = roomData?.Name;
 			strings["RoomLastModified"] = roomData?.ConnectedMember.SubSettingReadonly(cm => cm?.LastAccess).Translating(HelperFunctions.ToPrettyTimeAgo);
 			strings["RoomNumUsers"] = roomData?.ActiveConnections.CountSetting.Translating(num => $"{num} User{HelperFunctions.ToPlural(num)}");

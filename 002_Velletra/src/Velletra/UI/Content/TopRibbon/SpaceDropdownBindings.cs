@@ -27,15 +27,15 @@ namespace Velletra.UI.Content.TopRibbon
 
       {
         // A template may be made with either room policy, so the two live results are ORed.
-        var roomPolicy1Handle = RoleAndPermissionHelpers.EvaluateRoomPolicy("org:createTemplateSpace");
+        var canMakeUserTemplate = RoleAndPermissionHelpers.EvaluateRoomPolicy("org:createTemplateSpace");
         // Each policy handle is disposed with this component so its live value stops updating once
         // the menu is gone.
-        roomPolicy1Handle.DisposeOnDestroy(this);
+        canMakeUserTemplate.DisposeOnDestroy(this);
         
-        var roomPolicy2Handle = RoleAndPermissionHelpers.EvaluateRoomPolicy("org:createOrgTemplateSpace");
-        roomPolicy2Handle.DisposeOnDestroy(this);
+        var canMakeCustomerTemplate = RoleAndPermissionHelpers.EvaluateRoomPolicy("org:createOrgTemplateSpace");
+        canMakeCustomerTemplate.DisposeOnDestroy(this);
         
-        bools["CanCreateAnyTemplate"] = HelperFunctions.OrSetting(roomPolicy1Handle.LiveValue, roomPolicy2Handle.LiveValue);
+        bools["CanCreateAnyTemplate"] = HelperFunctions.OrSetting(canMakeUserTemplate.LiveValue, canMakeCustomerTemplate.LiveValue);
       }
 
       {
@@ -56,11 +56,11 @@ namespace Velletra.UI.Content.TopRibbon
       strings["GridText"] = gridEnabledSetting.Translating(v => v ? "Hide Grid" : "Show Grid");
 
       bools["InArMode"] = Singletons.GlobalDataContainer().Get<ArModeHandler>().InArMode;
-      var evaluateRoomPolicy = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:grid");
-      evaluateRoomPolicy.DisposeOnDestroy(this);
+      var gridPolicy = RoleAndPermissionHelpers.EvaluateRoomPolicy("space:grid");
+      gridPolicy.DisposeOnDestroy(this);
       
       // The grid option shows only when the grid policy passes and the device is in AR mode.
-      bools["CanShowGrid"] = evaluateRoomPolicy.LiveValue
+      bools["CanShowGrid"] = gridPolicy.LiveValue
         .AndSetting(Singletons.GlobalDataContainer().Get<ArModeHandler>().InArMode);
 
       var enabledArCalibrateForThisDeviceAndState = new Setting<bool>(DeviceInfo.Info.SpatialArCalibrationsAllowed

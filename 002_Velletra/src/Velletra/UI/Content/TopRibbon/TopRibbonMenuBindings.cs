@@ -72,15 +72,15 @@ namespace Velletra.UI.Content.TopRibbon
             bools["ShowFullPresentationUI"] = menusData.StreamMenuOpen.AndSetting(canSwitch.Inverse());
             
             //Invite
-            var orig1 =RoleAndPermissionHelpers.EvaluateRoomPolicy("space:inviteMembers");
-            DisposableDestructionHelpers.DisposeOnDestroy(orig1, this); // Automatically disposed of after this gets destroyed 
-            var orig2 =RoleAndPermissionHelpers.EvaluateRoomPolicy("space:inviteGuests");
-            DisposableDestructionHelpers.DisposeOnDestroy(orig2, this); // Automatically disposed of after this gets destroyed 
+            var canInviteMembers =RoleAndPermissionHelpers.EvaluateRoomPolicy("space:inviteMembers");
+            DisposableDestructionHelpers.DisposeOnDestroy(canInviteMembers, this); // Automatically disposed of after this gets destroyed 
+            var canInviteGuests =RoleAndPermissionHelpers.EvaluateRoomPolicy("space:inviteGuests");
+            DisposableDestructionHelpers.DisposeOnDestroy(canInviteGuests, this); // Automatically disposed of after this gets destroyed 
             
             
             // Inviting needs either invite permission, and guest users are excluded even when a
             // policy allows it.
-            bools["CanInviteAnyone"] = orig1.LiveValue.OrSetting(orig2.LiveValue).AndSetting(MenuBindingHelpers.BindIsNotGuestUser());
+            bools["CanInviteAnyone"] = canInviteMembers.LiveValue.OrSetting(canInviteGuests.LiveValue).AndSetting(MenuBindingHelpers.BindIsNotGuestUser());
             
             // The icon is picked once from the device type and does not change afterwards.
             textures["TabletModeIcon"] = new Setting<Texture>(GetCameraIcon());
