@@ -593,8 +593,7 @@ namespace Velletra.UI.Content
         {
             var options = from u in emailAutofillOptions.Value select new { User = u, Rank = RankUser(u, inputText) };
             // Only positive ranks are kept, and at most 5 are returned, best first.
-            var res = (from r in options where r.Rank > 0 orderby r.Rank descending select r.User).Take(5).ToList();
-            return res;
+            return (from r in options where r.Rank > 0 orderby r.Rank descending select r.User).Take(5).ToList();
         }
 
         private static int RankUser(string user, string inputString)

@@ -26,7 +26,7 @@ namespace Velletra.UI.Content
             bools["Selected"] = selected;
             
             // Updates the bound display text to the new page number.
-            pageValueSetting.Value = new Setting<string>(pageValue.ToString()).Value;
+            pageValueSetting.Value = pageValue.ToString();
         }
 
         /// <summary>

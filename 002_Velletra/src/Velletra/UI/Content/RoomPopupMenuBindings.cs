@@ -35,7 +35,7 @@ namespace Velletra.UI.Content
 
             // Falls back to the default skybox texture while the thumbnail is still loading or
             // when there is none.
-            textures["RoomImage"] = spaceHasImage.Translating(exists => exists ? roomImage : new Setting<Texture>(AssetsAccessor.Images.Instance.StringToTexture("skybox_default")).Value);
+            textures["RoomImage"] = spaceHasImage.Translating(exists => exists ? roomImage : AssetsAccessor.Images.Instance.StringToTexture("skybox_default"));
 
             strings["RoomName"]   = room.Name;
             // The room counts as new when there is no connected member or it has never been

@@ -22,7 +22,7 @@ namespace Velletra.UI.Content
 			// Computed once at setup, so a later change of owner or of the logged in user does not
 			// update this flag.
 			bools["IsOwner"] = new Velletra.Base.Settings.Setting<bool>(object.Equals(roomData?.Owner?.Value?.Id, Singletons.NotifyController()?.Notify?.UsersSystem?.ConnectedUser?.Value?.Id));
-			textures["RoomImage"] = roomImageExists.Translating(exists => exists ? roomImage : new Velletra.Base.Settings.Setting<Texture>(AssetsAccessor.Images.Instance.StringToTexture("skybox_default")).Value);
+			textures["RoomImage"] = roomImageExists.Translating(exists => exists ? roomImage : AssetsAccessor.Images.Instance.StringToTexture("skybox_default"));
 			strings["RoomName"] = roomData?.Name;
 			strings["RoomLastModified"] = roomData?.ConnectedMember.SubSettingReadonly(cm => cm?.LastAccess).Translating(HelperFunctions.ToPrettyTimeAgo);
 			strings["RoomNumUsers"] = roomData?.ActiveConnections.CountSetting.Translating(num => $"{num} User{HelperFunctions.ToPlural(num)}");

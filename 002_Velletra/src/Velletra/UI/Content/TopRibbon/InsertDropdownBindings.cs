@@ -379,9 +379,7 @@ namespace Velletra.UI.Content.TopRibbon
             // placement preview.
             var progressSetting = uploadHandle.Progress.ProgressSnapshotSetting(callInterval: 0.01f).Translating(p => new ProgressObject(ProgressObject.ProgressMode.PROGRESS, p.overallProgress));
 
-            var splatter = new UploadingContentSplattable(selectedFile, uploadHandle, null, progressSetting, false, false, false);
-
-            return splatter;
+            return new UploadingContentSplattable(selectedFile, uploadHandle, null, progressSetting, false, false, false);
         }
     }
 }
