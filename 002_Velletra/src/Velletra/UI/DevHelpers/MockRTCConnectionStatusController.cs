@@ -24,9 +24,9 @@ namespace Velletra.UI.DevHelpers
             MockConnectionStatus.ChangedEvent += HandleConnectionChange;
         }
 
-        static void HandleConnectionChange(RtcConnectionStatus oldValue, RtcConnectionStatus newValue)
+        static void HandleConnectionChange(RtcConnectionStatus newValue, RtcConnectionStatus oldValue)
         {
-            Debug.Log($"  Mock Connection status now '{newValue.ToString()}'.");
+            Debug.Log($"  Mock Connection status now '{oldValue.ToString()}'.");
         }
 
         [ContextMenu("Closed")]
