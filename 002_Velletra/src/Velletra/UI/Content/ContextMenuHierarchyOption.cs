@@ -12,9 +12,9 @@ namespace Velletra.UI.Content
         {
             id = obId;
 
-            var cho = Singletons.SessionObjectTracker();
+            var objectTracker = Singletons.SessionObjectTracker();
 
-            var ob = cho.FindGameObjectWithId(obId);
+            var ob = objectTracker.FindGameObjectWithId(obId);
 
             var name = ob.name;
 
@@ -30,9 +30,9 @@ namespace Velletra.UI.Content
 
         public void PickPart(VelletraPointerEvent cpe)
         {
-            var objPropAPIs = Singletons.SessionObjectTracker();
+            var objectTracker = Singletons.SessionObjectTracker();
             // The object is looked up again by id on every pick rather than cached in Setup.
-            var ob = objPropAPIs.FindGameObjectWithId(id);
+            var ob = objectTracker.FindGameObjectWithId(id);
 
             cpe.Context.Get<IContextMenuPlacer>()
                 .PlaceContextMenu(ContextMenuHelpers.GetObjectContextMenu(cpe.Context, ob, true), false, true);

@@ -100,19 +100,19 @@ namespace Velletra.UI.Content
             
             // Hidden children are filtered out before wrapping, so they neither get rows nor count
             // toward HasChildGenerators.
-            var ogG = new NotifyListFilterer<GeneratorEditingModel>(generator.ChildGenerators);
-            ogG.AddFilter(gen => !(gen.BaseMeta.Value?.Hidden ?? false));
-            ogG.DisposeOnDestroy(this);
+            var visibleChildGens = new NotifyListFilterer<GeneratorEditingModel>(generator.ChildGenerators);
+            visibleChildGens.AddFilter(gen => !(gen.BaseMeta.Value?.Hidden ?? false));
+            visibleChildGens.DisposeOnDestroy(this);
             // Each child row is indented one level deeper than this one; at 10 units per level,
             // depth 2 gives an indent of 20.
-            var childGens = new NotifyListTranslator<GeneratorEditingModel, GeneratorEditorOption>(ogG.Result, e => new GeneratorEditorOption(e, alertChange, depth + 1, propertyContext));
+            var childGens = new NotifyListTranslator<GeneratorEditingModel, GeneratorEditorOption>(visibleChildGens.Result, e => new GeneratorEditorOption(e, alertChange, depth + 1, propertyContext));
             childGens.DisposeOnDestroy(this);
 
             elementLists["ChildGenerators"] = childGens.Result;
             bools["ShowingAdvancedOptions"] = UserSettings.Instance.ShowAdvancedPropertyOptions;
             // Child rows are shown only when the property is not overridden and at least one child
             // is visible.
-            bools["HasChildGenerators"] = HelperFunctions.AndSetting(HelperFunctions.Inverse(isOverriden), ogG.Result.CountSetting.Translating(c => c > 0), null);
+            bools["HasChildGenerators"] = HelperFunctions.AndSetting(HelperFunctions.Inverse(isOverriden), visibleChildGens.Result.CountSetting.Translating(c => c > 0), null);
 
             // ReSharper disable once Unity.NoNullPropagation
             expanded.Value = generator.PrimaryChildGenerator.Value == null && !isOverriden.Value;

@@ -36,7 +36,7 @@ namespace Velletra.UI.Widgets
 			bools["InScreenAr"] = inArMode;
 			strings["CameraDisabledTooltip"] = inArMode.Translating(ar => ar ? "Cannot use camera while in AR mode" : "Select Camera Source");
 			
-			strings["DefaultCameraTooltip"] = camState.Translating(ar => ar ? "Turn Off Camera" : "Turn On Camera");
+			strings["DefaultCameraTooltip"] = camState.Translating(camOn => camOn ? "Turn Off Camera" : "Turn On Camera");
 		}
 
 		public void ToggleCamera()
