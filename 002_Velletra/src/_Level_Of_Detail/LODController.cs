@@ -250,7 +250,7 @@ namespace _Level_Of_Detail
                 else
                 {
                     // Something between 1 and warning (just decreasing detail a bit)
-                    threshold_LoadMult = Interp.Lerp(1, 2, (float)(maxCost.TotalCost.Value - loadLevel_Warning/2) / (float)(loadLevel_Warning/2f));
+                    threshold_LoadMult = Interp.Lerp(1, 2, (float)(maxCost.TotalCost.Value - loadLevel_Warning/2) / (loadLevel_Warning/2f));
                 }
             }
             
