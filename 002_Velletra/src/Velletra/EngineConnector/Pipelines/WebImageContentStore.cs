@@ -63,9 +63,7 @@ namespace Velletra.EngineConnector.Pipelines
 		{
 			using (var strm = File.OpenRead(path))
 			{
-				var val = await TextureLoader.ConvertImageStreamToTexture(strm, strm.Length, Path.GetExtension(path), Path.GetFileNameWithoutExtension(path), true, TextureAssetHoloStreamComponent.ImageFilteringEnum.Default, false, true);
-
-				return val;
+				return await TextureLoader.ConvertImageStreamToTexture(strm, strm.Length, Path.GetExtension(path), Path.GetFileNameWithoutExtension(path), true, TextureAssetHoloStreamComponent.ImageFilteringEnum.Default, false, true);
 			}
 		}
 
