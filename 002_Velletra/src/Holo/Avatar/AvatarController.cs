@@ -116,7 +116,7 @@ namespace Holo.Avatar
 			if (lookInput.sqrMagnitude > 0f)
 			{
 				Vector3 smoothedLookInputDirection = Vector3.Slerp(km.forward, lookInput,
-					1 - Mathf.Exp(-10f * deltaTime)).normalized;
+					1 - Mathf.Exp(-orientSharpness * deltaTime)).normalized;
 				currentRotation = Quaternion.LookRotation(smoothedLookInputDirection, km.up);
 			}
 		}
