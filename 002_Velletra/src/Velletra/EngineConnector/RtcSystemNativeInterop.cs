@@ -536,12 +536,12 @@ namespace Velletra.EngineConnector
             RtcInputSourceNative n;
             n = new RtcInputSourceNative();
             //Declares the unmanaged and allocated memory objects for the different c# marshalling options that are available
-            IntPtr? idPtr = (o == null) ? (default(IntPtr?)) : ((o.Id != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Id)) : ((IntPtr?)null));
+            IntPtr? idPtr = (o == null) ? (default(IntPtr?)) : ((o.Id != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Id)) : null);
             // The nullable is unwrapped, so "absent" becomes IntPtr.Zero.
             n.id = ((idPtr != null) ? idPtr.GetValueOrDefault() : IntPtr.Zero);
             // Name follows the same rule as Id, each field independently. A source with a name but
             // no id still allocates its name.
-            IntPtr? namePtr = (o == null) ? (default(IntPtr?)) : ((o.Name != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Name)) : ((IntPtr?)null));
+            IntPtr? namePtr = (o == null) ? (default(IntPtr?)) : ((o.Name != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Name)) : null);
             n.name = ((namePtr != null) ? namePtr.GetValueOrDefault() : IntPtr.Zero);
             return n;
         }
@@ -553,9 +553,9 @@ namespace Velletra.EngineConnector
         {
             // Starts all-zero, so a null sink yields zero pointers and nothing to free.
             RtcOutputSinkNative n = default(RtcOutputSinkNative);
-            IntPtr? idPtr = (o == null) ? (default(IntPtr?)) : ((o.Id != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Id)) : ((IntPtr?)null));
+            IntPtr? idPtr = (o == null) ? (default(IntPtr?)) : ((o.Id != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Id)) : null);
             n.id = ((idPtr != null) ? idPtr.GetValueOrDefault() : IntPtr.Zero);
-            IntPtr? namePtr = (o == null) ? (default(IntPtr?)) : ((o.Name != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Name)) : ((IntPtr?)null));
+            IntPtr? namePtr = (o == null) ? (default(IntPtr?)) : ((o.Name != null) ? new IntPtr?(MarshalHelpers.ToPtr(o.Name)) : null);
             n.name = ((namePtr != null) ? namePtr.GetValueOrDefault() : IntPtr.Zero);
             return n;
         }
