@@ -75,9 +75,7 @@
             // The cast to object compares the reference directly, skipping any overloaded equality
             // the component type may define.
             if ((object)component == null) return false;
-            var r = component.Metadata;
-
-            return r?.Any(s => s.Key == key) ?? false;
+            return component.Metadata?.Any(s => s.Key == key) ?? false;
         }
 
         public static bool MetadataFlagExists(Dictionary<string, string> metadataMap, string key)
