@@ -143,7 +143,7 @@ public abstract class ControllerInputHandler : ControllerAttachment, IInputHandl
         if (DeviceInfo.Info.HasSpatialAr)
         {
             extraMask = Singletons.GlobalDataContainer().Get<ARDataContainer>().FloorPickingState.Value == ARDataContainer.FloorCalibrationState.ManuallyCalibrating ?
-                Singletons.GlobalDataContainer().Get<ARDataContainer>().ArCalibrationMasks : (int)Layers.ArRaycastingLayerMask;
+                Singletons.GlobalDataContainer().Get<ARDataContainer>().ArCalibrationMasks : Layers.ArRaycastingLayerMask;
         }
         pointingHandler.ReceiveInputs(new InputState(cam, currWandRay, currWandFlatRay, extraMask, transform.position, transform.eulerAngles, BeamAcceleration.Value));
 
