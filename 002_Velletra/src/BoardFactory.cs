@@ -58,15 +58,15 @@ public class BoardFactory
 		botMover.ObjToMove    = rootGameObj;
 		botMover.ForceMoveRoot = true;
 
-		var rightMover = board.LeftSide.AddComponent<GrabbableUiObject>();
-		rightMover.MoveType     = GrabbableData.MovementTypeEnum.Root;
-		rightMover.ObjToMove    = rootGameObj;
-		rightMover.ForceMoveRoot = true;
-
-		var leftMover = board.RightSide.AddComponent<GrabbableUiObject>();
+		var leftMover = board.LeftSide.AddComponent<GrabbableUiObject>();
 		leftMover.MoveType     = GrabbableData.MovementTypeEnum.Root;
 		leftMover.ObjToMove    = rootGameObj;
 		leftMover.ForceMoveRoot = true;
+
+		var rightMover = board.RightSide.AddComponent<GrabbableUiObject>();
+		rightMover.MoveType     = GrabbableData.MovementTypeEnum.Root;
+		rightMover.ObjToMove    = rootGameObj;
+		rightMover.ForceMoveRoot = true;
 
 		return board;
 	}

@@ -87,17 +87,15 @@ public class BoardPiece : MonoBehaviour
                                            transform.localScale.y,
                                            transform.localScale.z);
 
-        // prevX and nextX are named the other way round from the siblings they read; the midpoint
-        // below is the same either way.
-        var prevX = NextSibling.gameObject.transform.localPosition.x;
-        var nextX = PrevSibling.gameObject.transform.localPosition.x;
+        var nextX = NextSibling.gameObject.transform.localPosition.x;
+        var prevX = PrevSibling.gameObject.transform.localPosition.x;
 
         var nextBounds = NextSibling.Bounds;
         var prevBounds = PrevSibling.Bounds;
 
 
-        var leftFitterX = nextX + (prevBounds.size.x / 2);
-        var rightFitterX = prevX - (nextBounds.size.x / 2);
+        var leftFitterX = prevX + (prevBounds.size.x / 2);
+        var rightFitterX = nextX - (nextBounds.size.x / 2);
         // Centres the fitter between the two edges and drops it by half its scaled height.
         transform.localPosition = new Vector3(leftFitterX + (rightFitterX - leftFitterX) / 2,
                                               0 - Bounds.size.y / 2 * transform.localScale.y,

@@ -23,12 +23,12 @@ public class DesktopFileBrowser2D : IFileBrowser2D
             }
             else
             {
-                string meow;
-                if (!FileSelection.IsFileAllowed(filePath, out meow))
+                string reason;
+                if (!FileSelection.IsFileAllowed(filePath, out reason))
                 {
                     Singletons.Scheduler().ExecInMainThread(() =>
                     {
-                        ErrorHandler.HandleErrorMessage(ErrorHandler.Severity.Error, meow);
+                        ErrorHandler.HandleErrorMessage(ErrorHandler.Severity.Error, reason);
                     }, nameof(OpenFileBrowser2D));
 
                     // A rejected file is shown as an error and then reported as null, like a
@@ -51,12 +51,12 @@ public class DesktopFileBrowser2D : IFileBrowser2D
 
             foreach(string filePath in filePaths)
             {
-                string meow;
-                if (!FileSelection.IsFileAllowed(filePath, out meow))
+                string reason;
+                if (!FileSelection.IsFileAllowed(filePath, out reason))
                 {
                     Singletons.Scheduler().ExecInMainThread(() =>
                     {
-                        ErrorHandler.HandleErrorMessage(ErrorHandler.Severity.Error, meow);
+                        ErrorHandler.HandleErrorMessage(ErrorHandler.Severity.Error, reason);
                     }, nameof(OpenMultiFileBrowser2D));
 
                     // One disallowed file rejects the whole selection and the callback is not
