@@ -59,9 +59,7 @@ public class ASE_AlphaBlend_HDRShaderDescription : IShaderDescription {
   public int CalculateRenderOrder(string[] currKeywords) {
     // 3000 sits above the 2000 used for opaque descriptions, so materials on this shader draw
     // after those ones.
-    int renderOrder = 3000;
-  
-    return renderOrder;
+    return 3000;
   }
   
   /// <summary>

@@ -45,9 +45,7 @@ public class A_N_E_ORMShaderDescription : IShaderDescription {
   /// the 3000 alpha-blend ones.
   /// </summary>
   public int CalculateRenderOrder(string[] currKeywords) {
-    int renderOrder = 2000;
-  
-    return renderOrder;
+    return 2000;
   }
   
   /// <summary>

@@ -727,8 +727,6 @@ public class AvatarDisplay : MonoBehaviour
 
         // The handle is stored so that the next load or Shutdown can release it. The task is
         // awaited on the main thread because Instantiate requires it.
-        var tailoredTaskGlb = spawnRequestTaskGlb;
-
         if (isBody)
         {
             currentBodyHandle = spawnRequestTaskGlb;
@@ -742,7 +740,7 @@ public class AvatarDisplay : MonoBehaviour
         {
             try
             {
-                var ob = await tailoredTaskGlb.Task;
+                var ob = await spawnRequestTaskGlb.Task;
 
                 if (ob == null) return;
 

@@ -18,8 +18,7 @@ public class Barrels_Mix_ShaderShaderDescription : IShaderDescription {
     /// material to another queue.
     /// </summary>
     public int CalculateRenderOrder(string[] currKeywords){
-        int renderQueue = 2000;
-        return renderQueue;
+        return 2000;
     }
 
     public void UpgradeOldShaderKeywords(Velletra.Holo.HoloComponents.GenericMaterialAssetHoloStreamComponent gma){

@@ -85,8 +85,7 @@ public class BoardFactory
 
 		// Changes the layer on the prefab asset itself, so the clone and later clones inherit it.
 		prefab.SetLayerRecursive(Layers.SessionObjects);
-		var piece = Object.Instantiate(prefab, parent);
-		return piece;
+		return Object.Instantiate(prefab, parent);
 	}
 
 	GameObject InstantiatePiece(GameObject prefab, Transform parent)
@@ -108,8 +107,7 @@ public class BoardFactory
 
 
 		prefab.SetLayerRecursive(Layers.SessionObjects);
-		var piece = Object.Instantiate(prefab, parent.transform);
-		return piece;
+		return Object.Instantiate(prefab, parent.transform);
 	}
 
 	/// <summary>

@@ -39,14 +39,12 @@ public class BoardPiece : MonoBehaviour
 
             if (ActiveSubPiece.Value != null && comps != null  && PrefabBoundAccessor.Bounds.ContainsKey($"{Id}_{ActiveSubPiece.Value.Type}"))
             {
-                var n = PrefabBoundAccessor.Bounds[$"{Id}_{ActiveSubPiece.Value.Type}"];
-                return n;
+                return PrefabBoundAccessor.Bounds[$"{Id}_{ActiveSubPiece.Value.Type}"];
             }
             else
             {
 
-                var n = PrefabBoundAccessor.Bounds[Id];
-                return n;
+                return PrefabBoundAccessor.Bounds[Id];
             }
         }
     }

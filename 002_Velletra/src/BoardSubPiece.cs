@@ -36,14 +36,12 @@ public class BoardSubPiece : MonoBehaviour
 
 			if (comps != null && PrefabBoundAccessor.Bounds.ContainsKey($"{parent.Id}_{Type}"))
 			{
-				var n = PrefabBoundAccessor.Bounds[$"{parent.Id}_{Type}"];
-				return n;
+				return PrefabBoundAccessor.Bounds[$"{parent.Id}_{Type}"];
 			}
 			else
 			{
 				
-				var n = PrefabBoundAccessor.Bounds[parent.Id];
-				return n;
+				return PrefabBoundAccessor.Bounds[parent.Id];
 			}
 		}
 	}

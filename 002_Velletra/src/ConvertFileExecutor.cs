@@ -71,8 +71,6 @@ public static class ConvertFileExecutor
         }
 
         // Null from the permission check is passed on; callers treat null or empty as failure.
-        var result = await uploadProcessHandle.Task;
-
-        return result;
+        return await uploadProcessHandle.Task;
     }
 }

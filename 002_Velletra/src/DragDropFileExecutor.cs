@@ -304,8 +304,6 @@ public static class DragDropFileExecutor
         // ConvertFileExecutor.
         Singletons.Scheduler().ExecInMainThread(() => uploadProcess.Execute(), "UploadAsObject");
 
-        var resultString = await handle.Task;
-
-        return resultString;
+        return await handle.Task;
     }
 }

@@ -21,8 +21,7 @@ public class DrawingSurfaceParameters : MonoBehaviour
     /// <param name="pen">The pen coordinate to reverse project back onto the 3-dimentional model position</param>
     public Vector3? PenCoordinateToModelPosition(Float2 pen)
     {
-        var ret = FromFinalPenCoordinate(pen);
-        return ret;
+        return FromFinalPenCoordinate(pen);
     }
 
     /// <summary>
@@ -30,8 +29,7 @@ public class DrawingSurfaceParameters : MonoBehaviour
     /// </summary>
     public Vector3? PenCoordinateToModelPositionWithoutScroll(Float2 pen)
     {
-        var ret = FromFinalPenCoordinate(pen);
-        return ret;
+        return FromFinalPenCoordinate(pen);
     }
 
     private Vector3? FromFinalPenCoordinate(Float2 pen)
@@ -79,14 +77,12 @@ public class DrawingSurfaceParameters : MonoBehaviour
     /// <param name="pen">Pen coordinates to use for determining noraml</param>
     public Vector3? PenCoordinateToModelNormal(Float2 pen)
     {
-        var ret = GetUpVectorFinal(pen);
-        return ret;
+        return GetUpVectorFinal(pen);
     }
 
     public Vector3? GetUpVectorAtPenWithoutScroll(Float2 pen)
     {
-        var ret = GetUpVectorFinal(pen);
-        return ret;
+        return GetUpVectorFinal(pen);
     }
 
     private Vector3? GetUpVectorFinal(Float2 pen)

@@ -72,8 +72,7 @@ public static class ExportMaterialExecutor
             
             
             // True selects the .holomat extension.
-            string path = SaveItemToFileExecutor.SaveHoloToFile(holo, objectName, true);
-            return path;
+            return SaveItemToFileExecutor.SaveHoloToFile(holo, objectName, true);
         }
         catch (System.Exception e)
         {
