@@ -546,11 +546,11 @@ public class GizmoHandler : MonoBehaviour
             return false;
         }
         
-        var _2D3DSet =
+        var accessor =
             objToMove.GetComponentInChildren<HoloComponentAccessor>() ??
             objToMove.GetComponentInAllParents<HoloComponentAccessor>();
 
-        var prefabFocusTag = _2D3DSet?.TaggedComponents?.GetFirstByKey("SnapMovementToVrController");
+        var prefabFocusTag = accessor?.TaggedComponents?.GetFirstByKey("SnapMovementToVrController");
         
         // Movement goes through the root when the object or any relative carries the controller
         // snap tag or a SnapToControllerBehavior; an inactive child counts too.

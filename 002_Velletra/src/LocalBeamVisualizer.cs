@@ -221,8 +221,8 @@ public class LocalBeamVisualizer : ControllerAttachment
     private void InteractionAllowedOnChangedEvent(bool newvalue, bool oldvalue)
     {
         // Unusable targets fade the beam end with 0.3; usable ones show it fully.
-        var curveType = newvalue ? 0 : 0.3f;
-        beamMat.SetFloat("_Fadeout", curveType);
+        var fadeout = newvalue ? 0 : 0.3f;
+        beamMat.SetFloat("_Fadeout", fadeout);
         UpdateCursorActive();
     }
 

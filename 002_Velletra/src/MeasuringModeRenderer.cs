@@ -282,9 +282,9 @@ public class MeasuringModeRenderer
         worldXYZ.ChangedEvent -= DisplayXYZ;
         relativeObject.ChangedEvent -= DisplayXYZ;
 
-        foreach (var was in renderPoints)
+        foreach (var renderPoint in renderPoints)
         {
-            was.Shutdown();
+            renderPoint.Shutdown();
         }
         renderPoints.Clear();
         

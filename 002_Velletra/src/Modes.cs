@@ -39,13 +39,13 @@ public class PointingMode : AMode
 
         var a = Singletons.WellKnownAssets().PointerBeam;
         pointDisplay = UnityEngine.Object.Instantiate(a);
-        var h = pointDisplay.GetComponentInChildren<MeshRenderer>();
-        var mat = new Material(h.sharedMaterial);
+        var beamRenderer = pointDisplay.GetComponentInChildren<MeshRenderer>();
+        var mat = new Material(beamRenderer.sharedMaterial);
         // A new material instance is created so that the colour change below does not alter the
         // shared prefab material.
         mat.color = (localAvatarData.Value?.PrimaryColor ?? Color4F.Blue).WithAlpha(.5f).ToColor();
         mat.SetColor("_PulseColor", (localAvatarData.Value?.SecondaryColor ?? Color4F.Blue).WithAlpha(.2f).ToColor());
-        h.material = mat;
+        beamRenderer.material = mat;
 		
         // In VR the beam is hidden from the spectator view. On desktop it shows only there.
         pointDisplay.SetLayerRecursive(c.IsVr() ? Layers.NotInSpectator : Layers.OnlyInSpectator);
@@ -83,9 +83,9 @@ public class PointingMode : AMode
     {
         if (pointDisplay != null)
         {
-            var h = pointDisplay.GetComponentInChildren<MeshRenderer>();
-            h.sharedMaterial.color = (newvalue?.PrimaryColor ?? Color4F.Blue).WithAlpha(.5f).ToColor();
-            h.sharedMaterial.SetColor("_PulseColor", (newvalue?.SecondaryColor ?? Color4F.Blue).WithAlpha(.2f).ToColor());
+            var beamRenderer = pointDisplay.GetComponentInChildren<MeshRenderer>();
+            beamRenderer.sharedMaterial.color = (newvalue?.PrimaryColor ?? Color4F.Blue).WithAlpha(.5f).ToColor();
+            beamRenderer.sharedMaterial.SetColor("_PulseColor", (newvalue?.SecondaryColor ?? Color4F.Blue).WithAlpha(.2f).ToColor());
         }
     }
 
@@ -578,8 +578,8 @@ public class Splat2DMode : AMode
     {
         if (shiftDown)
         {
-            var nextMode = splattable;
-            c.Get<ModeController>().SetTransientMode(new SplatterMode(nextMode, subsequentSplats, totalSplatCount));
+            var nextSplat = splattable;
+            c.Get<ModeController>().SetTransientMode(new SplatterMode(nextSplat, subsequentSplats, totalSplatCount));
         }
         else
         {
@@ -589,11 +589,11 @@ public class Splat2DMode : AMode
             }
             else
             {
-                var nextMode = subsequentSplats[0];
+                var nextSplat = subsequentSplats[0];
                 // The list is shared with the next SplatterMode and shrinks in place, so every
                 // mode in the chain sees the same remaining queue.
                 subsequentSplats.RemoveAt(0);
-                c.Get<ModeController>().SetTransientMode(new SplatterMode(nextMode, subsequentSplats, totalSplatCount));
+                c.Get<ModeController>().SetTransientMode(new SplatterMode(nextSplat, subsequentSplats, totalSplatCount));
             }
         }
     }

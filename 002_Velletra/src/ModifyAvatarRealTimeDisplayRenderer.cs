@@ -58,11 +58,11 @@ public class ModifyAvatarRealTimeDisplayRenderer : MonoBehaviour
 
         // Created here and released in OnDestroy.
         RenderTexture = new RenderTexture(1024, 1024, 32, RenderTextureFormat.Default);
-        var additionalCameraData1 = avatarCamera.transform.GetComponent<UniversalAdditionalCameraData>();
+        var additionalCameraData = avatarCamera.transform.GetComponent<UniversalAdditionalCameraData>();
         avatarCamera.gameObject.AddComponent<CameraFogDisabler>();
 
         // Renderer index 2 refers to an entry in the pipeline asset's renderer list.
-        additionalCameraData1.SetRenderer(2);
+        additionalCameraData.SetRenderer(2);
         
         var tForm = avatarCamera.transform;
         tForm.position += new Vector3(0, 0, 0);
@@ -87,11 +87,11 @@ public class ModifyAvatarRealTimeDisplayRenderer : MonoBehaviour
         // Turns the whole rig half a turn about its own position so the avatar faces the camera.
         transform.RotateAround(pointToIgnoreArroundSpin, transform.up, 180);
 
-        var distance = TypeConverters.ToFloat3(pointToIgnoreArroundSpin);
+        var focusPoint = TypeConverters.ToFloat3(pointToIgnoreArroundSpin);
         
         // The camera focuses on the rig position taken before the turn; the incline and dolly
         // steps then set the viewing angle and distance.
-        cameraDataManager.AddStrategy(new ChangeFocusPoint() { newFocusPoint = distance} );
+        cameraDataManager.AddStrategy(new ChangeFocusPoint() { newFocusPoint = focusPoint} );
         cameraDataManager.AddStrategy(new RotateAroundFocusCameraMovement
         {
           InclineRadians = -0.9f

@@ -52,7 +52,7 @@ public class MouseInputHandler : ControllerAttachment, IInputHandler
         CurrentPointerRay.Value = pointingRay;
 
         //give the ray a new origin
-        Ray pointingRayRay =
+        Ray offsetRay =
             new Ray(pointingRay.origin + mainCam.transform.up * .020f, pointingRay.direction);
 
         var worldRaycastMask = mainCam.cullingMask;
@@ -62,7 +62,7 @@ public class MouseInputHandler : ControllerAttachment, IInputHandler
         // 1440 gives (0.75 - 0.5) * 2 = 0.5.
         Vector2 normalizedScreenLocation = ((new Vector2(UnityEngine.Input.mousePosition.x / Screen.width, UnityEngine.Input.mousePosition.y / Screen.height)) - new Vector2(0.5f, 0.5f)) * 2;
         
-        pointingHandler.ReceiveInputs(new InputState(mainCam, pointingRay, pointingRayRay, worldRaycastMask, gizmoMask, normalizedScreenLocation,
+        pointingHandler.ReceiveInputs(new InputState(mainCam, pointingRay, offsetRay, worldRaycastMask, gizmoMask, normalizedScreenLocation,
             UnityEngine.Input.GetKey(KeyCode.LeftShift) || UnityEngine.Input.GetKey(KeyCode.RightShift),
             UnityEngine.Input.GetKey(KeyCode.LeftAlt) || UnityEngine.Input.GetKey(KeyCode.RightAlt), 
             UnityEngine.Input.GetKey(KeyCode.LeftControl) || UnityEngine.Input.GetKey(KeyCode.RightControl)));

@@ -47,11 +47,11 @@ public  class ObjectActions
 
         var comps = go.GetComponentsInChildren<CommonObjectProperties>(true);
 
-        foreach (var go2 in comps)
+        foreach (var props in comps)
         {
-            if (!go2.Vis.Value.Value)
+            if (!props.Vis.Value.Value)
             {
-                var updateOp = PropertyOperationHelpers.BuildBoolPropertyOp(Singletons.SessionObjectTracker().FindIdWithGameObject(go2.gameObject).Push("vis"), new BooleanPropertyValue() { Constant = true });
+                var updateOp = PropertyOperationHelpers.BuildBoolPropertyOp(Singletons.SessionObjectTracker().FindIdWithGameObject(props.gameObject).Push("vis"), new BooleanPropertyValue() { Constant = true });
                 opBatch.Add(updateOp);
             }
         }
