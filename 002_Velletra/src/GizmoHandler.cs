@@ -350,7 +350,7 @@ public class GizmoHandler : MonoBehaviour
         // the grab point that the drag angle is measured from.
         var strategy = new DragRotateAroundAxis(new Ray(t.position, t.forward), pos, UserSettings.Instance.DefaultSnapToGrid);
         
-        var groundSnapStratTODO = new SnapRotationToWorldAxes(new Ray(t.position, t.forward), tOriginalForward, UserSettings.Instance.DefaultSnapToGrid);
+        var groundSnapStrat = new SnapRotationToWorldAxes(new Ray(t.position, t.forward), tOriginalForward, UserSettings.Instance.DefaultSnapToGrid);
         
         var visualizer = new GizmoStratVisuals(beingUsedByMovement);
         var visualizer2 = new GizmoRotatorStratVisuals(RotationIndicatorPrefab, pos, this.gameObject);
@@ -370,7 +370,7 @@ public class GizmoHandler : MonoBehaviour
         //only add this for additional strats if it's a root node...
         if (sel is NodeSelection ns && ns.PropertyNodeId.IsRootId())
         {
-            retVal.MovementStrategies.Add(groundSnapStratTODO);
+            retVal.MovementStrategies.Add(groundSnapStrat);
         }
 
         return retVal;
