@@ -344,13 +344,11 @@ public class GizmoHandler : MonoBehaviour
 
     private MovementStrategySet RotatorStratGen(ISelection sel, Transform t, Vector3 pos, ISetting<bool> beingUsedByMovement)
     {
-        var tOriginalForward = t;
-        
         // The rotation axis passes through the handle's pivot along its forward direction. pos is
         // the grab point that the drag angle is measured from.
         var strategy = new DragRotateAroundAxis(new Ray(t.position, t.forward), pos, UserSettings.Instance.DefaultSnapToGrid);
         
-        var groundSnapStrat = new SnapRotationToWorldAxes(new Ray(t.position, t.forward), tOriginalForward, UserSettings.Instance.DefaultSnapToGrid);
+        var groundSnapStrat = new SnapRotationToWorldAxes(new Ray(t.position, t.forward), t, UserSettings.Instance.DefaultSnapToGrid);
         
         var visualizer = new GizmoStratVisuals(beingUsedByMovement);
         var visualizer2 = new GizmoRotatorStratVisuals(RotationIndicatorPrefab, pos, this.gameObject);

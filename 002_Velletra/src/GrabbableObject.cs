@@ -15,8 +15,7 @@ public class GrabbableObject : MonoBehaviour, IContentPostLoadSetup
 			// Looked up lazily and cached; a null result is retried on the next access.
 			if (myObjectId == null)
 			{
-				PropertyId id = Singletons.SessionObjectTracker().FindIdWithGameObject(gameObject);
-				myObjectId = id;
+				myObjectId = Singletons.SessionObjectTracker().FindIdWithGameObject(gameObject);
 			}
 
 			return myObjectId;

@@ -523,8 +523,7 @@ public static partial class HelperFunctions
         }
         // The spawn point lies along the ray, not along the hit normal, even though the distance
         // limit comes from the normal.
-        var spawnPosition = ray.origin + ray.direction * distToSpawn;
-        return spawnPosition;
+        return ray.origin + ray.direction * distToSpawn;
     }
     
     static Dictionary<string, GameObject> debugSpheres = new Dictionary<string, GameObject>();

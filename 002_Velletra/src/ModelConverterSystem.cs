@@ -163,7 +163,6 @@ public class ModelConverterSystem
                 "' is not supported.");
         }
         
-        var path = await importerProxy.DoExecuteImport(filePaths, destinationPath, settings, pf);
-        return path;
+        return await importerProxy.DoExecuteImport(filePaths, destinationPath, settings, pf);
     }
 }

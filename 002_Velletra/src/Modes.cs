@@ -37,8 +37,7 @@ public class PointingMode : AMode
         localAvatarData = Singletons.NotifyController().Notify.UsersSystem.ConnectedUser.SubSettingReadonly(cu => cu?.AvatarData);
         localAvatarData.ChangedEvent += LocalAvatarDataOnChangedEvent;
 
-        var a = Singletons.WellKnownAssets().PointerBeam;
-        pointDisplay = UnityEngine.Object.Instantiate(a);
+        pointDisplay = UnityEngine.Object.Instantiate(Singletons.WellKnownAssets().PointerBeam);
         var beamRenderer = pointDisplay.GetComponentInChildren<MeshRenderer>();
         var mat = new Material(beamRenderer.sharedMaterial);
         // A new material instance is created so that the colour change below does not alter the

@@ -72,8 +72,7 @@ public  class ObjectActions
 
     public static OpLive GetAudioClipOp(PropertyId id, string clip)
     {
-        var op = PropertyOperationHelpers.BuildStringPropertyOp(id.Push("audioClip"), new StringPropertyValue() { Constant = clip });
-        return op;
+        return PropertyOperationHelpers.BuildStringPropertyOp(id.Push("audioClip"), new StringPropertyValue() { Constant = clip });
     }
 
     public static void SetPdfState(PropertyId id, int pageChange)
