@@ -1500,18 +1500,18 @@ public static partial class HelperFunctions
     public static PropertyId ToRootId(this PropertyId id)
     {
         var container = Singletons.SessionController().PropertiesSystem?.SearchForContainer(id);
-        if (container == null) return (PropertyId) null;
+        if (container == null) return null;
 
         if (container.HasContextOfType<RootObjectPropertyContainerContext>()) return id;
 
         container = container.Parent;
         // Only the container and its direct parent are checked, so a root two or more levels up
         // returns null.
-        if (container == null) return (PropertyId) null;
+        if (container == null) return null;
 
         if (container.HasContextOfType<RootObjectPropertyContainerContext>()) return container.AbsoluteId;
 
-        return (PropertyId) null;
+        return null;
     }
 
     public static PropertyId ImportTransform(this PropertyId id)
