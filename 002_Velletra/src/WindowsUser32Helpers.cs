@@ -57,12 +57,12 @@ public static class WindowsUser32Helpers
     /// </summary>
     public static bool GetMonitorInfo(IntPtr hMonitor, ref MONITORINFO lpmi)
     {
-        return WindowsUser32Interop.GetMonitorInfo((IntPtr)hMonitor, ref lpmi);
+        return WindowsUser32Interop.GetMonitorInfo(hMonitor, ref lpmi);
     }
     
     public static bool MoveWindow(IntPtr hWnd, int X, int Y, int nWidth, int nHeight, bool bRepaint)
     {
-        return WindowsUser32Interop.MoveWindow((IntPtr)hWnd, X, Y, nWidth, nHeight, bRepaint);
+        return WindowsUser32Interop.MoveWindow(hWnd, X, Y, nWidth, nHeight, bRepaint);
     }
     
     public static bool ShowWindow(IntPtr hWnd, int nCmdShow)
