@@ -185,8 +185,7 @@ public class PaintMode : AMode
             { return await liveImportMaterialTask; }
 
             liveImportMaterialTask = PaintStateData.ResolveContentToPrimaryMaterialAsset(paintState.MaterialToPaintWith.Value, paintState.ApplyAsCopy.Value);
-            var id = await liveImportMaterialTask;
-            return id;
+            return await liveImportMaterialTask;
         }
 
         //Set the effective ID as the main target

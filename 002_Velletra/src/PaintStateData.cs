@@ -84,8 +84,7 @@ public class PaintStateData
     const float maxWaitTime = 120;//2 min timeout
     public static async Task<PropertyId> ResolveContentToPrimaryMaterialAsset(MaterialSource src, bool applyAsCopy)
     {
-        var result = await WaitForMaterialToLoad(ResolveContentToAsset(src,applyAsCopy));
-        return result;
+        return await WaitForMaterialToLoad(ResolveContentToAsset(src,applyAsCopy));
     }
 
     private static async Task<PropertyId> WaitForMaterialToLoad(PropertyId holoPropId)

@@ -15,8 +15,7 @@ public class SG_FresnelShaderDescription : IShaderDescription
     {
         // 3000 is Unity's Transparent render queue, so this material always draws after opaque
         // geometry. The value ignores currKeywords: no keyword can move it to another queue.
-        int val = 3000;
-        return val;
+        return 3000;
     }
     
     /// <summary>
