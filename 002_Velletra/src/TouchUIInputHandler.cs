@@ -67,7 +67,7 @@ public class TouchUIInputHandler : ControllerAttachment, IInputHandler
             {
                 // Pointing goes to the desktop scene handler only when the ray pointing handler
                 // does not take it, so each pointing event has a single consumer.
-                Singletons.DesktopScenePointerContext().Get<TouchInputHandler>().ReceivePointingEvent((Vector2)pos);
+                Singletons.DesktopScenePointerContext().Get<TouchInputHandler>().ReceivePointingEvent(pos);
             }
         }
 
