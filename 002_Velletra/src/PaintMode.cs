@@ -319,11 +319,11 @@ public class PaintMode : AMode
         // Captures the stroke's ops and import task and resets the fields, so a new press can
         // begin while this one waits to commit.
         var _liveOps = liveOps;
-        var _ticket = liveImportMaterialTask;
+        var _liveImportMaterialTask = liveImportMaterialTask;
         liveImportMaterialTask = null;
         liveOps = new Dictionary<GeometryObjectProperties, LiveOpHandler<OpPropertyUpdateLive>>();
 
-        await _ticket;
+        await _liveImportMaterialTask;
         
         foreach (var op in _liveOps)
         {

@@ -146,23 +146,23 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
                 startSizeMaxY = container.DefineScalarProperty("systemStartSizeMaxY", main.startSizeY.constantMax, PropertyDefs.Objects_ParticleSystemStartSizeMaxY_Meta);
                 startSizeMaxZ = container.DefineScalarProperty("systemStartSizeMaxZ", main.startSizeZ.constantMax, PropertyDefs.Objects_ParticleSystemStartSizeMaxZ_Meta);
 
-                startSizeMaxBndX = container.GetScalarProperty("systemStartSizeMaxX").Bind((b) => {
+                startSizeMaxBndX = container.GetScalarProperty("systemStartSizeMaxX").Bind((maxX) => {
                     // Each axis setter reads the other bound's current value, so a change to
                     // either min or max rebuilds the full curve for that axis.
-                    main.startSizeX = BindSize(main.startSizeX, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinX").Current.Value.Value : (float)b, (float)b);});       
-                startSizeMaxBndY = container.GetScalarProperty("systemStartSizeMaxY").Bind((w) => {
-                    main.startSizeY = BindSize(main.startSizeY, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinY").Current.Value.Value : (float)w, (float)w);});
-                startSizeMaxBndZ = container.GetScalarProperty("systemStartSizeMaxZ").Bind((x) => {
-                    main.startSizeZ = BindSize(main.startSizeZ, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinZ").Current.Value.Value : (float)x, (float)x);});
+                    main.startSizeX = BindSize(main.startSizeX, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinX").Current.Value.Value : (float)maxX, (float)maxX);});       
+                startSizeMaxBndY = container.GetScalarProperty("systemStartSizeMaxY").Bind((maxY) => {
+                    main.startSizeY = BindSize(main.startSizeY, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinY").Current.Value.Value : (float)maxY, (float)maxY);});
+                startSizeMaxBndZ = container.GetScalarProperty("systemStartSizeMaxZ").Bind((maxZ) => {
+                    main.startSizeZ = BindSize(main.startSizeZ, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMinZ").Current.Value.Value : (float)maxZ, (float)maxZ);});
 
                 if (main.startSize.mode == ParticleSystemCurveMode.TwoConstants)
                 {
-                    startSizeMinBndX = container.GetScalarProperty("systemStartSizeMinX").Bind(y => {
-                        main.startSizeX = BindSize(main.startSizeX, (float)y, (float)container.GetScalarProperty("systemStartSizeMaxX").Current.Value.Value);});
-                    startSizeMinBndY = container.GetScalarProperty("systemStartSizeMinY").Bind(z => {
-                        main.startSizeY = BindSize(main.startSizeY, (float)z, (float)container.GetScalarProperty("systemStartSizeMaxY").Current.Value.Value);});
-                    startSizeMinBndZ = container.GetScalarProperty("systemStartSizeMinZ").Bind(aa => {
-                        main.startSizeZ = BindSize(main.startSizeZ, (float)aa, (float)container.GetScalarProperty("systemStartSizeMaxZ").Current.Value.Value);});
+                    startSizeMinBndX = container.GetScalarProperty("systemStartSizeMinX").Bind(minX => {
+                        main.startSizeX = BindSize(main.startSizeX, (float)minX, (float)container.GetScalarProperty("systemStartSizeMaxX").Current.Value.Value);});
+                    startSizeMinBndY = container.GetScalarProperty("systemStartSizeMinY").Bind(minY => {
+                        main.startSizeY = BindSize(main.startSizeY, (float)minY, (float)container.GetScalarProperty("systemStartSizeMaxY").Current.Value.Value);});
+                    startSizeMinBndZ = container.GetScalarProperty("systemStartSizeMinZ").Bind(minZ => {
+                        main.startSizeZ = BindSize(main.startSizeZ, (float)minZ, (float)container.GetScalarProperty("systemStartSizeMaxZ").Current.Value.Value);});
                 }
                 
                 // This return skips the 2D setup that follows, since the 3D branch has already
@@ -180,13 +180,13 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
 
             if (main.startSize.mode == ParticleSystemCurveMode.TwoConstants)
             {
-                startSizeMinBnd = container.GetScalarProperty("systemStartSizeMin").Bind((ac) => {
-                    main.startSize = BindSize(main.startSize, (float)ac, (float)container.GetScalarProperty("systemStartSizeMax").Current.Value.Value);});
+                startSizeMinBnd = container.GetScalarProperty("systemStartSizeMin").Bind((min) => {
+                    main.startSize = BindSize(main.startSize, (float)min, (float)container.GetScalarProperty("systemStartSizeMax").Current.Value.Value);});
             }
-            startSizeMaxBnd = container.GetScalarProperty("systemStartSizeMax").Bind((ad) => {
+            startSizeMaxBnd = container.GetScalarProperty("systemStartSizeMax").Bind((max) => {
                 // This reads "systemStartSizeMin" only in TwoConstants mode, where it is defined.
                 // BindSize ignores min in Constant mode.
-                main.startSize = BindSize(main.startSize, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMin").Current.Value.Value : (float)ad, (float)ad);});
+                main.startSize = BindSize(main.startSize, main.startSize.mode == ParticleSystemCurveMode.TwoConstants ? (float)container.GetScalarProperty("systemStartSizeMin").Current.Value.Value : (float)max, (float)max);});
         });
         
         Reg(bind3d);

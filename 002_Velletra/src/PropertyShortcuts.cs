@@ -34,9 +34,9 @@ public static class PropertyShortcuts
         
         // The id found for the game object is used through GetBoolProp, which returns false if the
         // id is null or its container is missing.
-        var relObIdTask = Singletons.SessionObjectTracker().FindIdWithGameObject(rootOb.gameObject);
+        var relObId = Singletons.SessionObjectTracker().FindIdWithGameObject(rootOb.gameObject);
 
-        return relObIdTask.GetBoolProp("lockedState");
+        return relObId.GetBoolProp("lockedState");
     }
     
     public static IReadonlySetting<bool> IsVisible(this PropertyId id)

@@ -20,7 +20,7 @@ public class TextureAssetThumbnailContext : AThumbnailPropertyContext<TextureWit
     {
         // The binding is kept so flush can dispose it and stop further thumbnails from landing in
         // the live asset.
-        bnd = texObManager.RequestThumbnailHandle().Bind(cpa);
+        bnd = texObManager.RequestThumbnailHandle().Bind(SetLiveAsset);
     }
     
     protected override void Flush()
@@ -31,7 +31,7 @@ public class TextureAssetThumbnailContext : AThumbnailPropertyContext<TextureWit
         bnd?.Dispose();
     }
     
-    private void cpa(Texture tex)
+    private void SetLiveAsset(Texture tex)
     {
         liveAsset.Value = new TextureWithUVs(tex);
     }
