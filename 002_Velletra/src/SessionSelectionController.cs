@@ -153,8 +153,7 @@ public class SessionSelectionController : MonoBehaviour
 		RestMetaCommunication.CustomerSettings customerSettings = null;
 		try
 		{
-			var res = await RestCommunicationHelpers.GetCustomerSettings();
-			customerSettings = res;
+			customerSettings = await RestCommunicationHelpers.GetCustomerSettings();
 		}
 		catch (Exception) { customerSettings = null; }
 
