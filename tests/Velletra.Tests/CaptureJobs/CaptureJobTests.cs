@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Velletra.Tests.CaptureJobs
 {
-    /// <summary>Capture and export (42): a model exported as a .holo, a board as an image (a window's capture and the F10 screenshot: ContentJobTests).</summary>
+    /// <summary>Capture and export: a model exported as a .holo, a board as an image (a window's capture and the F10 screenshot: ContentJobTests).</summary>
     [Collection("UnityEngine")]
     public class CaptureJobTests
     {

@@ -16,10 +16,10 @@ using Xunit;
 namespace Velletra.Tests.ContentJobs
 {
     /// <summary>
-    /// Content jobs (section 2, table C) as the running program does them: boards from the room
-    /// canvas's Insert menu placed on the floor (27) or in a batch (25), deleted (31), duplicated (30);
-    /// files dropped or picked, uploaded and placed (23) and shown (26), PDF paging, video play and scrub
-    /// and frame off (28), each as a user joining later sees it, the F10 screenshot (42).
+    /// Content jobs as the running program does them: boards from the room
+    /// canvas's Insert menu placed on the floor or in a batch, deleted, duplicated;
+    /// files dropped or picked, uploaded and placed and shown, PDF paging, video play and scrub
+    /// and frame off, each as a user joining later sees it, the F10 screenshot.
     /// </summary>
     [Collection("UnityEngine")]
     public class ContentJobTests

@@ -16,7 +16,7 @@ using Xunit;
 namespace Velletra.Tests.ContentJobs
 {
     /// <summary>
-    /// Sound and text files (23, 26): dropped on the window, converted into a .holo by the importer
+    /// Sound and text files: dropped on the window, converted into a .holo by the importer
     /// and built in the room, for their user and for another member who joins later.
     /// </summary>
     [Collection("UnityEngine")]

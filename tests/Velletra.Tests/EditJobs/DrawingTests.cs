@@ -9,7 +9,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Jobs 33 and 34: the 2D tools on a board, and clearing it; a 3D stroke in the air.</summary>
+    /// <summary>The 2D tools on a board, and clearing it; a 3D stroke in the air.</summary>
     [Collection("UnityEngine")]
     public class DrawingTests
     {

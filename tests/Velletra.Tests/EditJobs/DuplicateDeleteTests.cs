@@ -8,7 +8,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Jobs 30 and 31: duplicate an object and place the copy; delete with its confirmation.</summary>
+    /// <summary>Duplicate an object and place the copy; delete with its confirmation.</summary>
     [Collection("UnityEngine")]
     public class DuplicateDeleteTests
     {

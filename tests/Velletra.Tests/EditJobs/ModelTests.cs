@@ -7,7 +7,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Jobs 29, 31 and 32 on a dropped two-part model: parts hidden and shown, a moved part reset, the import fixed with the buttons.</summary>
+    /// <summary>A dropped two-part model: parts hidden and shown, a moved part reset, the import fixed with the buttons.</summary>
     [Collection("UnityEngine")]
     public class ModelTests
     {

@@ -6,7 +6,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Job 29: select, grab and move, rotate and scale with the gizmo, snapping.</summary>
+    /// <summary>Select, grab and move, rotate and scale with the gizmo, snapping.</summary>
     [Collection("UnityEngine")]
     public class MoveTests
     {

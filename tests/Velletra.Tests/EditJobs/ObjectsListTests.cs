@@ -11,7 +11,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Job 32: the objects list.</summary>
+    /// <summary>The objects list.</summary>
     [Collection("UnityEngine")]
     public class ObjectsListTests
     {

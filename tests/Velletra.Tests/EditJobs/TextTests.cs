@@ -7,7 +7,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 
 namespace Velletra.Tests.EditJobs
 {
-    /// <summary>Job 35: a typed note and a dictated note on a board.</summary>
+    /// <summary>A typed note and a dictated note on a board.</summary>
     [Collection("UnityEngine")]
     public class TextTests
     {

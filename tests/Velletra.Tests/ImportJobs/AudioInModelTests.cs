@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Velletra.Tests.ImportJobs
 {
-    /// <summary>Audio inside a model (26): a dropped .holo whose "Speaker" part carries a sound, built there for its user and for a second user; played from the model's Edit Playback.</summary>
+    /// <summary>Audio inside a model: a dropped .holo whose "Speaker" part carries a sound, built there for its user and for a second user; played from the model's Edit Playback.</summary>
     [Collection("UnityEngine")]
     public class AudioInModelTests
     {

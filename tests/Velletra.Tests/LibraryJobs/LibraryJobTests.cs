@@ -15,9 +15,9 @@ using Xunit;
 namespace Velletra.Tests.LibraryJobs
 {
     /// <summary>
-    /// The content library (job 24) as the running program shows it: the top ribbon opens it on
+    /// The content library as the running program shows it: the top ribbon opens it on
     /// the user's uploads; an entry is inserted, promoted and deleted.
-    /// The avatar body picker (13) and the image tag library (36) open the same library.
+    /// The avatar body picker and the image tag library open the same library.
     /// </summary>
     [Collection("UnityEngine")]
     public class LibraryJobTests

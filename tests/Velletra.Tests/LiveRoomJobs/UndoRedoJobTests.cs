@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Velletra.Tests.LiveRoomJobs
 {
-    /// <summary>Undo and redo (40) of an edit in the room, with the room's buttons and with Ctrl+Z / Ctrl+Y.</summary>
+    /// <summary>Undo and redo of an edit in the room, with the room's buttons and with Ctrl+Z / Ctrl+Y.</summary>
     [Collection("UnityEngine")]
     public class UndoRedoJobTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 13: the avatar: body and hands from the library, colours, the turning preview, a Ready Player Me avatar.</summary>
+    /// <summary>The avatar: body and hands from the library, colours, the turning preview, a Ready Player Me avatar.</summary>
     [Collection("UnityEngine")]
     public class AvatarTests
     {

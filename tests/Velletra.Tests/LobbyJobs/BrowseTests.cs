@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 7: finding a space on the home menu (search, filters, sort, flip, archived).</summary>
+    /// <summary>Finding a space on the home menu (search, filters, sort, flip, archived).</summary>
     [Collection("UnityEngine")]
     public class BrowseTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 8: creating a space, blank or from a template, and deleting a template.</summary>
+    /// <summary>Creating a space, blank or from a template, and deleting a template.</summary>
     [Collection("UnityEngine")]
     public class CreateTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 10: inviting guests (by email and by code) and members, changing a member's role, removing a member.</summary>
+    /// <summary>Inviting guests (by email and by code) and members, changing a member's role, removing a member.</summary>
     [Collection("UnityEngine")]
     public class InviteTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 9: managing spaces: rename, archive and unarchive, duplicate, make a template, set a thumbnail.</summary>
+    /// <summary>Managing spaces: rename, archive and unarchive, duplicate, make a template, set a thumbnail.</summary>
     [Collection("UnityEngine")]
     public class ManageTests
     {

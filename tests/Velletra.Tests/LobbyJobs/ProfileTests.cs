@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 12: the profile: names and picture saved, the picture chosen and removed, logout.</summary>
+    /// <summary>The profile: names and picture saved, the picture chosen and removed, logout.</summary>
     [Collection("UnityEngine")]
     public class ProfileTests
     {

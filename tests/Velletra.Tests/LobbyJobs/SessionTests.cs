@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Velletra.Tests.LobbyJobs
 {
-    /// <summary>Job 11: leaving and rejoining a space, and a dropped live connection coming back through the reconnection dialog.</summary>
+    /// <summary>Leaving and rejoining a space, and a dropped live connection coming back through the reconnection dialog.</summary>
     [Collection("UnityEngine")]
     public class SessionTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Velletra.Tests.MaterialJobs
 {
-    /// <summary>Materials (38) on a dropped model's part: clone (named after the model's material, with its colour and texture, kept on joining again) and export from its Material row (the file dropped back on the floor: its sphere with the model's texture), paint with the Paint tool, edit the copy's colour (picker and eyedropper) and texture (a library picture, exported with it), reset from its menu.</summary>
+    /// <summary>Materials on a dropped model's part: clone (named after the model's material, with its colour and texture, kept on joining again) and export from its Material row (the file dropped back on the floor: its sphere with the model's texture), paint with the Paint tool, edit the copy's colour (picker and eyedropper) and texture (a library picture, exported with it), reset from its menu.</summary>
     [Collection("UnityEngine")]
     public class MaterialJobTests
     {

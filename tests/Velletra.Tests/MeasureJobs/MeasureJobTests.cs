@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Velletra.Tests.MeasureJobs
 {
-    /// <summary>Measuring (37) with the Tools menu's Measure tool: two points on a board, the distance in the units chosen.</summary>
+    /// <summary>Measuring with the Tools menu's Measure tool: two points on a board, the distance in the units chosen.</summary>
     [Collection("UnityEngine")]
     public class MeasureJobTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 22: a failure the user causes in the room (an image over the size limit picked with
+    /// A failure the user causes in the room (an image over the size limit picked with
     /// File...) is kept as an alert; the room's Alerts opens the alert list, and Send To Velletra
     /// posts the report to the server.
     /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 18, text chat: the ribbon's Chat opens the chat panel; Send with nothing typed posts
+    /// Text chat: the ribbon's Chat opens the chat panel; Send with nothing typed posts
     /// nothing, a typed message reaches the room's journal and the list, and Delete in its context
     /// menu (right click on the message) removes it.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 21, ping: G in the room (DefaultMouseMode) over an object (a board placed from the
+    /// Ping: G in the room (DefaultMouseMode) over an object (a board placed from the
     /// ribbon) highlights it for everyone: Bob's client draws the board highlighted; Bob's G on his
     /// own client pings his spot, which swooshes here.
     /// </summary>

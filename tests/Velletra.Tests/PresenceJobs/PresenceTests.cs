@@ -7,7 +7,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 14: each program streams its user's pose (CoPresenceSender) and shows the other users'
+    /// Each program streams its user's pose (CoPresenceSender) and shows the other users'
     /// avatars where they stand: while Bob walks (W held) on his own client, his avatar here follows
     /// each pose of his that arrives.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 17, presenting: a stream board placed from the ribbon, Present Here from its context
+    /// Presenting: a stream board placed from the ribbon, Present Here from its context
     /// menu and a source from the presentation panel present the window there for everyone; Request
     /// All To Stream asks the others to stream; another user's request, accepted, makes this user present.
     /// </summary>

@@ -9,7 +9,7 @@ using static Velletra.Tests.EditJobs.EditRoom;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 19, transcription and translation: the messages settings (Menu, Messages Settings) turn
+    /// Transcription and translation: the messages settings (Menu, Messages Settings) turn
     /// the space's transcription on, which brings its settings, the Transcription button and the
     /// captions; what a member says (handed to the server's transcription stand-in) is then shown as
     /// a caption and in the chat's transcript. The language to read in has a note on a board shown

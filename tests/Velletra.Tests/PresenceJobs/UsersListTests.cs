@@ -7,7 +7,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 20: the users list shows who is in the space; a user's context menu (right click on
+    /// The users list shows who is in the space; a user's context menu (right click on
     /// their tile) has Follow User, which brings the camera to that user's view (Bob's, on his own
     /// client) within a second or two while this user's pose tells the others whom it follows, and
     /// the dialog's Stop ends it; All Follow Me has Bob's client follow this user.

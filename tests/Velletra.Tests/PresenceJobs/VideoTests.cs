@@ -9,7 +9,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 16, video: Bob picks his camera in his voice and video settings (on his own client, the
+    /// Video: Bob picks his camera in his voice and video settings (on his own client, the
     /// same system proxy); here the others see it on, and his tile in the users list opens the video
     /// conference panel on him, which shows his camera's pictures frame after frame.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace Velletra.Tests.PresenceJobs
 {
     /// <summary>
-    /// Job 15, voice: the own row's Mute in the users list mutes this user for everyone and on the
+    /// Voice: the own row's Mute in the users list mutes this user for everyone and on the
     /// microphone; another user's Mute and Mute All (after a confirmation) mute Bob on his own client
     /// (the same system proxy); Bob's context menu (a right click on his row) has Mute For Me, for
     /// this user only, and Mute, for everyone; the voice settings pick the microphone and speaker and

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Velletra.Tests.PropertyJobs
 {
-    /// <summary>What the editing job tests (36–42) do as a user: place a whiteboard from the ribbon, click and right-click in the scene, press shortcuts; and what reached the journal.</summary>
+    /// <summary>What the editing job tests do as a user: place a whiteboard from the ribbon, click and right-click in the scene, press shortcuts; and what reached the journal.</summary>
     public static class Editing
     {
         /// <summary>Places a whiteboard through the ribbon's Whiteboard button and a click on the floor; its board object.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Velletra.Tests.PropertyJobs
 {
-    /// <summary>Property editing (39) through the object context menu, the space's options and the properties panel.</summary>
+    /// <summary>Property editing through the object context menu, the space's options and the properties panel.</summary>
     [Collection("UnityEngine")]
     public class PropertyJobTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Velletra.Tests.ScriptJobs
 {
-    /// <summary>Scripts and links (41): a dropped script's timer, click and property triggers, its dialog, link and space jump; a broken script's error.</summary>
+    /// <summary>Scripts and links: a dropped script's timer, click and property triggers, its dialog, link and space jump; a broken script's error.</summary>
     [Collection("UnityEngine")]
     public class ScriptJobTests
     {

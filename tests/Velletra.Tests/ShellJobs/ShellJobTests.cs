@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Velletra.Tests.ShellJobs
 {
-    /// <summary>Jobs 43-48 (camera movement, UI shell, settings, grid) driven through the running program.</summary>
+    /// <summary>The camera movement, UI shell, settings and grid jobs driven through the running program.</summary>
     [Collection("UnityEngine")]
     public class ShellJobTests
     {
@@ -71,7 +71,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 43: the ribbon's Camera menu switches the walk modes (first person lower, over the
+        /// The ribbon's Camera menu switches the walk modes (first person lower, over the
         /// shoulder to the side, flat movement along the view, fly up with E) and the top, front and
         /// side ortho views; Reset Position returns to the start; the on-screen pad moves forward; a
         /// placed board's Go To Object (walking) and F (flying) go to it, S back, and Home returns to the start.
@@ -142,7 +142,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 43: in the top view a right-drag pans the view and leaves it looking straight down.
+        /// In the top view a right-drag pans the view and leaves it looking straight down.
         /// </summary>
         [Fact]
         public void RightDragInTheTopViewPansWithoutTurning()
@@ -174,7 +174,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 43: modes the space's policies forbid are refused: the default walk falls back to the
+        /// Modes the space's policies forbid are refused: the default walk falls back to the
         /// next allowed mode on joining, and neither it nor flying is offered in the Camera menu.
         /// </summary>
         [Fact]
@@ -194,7 +194,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 45: the room's menus: a ribbon button's tooltip; the floor's context menu, closed by a click
+        /// The room's menus: a ribbon button's tooltip; the floor's context menu, closed by a click
         /// elsewhere; the Menu's profile, guest invitation and controls help
         /// (with its pages); Space Options' properties and a new thumbnail for the space; Restore
         /// Defaults asks first and then confirms; Exit Space asks before leaving.
@@ -245,7 +245,7 @@ namespace Velletra.Tests.ShellJobs
             program.Quit();
         }
 
-        /// <summary>Job 45: the top ribbon's Tools button closes the tools menu (open on entry) and opens it again.</summary>
+        /// <summary>The top ribbon's Tools button closes the tools menu (open on entry) and opens it again.</summary>
         [Fact]
         public void ToolsButtonClosesAndOpensTheToolsMenu()
         {
@@ -259,7 +259,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: the welcome popup's theme button turns Dark Mode on; it, the grid units (Settings,
+        /// The welcome popup's theme button turns Dark Mode on; it, the grid units (Settings,
         /// Preferences) and the volume (Notifications) are kept across a restart with the same profile;
         /// F11 hides the room's menus and shows them again.
         /// </summary>
@@ -302,7 +302,7 @@ namespace Velletra.Tests.ShellJobs
         }
 
         /// <summary>
-        /// Job 46: a link asking for full screen fills the monitor (DesktopFullscreenResolutionHandler
+        /// A link asking for full screen fills the monitor (DesktopFullscreenResolutionHandler
         /// takes its largest mode). Leaving it restores the Windows window through user32, which this
         /// host does not have.
         /// </summary>
@@ -325,7 +325,7 @@ namespace Velletra.Tests.ShellJobs
             }
         }
 
-        /// <summary>Job 47: the Grid button lays the grid over the ground and takes it off again (snapping to it: MoveTests).</summary>
+        /// <summary>The Grid button lays the grid over the ground and takes it off again (snapping to it: MoveTests).</summary>
         [Fact]
         public void GridButtonShowsAndHidesTheGrid()
         {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Velletra.Tests.TagJobs
 {
-    /// <summary>Tags on objects (36): an image tag from the tag library and a text tag typed on a model.</summary>
+    /// <summary>Tags on objects: an image tag from the tag library and a text tag typed on a model.</summary>
     [Collection("UnityEngine")]
     public class TagJobTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Velletra.Tests.XrJobs
 {
-    /// <summary>Job 48: an AR tracker placed from the room's content menu (Context Main).</summary>
+    /// <summary>An AR tracker placed from the room's content menu (Context Main).</summary>
     [Collection("UnityEngine")]
     public class ArTrackerTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Velletra.Tests.XrJobs
 {
-    /// <summary>Job 45 on the headset: the spatial lobby, its login on the VR keyboard, and the launcher's menus.</summary>
+    /// <summary>On the headset: the spatial lobby, its login on the VR keyboard, and the launcher's menus.</summary>
     [Collection("UnityEngine")]
     public class SpatialMenuTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Velletra.Tests.XrJobs
 {
-    /// <summary>Job 44 on the headset: the launcher's movement modes and the right controller's stick move the rig.</summary>
+    /// <summary>On the headset: the launcher's movement modes and the right controller's stick move the rig.</summary>
     [Collection("UnityEngine")]
     public class VrMovementTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Velletra.Tests.XrJobs
 {
-    /// <summary>Job 46, XR part: the XR device chosen in Settings restarts the client on the headset, and Off from the headset back on the desktop.</summary>
+    /// <summary>The XR device chosen in Settings restarts the client on the headset, and Off from the headset back on the desktop.</summary>
     [Collection("UnityEngine")]
     public class XrDeviceTests
     {
