@@ -30,8 +30,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets()
         {
             GC.Collect();
-            ResourceRequest done = new ResourceRequest(null);
-            return done;
+            return new ResourceRequest(null);
         }
     }
 
