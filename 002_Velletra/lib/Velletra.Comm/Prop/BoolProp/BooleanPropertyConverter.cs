@@ -40,7 +40,7 @@ namespace Velletra.Comm.Prop.BoolProp
                 case BooleanPropertyValue.ValueOneofCase.Expr:
                     return new BooleanGeneratorExpression(pb.Expr);
                 default:
-                    throw new ArgumentException("The {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} value in the operation is empty");
+                    throw new ArgumentException("The true/false value in the operation is empty");
             }
         }
     }

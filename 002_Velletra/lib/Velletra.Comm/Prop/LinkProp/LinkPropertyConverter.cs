@@ -40,7 +40,7 @@ namespace Velletra.Comm.Prop.LinkProp
                 case LinkPropertyValue.ValueOneofCase.Expr:
                     return new LinkGeneratorExpression(pb.Expr);
                 default:
-                    throw new ArgumentException("The {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} value in the operation is empty");
+                    throw new ArgumentException("The link value in the operation is empty");
             }
         }
     }

@@ -44,7 +44,7 @@ namespace Velletra.Comm.Prop.ScalarProp
                 case ScalarPropertyValue.ValueOneofCase.PlaybackBasic:
                     return new ScalarGeneratorPlaybackBasic(pb.PlaybackBasic.Playing, pb.PlaybackBasic.Time, pb.PlaybackBasic.Speed);
                 default:
-                    throw new ArgumentException("The {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} value in the operation is empty");
+                    throw new ArgumentException("The number value in the operation is empty");
             }
         }
     }

@@ -41,7 +41,7 @@ namespace Velletra.Comm.Prop.StringProp
                 case StringPropertyValue.ValueOneofCase.Expr:
                     return new StringGeneratorExpression(pb.Expr);
                 default:
-                    throw new ArgumentException("The {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} value in the operation is empty");
+                    throw new ArgumentException("The text value in the operation is empty");
             }
         }
     }

@@ -47,7 +47,7 @@ namespace Velletra.Comm.Prop.VectorProp
                 case VectorPropertyValue.ValueOneofCase.Uniform:
                     return new VectorGeneratorUniform(ScalarPropertyConverter.FromPb(pb.Uniform));
                 default:
-                    throw new ArgumentException("The {'Scalar': 'number', 'Boolean': 'true/false', 'Color': 'colour', 'Vector': 'vector', 'String': 'text', 'Link': 'link', 'Json': 'JSON'} value in the operation is empty");
+                    throw new ArgumentException("The vector value in the operation is empty");
             }
         }
     }
