@@ -22,8 +22,7 @@ namespace Velletra.Holo.HoloComponents.Comps
             // the opaque ones and the skybox, so blending over the scene works. Raising it by a
             // few (say 3001) makes this material draw after other materials at 3000. Lowering it
             // below 2500 moves it into the opaque range and changes how it sorts.
-            int renderOrder = 3000;
-            return renderOrder;
+            return 3000;
         }
 
         /// <summary>
