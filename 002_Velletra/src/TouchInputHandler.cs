@@ -58,7 +58,7 @@ public class TouchInputHandler : ControllerAttachment, IInputHandler
 
 		
 		//give the ray a new origin
-		Ray pointingRayRay =
+		Ray offsetRay =
 			new Ray(pointingRay.origin + pointerReference.transform.up * .020f, pointingRay.direction);
 
 		if (!Singletons.GlobalDataContainer().Get<SessionStateData>().InRoom)
@@ -66,7 +66,7 @@ public class TouchInputHandler : ControllerAttachment, IInputHandler
 			// Outside a room both rays are zeroed, so nothing is hit; CurrentPointerRay still
 			// keeps the real ray.
 			pointingRay = new Ray(Vector3.zero, Vector3.zero);
-			pointingRayRay = new Ray(Vector3.zero, Vector3.zero);
+			offsetRay = new Ray(Vector3.zero, Vector3.zero);
 		}
 
 		var gizmoMask = Singletons.DeviceInitManager().Device.Spectator.gizmoCamera.cullingMask;
@@ -75,7 +75,7 @@ public class TouchInputHandler : ControllerAttachment, IInputHandler
 		// (1, 1).
 		Vector2 normalizedScreenLocation = ((new Vector2(livePressLocation.x / Screen.width, livePressLocation.y / Screen.height)) - new Vector2(0.5f, 0.5f)) * 2;
 			
-		pointingHandler.ReceiveInputs(new InputState(pointerReference, pointingRay, pointingRayRay, mask, gizmoMask, normalizedScreenLocation));
+		pointingHandler.ReceiveInputs(new InputState(pointerReference, pointingRay, offsetRay, mask, gizmoMask, normalizedScreenLocation));
 	}
 	
 	public void ReceiveButtonEvent(ButtonState buttonState)
