@@ -75,10 +75,10 @@ namespace Velletra.UI.Content
                 if (currentRoom.ThumbnailUrl.Value == null)
                 {
                     // do simple thumbnail capture
-                    var png = await Singletons.ThumbnailCapturer()
+                    var image = await Singletons.ThumbnailCapturer()
                         .CaptureAsync(Singletons.ActiveCameraTracker().ActiveCamera.Value.transform);
 
-                    await RestCommunicationHelpers.RoomComm.PostUploadRoomThumbnail(templatizedId._id, new MemoryStream(png));
+                    await RestCommunicationHelpers.RoomComm.PostUploadRoomThumbnail(templatizedId._id, new MemoryStream(image));
                 }
 
                 // A template becomes either the customer default or the main room, never both.
