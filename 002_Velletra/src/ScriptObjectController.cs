@@ -143,8 +143,10 @@ public class ScriptObjectController : MonoBehaviour
 		if (c != null)
 		{
 			c.Shutdown();
-			//Imperative: destroy.
-			Destroy(c);
+			//Imperative: destroy. At once, so that a StartScript in the same frame adds a fresh
+			// controller rather than restarting this one, which would then be removed while its new
+			// script runs on out of reach.
+			DestroyImmediate(c);
 		}
 	}
 
