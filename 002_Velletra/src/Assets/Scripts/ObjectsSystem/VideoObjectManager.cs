@@ -52,12 +52,12 @@ namespace Assets.Scripts.ObjectsSystem
             ObjectPropertiesContainer.GetStringProperty("objecttype")
                 .UpdateValue(WellKnownAssignmentIds.ContentAssigned, WellKnownAssignmentIds.ContentAssignedPriority, new StringGeneratorConst("video"));
             
-            // Checked before the worker thread starts so a cancelled load never fetches or
-            // decrypts anything.
-            pf?.CancelToken.ThrowIfCancellationRequested();
-
             try
             {
+                // Checked before the worker thread starts so a cancelled load never fetches or
+                // decrypts anything.
+                pf?.CancelToken.ThrowIfCancellationRequested();
+
                 // Fetch and decrypt run off the main thread; only the hand-off to Unity components
                 // goes back to the main thread.
                 await Singletons.Scheduler().ExecInWorkerThreadTask(async () =>
