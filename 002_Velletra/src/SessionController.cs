@@ -167,7 +167,7 @@ public class SessionController : MonoBehaviour, IRoomSystemLifecycleHook
                 PolicyEvaluator          = Singletons.NotifyController().PolicyEvaluator,
                 RolesMaintainer          = Singletons.NotifyController().Notify.ContextualRoles,
                 LoadingStatus            = new SessionLoadingStatus(Singletons.GlobalDataContainer().Get<RoomLoadingData>(), Singletons.Scheduler().BaseScheduler),
-                DebugVisualizer          = new ScriptDebugVisualizer(PropertiesSystem),
+                DebugVisualizer          = new ScriptDebugVisualizer(() => PropertiesSystem),
 
                 ServerContentManager = ServerContentSystem.Instance.ContentManager,
             },

@@ -1,3 +1,4 @@
+using System;
 using Velletra.Base.Core;
 using Velletra.Base.Math;
 using Velletra.Base.Settings;
@@ -11,9 +12,10 @@ namespace Assets.Scripts.HoloScript
 {
   public class ScriptDebugVisualizer : IDebugVisualizer
   {
-    private PropertySetManager propertiesRoot;
+    // Read at each call: the room's properties root exists only once its RoomSystem is built.
+    private Func<PropertySetManager> propertiesRoot;
 
-    public ScriptDebugVisualizer(PropertySetManager root)
+    public ScriptDebugVisualizer(Func<PropertySetManager> root)
     {
       this.propertiesRoot = root;
     }
@@ -41,7 +43,7 @@ namespace Assets.Scripts.HoloScript
     public void DebugDrawTexture(PropertyId textureContext, Float3 position, string id = null, bool delete = false, float size = 0.3f)
     {
       // Any missing step in the lookup gives a null texture, which is passed on as it is.
-      var tex = propertiesRoot.SearchForContainer(textureContext)?.FirstContextOfType<TextureAssetContext>()?.Peek()?.Value?.Texture;
+      var tex = propertiesRoot().SearchForContainer(textureContext)?.FirstContextOfType<TextureAssetContext>()?.Peek()?.Value?.Texture;
       HelperFunctions.DEBUGDrawTexture(tex, position.ToVec3(), id, delete, size: size);
     }
   }
