@@ -18,7 +18,7 @@ namespace Velletra.PropertyImplementations
             var container = string.IsNullOrWhiteSpace(TextComponentId) ? contextcontainer : contextcontainer.SearchForContainer(new PropertyId("../" + TextComponentId));
 			
 			Reg(container.DefineStringProperty("type", "part", PropertyDefs.PropertyContext_Type_Meta));
-			Reg(container.DefineStringProperty("parttype", "text", PropertyDefs.PropertyContext_Type_Meta));
+			Reg(container.DefineStringProperty("parttype", "text", PropertyDefs.PropertyContext_PartType_Meta));
 			Reg(container.DefineStringProperty("name", gameObject.name, PropertyDefs.Objects_Name_Meta));
 			// Parent links back to the original context container, even when the properties were
 			// placed on a sibling container.
