@@ -62,7 +62,7 @@ namespace Velletra.Comm.Prop.GeneratedExtensions.ShaderGraph
                     {
                         ContentType = new TextureContentType
                         {
-                            Usage = TextureContentType.TextureType.FilterParams_v1_0,
+                            Usage = TextureContentType.TextureType.Albedo,
                         }
                     },
                 }),
