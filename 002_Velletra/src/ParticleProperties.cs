@@ -60,7 +60,7 @@ public class ParticleProperties : APropertyBoundComponent, IPropertyBoundCompone
         #endregion
         #region Generic Properties
         Reg(container.DefineStringProperty("type",      "part",                     PropertyDefs.PropertyContext_Type_Meta));
-        Reg(container.DefineStringProperty("parttype",  "particles",                PropertyDefs.PropertyContext_Type_Meta));
+        Reg(container.DefineStringProperty("parttype",  "particles",                PropertyDefs.PropertyContext_PartType_Meta));
         Reg(container.DefineStringProperty("name",      gameObject.name,            PropertyDefs.Objects_Name_Meta));
         Reg(container.DefineLinkProperty  ("parent",    new($"../{contextcontainer.Id}"),    PropertyDefs.Objects_Parent_Meta));
         

@@ -49,7 +49,7 @@ namespace Velletra.PropertyImplementations
             this.container = container;
             
             Reg(container.DefineStringProperty("type", "part", JournalInterop.PropertyDefs.PropertyContext_Type_Meta));
-            Reg(container.DefineStringProperty("parttype", "meshpart", JournalInterop.PropertyDefs.PropertyContext_Type_Meta));
+            Reg(container.DefineStringProperty("parttype", "meshpart", JournalInterop.PropertyDefs.PropertyContext_PartType_Meta));
 
             //stream surface
             Reg(container.DefineBooleanProperty("streamSurface", GetComponent<StreamDisplayComponent>() != null, JournalInterop.PropertyDefs.Objects_StreamSurface_Meta));
