@@ -94,8 +94,8 @@ namespace Velletra.UI.Content
             // Parts get a prefix, e.g. a part named "Gear" shows as "Part: Gear". A root object
             // shows its name unchanged.
             objectNameSetting = HelperFunctions.GetDynamicObjectName(obId).Translating(n => HelperFunctions.IsRootId(obId) ? n : "Part: " + n);
-            canEditName = isLocked.Translating(l => !l && HelperFunctions.IsRootId(obId));
             isLocked = PropertyShortcuts.ObjectLocked(Singletons.SessionObjectTracker().FindGameObjectWithId(HelperFunctions.ToRootId(obId)).GetComponent<RootObjectIdentifier>());
+            canEditName = isLocked.Translating(l => !l && HelperFunctions.IsRootId(obId));
 
             // Only locked root or child parts count as locked here. Other locked types give false.
             isLockedHolo = isLocked.Translating(l => l &&
