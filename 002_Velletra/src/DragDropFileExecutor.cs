@@ -193,18 +193,26 @@ public static class DragDropFileExecutor
         {
             // Images and models go through conversion; other supported types are uploaded as they
             // are.
-            if(SupportedFileTypes.GetFileCategory(file) == SupportedFileTypes.FileTypeCategoryEnum.Image || 
-                SupportedFileTypes.GetFileCategory(file) == SupportedFileTypes.FileTypeCategoryEnum.Model)
+            try
             {
-                addedObj = await ConvertOb(file);
+                if(SupportedFileTypes.GetFileCategory(file) == SupportedFileTypes.FileTypeCategoryEnum.Image || 
+                    SupportedFileTypes.GetFileCategory(file) == SupportedFileTypes.FileTypeCategoryEnum.Model)
+                {
+                    addedObj = await ConvertOb(file);
+                }
+                else
+                {
+                    addedObj = await UploadOb(file);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                addedObj = await UploadOb(file);
+                // A thrown upload or conversion leaves addedObj null, so it fails as a refused one does.
+                DebugOutput.Error($"Error in DragDropFileExecutor.HandleFile upload: {ex}");
             }
         }
 
-        //Cancel the placeholder ops if the upload failed.
+        //Cancel the placeholder ops if the upload failed or threw.
         if (addedObj == null)
         {
             // All three placeholder ops are cancelled so none stays in the scene.
