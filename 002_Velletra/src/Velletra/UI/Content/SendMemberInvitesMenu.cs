@@ -222,8 +222,8 @@ namespace Velletra.UI.Content
 		}
 
 		/// <summary>
-		/// Async void: failures are only logged, and the access menu is reopened whether or not the
-		/// invite succeeded.
+		/// Async void: a failure is logged and shown in a dialog; the access menu is reopened only
+		/// when the invite succeeded.
 		/// </summary>
 		private async void ExecuteInvites()
 		{
@@ -252,6 +252,9 @@ namespace Velletra.UI.Content
 			catch (Exception e)
 			{
 				DebugOutput.Error($"Invite failed: {e}");
+				// The menu stays open with its selection, so the user can send again.
+				DialogHelper.Create.OkMessage(context, "okmsg", "Invite Failed", "Failed to send invites.", 0);
+				return;
 			}
 
 			OpenManageSpaceAccessMenu(context);
