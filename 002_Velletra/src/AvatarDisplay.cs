@@ -415,8 +415,8 @@ public class AvatarDisplay : MonoBehaviour
             if (User != null)
             {
                 showHands = User.IsLocalUser
-                    ? User.User.User.UserData.Value.AvatarSelection.ShowHandsLocal
-                    : User.User.User.UserData.Value.AvatarSelection.ShowHandsRemote;
+                    ? User.User.User.UserData.Value?.AvatarSelection?.ShowHandsLocal ?? true
+                    : User.User.User.UserData.Value?.AvatarSelection?.ShowHandsRemote ?? true;
             }
 
             // Rigged bodies animate their own hands, so the separate hand models are suppressed.
@@ -1010,11 +1010,11 @@ public class AvatarDisplay : MonoBehaviour
     /// <summary>
     /// UpdateHandPropsTransforms publishes a pointing transform for each humanoid hand, or clears
     /// it when that bone is missing. The bone lookups are cached and re-resolved after the bone is
-    /// destroyed. bodyId.Value must be non-null, or this throws every frame.
+    /// destroyed. A null bodyId.Value counts as no Ready Player Me body.
     /// </summary>
     public void UpdateHandPropsTransforms()
     {
-        var isRpmAv = bodyId.Value.AvatarSelectionSource == AvatarSelectionDataLive.AvatarSelectionSourceEnum.RpmContent;
+        var isRpmAv = bodyId.Value?.AvatarSelectionSource == AvatarSelectionDataLive.AvatarSelectionSourceEnum.RpmContent;
 
         LeftHandOverridingTransform = null;
         RightHandOverridingTransform = null;
