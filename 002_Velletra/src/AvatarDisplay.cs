@@ -559,8 +559,8 @@ public class AvatarDisplay : MonoBehaviour
 
             if (targetNdo.Category.Value != ObjectCategoryEnum.Holo)
             {
-                // User is dereferenced here, so this path assumes a session user.
-                if (User.IsLocalUser)
+                // Only the local user's own display warns; a display without a session user does not.
+                if (User != null && User.IsLocalUser)
                 {
                     DebugOutput.Warning("Cannot load avatar. Only Holo objects are supported.");
                 }
