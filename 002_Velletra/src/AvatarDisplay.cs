@@ -497,6 +497,7 @@ public class AvatarDisplay : MonoBehaviour
             }
             catch (Exception ex)
             {
+                AvatarUploading.Value = false;
                 throw;
             }
         });
@@ -513,8 +514,9 @@ public class AvatarDisplay : MonoBehaviour
     {
         if (isBody)
         {
-            // AvatarUploading stays true until a completion, a failure or the "nothing found" path
-            // resets it. The early returns above that path leave it set.
+            // AvatarUploading stays true until the body is shown or its load ends without one: a
+            // null id, content missing, managed, not Holo or failing, a null model, or nothing found.
+            // A stale result leaves it to the newer load.
             AvatarUploading.Value = true;
             currentBodyHandle?.Release();
             currentBodyHandle = null;
@@ -534,6 +536,7 @@ public class AvatarDisplay : MonoBehaviour
         if (id == null)
         {
             ShutdownAvatarRoot(destinationRoot, isDirty);
+            if (isBody) AvatarUploading.Value = false;
 
             return;
         }
@@ -545,6 +548,7 @@ public class AvatarDisplay : MonoBehaviour
             if (targetNdo == null)
             {
                 ShutdownAvatarRoot(destinationRoot, isDirty);
+                if (isBody) AvatarUploading.Value = false;
 
                 return;
             }
@@ -553,6 +557,7 @@ public class AvatarDisplay : MonoBehaviour
             if ((targetNdo.Metadata?.TryGetValue("welneria_category", out category) ?? false) && category == "managed_ip_content")
             {
                 ShutdownAvatarRoot(destinationRoot, isDirty);
+                if (isBody) AvatarUploading.Value = false;
 
                 return;
             }
@@ -566,6 +571,7 @@ public class AvatarDisplay : MonoBehaviour
                 }
 
                 ShutdownAvatarRoot(destinationRoot, isDirty);
+                if (isBody) AvatarUploading.Value = false;
 
                 return;
             }
@@ -742,6 +748,7 @@ public class AvatarDisplay : MonoBehaviour
             {
                 var ob = await spawnRequestTaskGlb.Task;
 
+                if (ob == null && isBody && object.Equals(trackedId.Value, id)) AvatarUploading.Value = false;
                 if (ob == null) return;
 
                 // This guards against the display being destroyed while the model loaded.
@@ -784,6 +791,8 @@ public class AvatarDisplay : MonoBehaviour
                 {
                     return;
                 }
+
+                if (isBody && object.Equals(trackedId.Value, id)) AvatarUploading.Value = false;
             }
         }, nameof(DoLoadContentAvatar));
     }
