@@ -292,8 +292,10 @@ public class AvatarDisplay : MonoBehaviour
             if (followingUserObj != null)
             {
                 // This reads the followed user's latest applied copresence, which is already
-                // interpolated for remote users. Note that this mutates newValue in place.
+                // interpolated for remote users. The changes below go to a copy of newValue, which
+                // this display keeps for its own followers, so the shared copresence stays as sent.
                 var followCp = followingUserObj.display.currentCopresenceInternal;
+                currentCopresenceInternal = newValue = CoPresenceLive.FromPb(newValue.ToPb());
 
                 if (followCp != null)
                 {
@@ -303,9 +305,9 @@ public class AvatarDisplay : MonoBehaviour
                     newValue.Scale = followCp.Scale;
                 }
 
-                // Scale is halved every time this runs. Each update either receives a fresh value
-                // or copies it from the followed user first, so the halving does not compound. If
-                // the followed user has no copresence, the incoming scale is halved instead.
+                // Scale is halved every time this runs, on a fresh copy, so the halving does not
+                // compound. If the followed user has no copresence, the incoming scale is halved
+                // instead.
                 newValue.Scale *= 0.5f; // Make followers default to half scale
 
                 if (newValue.BodyRoot != null)
