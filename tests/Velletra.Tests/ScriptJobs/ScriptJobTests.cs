@@ -76,7 +76,7 @@ holo.on({ type: 'interaction', target: '../*', interactionType: 'point', enable2
             program.Quit();
         }
 
-        private static void Drop(string name, string text, Vector2 at)
+        internal static void Drop(string name, string text, Vector2 at)
         {
             var dir = Directory.CreateTempSubdirectory("velletra-script").FullName;
             File.WriteAllText(Path.Combine(dir, name), text);

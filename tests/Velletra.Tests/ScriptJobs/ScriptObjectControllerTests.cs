@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using Assets.Scripts.HoloScript;
 using UnityEngine;
-using UnityHost;
 using Velletra.Comm.Comm.LocalTypes;
 using Velletra.Comm.Comm.NotifyApi;
 using Velletra.Example;
@@ -21,11 +19,7 @@ namespace Velletra.Tests.ScriptJobs
         public void NewScriptTextWhileRunningStopsWhenTheObjectIsDeactivated()
         {
             using var program = Editing.Join();
-            var dir = Directory.CreateTempSubdirectory("velletra-script").FullName;
-            File.WriteAllText(Path.Combine(dir, "first.js"), "holo.on({ type: 'timer', seconds: 0.2 }, () => holo.set('name', 'First run'));");
-            HostInput.SetMousePosition(new Vector2(Screen.width * 0.3f, Screen.height * 0.25f));
-            Player.Frame();
-            B83.Win32.UnityDragAndDropHook.DropFiles(new List<string> { Path.Combine(dir, "first.js") }, new B83.Win32.POINT(0, 0));
+            ScriptJobTests.Drop("first.js", "holo.on({ type: 'timer', seconds: 0.2 }, () => holo.set('name', 'First run'));", new Vector2(Screen.width * 0.3f, Screen.height * 0.25f));
             Assert.True(Editing.Posted<OpPropertyUpdateLive>(program, op => op.ToOp().ToString().Contains("First run"), 60), program.Screen);
 
             // The running object is given new text, as a new load of its content does.
